@@ -1,0 +1,17 @@
+namespace Fdt.ClrExtension.Common.Messages
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// This message is only for internal usage.
+    /// </summary>
+    [DataContract]
+    public class LoadStaticFunctionRequest : TransporterRequest
+    {
+        /// <summary>
+        /// Information to load DTM object.
+        /// </summary>
+        [DataMember]
+        public DtmObjectLoadingInfo LoadingInfo { get; set; }
+    }
+}

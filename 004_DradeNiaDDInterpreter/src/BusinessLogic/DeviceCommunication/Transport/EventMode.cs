@@ -1,0 +1,28 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport
+{
+    /// <summary>
+    /// Represents the event mode.
+    /// </summary>
+    [ComVisible(true)]
+    [Guid("85FF0E93-08AA-3C6C-B4CB-680A5BADDE41")]
+    public enum EventMode : int
+    {
+        /// <summary>
+        /// Single shot event mode.
+        /// </summary>
+        SingleShot = (int)0x00,
+
+        /// <summary>
+        /// Event appears mode.
+        /// </summary>
+        Appears = (int)0x1,
+
+        /// <summary>
+        /// Event disappears mode.
+        /// </summary>
+        Disappears = (int)0x2,
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
+{
+  /// <summary>
+  /// Text encoding choices for IStringType.Encoding.
+  /// </summary>
+  [Guid("2C00672A-EDFA-446c-8C33-85B86EFA8910")]
+  [ComVisible(true)]
+  public enum Encoding
+  {
+    Utf8,
+    UsAscii
+  }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+
+namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
+{
+  /// <summary>
+  /// NoStateAvailable is separate from Invalid.
+  /// </summary>
+  [Guid("0894FAFF-308C-4fe4-9541-7C120A2819AA")]
+  [ComVisible(true)]
+  public enum ProcessDataState
+  {
+    Valid,
+    Invalid,
+    NoStateAvailable,
+  }
+}

@@ -1,0 +1,133 @@
+#region Using directives
+
+using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.Converters;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
+using BasicComponents.BasicDeviceModel.Datatypes;
+using System;
+
+#endregion
+
+namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
+{
+	#region Class TimeSpanProcessDataItemTransmitter
+
+	/// <summary>Realizes a <see cref="TimeSpanProcessDataItem"/> transmitter.</summary>
+	internal sealed class TimeSpanProcessDataItemTransmitter : SimpleTypeTransmitter<TimeSpanProcessDataItem, HighGranularityTimeSpan>
+	{
+		#region Methods declaration
+
+		/// <summary>Determines the data to be sent to the device to write a new transmission value.</summary>
+		/// <param name="metaData">The parameter's meta data.</param>
+		/// <param name="transmissionValueTarget">The transmission value target, i.e. the data item whose transmission value is to
+		/// be converted to communication data.</param>
+		/// <returns>The communication data to be sent to the device to write a new transmission value.</returns>
+		/// <exception cref="System.ArgumentNullException">If one of the parameters is a null reference (<i>Nothing</i> in Visual Basic).</exception>
+		protected override string CreateCommunicationDataForTransmissionValue(TimeSpanProcessDataItem metaData, TransmissionValueTarget transmissionValueTarget)
+		{
+			if (metaData == null)
+				throw new ArgumentNullException("metaData");
+
+			// The width comes from the item's ProcessDataBitLength; the variable-based
+			// transmitters use a fixed 64 bits.
+			return CreateCommunicationDataForTransmissionValue<TimeSpanConverter, ushort>(metaData.ProcessDataBitLength, transmissionValueTarget);
+		}
+
+		/// <summary>Reads the parameter's value from the device and updates the transmission value.</summary>
+		/// <param name="managedConnection">The connection object used when addressing IO-Link field devices for communication purposes.</param>
+		/// <param name="metaData">The parameter's meta data.</param>
+		/// <param name="transmissionValueTarget">The transmission value target, i.e. the data item whose transmission value is to
+		/// be set after conversion to the proper format and validation.</param>
+		/// <exception cref="System.ArgumentNullException">If one of the parameters is a null reference (<i>Nothing</i> in Visual Basic).</exception>
+		protected override void PerformRead(IManagedConnection managedConnection, TimeSpanProcessDataItem metaData, TransmissionValueTarget transmissionValueTarget)
+		{
+			if (managedConnection == null)
+				throw new ArgumentNullException("managedConnection");
+			if (metaData == null)
+				throw new ArgumentNullException("metaData");
+			// An inactive item is skipped with no read and no change to the process data state.
+			if (!metaData.Active)
+				return;
+
+			var direction = metaData.Direction;
+			IResponseItem responseItem = null;
+			try
+			{
+				// A DeviceOut item is read from process data in, and other directions from process
+				// data out.
+				responseItem = direction == ProcessDataDirection.DeviceOut ? managedConnection.ReadProcessDataIn() : managedConnection.ReadProcessDataOut();
+			}
+			finally
+			{
+				// If the read throws, the state becomes NotAvailable before the exception
+				// propagates.
+				if (responseItem == null)
+					ReadTransmissionApartment.ProcessDataState = ProcessDataState.NotAvailable;
+			}
+			// Validity is set before error handling, so it stays accurate even when error handling
+			// throws.
+			ReadTransmissionApartment.ProcessDataState = responseItem.ProcessDataValid ? ProcessDataState.Ok : ProcessDataState.NotAvailable;
+
+			HandleDradeNiaSpecificProcessDataCommunicationError(
+				metaData, responseItem, ReadTransmissionApartment, CommunicationDirection.Read);
+			var communicationData = responseItem.CommunicationData;
+			var transmitter = new TimeSpanConverter();
+			try
+			{
+				// The ushort cast wraps lengths of 65536 or more, so the bit length must stay
+				// below that.
+				var transmissionValue = transmitter.ConvertFromCommunicationData(communicationData, (ushort)metaData.ProcessDataBitLength);
+				Target.SetTransmissionValue(transmissionValue, transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue);
+			}
+			catch (ArgumentException argumentException)
+			{
+				var exception = new TransmitterException(metaData, communicationData, SessionInfrastructure.LanguageService.GetText(GetType().FullName + ".TransmitterInvalidCommunicationDataFormat"), argumentException);
+				throw exception;
+			}
+		}
+
+		/// <summary>Writes the parameter's transmission value to the device.</summary>
+		/// <param name="managedConnection">The connection object used when addressing IO-Link field devices for communication purposes.</param>
+		/// <param name="metaData">The parameter's meta data.</param>
+		/// <param name="transmissionValueTarget">The transmission value target, i.e. the data item whose transmission value should be
+		/// transmitted to the device.</param>
+		/// <exception cref="System.ArgumentNullException">If one of the parameters is a null reference (<i>Nothing</i> in Visual Basic).</exception>
+		protected override void PerformWrite(IManagedConnection managedConnection, TimeSpanProcessDataItem metaData, TransmissionValueTarget transmissionValueTarget)
+		{
+			if (managedConnection == null)
+				throw new ArgumentNullException("managedConnection");
+			if (metaData == null)
+				throw new ArgumentNullException("metaData");
+			// Writes happen only for active items whose direction is not DeviceOut; anything else
+			// returns with no effect.
+			if (!metaData.Active || metaData.Direction == ProcessDataDirection.DeviceOut)
+				return;
+
+			var transmissionValue = Target.GetTransmissionValue(transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue);
+			string communicationData;
+			try
+			{
+				var converter = new TimeSpanConverter();
+				// This uses the same cast width as the read path so durations round-trip.
+				communicationData = converter.ConvertToCommunicationData(transmissionValue, (ushort)metaData.ProcessDataBitLength);
+			}
+			catch (ArgumentOutOfRangeException exception)
+			{
+				var invalidDataFormatException = new TransmitterException(metaData, SessionInfrastructure.LanguageService.GetText(GetType().FullName + ".TransmitterInvalidDataFormat"), exception);
+				throw invalidDataFormatException;
+			}
+
+			var responseItem = managedConnection.WriteProcessDataOut(communicationData: communicationData);
+			HandleDradeNiaSpecificProcessDataCommunicationError(
+				metaData, responseItem, WriteTransmissionApartment, CommunicationDirection.Write);
+			// The target is updated only after the process data write passes error handling.
+			Target.SetTransmissionValue(transmissionValue);
+		}
+
+		#endregion
+	}
+
+	#endregion
+}

@@ -1,0 +1,93 @@
+namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
+{
+	/// <summary>
+	/// Represents a variable of the String datatype.
+	/// </summary>
+	public class StringVariable : StringType, IVariable
+	{
+
+		#region Construction
+
+		private readonly Variable _variable;
+
+		public StringVariable ()
+		{
+			// The helper gets this instance so that it can work on this string's own state.
+			_variable = new Variable (this);
+		}
+
+		#endregion
+
+		#region IVariable Members
+
+		public AccessRight AccessRight
+		{
+			get
+			{
+				return _variable.AccessRight;
+			}
+			set
+			{
+				_variable.AccessRight = value;
+			}
+		}
+
+		public string DescriptionTxt
+		{
+			get
+			{
+				return _variable.DescriptionTxt;
+			}
+		}
+
+		/// <summary>
+		/// Index is kept by the helper, not by the string parameter base.
+		/// </summary>
+		public ushort Index
+		{
+			get
+			{
+				return _variable.Index;
+			}
+			set
+			{
+				_variable.Index = value;
+			}
+		}
+
+		public bool IsDynamic
+		{
+			get
+			{
+				return _variable.IsDynamic;
+			}
+			set
+			{
+				_variable.IsDynamic = value;
+			}
+		}
+
+		public IsExcludedFromDataStorage IsExcludedFromDataStorage
+		{
+			get
+			{
+				return _variable.IsExcludedFromDataStorage;
+			}
+			set
+			{
+				_variable.IsExcludedFromDataStorage = value;
+			}
+		}
+
+		public string NameTxt
+		{
+			get
+			{
+				return _variable.NameTxt;
+			}
+		}
+
+		#endregion
+
+	}
+}

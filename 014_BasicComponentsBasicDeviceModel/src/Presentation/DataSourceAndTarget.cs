@@ -1,0 +1,17 @@
+using System.Runtime.InteropServices;
+
+namespace BasicComponents.BasicDeviceModel.Presentation
+{
+	/// <summary>
+	/// Member order fixes the integer values that COM clients receive.
+	/// </summary>
+	[ComVisible(true)]
+	[Guid("B0E83034-01AF-4c68-B546-643E16657BFB")]
+	public enum DataSourceAndTarget
+	{
+		InterpreterDataSetOffline,
+		InterpreterDataSetLockedOffline,
+		InterpreterDataSetOnline,
+		InterpreterDataSetLockedOnline
+	}
+}

@@ -1,0 +1,17 @@
+using System.Runtime.InteropServices;
+
+namespace BasicComponents.BasicDeviceModel.Presentation
+{
+	/// <summary>
+	/// Integer values reach COM clients; keep the member order.
+	/// </summary>
+	[ComVisible(true)]
+	[Guid("95C50355-9B17-4614-9E65-D1D0C0C4F849")]
+	public enum SummarizedItemState
+	{
+		EqualOrUnknown,
+		DifferentFromDevice,
+		Changed,
+		Invalid
+	}
+}

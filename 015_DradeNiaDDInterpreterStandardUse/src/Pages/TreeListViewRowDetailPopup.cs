@@ -1,0 +1,1129 @@
+using BasicComponents.BasicDeviceModel.Presentation;
+using DradeNia.DDInterpreter;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
+{
+	/// <summary>
+	/// Read-only two-column grid of localized label and value rows for one item presenter, hosted
+	/// in a ToolStripDropDown that it closes when the mouse leaves.
+	/// </summary>
+	internal class TreeListViewRowDetailPopup : UserControl
+	{
+		private readonly TreeListViewRowDetailPopup.LocalizationHelper _loc;
+
+		private ToolStripDropDown _popup;
+
+		private IContainer components;
+
+		private DataGridViewDoubleBuffered dataGridViewDetails;
+
+		private DataGridViewTextBoxColumn NameColumn;
+
+		private DataGridViewTextBoxColumn ValueColumn;
+
+		public TreeListViewRowDetailPopup(IItemPresenter presenter, ILanguageService languageService, ToolStripDropDown popup)
+		{
+			this.InitializeComponent();
+			// The container owns the BindingSource created in FillDetails, so Dispose releases it.
+			// It must exist before FillDetails runs.
+			this.components = new Container();
+			base.Width = 300;
+			this.dataGridViewDetails.AutoGenerateColumns = false;
+			this.NameColumn.MinimumWidth = 70;
+			// 300 - 70 = 230, so the two minimum column widths together fill the initial width.
+			this.ValueColumn.MinimumWidth = base.Width - 70;
+			this._loc = new TreeListViewRowDetailPopup.LocalizationHelper(languageService);
+			this._popup = popup;
+			// This must stay last, because filling reads _loc, and the grid's RowsAdded and Paint
+			// handlers resize the control as rows are bound.
+			this.FillDetails(presenter);
+		}
+
+		/// <summary>
+		/// Appends scaling, unit and number-format rows after the caller's item rows. The
+		/// transformer rows depend on the ValueTransformerSpecified flag, and unit and format rows
+		/// are skipped when their info is missing.
+		/// </summary>
+		private void AddNumericPresenterInfo(IPrimitiveItemPresenter itemPresenter, List<TreeListViewRowDetailPopup.ListEntry> detailsList)
+		{
+			// A flag that is missing or unparsable (-1) hides the ValueTransformerSpecified row
+			// and all rows that depend on it.
+			int boolProperty = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerSpecified);
+			bool flag = boolProperty != -1;
+			if (flag)
+			{
+				// BoolValueFormat receives 1 or 0 as an integer, so the localized format string
+				// must accept an integer argument.
+				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerSpecified, string.Format(this._loc.BoolValueFormat, boolProperty)));
+				bool flag2 = boolProperty == 1;
+				// Offset, scaling factor and untransformed value are shown only when a transformer
+				// is present. Missing parts appear as "?".
+				if (flag2)
+				{
+					string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerOffset);
+					string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerScalingFactor);
+					string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.NotTransformedValue);
+					detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NotTransformedValue, stringProperty3.ToString(CultureInfo.InvariantCulture)));
+					detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerOffset, stringProperty.ToString(CultureInfo.InvariantCulture)));
+					detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerScalingFactor, stringProperty2.ToString(CultureInfo.InvariantCulture)));
+				}
+			}
+			string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.Unit);
+			// "?" is GetStringProperty's marker for a missing value, so units that were never set
+			// produce no row.
+			bool flag3 = !stringProperty4.Equals("?");
+			if (flag3)
+			{
+				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Unit, stringProperty4.ToString(CultureInfo.InvariantCulture)));
+			}
+			string stringProperty5 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.NumberFormat);
+			bool flag4 = !stringProperty5.Equals("?");
+			if (flag4)
+			{
+				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberFormat, stringProperty5));
+			}
+		}
+
+		/// <summary>
+		/// Complex items describe themselves directly, using their own Name and Id rather than the
+		/// Variable* info. A complex item that is neither a record nor an array gets an empty list.
+		/// </summary>
+		private List<TreeListViewRowDetailPopup.ListEntry> FillComplexItemDetails(IComplexItemPresenter itemPresenter)
+		{
+			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
+			bool flag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsProcessData) == 1;
+			List<TreeListViewRowDetailPopup.ListEntry> result;
+			if (flag)
+			{
+				result = this.FillComplexItemDetailsForProcessData(itemPresenter);
+			}
+			else
+			{
+				// The access rights are shown through ToString as they are, without a localization
+				// lookup.
+				string name = itemPresenter.AccessRights.ToString();
+				int boolProperty = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.Dynamic);
+				string id = itemPresenter.Id;
+				string name2 = itemPresenter.Name;
+				int intProperty = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
+				int boolProperty2 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.SubindexAccessSupported);
+				Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+				int intProperty2 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.NumberOfItems);
+				string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
+				// Unlike GetBoolProperty, this is an exact ordinal match against "True", so "true"
+				// or padded text counts as false. Equals is called on the raw result, so
+				// GetAdditionalInfo must not return null for IsRecord or IsArray here.
+				bool flag2 = itemPresenter.GetAdditionalInfo(GetAdditionalInfoId.IsRecord.ToString()).Equals(true.ToString(CultureInfo.InvariantCulture));
+				if (flag2)
+				{
+					int intProperty3 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, name2, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, id));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty2));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty3)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
+					bool flag3 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
+					if (flag3)
+					{
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+					}
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty2)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NoOfRecordItems, string.Format("{0}", intProperty2)));
+					// Raw data for the whole record is listed only when subindex access is
+					// reported as unsupported (0). A missing flag (-1) suppresses it too.
+					bool flag4 = boolProperty2 == 0;
+					if (flag4)
+					{
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+					}
+				}
+				else
+				{
+					bool flag5 = itemPresenter.GetAdditionalInfo(GetAdditionalInfoId.IsArray.ToString()).Equals(true.ToString(CultureInfo.InvariantCulture));
+					if (flag5)
+					{
+						string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+						string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ArrayElementDataType);
+						int intProperty4 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, name2, FontStyle.Bold));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, id));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty3));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty2)));
+						bool flag6 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
+						if (flag6)
+						{
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+						}
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberOfItems, string.Format("{0}", intProperty2)));
+						bool flag7 = boolProperty2 == 0;
+						if (flag7)
+						{
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+						}
+						// An empty entry renders as a blank spacer row between the variable rows
+						// and the element rows.
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElements, string.Empty, FontStyle.Bold));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty4));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty4)));
+					}
+				}
+				result = list;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Process data omits index, dynamic and subindex-support rows and always shows raw data.
+		/// An item that is neither a record nor an array returns an empty list.
+		/// </summary>
+		private List<TreeListViewRowDetailPopup.ListEntry> FillComplexItemDetailsForProcessData(IComplexItemPresenter itemPresenter)
+		{
+			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
+			string name = itemPresenter.AccessRights.ToString();
+			string id = itemPresenter.Id;
+			string name2 = itemPresenter.Name;
+			Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+			int intProperty = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.NumberOfItems);
+			string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
+			bool flag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1;
+			List<TreeListViewRowDetailPopup.ListEntry> result;
+			if (flag)
+			{
+				int intProperty2 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+				string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name2, FontStyle.Bold));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, id));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty2));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty2)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+				bool flag2 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
+				if (flag2)
+				{
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+				}
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NoOfRecordItems, string.Format("{0}", intProperty)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+			}
+			else
+			{
+				bool flag3 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1;
+				if (flag3)
+				{
+					string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ArrayElementDataType);
+					int intProperty3 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name2, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, id));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty3));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+					bool flag4 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
+					if (flag4)
+					{
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+					}
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberOfItems, string.Format("{0}", intProperty)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElements, string.Empty, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty4));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty3)));
+				}
+			}
+			result = list;
+			return result;
+		}
+
+		/// <summary>
+		/// A presenter that is null or is neither primitive nor complex yields an empty list, so
+		/// the grid binds with no rows.
+		/// </summary>
+		private void FillDetails(IItemPresenter presenter)
+		{
+			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
+			IPrimitiveItemPresenter primitiveItemPresenter = presenter as IPrimitiveItemPresenter;
+			bool flag = primitiveItemPresenter != null;
+			if (flag)
+			{
+				list = this.FillPrimitiveItemDetails(primitiveItemPresenter);
+			}
+			else
+			{
+				IComplexItemPresenter complexItemPresenter = presenter as IComplexItemPresenter;
+				bool flag2 = complexItemPresenter != null;
+				if (flag2)
+				{
+					list = this.FillComplexItemDetails(complexItemPresenter);
+				}
+			}
+			BindingSource bindingSource = new BindingSource
+			{
+				DataSource = list
+			};
+			this.dataGridViewDetails.DataSource = bindingSource;
+			this.dataGridViewDetails.Invalidate();
+			this.dataGridViewDetails.PerformLayout();
+			// Owned by the container so that Dispose releases the binding source together with the
+			// control.
+			this.components.Add(bindingSource);
+		}
+
+		/// <summary>
+		/// A primitive item inside a record or array first shows rows for the enclosing variable,
+		/// read through the Variable* info ids, then a blank spacer and rows for the item itself.
+		/// Non-process-data items fall through to a plain variable layout.
+		/// </summary>
+		private List<TreeListViewRowDetailPopup.ListEntry> FillPrimitiveItemDetails(IPrimitiveItemPresenter itemPresenter)
+		{
+			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
+			bool flag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsProcessData) == 1;
+			List<TreeListViewRowDetailPopup.ListEntry> result;
+			if (flag)
+			{
+				result = this.FillPrimitiveItemDetailsForProcessData(itemPresenter);
+			}
+			else
+			{
+				string name = itemPresenter.AccessRights.ToString();
+				int boolProperty = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.Dynamic);
+				string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
+				bool flag2 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1;
+				if (flag2)
+				{
+					string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
+					string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
+					int intProperty = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
+					// VariableBitLength is the whole variable's length, while the BitLength read
+					// further down is this record item's own length.
+					int intProperty2 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.VariableBitLength);
+					int boolProperty2 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.SubindexAccessSupported);
+					string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
+					Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+					string stringProperty5 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, stringProperty3, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, stringProperty2));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty4));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty2)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty2)));
+					bool flag3 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
+					if (flag3)
+					{
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+					}
+					// The variable's raw data row appears only when subindex access is reported as
+					// unsupported (0). A missing flag (-1) shows neither row. The item's own raw
+					// data is always appended at the end.
+					bool flag4 = boolProperty2 == 0;
+					if (flag4)
+					{
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty5));
+					}
+					string name2 = itemPresenter.Name;
+					string stringProperty6 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					int intProperty3 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					int intProperty4 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitOffset);
+					int intProperty5 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RecordItem, name2, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", intProperty5)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty6));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty3)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitOffset, string.Format("{0}", intProperty4)));
+					this.AddNumericPresenterInfo(itemPresenter, list);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+				}
+				else
+				{
+					bool flag5 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1;
+					if (flag5)
+					{
+						string stringProperty7 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
+						string stringProperty8 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
+						int intProperty6 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
+						int boolProperty3 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.SubindexAccessSupported);
+						string stringProperty9 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
+						Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty2 = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+						string stringProperty10 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, stringProperty8, FontStyle.Bold));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, stringProperty7));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty6)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty9));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty3)));
+						bool flag6 = isExcludedFromDataStorageProperty2 != Parameter.IsExcludedFromDataStorage.NotSpecified;
+						if (flag6)
+						{
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty2)));
+						}
+						bool flag7 = boolProperty3 == 0;
+						if (flag7)
+						{
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty10));
+						}
+						string name3 = itemPresenter.Name;
+						string stringProperty11 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+						int intProperty7 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+						int intProperty8 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElement, string.Format("{0}", name3), FontStyle.Bold));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", intProperty8)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty11));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty7)));
+						this.AddNumericPresenterInfo(itemPresenter, list);
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+					}
+					else
+					{
+						string id = itemPresenter.Id;
+						int intProperty9 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
+						string name4 = itemPresenter.Name;
+						string stringProperty12 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+						int intProperty10 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+						int intProperty11 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Length);
+						Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty3 = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, name4, FontStyle.Bold));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, id));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty9)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty12));
+						// GetIntProperty returns -1 when the info is absent, so the BitLength and
+						// Length rows appear only for values that parsed as non-negative.
+						bool flag8 = intProperty10 >= 0;
+						if (flag8)
+						{
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty10)));
+						}
+						bool flag9 = intProperty11 >= 0;
+						if (flag9)
+						{
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Length, string.Format("{0}", intProperty11)));
+						}
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
+						bool flag10 = isExcludedFromDataStorageProperty3 != Parameter.IsExcludedFromDataStorage.NotSpecified;
+						if (flag10)
+						{
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty3)));
+						}
+						this.AddNumericPresenterInfo(itemPresenter, list);
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+					}
+				}
+				result = list;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Same layout as the non-process-data path without index, dynamic and subindex-support
+		/// rows. The variable's raw data row is shown unconditionally here.
+		/// </summary>
+		private List<TreeListViewRowDetailPopup.ListEntry> FillPrimitiveItemDetailsForProcessData(IPrimitiveItemPresenter itemPresenter)
+		{
+			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
+			string name = itemPresenter.AccessRights.ToString();
+			string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
+			bool flag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1;
+			List<TreeListViewRowDetailPopup.ListEntry> result;
+			if (flag)
+			{
+				string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
+				string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
+				int intProperty = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.VariableBitLength);
+				string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
+				Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+				string stringProperty5 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, stringProperty3, FontStyle.Bold));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, stringProperty2));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty4));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+				bool flag2 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
+				if (flag2)
+				{
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+				}
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty5));
+				string name2 = itemPresenter.Name;
+				string stringProperty6 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+				int intProperty2 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+				int intProperty3 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitOffset);
+				int intProperty4 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RecordItem, name2, FontStyle.Bold));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", intProperty4)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty6));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty2)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitOffset, string.Format("{0}", intProperty3)));
+				this.AddNumericPresenterInfo(itemPresenter, list);
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+			}
+			else
+			{
+				bool flag3 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1;
+				if (flag3)
+				{
+					string stringProperty7 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
+					string stringProperty8 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
+					string stringProperty9 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
+					Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty2 = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+					string stringProperty10 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, stringProperty8, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, stringProperty7));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty9));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+					bool flag4 = isExcludedFromDataStorageProperty2 != Parameter.IsExcludedFromDataStorage.NotSpecified;
+					if (flag4)
+					{
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty2)));
+					}
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty10));
+					string name3 = itemPresenter.Name;
+					string stringProperty11 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					int intProperty5 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					int intProperty6 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElement, string.Format("{0}", name3), FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", intProperty6)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty11));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty5)));
+					this.AddNumericPresenterInfo(itemPresenter, list);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+				}
+				else
+				{
+					string id = itemPresenter.Id;
+					string name4 = itemPresenter.Name;
+					string stringProperty12 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					int intProperty7 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					int intProperty8 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Length);
+					Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty3 = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name4, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, id));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty12));
+					bool flag5 = intProperty7 >= 0;
+					if (flag5)
+					{
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty7)));
+					}
+					bool flag6 = intProperty8 >= 0;
+					if (flag6)
+					{
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Length, string.Format("{0}", intProperty8)));
+					}
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
+					bool flag7 = isExcludedFromDataStorageProperty3 != Parameter.IsExcludedFromDataStorage.NotSpecified;
+					if (flag7)
+					{
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty3)));
+					}
+					this.AddNumericPresenterInfo(itemPresenter, list);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+				}
+			}
+			result = list;
+			return result;
+		}
+
+		/// <summary>
+		/// Tri-state result: 1 for true, 0 for false, -1 when the info is missing or not a boolean.
+		/// bool.TryParse ignores case and surrounding whitespace, and null gives -1. Callers
+		/// compare with 1 or 0, so -1 fails both tests.
+		/// </summary>
+		private int GetBoolProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
+		{
+			bool flag;
+			int result;
+			result = ((!bool.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out flag)) ? -1 : (flag ? 1 : 0));
+			return result;
+		}
+
+		/// <summary>
+		/// Returns -1 when the text does not parse, so a stored "-1" cannot be told apart from a
+		/// missing value. Callers treat negative results as absent.
+		/// </summary>
+		private int GetIntProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
+		{
+			int num;
+			bool flag = !int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out num);
+			if (flag)
+			{
+				num = -1;
+			}
+			return num;
+		}
+
+		/// <summary>
+		/// Any parsed integer is cast to the enum without a range check. A value that is not a
+		/// defined member passes the NotSpecified tests in the callers and then makes
+		/// GetIsInDataStorageString throw ArgumentOutOfRangeException.
+		/// </summary>
+		private Parameter.IsExcludedFromDataStorage GetIsExcludedFromDataStorageProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
+		{
+			int num;
+			bool flag = !int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out num);
+			Parameter.IsExcludedFromDataStorage result;
+			if (flag)
+			{
+				result = Parameter.IsExcludedFromDataStorage.NotSpecified;
+			}
+			else
+			{
+				result = (Parameter.IsExcludedFromDataStorage)num;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Returns the widest row as the sum of its cell widths plus 2. For example, cells 90 and
+		/// 180 wide give 272. With no rows the result is 2.
+		/// </summary>
+		private int GetPreferredDataGridViewWidth()
+		{
+			int num = 0;
+			foreach (DataGridViewRow dataGridViewRow in this.dataGridViewDetails.Rows)
+			{
+				int num2 = 0;
+				foreach (DataGridViewCell dataGridViewCell in dataGridViewRow.Cells)
+				{
+					num2 += dataGridViewCell.Size.Width;
+				}
+				num = Math.Max(num, num2);
+			}
+			num += 2;
+			return num;
+		}
+
+		/// <summary>
+		/// Null or empty info becomes "?". AddNumericPresenterInfo relies on this marker to hide
+		/// rows, so a real value of "?" is hidden too.
+		/// </summary>
+		private string GetStringProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
+		{
+			string additionalInfo = itemPresenter.GetAdditionalInfo(infoId.ToString());
+			bool flag = string.IsNullOrEmpty(additionalInfo);
+			string result;
+			if (flag)
+			{
+				result = "?";
+			}
+			else
+			{
+				result = additionalInfo;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Closes the host drop-down on the first mouse leave and forgets it, so later MouseLeave
+		/// events do nothing.
+		/// </summary>
+		private void OnMouseLeaveDataGridViewDetails(object sender, EventArgs e)
+		{
+			bool flag = this._popup != null;
+			if (flag)
+			{
+				this._popup.Close();
+				this._popup = null;
+			}
+		}
+
+		/// <summary>
+		/// The width is derived in Paint because column auto-sizing has settled by then, and the
+		/// grid has no scroll bars, so the control must fit its widest row. The size is only
+		/// written when it differs, so a repaint that already fits triggers no further layout.
+		/// </summary>
+		private void OnPaintDataGridViewDetails(object sender, PaintEventArgs e)
+		{
+			int preferredDataGridViewWidth = this.GetPreferredDataGridViewWidth();
+			bool flag = base.Width != preferredDataGridViewWidth;
+			if (flag)
+			{
+				base.Width = preferredDataGridViewWidth;
+				base.MinimumSize = new Size(preferredDataGridViewWidth, base.MinimumSize.Height);
+			}
+		}
+
+		private void OnRowsAddedDataGridViewDetails(object sender, DataGridViewRowsAddedEventArgs e)
+		{
+			// Height follows the grid's preferred height less 16 pixels and is recomputed on every
+			// RowsAdded. Every row is restyled each time, not only the new ones. Rows not bound to
+			// a ListEntry keep the default font.
+			Size preferredSize = this.dataGridViewDetails.PreferredSize;
+			base.Height = preferredSize.Height - 16;
+			foreach (DataGridViewRow dataGridViewRow in this.dataGridViewDetails.Rows)
+			{
+				TreeListViewRowDetailPopup.ListEntry listEntry = dataGridViewRow.DataBoundItem as TreeListViewRowDetailPopup.ListEntry;
+				foreach (DataGridViewCell cell in dataGridViewRow.Cells)
+				{
+					bool flag = listEntry != null;
+					if (flag)
+					{
+						cell.Style.Font = new Font(this.dataGridViewDetails.Font.FontFamily, this.dataGridViewDetails.Font.Size, listEntry.FontStyle);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// MinimumSize tracks the current size, so later layout passes cannot shrink the control
+		/// below what it last reached.
+		/// </summary>
+		private void OnSizeChangedTreeListViewRowDetailPopup(object sender, EventArgs e)
+		{
+			base.MinimumSize = base.Size;
+		}
+
+		/// <summary>
+		/// Disposing the container also releases the BindingSource added in FillDetails.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			bool flag = disposing && this.components != null;
+			if (flag)
+			{
+				this.components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		/// <summary>
+		/// The grid has no scroll bars and sizes columns and rows to their cells, so the
+		/// surrounding control must be resized to match, which the RowsAdded and Paint handlers do.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			DataGridViewCellStyle dataGridViewCellStyle = new DataGridViewCellStyle();
+			this.dataGridViewDetails = new DataGridViewDoubleBuffered();
+			this.NameColumn = new DataGridViewTextBoxColumn();
+			this.ValueColumn = new DataGridViewTextBoxColumn();
+			((ISupportInitialize)this.dataGridViewDetails).BeginInit();
+			base.SuspendLayout();
+			this.dataGridViewDetails.AllowUserToAddRows = false;
+			this.dataGridViewDetails.AllowUserToDeleteRows = false;
+			this.dataGridViewDetails.AllowUserToResizeColumns = false;
+			this.dataGridViewDetails.AllowUserToResizeRows = false;
+			this.dataGridViewDetails.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCellsExceptHeader;
+			this.dataGridViewDetails.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCellsExceptHeaders;
+			this.dataGridViewDetails.CellBorderStyle = DataGridViewCellBorderStyle.None;
+			this.dataGridViewDetails.ColumnHeadersBorderStyle = DataGridViewHeaderBorderStyle.None;
+			this.dataGridViewDetails.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+			this.dataGridViewDetails.ColumnHeadersVisible = false;
+			this.dataGridViewDetails.Columns.AddRange(new DataGridViewColumn[]
+			{
+				this.NameColumn,
+				this.ValueColumn
+			});
+			dataGridViewCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
+			dataGridViewCellStyle.BackColor = SystemColors.Window;
+			dataGridViewCellStyle.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
+			dataGridViewCellStyle.ForeColor = SystemColors.ControlText;
+			dataGridViewCellStyle.SelectionBackColor = SystemColors.Highlight;
+			dataGridViewCellStyle.SelectionForeColor = SystemColors.HighlightText;
+			dataGridViewCellStyle.WrapMode = DataGridViewTriState.False;
+			this.dataGridViewDetails.DefaultCellStyle = dataGridViewCellStyle;
+			this.dataGridViewDetails.Dock = DockStyle.Fill;
+			this.dataGridViewDetails.EditMode = DataGridViewEditMode.EditProgrammatically;
+			this.dataGridViewDetails.EnableHeadersVisualStyles = false;
+			this.dataGridViewDetails.Location = new Point(0, 0);
+			this.dataGridViewDetails.Name = "dataGridViewDetails";
+			this.dataGridViewDetails.ReadOnly = true;
+			this.dataGridViewDetails.RowHeadersBorderStyle = DataGridViewHeaderBorderStyle.None;
+			this.dataGridViewDetails.RowHeadersVisible = false;
+			this.dataGridViewDetails.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing;
+			this.dataGridViewDetails.ScrollBars = ScrollBars.None;
+			this.dataGridViewDetails.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+			this.dataGridViewDetails.ShowCellErrors = false;
+			this.dataGridViewDetails.ShowCellToolTips = false;
+			this.dataGridViewDetails.ShowEditingIcon = false;
+			this.dataGridViewDetails.ShowRowErrors = false;
+			this.dataGridViewDetails.Size = new Size(18, 72);
+			this.dataGridViewDetails.TabIndex = 0;
+			this.dataGridViewDetails.RowsAdded += new DataGridViewRowsAddedEventHandler(this.OnRowsAddedDataGridViewDetails);
+			this.dataGridViewDetails.Paint += new PaintEventHandler(this.OnPaintDataGridViewDetails);
+			this.dataGridViewDetails.MouseLeave += new EventHandler(this.OnMouseLeaveDataGridViewDetails);
+			this.NameColumn.DataPropertyName = "Name";
+			this.NameColumn.HeaderText = "Name";
+			this.NameColumn.Name = "NameColumn";
+			this.NameColumn.ReadOnly = true;
+			this.NameColumn.Resizable = DataGridViewTriState.False;
+			this.NameColumn.Width = 5;
+			this.ValueColumn.DataPropertyName = "Value";
+			this.ValueColumn.HeaderText = "Value";
+			this.ValueColumn.Name = "ValueColumn";
+			this.ValueColumn.ReadOnly = true;
+			this.ValueColumn.Resizable = DataGridViewTriState.False;
+			this.ValueColumn.Width = 5;
+			this.AutoSize = true;
+			base.Controls.Add(this.dataGridViewDetails);
+			base.ImeMode = ImeMode.NoControl;
+			base.Margin = new Padding(0);
+			base.Name = "TreeListViewRowDetailPopup";
+			base.Size = new Size(18, 72);
+			base.SizeChanged += new EventHandler(this.OnSizeChangedTreeListViewRowDetailPopup);
+			((ISupportInitialize)this.dataGridViewDetails).EndInit();
+			base.ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// The Name and Value property names are bound by the DataPropertyName strings set in
+		/// InitializeComponent, so renaming either property leaves its grid column empty. FontStyle
+		/// is fixed at construction and applied to every cell of the row in OnRowsAdded.
+		/// </summary>
+		private class ListEntry : INotifyPropertyChanged
+		{
+			private readonly FontStyle _fontStyle;
+
+			private string _name;
+
+			private string _value;
+
+			public ListEntry(string name, string value)
+			{
+				this._name = name;
+				this._value = value;
+				this._fontStyle = FontStyle.Regular;
+			}
+
+			public ListEntry(string name, string value, FontStyle fontStyle)
+			{
+				this._name = name;
+				this._value = value;
+				this._fontStyle = fontStyle;
+			}
+
+			public FontStyle FontStyle
+			{
+				get
+				{
+					return this._fontStyle;
+				}
+			}
+
+			public string Name
+			{
+				get
+				{
+					return this._name;
+				}
+				set
+				{
+					this._name = value;
+					this.NotifyPropertyChanged("Name");
+				}
+			}
+
+			public string Value
+			{
+				get
+				{
+					return this._value;
+				}
+				set
+				{
+					this._value = value;
+					this.NotifyPropertyChanged("Value");
+				}
+			}
+
+			public event PropertyChangedEventHandler PropertyChanged;
+
+			private void NotifyPropertyChanged(string name)
+			{
+				bool flag = this.PropertyChanged != null;
+				if (flag)
+				{
+					this.PropertyChanged(this, new PropertyChangedEventArgs(name));
+				}
+			}
+		}
+
+		/// <summary>
+		/// Each property fetches its text from the language service on every access, and nothing is
+		/// cached.
+		/// </summary>
+		private class LocalizationHelper
+		{
+			private readonly ILanguageService _languageService;
+
+			public LocalizationHelper(ILanguageService languageService)
+			{
+				this._languageService = languageService;
+			}
+
+			public string AccessRights
+			{
+				get
+				{
+					return this.GetText("AccessRights");
+				}
+			}
+
+			public string ArrayElement
+			{
+				get
+				{
+					return this.GetText("ArrayElement");
+				}
+			}
+
+			public string ArrayElements
+			{
+				get
+				{
+					return this.GetText("ArrayElements");
+				}
+			}
+
+			public string BitLength
+			{
+				get
+				{
+					return this.GetText("BitLength");
+				}
+			}
+
+			public string BitOffset
+			{
+				get
+				{
+					return this.GetText("BitOffset");
+				}
+			}
+
+			public string BoolValueFormat
+			{
+				get
+				{
+					return this.GetText("BoolValueFormat");
+				}
+			}
+
+			public string DataStorage
+			{
+				get
+				{
+					return this.GetText("DataStorage");
+				}
+			}
+
+			public string DataType
+			{
+				get
+				{
+					return this.GetText("DataType");
+				}
+			}
+
+			public string Dynamic
+			{
+				get
+				{
+					return this.GetText("Dynamic");
+				}
+			}
+
+			/// <summary>
+			/// The value is inverted: Excluded is formatted as 0 and NotExcluded as 1, because the
+			/// row states whether the item is in data storage. The callers shown never pass
+			/// NotSpecified, since they skip the row for it.
+			/// </summary>
+			public string GetIsInDataStorageString(Parameter.IsExcludedFromDataStorage isExcludedFromDataStorage)
+			{
+				string result;
+				switch (isExcludedFromDataStorage)
+				{
+				case Parameter.IsExcludedFromDataStorage.NotSpecified:
+					result = this.GetText("NotSpecified");
+					break;
+				case Parameter.IsExcludedFromDataStorage.Excluded:
+					result = string.Format(this.BoolValueFormat, 0);
+					break;
+				case Parameter.IsExcludedFromDataStorage.NotExcluded:
+					result = string.Format(this.BoolValueFormat, 1);
+					break;
+				default:
+					throw new ArgumentOutOfRangeException("isExcludedFromDataStorage");
+				}
+				return result;
+			}
+
+			public string Index
+			{
+				get
+				{
+					return this.GetText("Index");
+				}
+			}
+
+			public string IndexFormat
+			{
+				get
+				{
+					return this.GetText("IndexFormat");
+				}
+			}
+
+			public string Length
+			{
+				get
+				{
+					return this.GetText("Length");
+				}
+			}
+
+			public string NoOfRecordItems
+			{
+				get
+				{
+					return this.GetText("NoOfRecordItems");
+				}
+			}
+
+			public string NotTransformedValue
+			{
+				get
+				{
+					return this.GetText("NotTransformedValue");
+				}
+			}
+
+			public string NumberFormat
+			{
+				get
+				{
+					return this.GetText("NumberFormat");
+				}
+			}
+
+			public string NumberOfItems
+			{
+				get
+				{
+					return this.GetText("NumberOfItems");
+				}
+			}
+
+			public string ProcessDataId
+			{
+				get
+				{
+					return this.GetText("ProcessDataId");
+				}
+			}
+
+			public string ProcessDataName
+			{
+				get
+				{
+					return this.GetText("ProcessDataName");
+				}
+			}
+
+			public string RawCommunicationData
+			{
+				get
+				{
+					return this.GetText("RawCommunicationData");
+				}
+			}
+
+			public string RecordItem
+			{
+				get
+				{
+					return this.GetText("RecordItem");
+				}
+			}
+
+			public string Subindex
+			{
+				get
+				{
+					return this.GetText("Subindex");
+				}
+			}
+
+			public string SubindexSupport
+			{
+				get
+				{
+					return this.GetText("SubindexSupport");
+				}
+			}
+
+			public string ValueTransformerOffset
+			{
+				get
+				{
+					return this.GetText("ValueTransformerOffset");
+				}
+			}
+
+			public string ValueTransformerScalingFactor
+			{
+				get
+				{
+					return this.GetText("ValueTransformerScalingFactor");
+				}
+			}
+
+			public string Unit
+			{
+				get
+				{
+					return this.GetText("Unit");
+				}
+			}
+
+			public string ValueTransformerSpecified
+			{
+				get
+				{
+					return this.GetText("ValueTransformerSpecified");
+				}
+			}
+
+			public string VariableId
+			{
+				get
+				{
+					return this.GetText("VariableId");
+				}
+			}
+
+			public string VariableName
+			{
+				get
+				{
+					return this.GetText("VariableName");
+				}
+			}
+
+			private string GetText(string key)
+			{
+				// Every key is prefixed with this popup's full type name. For example, "Index"
+				// becomes
+				// "DradeNia.DDInterpreter.StandardUserInterfaces.Pages.TreeListViewRowDetailPopup.Index",
+				// so moving or renaming the class changes every lookup key.
+				return this._languageService.GetText(typeof(TreeListViewRowDetailPopup).FullName + "." + key);
+			}
+		}
+	}
+}

@@ -1,0 +1,14 @@
+namespace QuaneVel
+{
+    /// <summary>
+    /// These constants are compiled into each assembly that uses them. Changing them requires
+    /// rebuilding those assemblies.
+    /// </summary>
+    internal static class PWVersion
+    {
+        public const string CVERSION = "6.0.0.26";
+        public const string CCOMPANY = "QuaneVel Consortium e.V.";
+        public const string CPRODUCT = "QuaneVel 5.0";
+        public const string CCOPYRIGHT = "Copyright © QuaneVel Consortium e.V.";
+    }
+}

@@ -1,0 +1,17 @@
+namespace BasicComponents.BasicDeviceModel.Presentation
+{
+    /// <summary>
+    /// The display format for a bool parameter
+    /// </summary>
+    public enum BooleanDisplayFormat
+    {
+        /// <summary>
+        /// Numbers (True=0x01, False=0x00) 
+        /// </summary>
+        Dec,
+        /// <summary>
+        /// Strings (True="On", False="Off")
+        /// </summary>
+        Text
+    }
+}
