@@ -33,7 +33,11 @@ namespace DradeNia.DDInterpreter
             /// <summary>
             /// Button "Retry" and "Cancel" is shown.
             /// </summary>
-            RetryCancel = 5
+            RetryCancel = 5,
+            // Other spellings of the members above.
+            Abort = AbortRetryIgnore,
+            OK = Ok,
+            OKCancel = OkCancel
         }
 
         /// <summary>
@@ -70,7 +74,10 @@ namespace DradeNia.DDInterpreter
             /// <summary>
             /// Button "No" has the focus by default.
             /// </summary>
-            No = 6
+            No = 6,
+            None = 7,
+            // Other spellings of the members above.
+            OK = Ok
         }
 
         /// <summary>
@@ -111,7 +118,9 @@ namespace DradeNia.DDInterpreter
             /// <summary>
             /// Button "No" was pressed.
             /// </summary>
-            No = 7
+            No = 7,
+            // Other spellings of the members above.
+            OK = Ok
         }
 
         /// <summary>
@@ -140,7 +149,14 @@ namespace DradeNia.DDInterpreter
             /// <summary>
             /// Stop mark is shown.
             /// </summary>
-            Stop = 4
+            Stop = 4,
+            YesNoCancel,
+            // Other spellings of the members above.
+            Confirmation = Question,
+            Error = Stop,
+            Info = Information,
+            Notification = Information,
+            Warning = Exclamation
         }
     
 }

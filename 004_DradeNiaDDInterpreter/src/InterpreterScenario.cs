@@ -18,6 +18,11 @@ namespace DradeNia.DDInterpreter
         /// <summary>
         /// The UI uses the DDInterpreter within the context of a PLC configuration tool.
         /// </summary>
-        NonFdt = 1
+        NonFdt = 1,
+        TestScenario = 2,
+        // Other spellings of the members above.
+        Com = Fdt,
+        FieldService = NonFdt,
+        MultiUserApplication = Fdt
     }
 }

@@ -32,6 +32,27 @@ namespace DradeNia.DDInterpreter
         /// <summary>
         /// Fatal, error, warning, info, trace logging level
         /// </summary>
-        Trace = Info | 0x00010000
+        Trace = Info | 0x00010000,
+        /// <summary>
+        /// Marks messages that carry communication data; combined with a level
+        /// </summary>
+        CommunicationData = 0x00100000,
+        // Other spellings of the members above.
+        Commands = Info,
+        Communication = CommunicationData,
+        Critical = Fatal,
+        Debug = Trace,
+        EXCEPTION = Error,
+        Exception = Error,
+        Information = Info,
+        InformationalMessage = Info,
+        Level12 = Error,
+        Message = Info,
+        Off = None,
+        Statistic = Info,
+        Verbose = Trace,
+        Warn = Warning,
+        XmlIn = CommunicationData,
+        XmlOut = CommunicationData
     }
 }

@@ -23,6 +23,9 @@ namespace DradeNia.DDInterpreter
         /// <summary>
         /// Specialist role allows full access
         /// </summary>
-        Specialist = 2
+        Specialist = 2,
+        // Other spellings of the members above.
+        Administrator = Specialist,
+        Supplier = Specialist
     }
 }

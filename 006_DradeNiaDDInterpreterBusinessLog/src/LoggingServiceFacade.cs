@@ -70,13 +70,13 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 			switch (level)
 			{
 				case LoggingLevel.Debug:
-					result = DradeNia.DDInterpreter.LoggingLevel.Debug;
+					result = DradeNia.DDInterpreter.LoggingLevel.Trace;
 					break;
 				case LoggingLevel.Info:
 					result = DradeNia.DDInterpreter.LoggingLevel.Info;
 					break;
 				case LoggingLevel.Warn:
-					result = DradeNia.DDInterpreter.LoggingLevel.Warn;
+					result = DradeNia.DDInterpreter.LoggingLevel.Warning;
 					break;
 				case LoggingLevel.Error:
 					result = DradeNia.DDInterpreter.LoggingLevel.Error;
@@ -85,7 +85,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 					result = DradeNia.DDInterpreter.LoggingLevel.Fatal;
 					break;
 				case LoggingLevel.Off:
-					result = DradeNia.DDInterpreter.LoggingLevel.Off;
+					result = DradeNia.DDInterpreter.LoggingLevel.None;
 					break;
 				default:
 					result = DradeNia.DDInterpreter.LoggingLevel.Info;

@@ -70,12 +70,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 		/// </summary>
 		private static DradeNia.DDInterpreter.MessageBoxButton AdaptMessageBoxButtons(MessageBoxButton buttons)
 		{
-			var result = DradeNia.DDInterpreter.MessageBoxButton.OK;
+			var result = DradeNia.DDInterpreter.MessageBoxButton.Ok;
 			switch (buttons)
 			{
-				case MessageBoxButton.Abort: result = DradeNia.DDInterpreter.MessageBoxButton.Abort; break;
-				case MessageBoxButton.OK: result = DradeNia.DDInterpreter.MessageBoxButton.OK; break;
-				case MessageBoxButton.OKCancel: result = DradeNia.DDInterpreter.MessageBoxButton.OKCancel; break;
+				case MessageBoxButton.Abort: result = DradeNia.DDInterpreter.MessageBoxButton.AbortRetryIgnore; break;
+				case MessageBoxButton.OK: result = DradeNia.DDInterpreter.MessageBoxButton.Ok; break;
+				case MessageBoxButton.OKCancel: result = DradeNia.DDInterpreter.MessageBoxButton.OkCancel; break;
 				case MessageBoxButton.RetryCancel: result = DradeNia.DDInterpreter.MessageBoxButton.RetryCancel; break;
 				case MessageBoxButton.YesNo: result = DradeNia.DDInterpreter.MessageBoxButton.YesNo; break;
 				case MessageBoxButton.YesNoCancel: result = DradeNia.DDInterpreter.MessageBoxButton.YesNoCancel; break;
@@ -95,7 +95,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 				case MessageBoxDefaultResult.Ignore: result = DradeNia.DDInterpreter.MessageBoxDefaultResult.Ignore; break;
 				case MessageBoxDefaultResult.No: result = DradeNia.DDInterpreter.MessageBoxDefaultResult.No; break;
 				case MessageBoxDefaultResult.None: result = DradeNia.DDInterpreter.MessageBoxDefaultResult.None; break;
-				case MessageBoxDefaultResult.OK: result = DradeNia.DDInterpreter.MessageBoxDefaultResult.OK; break;
+				case MessageBoxDefaultResult.OK: result = DradeNia.DDInterpreter.MessageBoxDefaultResult.Ok; break;
 				case MessageBoxDefaultResult.Retry: result = DradeNia.DDInterpreter.MessageBoxDefaultResult.Retry; break;
 				case MessageBoxDefaultResult.Yes: result = DradeNia.DDInterpreter.MessageBoxDefaultResult.Yes; break;
 			}
@@ -115,7 +115,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 				case DradeNia.DDInterpreter.MessageBoxResult.Ignore: messageBoxResult = MessageBoxResult.Ignore; break;
 				case DradeNia.DDInterpreter.MessageBoxResult.No: messageBoxResult = MessageBoxResult.No; break;
 				case DradeNia.DDInterpreter.MessageBoxResult.None: messageBoxResult = MessageBoxResult.None; break;
-				case DradeNia.DDInterpreter.MessageBoxResult.OK: messageBoxResult = MessageBoxResult.OK; break;
+				case DradeNia.DDInterpreter.MessageBoxResult.Ok: messageBoxResult = MessageBoxResult.OK; break;
 				case DradeNia.DDInterpreter.MessageBoxResult.Retry: messageBoxResult = MessageBoxResult.Retry; break;
 				case DradeNia.DDInterpreter.MessageBoxResult.Yes: messageBoxResult = MessageBoxResult.Yes; break;
 			}
@@ -130,11 +130,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 			var result = DradeNia.DDInterpreter.MessageBoxType.Question;
 			switch (type)
 			{
-				case MessageBoxType.Error: result = DradeNia.DDInterpreter.MessageBoxType.Error; break;
-				case MessageBoxType.Info: result = DradeNia.DDInterpreter.MessageBoxType.Info; break;
+				case MessageBoxType.Error: result = DradeNia.DDInterpreter.MessageBoxType.Stop; break;
+				case MessageBoxType.Info: result = DradeNia.DDInterpreter.MessageBoxType.Information; break;
 				case MessageBoxType.Question: result = DradeNia.DDInterpreter.MessageBoxType.Question; break;
-				case MessageBoxType.Warning: result = DradeNia.DDInterpreter.MessageBoxType.Warning; break;
-				case MessageBoxType.YesNoCancel: result = DradeNia.DDInterpreter.MessageBoxType.YesNoCancel; break;
+				case MessageBoxType.Warning: result = DradeNia.DDInterpreter.MessageBoxType.Exclamation; break;
+				case MessageBoxType.YesNoCancel: result = DradeNia.DDInterpreter.MessageBoxType.Question; break;
 			}
 			return result;
 		}

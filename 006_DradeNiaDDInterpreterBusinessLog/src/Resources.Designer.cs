@@ -9,7 +9,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class Resources {
+    internal class Resources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
@@ -51,7 +51,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Fatal programming error! Trying to change the user role.
         ///.
         /// </summary>
-        public static string CannotChangeUserRole {
+        internal static string CannotChangeUserRole {
             get {
                 return ResourceManager.GetString("CannotChangeUserRole", resourceCulture);
             }
@@ -61,7 +61,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Only DeviceProfile or DeviceVariant scope is supported.
         ///.
         /// </summary>
-        public static string CannotSwitchScope {
+        internal static string CannotSwitchScope {
             get {
                 return ResourceManager.GetString("CannotSwitchScope", resourceCulture);
             }
@@ -70,7 +70,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Interpreter infrastructure not initialized!.
         /// </summary>
-        public static string CommunicationManagerInterpreterInfrastructureUninitialized {
+        internal static string CommunicationManagerInterpreterInfrastructureUninitialized {
             get {
                 return ResourceManager.GetString("CommunicationManagerInterpreterInfrastructureUninitialized", resourceCulture);
             }
@@ -80,7 +80,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Inetrval supports only 1 = Interval 1 or 2 = Interval 2 values for Process Data Items.
         ///.
         /// </summary>
-        public static string CommunicationManagerInvalidIntervalForProcessDataItems {
+        internal static string CommunicationManagerInvalidIntervalForProcessDataItems {
             get {
                 return ResourceManager.GetString("CommunicationManagerInvalidIntervalForProcessDataItems", resourceCulture);
             }
@@ -90,7 +90,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Interval supports only 2 = In Operation or 4 = Parameterization values for Variables.
         ///.
         /// </summary>
-        public static string CommunicationManagerInvalidIntervalForVariables {
+        internal static string CommunicationManagerInvalidIntervalForVariables {
             get {
                 return ResourceManager.GetString("CommunicationManagerInvalidIntervalForVariables", resourceCulture);
             }
@@ -99,7 +99,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to DradeNiaMaster not initialized!.
         /// </summary>
-        public static string CommunicationManagerSessionInfrastructureUninitialized {
+        internal static string CommunicationManagerSessionInfrastructureUninitialized {
             get {
                 return ResourceManager.GetString("CommunicationManagerSessionInfrastructureUninitialized", resourceCulture);
             }
@@ -108,7 +108,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Session not initialized!.
         /// </summary>
-        public static string CommunicationManagerSessionUninitialized {
+        internal static string CommunicationManagerSessionUninitialized {
             get {
                 return ResourceManager.GetString("CommunicationManagerSessionUninitialized", resourceCulture);
             }
@@ -118,7 +118,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to BitLenghtParameterValue is not supported.
         ///.
         /// </summary>
-        public static string ConverterInvalidBitLengthParameterValue {
+        internal static string ConverterInvalidBitLengthParameterValue {
             get {
                 return ResourceManager.GetString("ConverterInvalidBitLengthParameterValue", resourceCulture);
             }
@@ -127,7 +127,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to InvalidDataType.
         /// </summary>
-        public static string ConverterInvalidDataType {
+        internal static string ConverterInvalidDataType {
             get {
                 return ResourceManager.GetString("ConverterInvalidDataType", resourceCulture);
             }
@@ -137,7 +137,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Data type and its string value are incompatible.
         ///.
         /// </summary>
-        public static string ConverterInvalidObjectsLengths {
+        internal static string ConverterInvalidObjectsLengths {
             get {
                 return ResourceManager.GetString("ConverterInvalidObjectsLengths", resourceCulture);
             }
@@ -147,7 +147,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Range does not match the bit length.
         ///.
         /// </summary>
-        public static string ConverterInvalidRangeToMatchBitLength {
+        internal static string ConverterInvalidRangeToMatchBitLength {
             get {
                 return ResourceManager.GetString("ConverterInvalidRangeToMatchBitLength", resourceCulture);
             }
@@ -156,7 +156,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Invalid string value, only characters between 0 and 9, a and f or A and F are allowed!.
         /// </summary>
-        public static string ConverterInvalidStringCharacters {
+        internal static string ConverterInvalidStringCharacters {
             get {
                 return ResourceManager.GetString("ConverterInvalidStringCharacters", resourceCulture);
             }
@@ -166,7 +166,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Exceed defined min string length.
         ///.
         /// </summary>
-        public static string ConverterInvalidStringLength {
+        internal static string ConverterInvalidStringLength {
             get {
                 return ResourceManager.GetString("ConverterInvalidStringLength", resourceCulture);
             }
@@ -175,7 +175,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to TimeSpan defined below 1984. Allowed time beginning 1.&quot;Jan 1984&quot;.
         /// </summary>
-        public static string ConverterInvalidTimeBelow1984Defined {
+        internal static string ConverterInvalidTimeBelow1984Defined {
             get {
                 return ResourceManager.GetString("ConverterInvalidTimeBelow1984Defined", resourceCulture);
             }
@@ -184,7 +184,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to UnsupportedDataType.
         /// </summary>
-        public static string ConverterUnknownDataType {
+        internal static string ConverterUnknownDataType {
             get {
                 return ResourceManager.GetString("ConverterUnknownDataType", resourceCulture);
             }
@@ -193,7 +193,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to day, days.
         /// </summary>
-        public static string DaysLimitExceeded {
+        internal static string DaysLimitExceeded {
             get {
                 return ResourceManager.GetString("DaysLimitExceeded", resourceCulture);
             }
@@ -203,7 +203,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Event structure not supported. Only single event supported.
         ///.
         /// </summary>
-        public static string EventStructureNotSupported {
+        internal static string EventStructureNotSupported {
             get {
                 return ResourceManager.GetString("EventStructureNotSupported", resourceCulture);
             }
@@ -212,7 +212,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to A value outside of the range defined by the variable&apos;s BitLength was passed..
         /// </summary>
-        public static string ExceptionInvalidBitLength {
+        internal static string ExceptionInvalidBitLength {
             get {
                 return ResourceManager.GetString("ExceptionInvalidBitLength", resourceCulture);
             }
@@ -221,7 +221,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to A value outside of the range defined by the variable&apos;s DecimalMinValue .. DecimalMaxValue was passed..
         /// </summary>
-        public static string ExceptionInvalidRange {
+        internal static string ExceptionInvalidRange {
             get {
                 return ResourceManager.GetString("ExceptionInvalidRange", resourceCulture);
             }
@@ -230,7 +230,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to The current communication task has an invalid reference. You cannot receive event messages inside the OperationalDataReceived event..
         /// </summary>
-        public static string ExceptionWrongCommunicationReference {
+        internal static string ExceptionWrongCommunicationReference {
             get {
                 return ResourceManager.GetString("ExceptionWrongCommunicationReference", resourceCulture);
             }
@@ -239,7 +239,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Hexstring must have full length to represent a byte.
         /// </summary>
-        public static string HexStringInvalid {
+        internal static string HexStringInvalid {
             get {
                 return ResourceManager.GetString("HexStringInvalid", resourceCulture);
             }
@@ -248,7 +248,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Instance not supported.
         /// </summary>
-        public static string InstanceNotSupported {
+        internal static string InstanceNotSupported {
             get {
                 return ResourceManager.GetString("InstanceNotSupported", resourceCulture);
             }
@@ -257,7 +257,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Mode not supported.
         /// </summary>
-        public static string ModeNotSupported {
+        internal static string ModeNotSupported {
             get {
                 return ResourceManager.GetString("ModeNotSupported", resourceCulture);
             }
@@ -266,7 +266,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to No response received from port.
         /// </summary>
-        public static string NoResponseReceived {
+        internal static string NoResponseReceived {
             get {
                 return ResourceManager.GetString("NoResponseReceived", resourceCulture);
             }
@@ -275,7 +275,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Not supported OperateType.
         /// </summary>
-        public static string NotSupportedOperateType {
+        internal static string NotSupportedOperateType {
             get {
                 return ResourceManager.GetString("NotSupportedOperateType", resourceCulture);
             }
@@ -284,7 +284,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Can not create device context. Not a valid Device Description provided!.
         /// </summary>
-        public static string NotValidDeviceDescription {
+        internal static string NotValidDeviceDescription {
             get {
                 return ResourceManager.GetString("NotValidDeviceDescription", resourceCulture);
             }
@@ -293,7 +293,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Pending port request discarded.
         /// </summary>
-        public static string PendingRequestDiscarded {
+        internal static string PendingRequestDiscarded {
             get {
                 return ResourceManager.GetString("PendingRequestDiscarded", resourceCulture);
             }
@@ -302,7 +302,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Discarding pending port request.
         /// </summary>
-        public static string PendingRequestDiscarding {
+        internal static string PendingRequestDiscarding {
             get {
                 return ResourceManager.GetString("PendingRequestDiscarding", resourceCulture);
             }
@@ -311,7 +311,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Table/Variable read finished..
         /// </summary>
-        public static string ReadFinished {
+        internal static string ReadFinished {
             get {
                 return ResourceManager.GetString("ReadFinished", resourceCulture);
             }
@@ -320,7 +320,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to ProcessData In read finished.
         /// </summary>
-        public static string ReadProcessDataInFinished {
+        internal static string ReadProcessDataInFinished {
             get {
                 return ResourceManager.GetString("ReadProcessDataInFinished", resourceCulture);
             }
@@ -329,7 +329,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to ProcessData Out read finished.
         /// </summary>
-        public static string ReadProcessDataOutFinished {
+        internal static string ReadProcessDataOutFinished {
             get {
                 return ResourceManager.GetString("ReadProcessDataOutFinished", resourceCulture);
             }
@@ -338,7 +338,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Request of &apos;{0}&apos; handled.
         /// </summary>
-        public static string RequestHandled {
+        internal static string RequestHandled {
             get {
                 return ResourceManager.GetString("RequestHandled", resourceCulture);
             }
@@ -347,7 +347,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Request of &apos;{0}&apos; handling.
         /// </summary>
-        public static string RequestHandling {
+        internal static string RequestHandling {
             get {
                 return ResourceManager.GetString("RequestHandling", resourceCulture);
             }
@@ -356,7 +356,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Finished delivering operational data.
         /// </summary>
-        public static string ResponseDelivered {
+        internal static string ResponseDelivered {
             get {
                 return ResourceManager.GetString("ResponseDelivered", resourceCulture);
             }
@@ -366,7 +366,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Delivering operational data.
         ///.
         /// </summary>
-        public static string ResponseDelivering {
+        internal static string ResponseDelivering {
             get {
                 return ResourceManager.GetString("ResponseDelivering", resourceCulture);
             }
@@ -375,7 +375,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Response of &apos;{0}&apos; handled successfully.
         /// </summary>
-        public static string ResponseHandled {
+        internal static string ResponseHandled {
             get {
                 return ResourceManager.GetString("ResponseHandled", resourceCulture);
             }
@@ -384,7 +384,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Response of &apos;{0}&apos; handling.
         /// </summary>
-        public static string ResponseHandling {
+        internal static string ResponseHandling {
             get {
                 return ResourceManager.GetString("ResponseHandling", resourceCulture);
             }
@@ -393,7 +393,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Responses moved.
         /// </summary>
-        public static string ResponsesMoved {
+        internal static string ResponsesMoved {
             get {
                 return ResourceManager.GetString("ResponsesMoved", resourceCulture);
             }
@@ -402,7 +402,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Moving responses;.
         /// </summary>
-        public static string ResponsesMoving {
+        internal static string ResponsesMoving {
             get {
                 return ResourceManager.GetString("ResponsesMoving", resourceCulture);
             }
@@ -411,7 +411,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Response with error received.
         /// </summary>
-        public static string ResponseWithErrorReceived {
+        internal static string ResponseWithErrorReceived {
             get {
                 return ResourceManager.GetString("ResponseWithErrorReceived", resourceCulture);
             }
@@ -420,7 +420,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Settings: IODD path: - Directory does not exist, path is &apos;{0}&apos;.
         /// </summary>
-        public static string SettingsDradeNiaDDPathDoesNotExist {
+        internal static string SettingsDradeNiaDDPathDoesNotExist {
             get {
                 return ResourceManager.GetString("SettingsDradeNiaDDPathDoesNotExist", resourceCulture);
             }
@@ -429,7 +429,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Settings: DradeNia schema path: - Directory does not exist, path is &apos;{0}&apos;.
         /// </summary>
-        public static string SettingsDradeNiaSchemaPathDoesNotExist {
+        internal static string SettingsDradeNiaSchemaPathDoesNotExist {
             get {
                 return ResourceManager.GetString("SettingsDradeNiaSchemaPathDoesNotExist", resourceCulture);
             }
@@ -438,7 +438,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Source not supported.
         /// </summary>
-        public static string SourceNotSupported {
+        internal static string SourceNotSupported {
             get {
                 return ResourceManager.GetString("SourceNotSupported", resourceCulture);
             }
@@ -447,7 +447,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to TaskController communica reference is not initialized!.
         /// </summary>
-        public static string TaskControllerCommunicationReferenceUninitialized {
+        internal static string TaskControllerCommunicationReferenceUninitialized {
             get {
                 return ResourceManager.GetString("TaskControllerCommunicationReferenceUninitialized", resourceCulture);
             }
@@ -456,7 +456,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to No TypeCollection object exists in this context!.
         /// </summary>
-        public static string TaskControllerTypeCollectionInitializationError {
+        internal static string TaskControllerTypeCollectionInitializationError {
             get {
                 return ResourceManager.GetString("TaskControllerTypeCollectionInitializationError", resourceCulture);
             }
@@ -465,7 +465,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to TaskController TypeCollection not initialized!.
         /// </summary>
-        public static string TaskControllerTypeCollectionUninitialized {
+        internal static string TaskControllerTypeCollectionUninitialized {
             get {
                 return ResourceManager.GetString("TaskControllerTypeCollectionUninitialized", resourceCulture);
             }
@@ -474,7 +474,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Transmitter already in use.
         /// </summary>
-        public static string TransmitterAlreadyInUse {
+        internal static string TransmitterAlreadyInUse {
             get {
                 return ResourceManager.GetString("TransmitterAlreadyInUse", resourceCulture);
             }
@@ -483,7 +483,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Transmitter read finished.
         /// </summary>
-        public static string TransmitterReadFinished {
+        internal static string TransmitterReadFinished {
             get {
                 return ResourceManager.GetString("TransmitterReadFinished", resourceCulture);
             }
@@ -492,7 +492,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Transmitter write finished.
         /// </summary>
-        public static string TransmitterWriteFinished {
+        internal static string TransmitterWriteFinished {
             get {
                 return ResourceManager.GetString("TransmitterWriteFinished", resourceCulture);
             }
@@ -502,7 +502,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to Type not supported.
         ///.
         /// </summary>
-        public static string TypeNotSupported {
+        internal static string TypeNotSupported {
             get {
                 return ResourceManager.GetString("TypeNotSupported", resourceCulture);
             }
@@ -511,7 +511,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Variable not available.
         /// </summary>
-        public static string VariableNotAvailable {
+        internal static string VariableNotAvailable {
             get {
                 return ResourceManager.GetString("VariableNotAvailable", resourceCulture);
             }
@@ -520,7 +520,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to Variable write finished..
         /// </summary>
-        public static string WriteFinished {
+        internal static string WriteFinished {
             get {
                 return ResourceManager.GetString("WriteFinished", resourceCulture);
             }
@@ -530,7 +530,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         ///   Looks up a localized string similar to ProcessData Out written successfully.
         ///.
         /// </summary>
-        public static string WriteProcessDataOutFinished {
+        internal static string WriteProcessDataOutFinished {
             get {
                 return ResourceManager.GetString("WriteProcessDataOutFinished", resourceCulture);
             }
@@ -539,7 +539,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic {
         /// <summary>
         ///   Looks up a localized string similar to SystemCommand write finished.
         /// </summary>
-        public static string WriteSystemCommandFinished {
+        internal static string WriteSystemCommandFinished {
             get {
                 return ResourceManager.GetString("WriteSystemCommandFinished", resourceCulture);
             }

@@ -104,7 +104,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic
             }
             catch (Exception e)
             {
-                _sessionInfrastructure.InterpreterInfrastructure.LoggingService.LogMessage(LoggingLevel.Critical, string.Empty, GetType().FullName, e.Message, string.Empty);
+                _sessionInfrastructure.InterpreterInfrastructure.LoggingService.LogMessage(LoggingLevel.Fatal, string.Empty, GetType().FullName, e.Message, string.Empty);
                 throw new SessionException(e.Message, e);
             }
         }
@@ -117,7 +117,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic
             }
             catch (Exception e)
             {
-                _sessionInfrastructure.InterpreterInfrastructure.LoggingService.LogMessage(LoggingLevel.Critical, string.Empty, GetType().FullName, e.Message, string.Empty);
+                _sessionInfrastructure.InterpreterInfrastructure.LoggingService.LogMessage(LoggingLevel.Fatal, string.Empty, GetType().FullName, e.Message, string.Empty);
                 throw new SessionException(e.Message, e);
             }
         }
@@ -168,7 +168,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic
             }
             catch (Exception e)
             {
-                _sessionInfrastructure.InterpreterInfrastructure.LoggingService.LogMessage(LoggingLevel.Critical, string.Empty, GetType().FullName, e.Message, string.Empty);
+                _sessionInfrastructure.InterpreterInfrastructure.LoggingService.LogMessage(LoggingLevel.Fatal, string.Empty, GetType().FullName, e.Message, string.Empty);
                 throw new SessionException(e.Message, e);
             }
         }
@@ -367,7 +367,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic
                     if (_sessionInfrastructure.Settings.AdditionalSettings.Contains("Session.IgnoreDDStamp"))
                     {
                         ILoggingService loggingService = _sessionInfrastructure.InterpreterInfrastructure.LoggingService;
-                        loggingService.LogMessage(LoggingLevel.Critical, loggingService.GetMetaInfo("S"), GetType().FullName, arg, string.Empty);
+                        loggingService.LogMessage(LoggingLevel.Fatal, loggingService.GetMetaInfo("S"), GetType().FullName, arg, string.Empty);
                     }
                     else
                     {

@@ -9,7 +9,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 		{
 			// Default language and role until a caller or Clone overwrites them.
 			this.LanguageCode = 1031u;
-			this.UserRole = UserRole.Administrator;
+			this.UserRole = UserRole.Specialist;
 		}
 
 		#region ISettings Member

@@ -8,11 +8,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 	/// Adapts the interpreter unit service to the base-service interface. Init must run before any
 	/// lookup and Terminate clears the target, so calls outside that window throw a null reference.
 	/// </summary>
-	class UnitServiceFacade : IUnitService
+	class UnitServiceFacade : BasicComponents.BaseServices.IUnitService
 	{
 		#region private data
 
-		private DradeNia.DDInterpreter.IUnitService _target;
+		private DradeNia.DDInterpreter.BusinessLogic.IUnitService _target;
 
 		#endregion
 
@@ -32,7 +32,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 
 		#region internal API
 
-		internal void Init(DradeNia.DDInterpreter.IUnitService target)
+		internal void Init(DradeNia.DDInterpreter.BusinessLogic.IUnitService target)
 		{
 			if (target == null)
 				throw new ArgumentNullException("target");

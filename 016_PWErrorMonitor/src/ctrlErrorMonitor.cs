@@ -566,6 +566,45 @@ namespace PWErrorMonitor
 			}
 		}
 
+		/// <summary>
+		/// Writes the rows as shown, one per line, the columns separated by tabs.
+		/// </summary>
+		private void SaveList(string file)
+		{
+			using (var writer = new System.IO.StreamWriter(file))
+			{
+				foreach (ListViewItem item in lsvData.Items)
+				{
+					string line = item.Text;
+					for (int i = 1; i < item.SubItems.Count; i++)
+					{
+						line += "\t" + item.SubItems[i].Text;
+					}
+					writer.WriteLine(line);
+				}
+			}
+		}
+
+		private void btSave_Click(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			try
+			{
+				PWDebug.TraceIn();
+				if (comdlgSave.ShowDialog(this) == DialogResult.OK)
+				{
+					SaveList(comdlgSave.FileName);
+				}
+				PWDebug.TraceOut();
+			}
+			catch (Exception ex)
+			{
+				ProjectData.SetProjectError(ex);
+				Exception e0 = ex;
+				PWDebug.ShowException(e0);
+				ProjectData.ClearProjectError();
+			}
+		}
+
 		private void btClear_Click(System.Object eventSender, System.EventArgs eventArgs)
 		{
 			try

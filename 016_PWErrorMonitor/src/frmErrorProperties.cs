@@ -531,6 +531,30 @@ namespace PWErrorMonitor
 			li = null;
 		}
 
+		/// <summary>
+		/// Moves the list's selection one row up or down and shows that row.
+		/// </summary>
+		private void MoveSelection(int step)
+		{
+			int index = m_LsvData.SelectedItems[0].Index + step;
+			if (index >= 0 && index < m_LsvData.Items.Count)
+			{
+				m_LsvData.SelectedItems.Clear();
+				m_LsvData.Items[index].Selected = true;
+				Fillform();
+			}
+		}
+
+		private void btPrev_Click(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			MoveSelection(-1);
+		}
+
+		private void btNext_Click(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			MoveSelection(1);
+		}
+
 		private void btClose_Click(System.Object eventSender, System.EventArgs eventArgs)
 		{
 			this.Close();

@@ -83,6 +83,10 @@ namespace SydaRio.FdtContainer.ExportXmlConverters
             // new Export Xml
             this._xmlNamespaceManager.AddNamespace("fc-1", "http://www.fdtgroup.org/2011/FDT/XMLSchema/FC/V1_1");
             this._xmlNamespaceManager.AddNamespace("fcd-1", "http://www.fdtgroup.org/2011/FDT/XMLSchema/FCD/V5_1");
+
+            // description documents and parameter lists of the device nodes
+            this._xmlNamespaceManager.AddNamespace("df", "http://www.fdtgroup.org/XMLSchema/DF/v1_0");
+            this._xmlNamespaceManager.AddNamespace("fgd", "http://www.fdtgroup.org/XMLSchema/FGD/v1_0");
         }
 
         private void convertNetworkNode()

@@ -105,6 +105,8 @@ namespace SOLRIREL.UpdateManager
             // The HTTP log target is taken from the registry value UpdateManagerHttpLog; it
             // defaults to an empty string when the value is absent.
             clsHttpHelper.SetLogWriter(clsRegistry.GetRegValue(m_SOLRIREL.UserInterface.SystemInformation.KeySettings, "", "", "UpdateManagerHttpLog", "").ToString());
+            // The update server address can be set the same way (value UpdateManagerServerAddress).
+            m_ServerAddress = clsRegistry.GetRegValue(m_SOLRIREL.UserInterface.SystemInformation.KeySettings, "", "", "UpdateManagerServerAddress", m_ServerAddress).ToString();
 
         }
         
@@ -753,6 +755,8 @@ namespace SOLRIREL.UpdateManager
                     try
                     {
                         server = clsDataFileBase.FactoryLoadFromServer<clsDataFileServer>(url, m_Certificate);
+                        // Cached under the name that ActionReadAvailableUpdates reads at start.
+                        server.Filename = "quanevel.pwupd";
                         // An empty FileVersion or a value of "1" is accepted. Any other value
                         // rejects the file, and the server is set to null so that neither the
                         // cache nor the active list is replaced.

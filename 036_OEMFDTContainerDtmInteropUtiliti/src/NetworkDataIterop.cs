@@ -169,15 +169,15 @@ namespace OEMFDTContainer.DtmInterop.Utilities
                 return false;
             }
 
-            if (t1.IsValueType)
+            if (t1.IsValueType || t1 == typeof(string))
             {
-                return v1==v2;
+                return v1.Equals(v2);
             }
 
             // Only public instance properties are compared, recursively through their own
             // properties. Fields and non-public state are ignored.
             var props = t1.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.GetProperty);
-            foreach (var p in props)
+            foreach (var p in props.Where(p => p.GetIndexParameters().Length == 0))
             {
                 var getter = p.GetGetMethod();
                 var x1 = getter.Invoke(v1, null);

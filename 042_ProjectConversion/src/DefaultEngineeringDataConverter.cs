@@ -89,9 +89,9 @@ internal sealed class DefaultEngineeringDataConverter : IEngineeringDataConverte
 
         OEMFDTContainer.Runtime.Persistence.Version400.TopologyNodeEngineeringData eng400;
 
-        // Functional channel nodes get a newly generated GUID as their node ID and keep the old ID
+        // Device nodes get a newly generated GUID as their node ID and keep the old ID
         // as channel ID and caption, so converting the same data twice gives different node IDs.
-        if (type400 == OEMFDTContainer.DtmRuntime.Data.TopologyNodeType.FunctionalChannel)
+        if (type400 == OEMFDTContainer.DtmRuntime.Data.TopologyNodeType.Device)
         {
             eng400 = new OEMFDTContainer.Runtime.Persistence.Version400.TopologyNodeEngineeringData(
                         GuidConverter.GuidToString(Guid.NewGuid()))
@@ -106,7 +106,7 @@ internal sealed class DefaultEngineeringDataConverter : IEngineeringDataConverte
         }
 
         eng400.Type = type400;
-        // Overwrites the caption set in the initializer above; for functional channels the old
+        // Overwrites the caption set in the initializer above; for device nodes the old
         // NodeId caption is replaced by the source caption, even if that is null.
         eng400.ChannelCaption = version310TopologyEng.ChannelCaption;
 
@@ -139,7 +139,7 @@ internal sealed class DefaultEngineeringDataConverter : IEngineeringDataConverte
         if (version310TopologyEng.SupportedProtocols != null)
         {
             eng400.SupportedProtocols = version310TopologyEng.SupportedProtocols.
-                                            Select(x => TopologyNodeTypeMapper.ToBusProtocol(x)).ToArray();
+                                            Select(x => TopologyNodeTypeMapper.GetBusProtocol(x)).ToArray();
         }
 
         return eng400.Serialize();

@@ -82,11 +82,11 @@ internal sealed class DtmEngineeringDataConverter : IEngineeringDataConverter
 
         var nodeType = TopologyNodeTypeMapper.ToDtmTopologyNodeType(inputData.Type);
 
-        // Read node has string id. As new algorithm uses guid, the original id is staored in the channel id.
+        // Device node has string id. As new algorithm uses guid, the original id is staored in the channel id.
         RE.TopologyNodeEngineeringData outputData;
-        // Read nodes get a freshly generated guid as node id, and their old string id is kept as
+        // Device nodes get a freshly generated guid as node id, and their old string id is kept as
         // channel id, so links that refer to the old id can still be resolved.
-        if (nodeType == OEMFDTContainer.DtmRuntime.Data.TopologyNodeType.Read)
+        if (nodeType == OEMFDTContainer.DtmRuntime.Data.TopologyNodeType.Device)
         {
             var newNodeId = GuidConverter.GuidToString(Guid.NewGuid());
             outputData = new RE.TopologyNodeEngineeringData(newNodeId)
@@ -101,8 +101,8 @@ internal sealed class DtmEngineeringDataConverter : IEngineeringDataConverter
         }
 
         outputData.Type = nodeType;
-        // This overwrites the caption set from the node id in the Read branch with the stored
-        // channel caption, so the Read branch keeps only its channel id.
+        // This overwrites the caption set from the node id in the Device branch with the stored
+        // channel caption, so the Device branch keeps only its channel id.
         outputData.ChannelCaption = inputData.ChannelCaption;
 
         // store each incoming channel id in an own channel
@@ -138,7 +138,7 @@ internal sealed class DtmEngineeringDataConverter : IEngineeringDataConverter
         {
             // Protocols are mapped one by one, so the output array has the same length and order
             // as the input.
-            outputData.SupportedProtocols = inputData.SupportedProtocols.Select(x => TopologyNodeTypeMapper.MapProtocol(x)).ToArray();
+            outputData.SupportedProtocols = inputData.SupportedProtocols.Select(x => TopologyNodeTypeMapper.GetBusProtocol(x)).ToArray();
         }
 
         return outputData.Serialize();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Fdt;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.BackwardCompatible;
 using OEMFDTContainer.Runtime.Exceptions;

@@ -160,7 +160,7 @@ internal sealed class FdtDbAdapterConverter : IDbAdapterConverter
             sourceProjectRecord = sourceDatabase.GetProjectRecord(sourceProjectID, userInformation, DataAccessModeEnum.ReadOnly, out users);
             try
             {
-                converter = new DbAdapterConverterFactory().CreateEngineeringDataConverter(frame, EngineeringDataVersions.RuntimeFrame);
+                converter = new DbAdapterConverterFactory().CreateEngineeringDataConverter(frame, EngineeringDataVersions.V2X);
                 // One unit per DTM and per topology node plus two; the worker adds one unit before
                 // copying project data, so progress stays below 100 until the final report.
                 // Example: 5 DTMs and 3 nodes give a total of 10, and progress reaches 90 after

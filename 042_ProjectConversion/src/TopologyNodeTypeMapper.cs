@@ -1,4 +1,6 @@
 using System;
+using Fdt;
+using Fdt.Dtm;
 using OEMFDTContainer.DtmRuntime.Data;
 using Version2x = OEMFDTContainer.Runtime.Persistence.Version2x;
 using Version300 = OEMFDTContainer.Runtime.Persistence.Version300;
@@ -19,9 +21,9 @@ internal static class TopologyNodeTypeMapper
     {
         switch (dataType)
         {
-            case Version2x.TopologyNodeType.Device:
+            case Version2x.TopologyNodeType.DTMNode:
                 return TopologyNodeType.Device;
-            case Version2x.TopologyNodeType.Channel:
+            case Version2x.TopologyNodeType.CommChannelNode:
                 return TopologyNodeType.Channel;
             default:
                 throw new ArgumentOutOfRangeException(nameof(dataType), dataType, null);
@@ -32,9 +34,9 @@ internal static class TopologyNodeTypeMapper
     {
         switch (dataType)
         {
-            case Version300.TopologyNodeType.Device:
+            case Version300.TopologyNodeType.DTMNode:
                 return TopologyNodeType.Device;
-            case Version300.TopologyNodeType.Channel:
+            case Version300.TopologyNodeType.CommChannelNode:
                 return TopologyNodeType.Channel;
             default:
                 throw new ArgumentOutOfRangeException(nameof(dataType), dataType, null);
@@ -69,5 +71,27 @@ internal static class TopologyNodeTypeMapper
             default:
                 throw new ArgumentOutOfRangeException(nameof(dataType), dataType, null);
         }
+    }
+
+    /// <summary>
+    /// Checks that a stored DTM type is one the runtime knows; the type-info factories take it as
+    /// it is.
+    /// </summary>
+    public static DtmCategory ConvertDtmType(DtmCategory dtmType)
+    {
+        if (!Enum.IsDefined(typeof(DtmCategory), dtmType))
+        {
+            throw new ArgumentOutOfRangeException(nameof(dtmType), dtmType, null);
+        }
+
+        return dtmType;
+    }
+
+    /// <summary>
+    /// The protocol of a stored bus category; the category's role is not kept.
+    /// </summary>
+    public static BusProtocol GetBusProtocol(BusCategory busCategory)
+    {
+        return new BusProtocol(busCategory.ProtocolId, busCategory.ProtocolName);
     }
 }

@@ -131,7 +131,7 @@ internal sealed class TypeInfoProviderFactory
         var provider = (ITypeInfoProviderFdt1)((IRuntimeFrameFdt1)_runtimeFrame).RuntimeFactoryFdt1.CreateTypeInfoProvider(TopologyNodeTypeMapper.ConvertDtmType(version300TypeInfoProvider.DtmType), 
                                                                                                       version300TypeInfoProvider.DtmProgId, 
                                                                                                       version300TypeInfoProvider.XmlDeviceTypeInfo,
-                                                                                                      FDTVersion.FdtVersion2);
+                                                                                                      version300TypeInfoProvider.SupportedFdtVersion);
 
         // Return converted data
         return provider;
@@ -147,5 +147,21 @@ internal sealed class TypeInfoProviderFactory
 
         // Return converted data
         return provider;
+    }
+
+    /// <summary>
+    /// The live type information for a 3.1.x stored provider.
+    /// </summary>
+    public ITypeInfoProvider GetVersion32DeviceTypeInfoFromVersion31x(V310.TypeInfoProvider version31XTypeInfoProvider)
+    {
+        return ConvertTypeInfoProvider(version31XTypeInfoProvider);
+    }
+
+    /// <summary>
+    /// The live type information for a 3.2.0 stored provider.
+    /// </summary>
+    public ITypeInfoProvider CreateTypeInfoProvider(V320.TypeInfoProvider version320TypeInfoProvider)
+    {
+        return ConvertTypeInfoProvider(version320TypeInfoProvider);
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.Globalization;
@@ -201,12 +203,12 @@ internal static partial class StringDecoder
                     int mixed = key;
                     StateMachines.XorChainSequence sequence = new StateMachines.XorChainSequence(i + -1888523071 ^ j);
                     sequence.seed = mixed;
-                    IDescriptor<int> enumerator = ((IDescriptorProvider<int>)sequence).GetDescriptor();
+                    IEnumerator<int> enumerator = ((IEnumerable<int>)sequence).GetEnumerator();
                     try
                     {
                         while (enumerator.MoveNext())
                         {
-                            int value = enumerator.GetCurrent();
+                            int value = enumerator.Current;
                             mixed ^= value - step;
                             step -= 3 + mixed >> 8;
                         }
@@ -215,7 +217,7 @@ internal static partial class StringDecoder
                     {
                         if (enumerator != null)
                         {
-                            enumerator.Release();
+                            enumerator.Dispose();
                         }
                     }
                     int product = (1888528364 - i - j) * mixed % (-1860781394 + i + j);
@@ -843,7 +845,7 @@ internal abstract class WhiteListTypeBinderBase : TypeBinderBase
 }
 internal static class StateMachines
 {
-    private sealed class DoublingSequence : IDescriptorProvider<int>, IDescriptor<int>, IDescriptor2, IRefreshable, IDescriptorProvider2
+    private sealed class DoublingSequence : IEnumerable<int>, IEnumerator<int>, IEnumerator, IDisposable, IEnumerable
     {
         [DebuggerHidden]
         public DoublingSequence(int initialState)
@@ -853,7 +855,7 @@ internal static class StateMachines
         }
         
         [DebuggerHidden]
-        IDescriptor<int> IDescriptorProvider<int>.GetDescriptor()
+        IEnumerator<int> IEnumerable<int>.GetEnumerator()
         {
             StateMachines.DoublingSequence result;
             if (((Thread.CurrentThread.ManagedThreadId == this.threadId)) && this.state == -2)
@@ -869,12 +871,12 @@ internal static class StateMachines
         }
         
         [DebuggerHidden]
-        IDescriptor2 IDescriptorProvider2.GetDescriptor()
+        IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((IDescriptorProvider<int>)this).GetDescriptor();
+            return ((IEnumerable<int>)this).GetEnumerator();
         }
         
-        bool IDescriptor2.MoveNext()
+        bool IEnumerator.MoveNext()
         {
             switch (this.state)
             {
@@ -899,25 +901,25 @@ internal static class StateMachines
         }
         
         [DebuggerHidden]
-        int IDescriptor<int>.GetCurrent()
+        int IEnumerator<int>.Current
         {
-            return this.current;
+            get { return this.current; }
         }
         
         [DebuggerHidden]
-        void IDescriptor2.Reset()
+        void IEnumerator.Reset()
         {
             throw new NotSupportedException();
         }
         
-        void IRefreshable.Release()
+        void IDisposable.Dispose()
         {
         }
         
         [DebuggerHidden]
-        object IDescriptor2.GetCurrent()
+        object IEnumerator.Current
         {
-            return this.current;
+            get { return this.current; }
         }
         
         private int current;
@@ -929,7 +931,7 @@ internal static class StateMachines
         public int value;
     }
 
-    internal sealed class XorChainSequence : IDescriptorProvider<int>, IDescriptor<int>, IDescriptor2, IRefreshable, IDescriptorProvider2
+    internal sealed class XorChainSequence : IEnumerable<int>, IEnumerator<int>, IEnumerator, IDisposable, IEnumerable
     {
         [DebuggerHidden]
         public XorChainSequence(int initialState)
@@ -939,7 +941,7 @@ internal static class StateMachines
         }
         
         [DebuggerHidden]
-        IDescriptor<int> IDescriptorProvider<int>.GetDescriptor()
+        IEnumerator<int> IEnumerable<int>.GetEnumerator()
         {
             StateMachines.XorChainSequence result;
             if (((Thread.CurrentThread.ManagedThreadId == this.threadId)) && this.state == -2)
@@ -956,12 +958,12 @@ internal static class StateMachines
         }
         
         [DebuggerHidden]
-        IDescriptor2 IDescriptorProvider2.GetDescriptor()
+        IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((IDescriptorProvider<int>)this).GetDescriptor();
+            return ((IEnumerable<int>)this).GetEnumerator();
         }
         
-        bool IDescriptor2.MoveNext()
+        bool IEnumerator.MoveNext()
         {
             bool completed = false;
             try
@@ -973,14 +975,14 @@ internal static class StateMachines
                         this.remaining = 7;
                         StateMachines.FibonacciSequence source = new StateMachines.FibonacciSequence(-2);
                         source.start = this.input;
-                        this.inner = ((IDescriptorProvider<int>)source).GetDescriptor();
+                        this.inner = ((IEnumerable<int>)source).GetEnumerator();
                         this.state = 1;
                         break;
                     case 2:
                         this.state = 1;
                         if (((this.remaining == 0)))
                         {
-                            ((IRefreshable)this).Release();
+                            ((IDisposable)this).Dispose();
                             completed = true;
                             return false;
                         }
@@ -991,7 +993,7 @@ internal static class StateMachines
                 }
                 if (this.inner.MoveNext())
                 {
-                    this.item = this.inner.GetCurrent();
+                    this.item = this.inner.Current;
                     this.mixed = this.item ^ this.input;
                     if ((this.mixed & 3) == 0)
                     {
@@ -1015,24 +1017,24 @@ internal static class StateMachines
             {
                 if (!completed)
                 {
-                    ((IRefreshable)this).Release();
+                    ((IDisposable)this).Dispose();
                 }
             }
         }
         
         [DebuggerHidden]
-        int IDescriptor<int>.GetCurrent()
+        int IEnumerator<int>.Current
         {
-            return this.current;
+            get { return this.current; }
         }
         
         [DebuggerHidden]
-        void IDescriptor2.Reset()
+        void IEnumerator.Reset()
         {
             throw new NotSupportedException();
         }
 
-        void IRefreshable.Release()
+        void IDisposable.Dispose()
         {
             switch (this.state)
             {
@@ -1050,9 +1052,9 @@ internal static class StateMachines
         }
         
         [DebuggerHidden]
-        object IDescriptor2.GetCurrent()
+        object IEnumerator.Current
         {
-            return this.current;
+            get { return this.current; }
         }
 
         private void FinishInner()
@@ -1060,7 +1062,7 @@ internal static class StateMachines
             this.state = -1;
             if (((this.inner != null)))
             {
-                this.inner.Release();
+                this.inner.Dispose();
             }
         }
         
@@ -1080,10 +1082,10 @@ internal static class StateMachines
         
         public int mixed;
         
-        public IDescriptor<int> inner;
+        public IEnumerator<int> inner;
     }
 
-    internal sealed class FibonacciSequence : IDescriptorProvider<int>, IDescriptor<int>, IDescriptor2, IRefreshable, IDescriptorProvider2
+    internal sealed class FibonacciSequence : IEnumerable<int>, IEnumerator<int>, IEnumerator, IDisposable, IEnumerable
     {
         [DebuggerHidden]
         public FibonacciSequence(int initialState)
@@ -1093,7 +1095,7 @@ internal static class StateMachines
         }
         
         [DebuggerHidden]
-        IDescriptor<int> IDescriptorProvider<int>.GetDescriptor()
+        IEnumerator<int> IEnumerable<int>.GetEnumerator()
         {
             StateMachines.FibonacciSequence result;
             if (((Thread.CurrentThread.ManagedThreadId == this.threadId)) && this.state == -2)
@@ -1110,12 +1112,12 @@ internal static class StateMachines
         }
         
         [DebuggerHidden]
-        IDescriptor2 IDescriptorProvider2.GetDescriptor()
+        IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((IDescriptorProvider<int>)this).GetDescriptor();
+            return ((IEnumerable<int>)this).GetEnumerator();
         }
         
-        bool IDescriptor2.MoveNext()
+        bool IEnumerator.MoveNext()
         {
             bool completed = false;
             try
@@ -1127,7 +1129,7 @@ internal static class StateMachines
                         this.previous = 0;
                         this.next = 1;
                         StateMachines.DoublingSequence source = new StateMachines.DoublingSequence(-2);
-                        this.inner = ((IDescriptorProvider<int>)source).GetDescriptor();
+                        this.inner = ((IEnumerable<int>)source).GetEnumerator();
                         this.state = 1;
                         break;
                     case 2:
@@ -1135,7 +1137,7 @@ internal static class StateMachines
                         this.count = this.count - 1;
                         if (((this.count == 0)))
                         {
-                            ((IRefreshable)this).Release();
+                            ((IDisposable)this).Dispose();
                             completed = true;
                             return false;
                         }
@@ -1149,7 +1151,7 @@ internal static class StateMachines
                 }
                 if (this.inner.MoveNext())
                 {
-                    this.item = this.inner.GetCurrent();
+                    this.item = this.inner.Current;
                     this.current = this.next;
                     this.state = 2;
                     completed = true;
@@ -1163,24 +1165,24 @@ internal static class StateMachines
             {
                 if (!completed)
                 {
-                    ((IRefreshable)this).Release();
+                    ((IDisposable)this).Dispose();
                 }
             }
         }
         
         [DebuggerHidden]
-        int IDescriptor<int>.GetCurrent()
+        int IEnumerator<int>.Current
         {
-            return this.current;
+            get { return this.current; }
         }
         
         [DebuggerHidden]
-        void IDescriptor2.Reset()
+        void IEnumerator.Reset()
         {
             throw new NotSupportedException();
         }
 
-        void IRefreshable.Release()
+        void IDisposable.Dispose()
         {
             switch (this.state)
             {
@@ -1198,9 +1200,9 @@ internal static class StateMachines
         }
         
         [DebuggerHidden]
-        object IDescriptor2.GetCurrent()
+        object IEnumerator.Current
         {
-            return this.current;
+            get { return this.current; }
         }
 
         private void FinishInner()
@@ -1208,7 +1210,7 @@ internal static class StateMachines
             this.state = -1;
             if (((this.inner != null)))
             {
-                this.inner.Release();
+                this.inner.Dispose();
             }
         }
         
@@ -1230,6 +1232,6 @@ internal static class StateMachines
         
         public int temp;
         
-        public IDescriptor<int> inner;
+        public IEnumerator<int> inner;
     }
 }

@@ -8,7 +8,7 @@ using Fdt.Dtm;
 using Fdt.Dtm.Network;
 using OEMFDTContainer.Runtime.Exceptions;
 using OEMFDTContainer.Runtime.Persistence.Version300.TypeInfoProviders;
-using FDTVersion = Fdt.Dtm.FDTVersion;
+using FDTVersion = OEMFDTContainer.Runtime.FDTVersion;
 using OEMFDTContainer.Runtime.Persistence.Version300.TypeBinders;
 
 namespace OEMFDTContainer.Runtime.Persistence.Version300

@@ -10,19 +10,6 @@ using OEMFDTContainer.Runtime.Exceptions;
 
 namespace OEMFDTContainer.Runtime.Persistence.Version300
 {
-    #region Enumeration
-
-    /// <summary>
-    ///   The topology nodes types.
-    /// </summary>
-    public enum TopologyNodeType
-    {
-        CommChannelNode,
-        DTMNode
-    }
-
-    #endregion
-
     /// <summary>
     ///   Engineering data for topology nodes: DtmNodes and CommChannelNodes
     /// </summary>

@@ -1,5 +1,6 @@
 namespace OEMFDTContainer.Runtime.Persistence.Version400
 {
+    using Fdt;
     using Fdt.Dtm;
     using Fdt.Dtm.Network;
     using OEMFDTContainer.DtmRuntime;

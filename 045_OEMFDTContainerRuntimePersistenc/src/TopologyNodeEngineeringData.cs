@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using Fdt;
 using OEMFDTContainer.DtmRuntime.Data;
-using OEMFDTContainer.DtmRuntime.Hosting;
+using OEMFDTContainer.Runtime.Persistence.Utilities;
 
 namespace OEMFDTContainer.Runtime.Persistence.Version400
 {

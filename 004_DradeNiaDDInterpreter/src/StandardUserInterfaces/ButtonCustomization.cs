@@ -36,6 +36,17 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
         /// Button commands are not blocked if internal execution is in progress. Status updates
         /// are assigned to the button.
         /// </remarks>
-        ButtonVisibleUnlocked
+        ButtonVisibleUnlocked,
+        // Other spellings of the members above.
+        AllwaysVisibleButDisabled = ButtonVisibleDisabledLocked,
+        AllwaysVisibleEnabledOnlyForStandaloneDevice = ButtonVisibleEnabledLocked,
+        AlwaysInvisible = ButtonInvisible,
+        AlwaysVisibleAlwaysEnabled = ButtonVisibleUnlocked,
+        ButtonDisabled = ButtonVisibleDisabledLocked,
+        ButtonEnabled = ButtonVisibleEnabledLocked,
+        ButtonEnabledByStatus = ButtonVisibleUnlocked,
+        Hidden = ButtonInvisible,
+        NoButton = ButtonInvisible,
+        Shown = ButtonVisibleUnlocked
     }
 }

@@ -22,6 +22,11 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
         /// <summary>
         /// The status is invisible but does offer updates.
         /// </summary>
-        StatusInvisible
+        StatusInvisible,
+        // Other spellings of the members above.
+        Disabled = StatusInvisible,
+        Enabled = StatusVisibleEnabled,
+        EnabledButNotVisible = StatusVisibleDisabled,
+        Hidden = StatusInvisible
     }
 }

@@ -6,7 +6,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 	using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 	using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
 	using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
-	using DradeNia.DDInterpreter.Constants;
+	using static DradeNia.DDInterpreter.Constants;
 
 	/// <summary>
 	/// Implementation of the communication manager for one device.
@@ -221,7 +221,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 					return ((IEventMonitorService)this._eventMonitorController).EventsState;
 				}
 
-				return EventsState.Init;
+				return EventsState.NoStateAvailable;
 			}
 		}
 
@@ -237,11 +237,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 		{
 			switch (dataSynchronizationType)
 			{
-				case DataSynchronizationType.DeviceToVariable:
+				case DataSynchronizationType.VariableRead:
 					return this._taskCoordinator.IsTaskActive(TaskType.ReadSynchronizationForVariables);
-				case DataSynchronizationType.VariableToDevice:
+				case DataSynchronizationType.Write:
 					return this._taskCoordinator.IsTaskActive(TaskType.WriteSynchronization);
-				case DataSynchronizationType.DeviceToProcessDataItem:
+				case DataSynchronizationType.ProcessDataRead:
 					return this._taskCoordinator.IsTaskActive(TaskType.ReadSynchronizationForProcessDataItems);
 				default:
 					throw new ArgumentOutOfRangeException("dataSynchronizationType");
@@ -294,7 +294,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 		{
 			// Initial online tasks are requested only for ConnectionEstablished; other state
 			// changes just pass on the event.
-			if (this._connectionController.ManagedConnection.ConnectionState == ConnectionState.ConnectionEstablished)
+			if (this._connectionController.ManagedConnection.ConnectionState == ConnectionState.Connected)
 			{
 				this._initiateInitialOnlineTasksRequired = true;
 			}

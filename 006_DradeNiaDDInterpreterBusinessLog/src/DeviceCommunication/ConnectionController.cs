@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using BasicComponents.BasicDeviceModel.Communication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
-using DradeNia.DDInterpreter.BusinessLogic.ParameterServerTransaction;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 {
@@ -65,7 +64,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
                     _managedConnection.SynchronousCommunicationProvider = new SynchronousCommunicationProvider(_communicationService, _loggingService,
                         _languageService, _settings);
-                    _managedConnection.ConnectionState = ConnectionState.Presence;
+                    _managedConnection.ConnectionState = ConnectionState.Standby;
                     // The handler is attached after the provider is stored, and
                     // TerminateCommunication detaches it before dropping the provider. This stops
                     // aborts from a discarded provider from reaching this controller.
@@ -172,7 +171,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                         terminatableCommunicationProvider.Terminate();
                     }
 
-                    _managedConnection.ConnectionState = ConnectionState.Offline;
+                    _managedConnection.ConnectionState = ConnectionState.Disconnected;
                     _managedConnection.SynchronousCommunicationProvider = null;
                     break;
 
@@ -252,7 +251,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
             _reconnectInterval = reconnectInterval * 1000;
 
             _managedConnection = new ManagedConnection(_loggingService, _languageService);
-            _managedConnection.Initialize(ConnectionState.Offline);
+            _managedConnection.Initialize(ConnectionState.Disconnected);
         }
 
         /// <summary>
@@ -262,7 +261,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
         /// </summary>
         internal void Terminate()
         {
-            _managedConnection.ConnectionState = ConnectionState.Offline;
+            _managedConnection.ConnectionState = ConnectionState.Disconnected;
             _managedConnection.SynchronousCommunicationProvider = null;
             _managedConnection.Terminate();
             _managedConnection = null;
@@ -284,7 +283,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
             {
                 switch (abortReason)
                 {
-                    case AbortReason.ConnectionLost:
+                    case AbortReason.AbortResponseFromCommunicationProvider:
                         break;
 
                     case AbortReason.ExceptionInTransactionResponse:
@@ -310,7 +309,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
             }
             finally
             {
-                _managedConnection.ConnectionState = ConnectionState.Aborting;
+                _managedConnection.ConnectionState = ConnectionState.Disconnecting;
                 _managedConnection.CommunicationReference = Guid.Empty;
             }
         }
@@ -330,8 +329,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 var exceptionMessage = string.Format(_languageService.GetText(_typeName + errorTextId), error, additionalCode);
                 var formTitle = _languageService.GetText(_typeName + ".CommunicationError");
 
-                _loggingService.LogMessage(LoggingLevel.Level12, string.Empty, _typeName, exceptionMessage, string.Empty);
-                _messageService.ShowMessageBox(MessageBoxType.Error, formTitle, exceptionMessage);
+                _loggingService.LogMessage(LoggingLevel.Error, string.Empty, _typeName, exceptionMessage, string.Empty);
+                _messageService.ShowMessageBox(MessageBoxType.Stop, formTitle, exceptionMessage);
 
                 return true;
             }
@@ -354,7 +353,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 }
                 catch (CommunicationException)
                 {
-                    _managedConnection.ConnectionState = ConnectionState.Aborting;
+                    _managedConnection.ConnectionState = ConnectionState.Disconnecting;
                     _managedConnection.CommunicationReference = Guid.Empty;
                     return;
                 }
@@ -384,23 +383,23 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
         /// </summary>
         private void ControllerTaskThreadWorker(ReconnectScheduler reconnectScheduler)
         {
-            if (_loggingService.IsLoggerEnabled(LoggingLevel.Debug, _typeName))
+            if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, _typeName))
             {
                 var messageTmpl = string.Format("Worker is started.");
-                _loggingService.LogMessage(LoggingLevel.Debug, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
+                _loggingService.LogMessage(LoggingLevel.Trace, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
             }
 
             var endFlag = true;
             while (endFlag)
             {
                 if (_currentControllerState == ControllerState.CommunicationInitialized &&
-                    ManagedConnection.ConnectionState != ConnectionState.Ready &&
+                    ManagedConnection.ConnectionState != ConnectionState.Connected &&
                     reconnectScheduler.TryToConnect)
                 {
-                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Debug, _typeName))
+                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, _typeName))
                     {
                         var messageTmpl = string.Format("Worker tries to connect.");
-                        _loggingService.LogMessage(LoggingLevel.Debug, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
+                        _loggingService.LogMessage(LoggingLevel.Trace, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
                     }
 
                     try
@@ -414,7 +413,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
                         PerformConnect();
 
-                        if (ManagedConnection.ConnectionState != ConnectionState.Ready)
+                        if (ManagedConnection.ConnectionState != ConnectionState.Connected)
                         {
                             reconnectScheduler.StartReconnectDelay();
                         }
@@ -438,13 +437,13 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 {
                     try
                     {
-                        if (_loggingService.IsLoggerEnabled(LoggingLevel.Debug, _typeName))
+                        if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, _typeName))
                         {
                             var messageTmpl = string.Format("Worker handles prepare to terminate communication request.");
-                            _loggingService.LogMessage(LoggingLevel.Debug, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
+                            _loggingService.LogMessage(LoggingLevel.Trace, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
                         }
 
-                        if (ManagedConnection.ConnectionState == ConnectionState.Ready)
+                        if (ManagedConnection.ConnectionState == ConnectionState.Connected)
                         {
                             PerformDisconnect();
                         }
@@ -457,10 +456,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                     {
                         _taskCoordinator.ResetActiveTask(TaskType.Disconnect);
 
-                        if (_loggingService.IsLoggerEnabled(LoggingLevel.Debug, _typeName))
+                        if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, _typeName))
                         {
                             var messageTmpl = string.Format("Worker indicates that communication is prepared to terminate.");
-                            _loggingService.LogMessage(LoggingLevel.Debug, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
+                            _loggingService.LogMessage(LoggingLevel.Trace, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
                         }
 
                         // These steps sit in finally, so a failed disconnect still reports the
@@ -484,10 +483,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 }
             }
 
-            if (_loggingService.IsLoggerEnabled(LoggingLevel.Debug, _typeName))
+            if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, _typeName))
             {
                 var messageTmpl = string.Format("Worker is finished.");
-                _loggingService.LogMessage(LoggingLevel.Debug, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
+                _loggingService.LogMessage(LoggingLevel.Trace, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
             }
         }
 
@@ -507,18 +506,18 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 }
                 catch (CommunicationException)
                 {
-                    _managedConnection.ConnectionState = ConnectionState.Aborting;
+                    _managedConnection.ConnectionState = ConnectionState.Disconnecting;
                     _managedConnection.CommunicationReference = Guid.Empty;
 
                     var exceptionMessage = _languageService.GetText(_typeName + ".CommunicationManagerCommunicationTerminationFailure");
 
-                    _loggingService.LogMessage(LoggingLevel.Level12, _loggingService.GetMetaInfo("S"), _typeName, exceptionMessage, string.Empty);
+                    _loggingService.LogMessage(LoggingLevel.Error, _loggingService.GetMetaInfo("S"), _typeName, exceptionMessage, string.Empty);
                     return;
                 }
 
                 CheckDradeNiaSpecificCommunicationError(response, ".CommunicationErrorDradeNiaDisconnect");
 
-                _managedConnection.ConnectionState = ConnectionState.Presence;
+                _managedConnection.ConnectionState = ConnectionState.Standby;
                 _managedConnection.CommunicationReference = Guid.Empty;
             }
             finally
@@ -551,7 +550,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
             {
                 if (_deviceIdentityVerifier.VerifyDeviceIdentity(ManagedConnection))
                 {
-                    _managedConnection.ConnectionState = ConnectionState.Ready;
+                    _managedConnection.ConnectionState = ConnectionState.Connected;
                 }
                 else
                 {
@@ -583,10 +582,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 }
                 else
                 {
-                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Debug, _typeName))
+                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, _typeName))
                     {
                         var messageTmpl = string.Format("Waiting for WriteSynchronization or canceled UpLoad/Download task to finish.");
-                        _loggingService.LogMessage(LoggingLevel.Debug, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
+                        _loggingService.LogMessage(LoggingLevel.Trace, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
                     }
 
                     // Sleep a little bit
@@ -718,10 +717,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                     if (_heartbeatCounter >= (1000 * 5) / CycleTime)
                     {
                         _heartbeatCounter = 0;
-                        if (_loggingService.IsLoggerEnabled(LoggingLevel.Debug, _typeName))
+                        if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, _typeName))
                         {
                             var messageTmpl = string.Format("Heartbeat...");
-                            _loggingService.LogMessage(LoggingLevel.Debug, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
+                            _loggingService.LogMessage(LoggingLevel.Trace, _loggingService.GetMetaInfo("S"), _typeName, messageTmpl, string.Empty);
                         }
                     }
 

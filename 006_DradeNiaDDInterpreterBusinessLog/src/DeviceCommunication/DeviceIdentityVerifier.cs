@@ -77,9 +77,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 throw new ArgumentNullException("managedConnection");
             }
 
-            if (_loggingService.IsLoggerEnabled(LoggingLevel.Verbose, GetType().FullName))
+            if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, GetType().FullName))
             {
-                _loggingService.LogMessage(LoggingLevel.Verbose, string.Empty, GetType().FullName, "Verifying device identity.", string.Empty);
+                _loggingService.LogMessage(LoggingLevel.Trace, string.Empty, GetType().FullName, "Verifying device identity.", string.Empty);
             }
 
             // Set communication parameters
@@ -174,7 +174,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                     {
                         string message = string.Format(_languageService.GetText(GetType().FullName + ".DeviceIdentityMismatch"), vendorId.Value, deviceId.Value, _deviceIdentity.VendorId, _deviceIdentity.DeviceId);
                         _loggingService.LogMessage(LoggingLevel.Error, string.Empty, GetType().FullName, message, string.Empty);
-                        _messageService.ShowMessageBox(MessageBoxType.Warning, _languageService.GetText(GetType().FullName + ".DeviceIdentityError"), message);
+                        _messageService.ShowMessageBox(MessageBoxType.Exclamation, _languageService.GetText(GetType().FullName + ".DeviceIdentityError"), message);
                     }
                 }
 
@@ -187,7 +187,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 // Only transmitter errors are caught; any other exception from the read passes to
                 // the caller.
                 string message = string.Format(_languageService.GetText(GetType().FullName + ".DeviceIdentityCommunicationError"));
-                _messageService.ShowMessageBox(MessageBoxType.Warning, _languageService.GetText(GetType().FullName + ".CommunicationNotPossible"), message);
+                _messageService.ShowMessageBox(MessageBoxType.Exclamation, _languageService.GetText(GetType().FullName + ".CommunicationNotPossible"), message);
 
                 // A communication error counts as failed verification, not as a mismatch.
                 return false;

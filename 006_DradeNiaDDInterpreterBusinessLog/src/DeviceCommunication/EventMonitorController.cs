@@ -203,7 +203,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 			// A failure while creating the writer, such as a bad path or missing access, happens
 			// outside the try block and reaches the caller. Only failures while writing show the
 			// error message box.
-			using (var xmlTextWriter = new XmlTextWriter(filePath, Encoding.UTF8))
+			using (var xmlTextWriter = new XmlTextWriter(filePath, System.Text.Encoding.UTF8))
 			{
 				try
 				{
@@ -214,7 +214,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 				{
 					string messageTitle = _languageService.GetText(_typeName + ".FileErrorTitle");
 					string message = _languageService.GetText(_typeName + ".FileErrorMessage");
-					_messageService.ShowMessageBox(MessageBoxType.Error, messageTitle, message);
+					_messageService.ShowMessageBox(MessageBoxType.Stop, messageTitle, message);
 				}
 			}
 		}
@@ -228,7 +228,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 		{
 			// Start and Stop do nothing unless communication with the device is active. The actual
 			// work then runs on a background thread, so these calls return at once.
-			if (_managedConnection.ConnectionState != ConnectionState.CommunicationInProgress)
+			if (_managedConnection.ConnectionState != ConnectionState.Connected)
 			{
 				return;
 			}
@@ -240,7 +240,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
 		void IEventMonitorService.Stop()
 		{
-			if (_managedConnection.ConnectionState != ConnectionState.CommunicationInProgress)
+			if (_managedConnection.ConnectionState != ConnectionState.Connected)
 			{
 				return;
 			}
@@ -309,10 +309,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 		{
 			if (!_eventsAppeared)
 			{
-				return EventsState.Unknown;
+				return EventsState.NoStateAvailable;
 			}
 
-			EventsState eventsState = EventsState.OK;
+			EventsState eventsState = EventsState.NoEvents;
 
 			lock (_activeEvents)
 			{
@@ -340,19 +340,19 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
 					if (hasNotification)
 					{
-						eventsState = EventsState.Notification;
+						eventsState = EventsState.ActiveMessages;
 					}
 					else if (hasWarning)
 					{
-						eventsState = EventsState.Warning;
+						eventsState = EventsState.ActiveWarnings;
 					}
 					else if (hasError)
 					{
-						eventsState = EventsState.Error;
+						eventsState = EventsState.ActiveErrors;
 					}
 					else
 					{
-						eventsState = EventsState.OK;
+						eventsState = EventsState.NoEvents;
 					}
 				}
 			}
@@ -364,7 +364,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 		{
 			// When the connection leaves CommunicationInProgress while the monitor is enabled, the
 			// monitor is shut down and the active events are cleared.
-			if (_enabled && _managedConnection.ConnectionState != ConnectionState.CommunicationInProgress)
+			if (_enabled && _managedConnection.ConnectionState != ConnectionState.Connected)
 			{
 				Cleanup();
 			}
@@ -399,7 +399,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 				string errorTitle = _languageService.GetText(_typeName + ".Title");
 
 				_loggingService.LogMessage(LoggingLevel.Error, string.Empty, _typeName, errorMessage, string.Empty);
-				_messageService.ShowMessageBox(MessageBoxType.Error, errorTitle, errorMessage);
+				_messageService.ShowMessageBox(MessageBoxType.Stop, errorTitle, errorMessage);
 
 				return true;
 			}
@@ -480,7 +480,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 						string errorMessage = _languageService.GetText(_typeName + ".ErrorEnableEventMonitor");
 
 						_loggingService.LogMessage(LoggingLevel.Error, string.Empty, _typeName, errorMessage, string.Empty);
-						_messageService.ShowMessageBox(MessageBoxType.Error, errorTitle, errorMessage);
+						_messageService.ShowMessageBox(MessageBoxType.Stop, errorTitle, errorMessage);
 
 						Cleanup();
 					}
@@ -490,7 +490,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 					string errorTitle = _languageService.GetText(_typeName + ".Title");
 					string errorMessage = _languageService.GetText(_typeName + ".EnableEventMonitorNotSupported");
 
-					_loggingService.LogMessage(LoggingLevel.Information, string.Empty, _typeName, errorMessage, string.Empty);
+					_loggingService.LogMessage(LoggingLevel.Info, string.Empty, _typeName, errorMessage, string.Empty);
 					_messageService.ShowMessageBox(MessageBoxType.Information, errorTitle, errorMessage);
 
 					Cleanup();
@@ -624,8 +624,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 		{
 			ushort errorCode = eventData.ErrorCode;
 			EventInstance eventInstance = eventData.EventInstance;
-			EventMode eventMode = eventData.EventMode;
-			EventType eventType = eventData.EventType;
+			Transport.EventMode eventMode = eventData.EventMode;
+			Transport.EventType eventType = eventData.EventType;
 
 			string id = Guid.NewGuid().ToString();
 			DateTime dateTimeNow = DateTime.Now;

@@ -125,7 +125,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 		/// <summary>
 		/// Gets the event mode of the event <see cref="EventMonitorEventEntry"/>.
 		/// </summary>
-		public EventMode EventMode { get; set; }
+		public Transport.EventMode EventMode { get; set; }
 
 		/// <summary>
 		/// Gets a string representation of <see cref="EventMode"/>.
@@ -141,7 +141,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 		/// <summary>
 		/// Gets the event type of the event <see cref="EventMonitorEventEntry"/>.
 		/// </summary>
-		public EventType EventType { get; set; }
+		public Transport.EventType EventType { get; set; }
 
 		/// <summary>
 		/// Gets the full timestamp <see cref="EventMonitorEventEntry"/>.
@@ -223,15 +223,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 			// Same key scheme as GetEventInstanceTxt; an unmatched mode falls back to the bare
 			// type name key.
 			var name = GetType().FullName;
-			if (EventMode == EventMode.Appears)
+			if (EventMode == Transport.EventMode.Appears)
 			{
 				name += ".Appears";
 			}
-			else if (EventMode == EventMode.Disappears)
+			else if (EventMode == Transport.EventMode.Disappears)
 			{
 				name += ".Disappears";
 			}
-			else if (EventMode == EventMode.SingleShot)
+			else if (EventMode == Transport.EventMode.SingleShot)
 			{
 				name += ".SingleShot";
 			}
@@ -265,15 +265,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 			// Only Notification, Warning and Error have their own keys; any other type looks up
 			// the bare type name.
 			var name = GetType().FullName;
-			if (EventType == EventType.Notification)
+			if (EventType == Transport.EventType.Notification)
 			{
 				name += ".Notification";
 			}
-			else if (EventType == EventType.Warning)
+			else if (EventType == Transport.EventType.Warning)
 			{
 				name += ".Warning";
 			}
-			else if (EventType == EventType.Error)
+			else if (EventType == Transport.EventType.Error)
 			{
 				name += ".Error";
 			}

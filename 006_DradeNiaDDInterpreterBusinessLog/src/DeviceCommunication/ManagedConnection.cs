@@ -233,10 +233,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
         {
             _connectionState = initialConnectionState;
 
-            if (_loggingService.IsLoggerEnabled(LoggingLevel.Debug, _typeName))
+            if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, _typeName))
             {
                 var messageTemplate = string.Format("Managed connection initialized");
-                _loggingService.LogMessage(LoggingLevel.Debug, _loggingService.GetMetaInfo("S"), _typeName, messageTemplate, string.Empty);
+                _loggingService.LogMessage(LoggingLevel.Trace, _loggingService.GetMetaInfo("S"), _typeName, messageTemplate, string.Empty);
             }
         }
 

@@ -53,7 +53,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
             {
                 // If read task is created during connection, wait until finisched.
                 CommunicationTaskResult result = WaitUntilConnected(_options);
-                if(result != CommunicationTaskResult.Successful)
+                if(result != CommunicationTaskResult.Succeeded)
                 {
                     RaiseTaskFinishedEvent(new TaskFinishedEventArgs(result));
                     return;
@@ -94,16 +94,16 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
                 foreach(var member in _readTransmissionApartmentMembers)
                 {
-                    if(_options.Cancelable != CancelType.None && this.TaskCoordinator.IsTaskCanceling(this.TaskType))
+                    if(_options.Cancelable != CancelType.NotCancelable && this.TaskCoordinator.IsTaskCanceling(this.TaskType))
                     {
-                        result2 = CommunicationTaskResult.Cancelled;
+                        result2 = CommunicationTaskResult.Canceled;
                         break;
                     }
 
                     try
                     {
                         member.ReadRequest();
-                        result2 = CommunicationTaskResult.Successful;
+                        result2 = CommunicationTaskResult.Succeeded;
 
                         progress = progress + increment;
                         // The float is truncated when cast, so with 3 members the reported steps

@@ -35,8 +35,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 			// so a new result value needs its own case here.
 			switch (communicationTaskResult)
 			{
-				case CommunicationTaskResult.OK:
-				case CommunicationTaskResult.OKwithErrors:
+				case CommunicationTaskResult.Succeeded:
 
 					// The end command is sent only when block transmission is enabled, a command
 					// variable exists and the apartment holds more than one member, the same guard
@@ -47,7 +46,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 					}
 
 					break;
-				case CommunicationTaskResult.Aborted:
+				case CommunicationTaskResult.Canceled:
 					// An aborted block read is closed with a break command instead of the upload
 					// end command.
 					if (UseBlockParameterTransmissionFeature && SystemCommandVariable != null && numberOfApartmentMembers > 1)

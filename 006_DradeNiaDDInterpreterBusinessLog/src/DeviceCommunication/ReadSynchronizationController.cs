@@ -80,7 +80,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 }
             }
 
-            RaiseTaskFinishedEvent(new TaskFinishedEventArgs(CommunicationTaskResult.Successful));
+            RaiseTaskFinishedEvent(new TaskFinishedEventArgs(CommunicationTaskResult.Succeeded));
         }
 
         /// <summary>

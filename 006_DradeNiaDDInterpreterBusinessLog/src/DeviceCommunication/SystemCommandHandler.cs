@@ -149,7 +149,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 					} // try -finally
 
 					var message = string.Format (CultureInfo.InvariantCulture, Resources.WriteSystemCommandFinished, systemCommandVariable.Id, systemCommandName);
-					LoggingService.LogMessage (LoggingLevel.Commands, string.Empty, TypeName, message, string.Empty);
+					LoggingService.LogMessage (LoggingLevel.Info, string.Empty, TypeName, message, string.Empty);
 				}
 				else
 				{

@@ -316,23 +316,21 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
             {
                 Thread.Sleep(1000);
 
-                if(options.Cancelable != CancelType.None && this.TaskCoordinator.IsTaskCanceling(this.TaskType))
+                if(options.Cancelable != CancelType.NotCancelable && this.TaskCoordinator.IsTaskCanceling(this.TaskType))
                 {
-                    return CommunicationTaskResult.Cancelled;
+                    return CommunicationTaskResult.Canceled;
                 }
 
                 // Pre-connection states and a device ID not yet accepted keep waiting; an aborted
                 // or never initiated dialog fails immediately; any other state throws.
                 switch(this.ManagedConnection.ConnectionState)
                 {
-                    case ConnectionState.ConnectedDeviceIDNotOk:
-                    case ConnectionState.PreConnection1:
-                    case ConnectionState.PreConnection2:
+                    case ConnectionState.Connecting:
                         continue;
                     case ConnectionState.Connected:
-                        return CommunicationTaskResult.Successful;
-                    case ConnectionState.CommunicationAborted:
-                    case ConnectionState.DialogNotInitiated:
+                        return CommunicationTaskResult.Succeeded;
+                    case ConnectionState.Disturbed:
+                    case ConnectionState.Disconnected:
                         string message = LanguageService.GetText(TypeName + ".StartTaskDelayedCannotConnect");
                         LoggingService.LogMessage(LoggingLevel.Warning, string.Empty, TypeName, message, string.Empty);
                         return CommunicationTaskResult.Failed;

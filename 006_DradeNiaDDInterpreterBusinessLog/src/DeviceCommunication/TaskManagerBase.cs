@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel;
 using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
-using DradeNia.DDInterpreter.Constants;
+using static DradeNia.DDInterpreter.Constants;
 using BasicComponents.BasicDeviceModel.Communication;
 using System.Runtime.InteropServices;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
@@ -14,7 +14,7 @@ using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instantiato
 using System.Collections;
 using BasicComponents.BasicDeviceModel.Parameter;
 using BasicComponents.BasicDeviceModel;
-using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.DeviceFunction;
+using static DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.DeviceFunction;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 {
@@ -152,7 +152,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
       // External downloads always build their parameter set from the IO usage runtime UI view of
       // this device, not from a provider supplied by the caller.
       ICollection<IParameter> parameters =
-        TransmissionApartmentSupporter.ExtractAllParametersFromPresentationProvider(new PresentationProvider(this._sessionInfrastructure, UserInterfaceFunction.IoUsageUi, UserInterfaceScope.Runtime, this._device), TaskType.DownLoad, this._directWriteUsageMode);
+        TransmissionApartmentSupporter.ExtractAllParametersFromPresentationProvider(new PresentationProvider(this._sessionInfrastructure, UserInterfaceFunction.MainOperation, UserInterfaceScope.Combined, this._device), TaskType.DownLoad, this._directWriteUsageMode);
 
       string temporaryInvokeId = communicationTaskToken;
       ICommunicationTaskCallback temporaryCallback = callback;
@@ -207,7 +207,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
           {
             // This caller's interface accepts only a boolean, so Canceled and Error are both
             // reported as false.
-            bool success = result == CommunicationTaskResult.Success;
+            bool success = result == CommunicationTaskResult.Succeeded;
             temporaryCallback.ReadVariablesResponse(temporaryInvokeId, success);
         };
       Action<bool> finallyAction = b =>
@@ -297,7 +297,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
         result =>
           {
             // Canceled and Error are both reduced to false here as well.
-            bool success = result == CommunicationTaskResult.Success;
+            bool success = result == CommunicationTaskResult.Succeeded;
             temporaryCallback.WriteVariablesResponse(temporaryInvokeId, success);
           };
       Action<bool> finallyAction = b =>
@@ -339,7 +339,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
       Action<CommunicationTaskResult> resultAction =
         result =>
         {
-          this._taskCoordinator.DeviceReplicationValuesAvailable = result == CommunicationTaskResult.Success;
+          this._taskCoordinator.DeviceReplicationValuesAvailable = result == CommunicationTaskResult.Succeeded;
         };
 
       // UI-started tasks start immediately and can be cancelled from the UI. With no retry timeout
@@ -414,7 +414,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
       Action<CommunicationTaskResult> resultAction =
         result =>
           {
-            this._taskCoordinator.DeviceReplicationValuesAvailable = result == CommunicationTaskResult.Success;
+            this._taskCoordinator.DeviceReplicationValuesAvailable = result == CommunicationTaskResult.Succeeded;
           };
 
       TaskControllerOptions options = new TaskControllerOptions()
@@ -480,7 +480,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
       ICollection<IParameter> parameters =
         TransmissionApartmentSupporter.ExtractAllParametersFromPresentationProvider(presentationProvider, TaskType.WriteSynchronization, this._directWriteUsageMode);
 
-      if (this._managedConnection.ConnectionState != ConnectionState.Open)
+      if (this._managedConnection.ConnectionState != ConnectionState.Connected)
       {
         string wrongConnectionStateForTask = this._languageService.GetText(this.GetType().FullName + ".WrongConnectionStateForTask");
         throw new CommunicationManagerException(string.Format(CultureInfo.InvariantCulture, wrongConnectionStateForTask, this._managedConnection.ConnectionState));
@@ -701,7 +701,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
       // Delayed tasks from external callers are created even while the connection is closed; they
       // are expected to wait for the connection themselves. UI tasks with a closed connection fail
       // at once with Error.
-      if (this._managedConnection.ConnectionState == ConnectionState.Open || options.StartDelayed)
+      if (this._managedConnection.ConnectionState == ConnectionState.Connected || options.StartDelayed)
       {
         ITaskController taskController;
         switch (taskType)
@@ -758,7 +758,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
               // The finally action receives the controller's own result, not the Canceled
               // override, so an upload that was cancelled after succeeding still marks replication
               // values as available.
-              finallyAction(eventArgs.TaskResult == CommunicationTaskResult.Success);
+              finallyAction(eventArgs.TaskResult == CommunicationTaskResult.Succeeded);
             }
             // Clearing the captured delegate means a second TaskFinished raise would find it null
             // and skip the result callback.
@@ -780,7 +780,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
         this._taskCoordinator.ResetActiveTask(taskType);
         try
         {
-          resultAction?.Invoke(CommunicationTaskResult.Error);
+          resultAction?.Invoke(CommunicationTaskResult.Failed);
         }
         catch (Exception ex)
         {
@@ -821,7 +821,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
     {
       // With a closed connection the request is silently ignored, and no started or stopped event
       // is raised.
-      if (this._managedConnection.ConnectionState == ConnectionState.Open)
+      if (this._managedConnection.ConnectionState == ConnectionState.Connected)
       {
         try
         {
@@ -837,7 +837,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
               if (this.ReadSynchronizingProcessDataItemsStopped != null)
               {
                 this.ReadSynchronizingProcessDataItemsStopped(null,
-                                                              new TaskFinishedEventArgs(CommunicationTaskResult.Error));
+                                                              new TaskFinishedEventArgs(CommunicationTaskResult.Failed));
               }
               break;
 
@@ -845,7 +845,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
             default:
               if (this.ReadSynchronizingVariablesStopped != null)
               {
-                this.ReadSynchronizingVariablesStopped(null, new TaskFinishedEventArgs(CommunicationTaskResult.Error));
+                this.ReadSynchronizingVariablesStopped(null, new TaskFinishedEventArgs(CommunicationTaskResult.Failed));
               }
               break;
           }

@@ -31,7 +31,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 inner = inner.InnerException;
             }
 
-            loggingService.LogMessage(LoggingLevel.Debug, string.Empty, TypeName, sb.ToString(), string.Empty);
+            loggingService.LogMessage(LoggingLevel.Trace, string.Empty, TypeName, sb.ToString(), string.Empty);
         }
 
         /// <summary>   Shows the repeated task exceptions. </summary>
@@ -78,7 +78,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                     sb.Append(Environment.NewLine);
                 }
 
-                messageService.ShowMessageBox(MessageBoxType.Warning, caption, sb.ToString());
+                messageService.ShowMessageBox(MessageBoxType.Exclamation, caption, sb.ToString());
             }
         }
 

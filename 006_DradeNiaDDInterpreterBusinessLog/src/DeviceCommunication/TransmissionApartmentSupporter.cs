@@ -115,7 +115,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 {
                     // A differences download sends only parameters edited since the last transfer;
                     // every other write task sends all writable ones.
-                    if (primitiveParameter.State != ParameterState.EditedNotTransferred)
+                    if (primitiveParameter.State != ParameterState.Changed)
                     {
                         continue;
                     }
@@ -464,7 +464,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 // The system command variable is matched by this exact identifier string.
                 var isSystemCommand = parameter.Id == "V_SystemCommand";
                 var writeOnly = parameter.AccessRights == ParameterAccessRights.WriteOnly;
-                var isDirectWrite = primitiveItemPresenter.EditorType == EditorType.DirectWrite;
+                var isDirectWrite = primitiveItemPresenter.EditorType == EditorType.Trigger;
 
                 bool isInfoOnly = false;
                 // Mode 1 also treats the system command as info only, mode 2 also treats every

@@ -55,7 +55,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
             {
                 // If read or write task is created during connection, wait until finished.
                 CommunicationTaskResult result = WaitUntilConnected(_options);
-                if(result != CommunicationTaskResult.Successful)
+                if(result != CommunicationTaskResult.Succeeded)
                 {
                     RaiseTaskFinishedEvent(new TaskFinishedEventArgs(result));
                     return;
@@ -99,15 +99,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 {
                     // Cancellation is checked only between members; a write already in progress is
                     // not interrupted.
-                    if(_options.Cancelable != CancelType.None && this.TaskCoordinator.IsTaskCanceling(this.TaskType))
+                    if(_options.Cancelable != CancelType.NotCancelable && this.TaskCoordinator.IsTaskCanceling(this.TaskType))
                     {
-                        result2 = CommunicationTaskResult.Cancelled;
+                        result2 = CommunicationTaskResult.Canceled;
                         break;
                     }
                     try
                     {
                         member.WriteRequest();
-                        result2 = CommunicationTaskResult.Successful;
+                        result2 = CommunicationTaskResult.Succeeded;
 
                         progress = progress + increment;
                         // Truncated cast: with 3 members the steps are 33, 66 and 100 or 99; the
@@ -146,7 +146,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 // raised.
                 if(CounterForSpecialMemberTransmission > 0)
                 {
-                    MessageService.ShowMessageBox(MessageBoxType.Notification, LanguageService.GetText(this.TypeName + ".CommunicationInfo"), LanguageService.GetText(this.TypeName + ".UploadMayBeNecessaryAfterMultiWrite"));
+                    MessageService.ShowMessageBox(MessageBoxType.Information, LanguageService.GetText(this.TypeName + ".CommunicationInfo"), LanguageService.GetText(this.TypeName + ".UploadMayBeNecessaryAfterMultiWrite"));
                 }
 
                 // Raised last, after all dialogs, so subscribers see IsTaskRunning false only once

@@ -64,7 +64,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
                 // An abort sends the break command instead of end, but the store command is still
                 // sent afterwards.
-                case CommunicationTaskResult.Aborted:
+                case CommunicationTaskResult.Canceled:
                     {
                         if (UseBlockParameterTransmissionFeature && SystemCommandVariable != null && numberOfApartmentMembers > 1)
                         {

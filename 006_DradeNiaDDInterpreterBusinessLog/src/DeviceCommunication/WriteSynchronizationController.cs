@@ -76,7 +76,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
             // Always reports Successful, even after cancellation or a communication abort, because
             // the loop only leaves on a success flag.
-            RaiseTaskFinishedEvent(new TaskFinishedEventArgs(CommunicationTaskResult.Successful));
+            RaiseTaskFinishedEvent(new TaskFinishedEventArgs(CommunicationTaskResult.Succeeded));
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
                                 if(transmitter != null && transmitter.SuccessfulTransmissionNotificationMessage != null)
                                 {
-                                    MessageService.ShowMessageBox(MessageBoxType.Notification, this.LanguageService.GetText(this.TypeName + ".CommunicationInfo"), transmitter.SuccessfulTransmissionNotificationMessage);
+                                    MessageService.ShowMessageBox(MessageBoxType.Information, this.LanguageService.GetText(this.TypeName + ".CommunicationInfo"), transmitter.SuccessfulTransmissionNotificationMessage);
                                     transmitter.SuccessfulTransmissionNotificationMessage = null;
                                 }
                             }
@@ -225,7 +225,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
                 if(CounterForSpecialMemberTransmission > 0)
                 {
-                    MessageService.ShowMessageBox(MessageBoxType.Notification, this.LanguageService.GetText(this.TypeName + ".CommunicationInfo"), this.LanguageService.GetText(this.TypeName + ".UploadMayBeNecessaryAfterSingleWrite"));
+                    MessageService.ShowMessageBox(MessageBoxType.Information, this.LanguageService.GetText(this.TypeName + ".CommunicationInfo"), this.LanguageService.GetText(this.TypeName + ".UploadMayBeNecessaryAfterSingleWrite"));
                 }
             }
         }

@@ -1,7 +1,4 @@
 using System;
-using BasicComponents.BasicDeviceModel.Monitoring;
-using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Monitoring;
-using DradeNia.DDInterpreter.BusinessLogic.ProcessCommunication;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel
 {

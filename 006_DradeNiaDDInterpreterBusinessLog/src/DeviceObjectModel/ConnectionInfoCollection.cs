@@ -1,6 +1,5 @@
 using BasicComponents.BasicDeviceModel.Parameter;
-using BasicComponents.BasicDeviceModel.Parameter.VariableRange;
-using DradeNia.DDInterpreter.Constants;
+using static DradeNia.DDInterpreter.Constants;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel
 {

@@ -25,7 +25,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			catch (Exception ex)
 			{
 				this._sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox(
-					MessageBoxType.Error,
+					MessageBoxType.Stop,
 					null,
 					ex.Message
 					);
@@ -48,14 +48,14 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			catch (Exception ex)
 			{
 				this._sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox(
-					MessageBoxType.Error,
+					MessageBoxType.Stop,
 					null,
 					ex.Message
 					);
 			}
 
 			//1.4.2 Enable and disable control elements...
-			this.SignalStatusChanged(StatusChangeKind.ExternalCommandExecutionStatusChanged, string.Empty);
+			this.SignalStatusChanged(StatusChangeKind.Other, string.Empty);
 		}
 
 		public void DownloadDifferencesRequest()
@@ -69,7 +69,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			catch (Exception ex)
 			{
 				this._sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox(
-					MessageBoxType.Error,
+					MessageBoxType.Stop,
 					null,
 					ex.Message
 					);
@@ -85,7 +85,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			catch (Exception ex)
 			{
 				this._sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox(
-					MessageBoxType.Error,
+					MessageBoxType.Stop,
 					null,
 					ex.Message
 					);
@@ -196,7 +196,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 		{
 			switch (dataSynchronizationType)
 			{
-				case DataSynchronizationType.Variables:
+				case DataSynchronizationType.VariableRead:
 
 					IVariableCollection vars = this._device.DeviceFunction.CombinedScope.Variables;
 					try
@@ -206,13 +206,13 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 					catch (Exception ex)
 					{
 						this._sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox(
-							MessageBoxType.Error,
+							MessageBoxType.Stop,
 							null,
 							ex.Message
 							);
 					}
 					break;
-				case DataSynchronizationType.ProcessDataValues:
+				case DataSynchronizationType.ProcessDataRead:
 
 					IProcessDataCollection pdvs = this._device.DeviceFunction.CombinedScope.ProcessDatas;
 
@@ -225,7 +225,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 					catch (Exception ex)
 					{
 						this._sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox(
-							MessageBoxType.Error,
+							MessageBoxType.Stop,
 							null,
 							ex.Message
 							);
@@ -245,7 +245,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 		{
 			switch (dataSynchronizationType)
 			{
-				case DataSynchronizationType.Variables:
+				case DataSynchronizationType.VariableRead:
 					
 					try
 					{
@@ -254,13 +254,13 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 					catch (Exception ex)
 					{
 						this._sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox(
-							MessageBoxType.Error,
+							MessageBoxType.Stop,
 							null,
 							ex.Message
 							);
 					}
 					break;
-				case DataSynchronizationType.ProcessDataValues:
+				case DataSynchronizationType.ProcessDataRead:
 					
 					try
 					{
@@ -269,7 +269,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 					catch (Exception ex)
 					{
 						this._sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox(
-							MessageBoxType.Error,
+							MessageBoxType.Stop,
 							null,
 							ex.Message
 							);
@@ -296,14 +296,14 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			catch (Exception ex)
 			{
 				this._sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox(
-					MessageBoxType.Error,
+					MessageBoxType.Stop,
 					null,
 					ex.Message
 					);
 			}
 
 			//1.4.2 Enable and disable control elements...
-			this.SignalStatusChanged(StatusChangeKind.ExternalCommandExecutionStatusChanged, string.Empty);
+			this.SignalStatusChanged(StatusChangeKind.Other, string.Empty);
 		}
 
 		public void Dispose()
@@ -425,25 +425,25 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 		private void OnReadSynchronizationProcessDataItemsStarted(object sender, EventArgs e)
 		{
 			//1.4.2 Enable and disable control elements...
-			this.SignalStatusChanged(StatusChangeKind.ExternalCommandExecutionStatusChanged, string.Empty);
+			this.SignalStatusChanged(StatusChangeKind.Other, string.Empty);
 		}
 
 		private void OnReadSynchronizationProcessDataItemsStopped(object sender, EventArgs e)
 		{
 			//1.4.2 Enable and disable control elements...
-			this.SignalStatusChanged(StatusChangeKind.ExternalCommandExecutionStatusChanged, string.Empty);
+			this.SignalStatusChanged(StatusChangeKind.Other, string.Empty);
 		}
 
 		private void OnReadSynchronizationVariablesStarted(object sender, EventArgs e)
 		{
 			//1.4.2 Enable and disable control elements...
-			this.SignalStatusChanged(StatusChangeKind.ExternalCommandExecutionStatusChanged, string.Empty);
+			this.SignalStatusChanged(StatusChangeKind.Other, string.Empty);
 		}
 
 		private void OnReadSynchronizationVariablesStopped(object sender, EventArgs e)
 		{
 			//1.4.2 Enable and disable control elements...
-			this.SignalStatusChanged(StatusChangeKind.ExternalCommandExecutionStatusChanged, string.Empty);
+			this.SignalStatusChanged(StatusChangeKind.Other, string.Empty);
 		}
 
 		/// <summary>

@@ -135,7 +135,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
                   break;
 
 
-               case UserInterfaceFunction.DeviceConfiguration:
+               case UserInterfaceFunction.MainOperation:
                   CurrentObservationBlockParam = _observationArea;
                   CurrentParameterBlockParam = _parameterArea;
                   CurrentDiagnosisBlockParam = _diagnosticArea;

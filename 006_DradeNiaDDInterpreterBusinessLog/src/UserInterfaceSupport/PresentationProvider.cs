@@ -33,9 +33,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			{
 				switch (this._currentScope)
 				{
-					case UserInterfaceScope.SingleDevice:
+					case UserInterfaceScope.Global:
 						return this._device.DeviceFunction.DeviceIdentificationInfo;
-					case UserInterfaceScope.CombinedScope:
+					case UserInterfaceScope.Combined:
 						return this._device.DeviceFunction.CombinedScope.DeviceIdentificationInfo;
 				}
 
@@ -53,7 +53,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			{
 				switch (this._currentScope)
 				{
-					case UserInterfaceScope.CombinedScope:
+					case UserInterfaceScope.Combined:
 						return this._device.DeviceFunction.CombinedScope.UserInterfaceInfo.CurrentMenuSet;
 				}
 
@@ -133,8 +133,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			{
 				switch (this._function)
 				{
-					case UserInterfaceFunction.AboutInfoMenu:
-					case UserInterfaceFunction.All:
+					case UserInterfaceFunction.Info:
+					case UserInterfaceFunction.MainOperation:
 						return this;
 				}
 
@@ -156,8 +156,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 				{
 					switch (this._function)
 					{
-						case UserInterfaceFunction.DiagnosisMenu:
-						case UserInterfaceFunction.All:
+						case UserInterfaceFunction.Diagnosis:
+						case UserInterfaceFunction.MainOperation:
 							return menuSet.DiagnosisMenu;
 					}
 
@@ -173,8 +173,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			{
 				switch (this._function)
 				{
-					case UserInterfaceFunction.EventMenu:
-					case UserInterfaceFunction.All:
+					case UserInterfaceFunction.Events:
+					case UserInterfaceFunction.MainOperation:
 						return this;
 				}
 
@@ -191,8 +191,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 				{
 					switch (this._function)
 					{
-						case UserInterfaceFunction.IdentificationMenu:
-						case UserInterfaceFunction.All:
+						case UserInterfaceFunction.Identification:
+						case UserInterfaceFunction.MainOperation:
 							return menuSet.IdentificationMenu;
 					}
 
@@ -211,8 +211,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 				{
 					switch (this._function)
 					{
-						case UserInterfaceFunction.ObservationMenu:
-						case UserInterfaceFunction.All:
+						case UserInterfaceFunction.Observation:
+						case UserInterfaceFunction.MainOperation:
 							return menuSet.ObservationMenu;
 					}
 
@@ -231,8 +231,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 				{
 					switch (this._function)
 					{
-						case UserInterfaceFunction.ParameterMenu:
-						case UserInterfaceFunction.All:
+						case UserInterfaceFunction.Parameter:
+						case UserInterfaceFunction.MainOperation:
 							return menuSet.ParameterMenu;
 					}
 
@@ -248,8 +248,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			{
 				switch (this._function)
 				{
-					case UserInterfaceFunction.ProcessDataInfoMenu:
-					case UserInterfaceFunction.All:
+					case UserInterfaceFunction.ProcessDataInfo:
+					case UserInterfaceFunction.MainOperation:
 
 						// Process data menus always come from the combined scope, whatever the
 						// current scope is.
@@ -277,8 +277,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 			{
 				switch (this._function)
 				{
-					case UserInterfaceFunction.ProcessDataMenu:
-					case UserInterfaceFunction.All:
+					case UserInterfaceFunction.ProcessData:
+					case UserInterfaceFunction.MainOperation:
 
 						IProcessDataMenu mnu = this._device.DeviceFunction.CombinedScope.ProcessDataMenu;
 
@@ -306,25 +306,25 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 		{
 			switch (this._function)
 			{
-				case UserInterfaceFunction.IdentificationMenu:
+				case UserInterfaceFunction.Identification:
 					return ((IPresentationProvider)this).IdentificationMenu != null;
-				case UserInterfaceFunction.ParameterMenu:
+				case UserInterfaceFunction.Parameter:
 					return ((IPresentationProvider)this).ParameterMenu != null;
-				case UserInterfaceFunction.ObservationMenu:
+				case UserInterfaceFunction.Observation:
 					return ((IPresentationProvider)this).ObservationMenu != null;
-				case UserInterfaceFunction.DiagnosisMenu:
+				case UserInterfaceFunction.Diagnosis:
 					return ((IPresentationProvider)this).DiagnosisMenu != null;
-				case UserInterfaceFunction.ProcessDataMenu:
+				case UserInterfaceFunction.ProcessData:
 					return ((IPresentationProvider)this).ProcessDataMenu != null;
-				case UserInterfaceFunction.ProcessDataInfoMenu:
+				case UserInterfaceFunction.ProcessDataInfo:
 					return ((IPresentationProvider)this).ProcessDataInfoMenu != null;
-				case UserInterfaceFunction.EventMenu:
+				case UserInterfaceFunction.Events:
 					return ((IPresentationProvider)this).EventMenu != null;
-				case UserInterfaceFunction.All:
+				case UserInterfaceFunction.MainOperation:
 					return true;
-				case UserInterfaceFunction.AboutInfoMenu:
+				case UserInterfaceFunction.Info:
 					return true;
-				case UserInterfaceFunction.DeviceOperation:
+				case UserInterfaceFunction.Custom:
 					return true;
 			}
 

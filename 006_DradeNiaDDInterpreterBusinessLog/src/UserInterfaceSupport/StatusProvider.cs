@@ -44,12 +44,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
       {
          get
          {
-            if (_communicationTaskStatusProvider.CurrentConnectionState == BasicComponents.BasicDeviceModel.Communication.ConnectionState.Online)
+            if (_communicationTaskStatusProvider.CurrentConnectionState == BasicComponents.BasicDeviceModel.Communication.ConnectionState.Connected)
             {
-               return BasicComponents.BasicDeviceModel.Presentation.DataSourceAndTarget.DeviceParameter;
+               return BasicComponents.BasicDeviceModel.Presentation.DataSourceAndTarget.InterpreterDataSetOnline;
             }
 
-            return BasicComponents.BasicDeviceModel.Presentation.DataSourceAndTarget.OfflineParameter;
+            return BasicComponents.BasicDeviceModel.Presentation.DataSourceAndTarget.InterpreterDataSetOffline;
          }
       }
 
@@ -76,25 +76,24 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
       {
          get
          {
-            BasicComponents.BasicDeviceModel.Presentation.SummarizedItemState result = BasicComponents.BasicDeviceModel.Presentation.SummarizedItemState.Ok;
+            BasicComponents.BasicDeviceModel.Presentation.SummarizedItemState result = BasicComponents.BasicDeviceModel.Presentation.SummarizedItemState.EqualOrUnknown;
             switch (_rootMenu.State)
             {
-               case BasicComponents.BasicDeviceModel.Presentation.ItemState.Invalid:
+               case BasicComponents.BasicDeviceModel.Presentation.ItemState.ActiveInvalid:
                   result = BasicComponents.BasicDeviceModel.Presentation.SummarizedItemState.Invalid;
                   break;
-               case BasicComponents.BasicDeviceModel.Presentation.ItemState.InvalidEditMode:
-                  result = BasicComponents.BasicDeviceModel.Presentation.SummarizedItemState.InvalidEditMode;
+               case BasicComponents.BasicDeviceModel.Presentation.ItemState.ActiveChanged:
+                  result = BasicComponents.BasicDeviceModel.Presentation.SummarizedItemState.Changed;
                   break;
-               case BasicComponents.BasicDeviceModel.Presentation.ItemState.Outdated:
-                  result = BasicComponents.BasicDeviceModel.Presentation.SummarizedItemState.Outdated;
+               case BasicComponents.BasicDeviceModel.Presentation.ItemState.ActiveDifferentFromDevice:
+                  result = BasicComponents.BasicDeviceModel.Presentation.SummarizedItemState.DifferentFromDevice;
                   break;
 
                default:
                   throw new ArgumentOutOfRangeException();
-               case BasicComponents.BasicDeviceModel.Presentation.ItemState.Hidden:
-               case BasicComponents.BasicDeviceModel.Presentation.ItemState.Ok:
-               case BasicComponents.BasicDeviceModel.Presentation.ItemState.Valid:
-               case BasicComponents.BasicDeviceModel.Presentation.ItemState.Warning:
+               case BasicComponents.BasicDeviceModel.Presentation.ItemState.Inactive:
+               case BasicComponents.BasicDeviceModel.Presentation.ItemState.ActiveUnchanged:
+               case BasicComponents.BasicDeviceModel.Presentation.ItemState.ActiveDynamic:
                   break;
 
             }

@@ -5,7 +5,7 @@ using BasicComponents.BasicDeviceModel.Presentation;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
-using DradeNia.DDInterpreter.Constants.AdditionalSettings;
+using static DradeNia.DDInterpreter.Constants.AdditionalSettings;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 {
@@ -82,7 +82,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
          taskService.ReadSynchronizingProcessDataItemsStopped += OnSynchronizingChanged;
 
          // The user interface learns here that a status provider now exists.
-         SignalStatusChanged (StatusChangeKind.StatusProviderCreated, String.Empty);
+         SignalStatusChanged (StatusChangeKind.Other, String.Empty);
       }
 
       /// <summary>
@@ -186,7 +186,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
                if (_managedUserInterfaceInitialized)
                {
                   // We have to react on late invocation of Init, UT5882
-                  if (_communicationManager.UserInterfaceCommunicationTaskStatusProvider.CurrentConnectionState == BasicComponents.BasicDeviceModel.Communication.ConnectionState.Online)
+                  if (_communicationManager.UserInterfaceCommunicationTaskStatusProvider.CurrentConnectionState == BasicComponents.BasicDeviceModel.Communication.ConnectionState.Connected)
                   {
                      // Needed later (UT5981): Repeat the actions after a connection loss
                      // Otherwise the value under monitoring are not periodically updated.
@@ -218,12 +218,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 
       private void OnCommunicationInProgressChanged (object sender, EventArgs e)
       {
-         SignalStatusChanged (StatusChangeKind.CommunicationInProgressChanged, null);
+         SignalStatusChanged (StatusChangeKind.CommunicationInProgress, null);
       }
 
       private void OnCommunicationTaskProgress (object sender, ProgressEventArgs eventArgs)
       {
-         SignalStatusChanged (StatusChangeKind.CommunicationProgressChanged, Convert.ToString (eventArgs.Percent, CultureInfo.InvariantCulture));
+         SignalStatusChanged (StatusChangeKind.CommunicationTaskProgress, Convert.ToString (eventArgs.Percent, CultureInfo.InvariantCulture));
       }
 
       /// <summary>
@@ -232,18 +232,18 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
       /// </summary>
       private void OnConnectionStateChanged (object sender, EventArgs e)
       {
-         SignalStatusChanged (StatusChangeKind.ConnectionStateChanged, null);
+         SignalStatusChanged (StatusChangeKind.ConnectionState, null);
 
          if (_currentScope == UserInterfaceScope.SequenceAndEventEditor)
          {
             switch (_communicationManager.UserInterfaceCommunicationTaskStatusProvider.CurrentConnectionState)
             {
-               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.SwitchingOffline:
-               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.SwitchingOfflineError:
+               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.Disconnecting:
+               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.Disturbed:
                   // Nothing to do here
                   break;
 
-               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.Online:
+               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.Connected:
                   StartWriteSynchronization ();
                   // The initial online tasks wait until the UI reports that it is initialized; the
                   // setter of that flag starts them otherwise.
@@ -253,9 +253,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
                   }
                   break;
 
-               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.Offline:
-               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.SwitchingOnline:
-               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.SwitchingOnlineError:
+               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.Disconnected:
+               case BasicComponents.BasicDeviceModel.Communication.ConnectionState.Connecting:
                   StopWriteSynchronization ();
                   break;
 
@@ -269,12 +268,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 
       private void OnDeviceReplicationValuesAvailableChanged (object sender, EventArgs e)
       {
-         SignalStatusChanged (StatusChangeKind.DeviceReplicationValuesAvailableChanged, null);
+         SignalStatusChanged (StatusChangeKind.DeviceReplicationValue, null);
       }
 
       private void OnEventsStateChanged (object sender, EventArgs e)
       {
-         SignalStatusChanged (StatusChangeKind.EventsStateChanged, null);
+         SignalStatusChanged (StatusChangeKind.EventsState, null);
       }
 
       private void OnIdentificationInfoChanged (object sender, EventArgs e)
@@ -298,12 +297,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 
       private void OnMenuStateChanged (object sender, EventArgs e)
       {
-         SignalStatusChanged (StatusChangeKind.DataStateChanged, null);
+         SignalStatusChanged (StatusChangeKind.DataSetState, null);
       }
 
       private void OnProcessDataStateChanged (object sender, EventArgs e)
       {
-         SignalStatusChanged (StatusChangeKind.ProcessDataStateChanged, null);
+         SignalStatusChanged (StatusChangeKind.ProcessDataState, null);
       }
 
       private void OnSynchronizingChanged (object sender, EventArgs e)
@@ -340,7 +339,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
             }
             catch (Exception exception)
             {
-               _sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox (MessageBoxType.Confirmation, null, exception.Message);
+               _sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox (MessageBoxType.Question, null, exception.Message);
             }
          }
       }
@@ -444,7 +443,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
                }
                catch (Exception exception)
                {
-                  _sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox (MessageBoxType.Confirmation, null, exception.Message);
+                  _sessionInfrastructure.InterpreterInfrastructure.MessageService.ShowMessageBox (MessageBoxType.Question, null, exception.Message);
                }
             }
          }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using DradeNia.DDInterpreter.BusinessLogic;
 using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
-using DradeNia.DDInterpreter.Constants;
+using static DradeNia.DDInterpreter.Constants;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 {
@@ -37,7 +37,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
                return false;
             }
 
-            if (function == UserInterfaceFunction.DetailedDeviceStatus)
+            if (function == UserInterfaceFunction.Diagnosis)
             {
                // We have no constraints for detailed device status views
                return true;
@@ -51,13 +51,13 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
             }
 
             // We cannot connect when a device configuration is connected already
-            if (_userInterfaceConstraintTable [scope].ContainsKey (UserInterfaceFunction.DeviceConfiguration))
+            if (_userInterfaceConstraintTable [scope].ContainsKey (UserInterfaceFunction.MainOperation))
             {
                return false;
             }
 
             // We cannot connect a device configuration when another user interfaces are connected already
-            if (function == UserInterfaceFunction.DeviceConfiguration && _userInterfaceConstraintTable [scope].Count > 0)
+            if (function == UserInterfaceFunction.MainOperation && _userInterfaceConstraintTable [scope].Count > 0)
             {
                return false;
             }
@@ -105,7 +105,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
             _registeredUserInterfaces.Add (key, uim);
 
             // For a detailed device status, we don't need a constraint
-            if (function != UserInterfaceFunction.DetailedDeviceStatus)
+            if (function != UserInterfaceFunction.Diagnosis)
             {
                // Add an entry to the constraint table
                _userInterfaceConstraintTable [scope] [function] = key;
@@ -138,7 +138,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
                UserInterfaceScope scope = ((IUserInterfaceManager) userInterfaceManager).StatusProvider.CurrentScope;
                UserInterfaceFunction function = ((IUserInterfaceManager) userInterfaceManager).UserInterfaceFunction;
 
-               if (function != UserInterfaceFunction.DetailedDeviceStatus)
+               if (function != UserInterfaceFunction.Diagnosis)
                {
                   _userInterfaceConstraintTable [scope].Remove (function);
                }
@@ -201,7 +201,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 
          _session = session;
          _loggingService = _session.SessionInfrastructure.InterpreterInfrastructure.LoggingService;
-         _loggingService.LogMessage (LoggingLevel.Statistic, _loggingService.GetMetaInfo ("S"), GetType ().FullName, "User interface plug in service initialized", String.Empty);
+         _loggingService.LogMessage (LoggingLevel.Info, _loggingService.GetMetaInfo ("S"), GetType ().FullName, "User interface plug in service initialized", String.Empty);
       }
 
       /// <summary>
@@ -216,7 +216,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
          }
 
          _session = null;
-         _loggingService.LogMessage (LoggingLevel.Statistic, _loggingService.GetMetaInfo ("S"), GetType ().FullName, "User interface plug in service terminated", String.Empty);
+         _loggingService.LogMessage (LoggingLevel.Info, _loggingService.GetMetaInfo ("S"), GetType ().FullName, "User interface plug in service terminated", String.Empty);
       }
 
       /// <summary>
@@ -235,8 +235,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
             case UserInterfaceFunction.SequenceDetailedView:
             case UserInterfaceFunction.Teach:
                return true;
-            case UserInterfaceFunction.DetailedDeviceStatus:
-            case UserInterfaceFunction.DeviceConfiguration:
+            case UserInterfaceFunction.Diagnosis:
+            case UserInterfaceFunction.MainOperation:
                return false;
          }
 

@@ -15,6 +15,26 @@ namespace BasicComponents.BasicDeviceModel.Communication
 		Connecting,
 		Connected,
 		Disconnecting,
-		Disturbed
+		Disturbed,
+		Initialized,
+		PreConnection1,
+		PreConnection2,
+		SwitchingOnlineError,
+		// Other spellings of the members above.
+		Aborting = Disconnecting,
+		CommunicationAborted = Disturbed,
+		CommunicationInProgress = Connected,
+		ConnectedDeviceIDNotOk = Connecting,
+		ConnectionEstablished = Connected,
+		DialogNotInitiated = Disconnected,
+		Offline = Disconnected,
+		Online = Connected,
+		Open = Connected,
+		Presence = Standby,
+		Ready = Connected,
+		StandBy = Standby,
+		SwitchingOffline = Disconnecting,
+		SwitchingOfflineError = Disturbed,
+		SwitchingOnline = Connecting
 	}
 }

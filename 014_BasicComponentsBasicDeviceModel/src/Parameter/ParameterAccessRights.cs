@@ -12,6 +12,16 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 	{
 		ReadOnly,
 		ReadWrite,
-		WriteOnly
+		WriteOnly,
+		NoAccess,
+		// Other spellings of the members above.
+		OnlyRead = ReadOnly,
+		OnlyWrite = WriteOnly,
+		ReadAndWriteAccess = ReadWrite,
+		ReadOnlyAccess = ReadOnly,
+		WriteOnlyAccess = WriteOnly,
+		ro = ReadOnly,
+		rw = ReadWrite,
+		wo = WriteOnly
 	}
 }

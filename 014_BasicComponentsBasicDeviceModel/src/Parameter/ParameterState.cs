@@ -14,6 +14,10 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 		Unchanged,
 		Changed,
 		Invalid,
-		DifferentFromDevice
+		DifferentFromDevice,
+		LossOfConnection,
+		// Other spellings of the members above.
+		ConstraintViolationHigh = Invalid,
+		EditedNotTransferred = Changed
 	}
 }

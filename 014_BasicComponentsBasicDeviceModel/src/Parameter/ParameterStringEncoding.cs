@@ -13,6 +13,9 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 		Ascii8Bit,
 		Utf8,
 		Utf16,
-		Utf32
+		Utf32,
+		// Other spellings of the members above.
+		ISO8859_1 = Ascii8Bit,
+		UTF16BOM = Utf16
 	}
 }

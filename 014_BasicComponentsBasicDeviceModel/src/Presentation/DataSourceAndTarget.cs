@@ -12,6 +12,13 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 		InterpreterDataSetOffline,
 		InterpreterDataSetLockedOffline,
 		InterpreterDataSetOnline,
-		InterpreterDataSetLockedOnline
+		InterpreterDataSetLockedOnline,
+		// Other spellings of the members above.
+		DeviceParameter = InterpreterDataSetOnline,
+		OfflineDataSet = InterpreterDataSetOffline,
+		OfflineDataSetLocked = InterpreterDataSetLockedOffline,
+		OfflineParameter = InterpreterDataSetOffline,
+		OnlineDataSet = InterpreterDataSetOnline,
+		OnlineDataSetLocked = InterpreterDataSetLockedOnline
 	}
 }

@@ -13,6 +13,14 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 		Text,
 		Selection,
 		SelectionOrText,
-		Trigger
+		Trigger,
+		// Other spellings of the members above.
+		Button = Trigger,
+		Combo = SelectionOrText,
+		DirectWrite = Trigger,
+		SelectionOrTextEditor = SelectionOrText,
+		TextEditor = Text,
+		TextOnly = Text,
+		Writable = Trigger
 	}
 }

@@ -15,6 +15,13 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 		ItemDefaultValueHelp,
 		ItemMinValueHelp,
 		ItemMaxValueHelp,
-		ItemValueHelp2
+		ItemValueHelp2,
+		// Other spellings of the members above.
+		DefaultValue = ItemDefaultValueHelp,
+		DisplayValue = ItemValueHelp,
+		MaxValue = ItemMaxValueHelp,
+		MinValue = ItemMinValueHelp,
+		Name = ItemHelp,
+		StringValue = ItemValueHelp2
 	}
 }

@@ -12,6 +12,14 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 	{
 		ReadOnly,
 		ReadWrite,
-		WriteOnly
+		WriteOnly,
+		NoAccess,
+		// Other spellings of the members above.
+		Denied = NoAccess,
+		RW = ReadWrite,
+		Read = ReadOnly,
+		ReadAndWriteAccess = ReadWrite,
+		ReadOnlyAccess = ReadOnly,
+		WriteOnlyAccess = WriteOnly
 	}
 }

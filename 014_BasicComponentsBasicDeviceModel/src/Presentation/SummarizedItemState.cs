@@ -12,6 +12,14 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 		EqualOrUnknown,
 		DifferentFromDevice,
 		Changed,
-		Invalid
+		Invalid,
+		// Other spellings of the members above.
+		HasInvalidParameterValues = Invalid,
+		HasParametersDifferentToDataSource = Changed,
+		HasParametersDifferentToDevice = DifferentFromDevice,
+		InvalidEditMode = Changed,
+		NoSummarisedItemsDetected = EqualOrUnknown,
+		Ok = EqualOrUnknown,
+		Outdated = DifferentFromDevice
 	}
 }

@@ -1,4 +1,3 @@
-using IxmeLix.WPF.Classes.Helper;
 using IxmeLix.WPF.Classes.ViewModel;
 
 namespace PWFDIAddin

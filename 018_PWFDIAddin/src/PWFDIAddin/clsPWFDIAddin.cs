@@ -34,7 +34,9 @@ namespace PWFDIAddin
         {
             get
             {
-                return Path.Combine(commonApplicationData, "FDT", "DTMs", "ZenbeFen", "iDTM-FDI QuaneVel", "idtm.exe");
+                // A full path, so that the tool also starts where the common program files
+                // folder is empty (as under mono) and the path is relative to the current folder.
+                return Path.GetFullPath(Path.Combine(commonApplicationData, "FDT", "DTMs", "ZenbeFen", "iDTM-FDI QuaneVel", "idtm.exe"));
             }
         }
 

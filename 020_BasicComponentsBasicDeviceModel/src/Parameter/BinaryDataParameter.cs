@@ -114,17 +114,17 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 
             if (!IsAllowedValue(valueToTest))
             {
-                return ParameterState.ValueInvalid;
+                return ParameterState.Invalid;
             }
 
             // Reaches this point only for values within Length, so an invalid value never reports
             // as changed.
             if (_value.TestHasChanged(valueToTest))
             {
-                return ParameterState.ValueOkAndHasChanged;
+                return ParameterState.Changed;
             }
 
-            return ParameterState.ValueOkAndHasntChanged;
+            return ParameterState.Unchanged;
         }
 
         /// <summary>

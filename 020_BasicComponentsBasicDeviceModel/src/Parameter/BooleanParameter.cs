@@ -172,17 +172,17 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 
             if (!IsAllowedValue(valueToTest))
             {
-                return ParameterState.ValueInvalid;
+                return ParameterState.Invalid;
             }
 
             // Only reached for an allowed value, so an invalid value is reported as ValueInvalid
             // even if it differs.
             if (_value.TestHasChanged(valueToTest))
             {
-                return ParameterState.ValueOkAndHasChanged;
+                return ParameterState.Changed;
             }
 
-            return ParameterState.ValueOkAndHasntChanged;
+            return ParameterState.Unchanged;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace BasicComponents.BasicDeviceModel.Parameter
     /// <summary>
     /// Represents the data of a device used within a dataPackage.
     /// </summary>
-    internal class DataPackage : IDataPackage
+    internal class DataPackage : IDataPackage, IPersistable
     {
         /// <summary>
         /// Element and attribute names must match the PersistedDataPackage types used by

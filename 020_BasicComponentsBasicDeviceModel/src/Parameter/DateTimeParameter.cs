@@ -137,16 +137,16 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 
             if (!IsAllowedValue(valueToTest))
             {
-                return ParameterState.ValueInvalid;
+                return ParameterState.Invalid;
             }
 
             // Only reached for values within MinimumDate and MaximumDate.
             if (_value.TestHasChanged(valueToTest))
             {
-                return ParameterState.ValueOkAndHasChanged;
+                return ParameterState.Changed;
             }
 
-            return ParameterState.ValueOkAndHasntChanged;
+            return ParameterState.Unchanged;
         }
 
         /// <summary>

@@ -144,15 +144,15 @@ namespace BasicComponents.BasicDeviceModel.Parameter
             // An out-of-range value is reported as ValueInvalid before the change check.
             if (!IsAllowedValue(valueToTest))
             {
-                return ParameterState.ValueInvalid;
+                return ParameterState.Invalid;
             }
 
             if (_value.TestHasChanged(valueToTest))
             {
-                return ParameterState.ValueOkAndHasChanged;
+                return ParameterState.Changed;
             }
 
-            return ParameterState.ValueOkAndHasntChanged;
+            return ParameterState.Unchanged;
         }
 
         /// <summary>

@@ -5,10 +5,21 @@ namespace BasicComponents.BasicDeviceModel.Parameter
     /// </summary>
     public class DoubleParameter : FloatParameter
     {
+        IPrimitiveValue<double> _value;
+
+        public void ConnectValue(IPrimitiveValue<double> value)
+        {
+            _value = value;
+            Active = true;
+        }
+
         /// <summary>
-        /// Readonly and never assigned here, so DataPackageItem stays null unless set elsewhere.
+        /// A double parameter has no value constraints, so every value is allowed.
         /// </summary>
-        readonly IPrimitiveValue<double> _value;
+        protected override bool IsCurrentValueAllowed()
+        {
+            return true;
+        }
 
         /// <summary>
         /// Returns the data package item the parameter is connected to.

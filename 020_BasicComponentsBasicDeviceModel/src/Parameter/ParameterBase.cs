@@ -14,7 +14,7 @@ namespace BasicComponents.BasicDeviceModel.Parameter
         /// <summary>
         /// Starts Undefined until an inheritor sets the state.
         /// </summary>
-        private ParameterState _state = ParameterState.Undefined;
+        private ParameterState _state = ParameterState.NoValueAvailable;
 
         protected ParameterBase()
         {
@@ -270,7 +270,7 @@ namespace BasicComponents.BasicDeviceModel.Parameter
                     return false;
                 }
 
-                return (AccessRights == ParameterAccessRights.Write) || (AccessRights == ParameterAccessRights.ReadWrite);
+                return (AccessRights == ParameterAccessRights.WriteOnly) || (AccessRights == ParameterAccessRights.ReadWrite);
             }
         }
 

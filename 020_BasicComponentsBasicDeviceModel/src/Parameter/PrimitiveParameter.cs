@@ -143,31 +143,31 @@ namespace BasicComponents.BasicDeviceModel.Parameter
             }
 
             // is a parameter accessible for write only?
-            if (AccessRights == ParameterAccessRights.Write)
+            if (AccessRights == ParameterAccessRights.WriteOnly)
             {
                 // A write-only parameter is always Ok: its value is never range-checked or
                 // compared with the device copy.
-                State = ParameterState.Ok;
+                State = ParameterState.Unchanged;
             }
             
             // check if a value is within a valid range
             else if (!IsCurrentValueAllowed())
             {
-                // NotAllowed takes precedence over Conflict, so a value out of range is reported
+                // Invalid takes precedence over DifferentFromDevice, so a value out of range is reported
                 // even when it also differs from the device copy.
-                State = ParameterState.NotAllowed;
+                State = ParameterState.Invalid;
             }
 
             // check if there is a mismatch between current value in model and replicated device value
             else if (DataPackageItem.IsDeviceReplicationValueDifferent)
             {
-                State = ParameterState.Conflict;
+                State = ParameterState.DifferentFromDevice;
             }
 
             // we are fine
             else
             {
-                State = ParameterState.Ok;
+                State = ParameterState.Unchanged;
             }
 
             // The base update runs after State is set on every active path, so it sees the state

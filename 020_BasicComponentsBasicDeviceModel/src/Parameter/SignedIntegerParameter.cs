@@ -145,11 +145,11 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 
             if (!IsAllowedValue(valueToTest))
             {
-                return ParameterState.ValueOutOfRange;
+                return ParameterState.Invalid;
             }
 
             // Compares against the current value, not the value last received from the device.
-            return _value.TestHasChanged(valueToTest) ? ParameterState.PackageChanged : ParameterState.PackageUnchanged;
+            return _value.TestHasChanged(valueToTest) ? ParameterState.Changed : ParameterState.Unchanged;
         }
 
         public long Value

@@ -59,9 +59,9 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 
             switch (StringEncoding)
             {
-                case ParameterStringEncoding.Ascii:
+                case ParameterStringEncoding.Ascii7Bit:
 
-                case ParameterStringEncoding.Latin1:
+                case ParameterStringEncoding.Ascii8Bit:
                     {
                         // Counts characters, not bytes. This matches the byte count only when each
                         // character takes one byte in these encodings.
@@ -123,10 +123,10 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 
             if (!IsAllowedValue(valueToTest))
             {
-                return ParameterState.ValueOutOfRange;
+                return ParameterState.Invalid;
             }
 
-            return _value.TestHasChanged(valueToTest) ? ParameterState.PackageChanged : ParameterState.PackageUnchanged;
+            return _value.TestHasChanged(valueToTest) ? ParameterState.Changed : ParameterState.Unchanged;
         }
 
         public string Value

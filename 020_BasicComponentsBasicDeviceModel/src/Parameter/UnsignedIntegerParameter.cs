@@ -127,10 +127,10 @@ namespace BasicComponents.BasicDeviceModel.Parameter
 
             if (!IsAllowedValue(valueToTest))
             {
-                return ParameterState.ValueOutOfRange;
+                return ParameterState.Invalid;
             }
 
-            return _value.TestHasChanged(valueToTest) ? ParameterState.PackageChanged : ParameterState.PackageUnchanged;
+            return _value.TestHasChanged(valueToTest) ? ParameterState.Changed : ParameterState.Unchanged;
         }
 
         public ulong Value

@@ -12,6 +12,12 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         /// <summary>
         /// Strings (True="On", False="Off")
         /// </summary>
-        Text
+        Text,
+        OnOff,
+        UseTextOrIndicatorElement,
+        YesNo,
+        // Other spellings of the members above.
+        BinaryDecimal = Dec,
+        TrueFalse = Text
     }
 }

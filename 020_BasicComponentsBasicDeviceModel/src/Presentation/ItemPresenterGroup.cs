@@ -6,7 +6,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
   /// <summary>
   /// Default implementation for a presenter group.
   /// </summary>
-  public class ItemPresenterGroup : IItemPresenterGroup, IEditApartmentMember
+  public class ItemPresenterGroup : IItemPresenterGroup, IItemPresenter, IEditApartmentMember
   {
     /// <summary>
     /// Occurs if the state of the presenter changed.
@@ -82,7 +82,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
     {
       get
       {
-        return ItemAccessRights.ViewOnly;
+        return ItemAccessRights.ReadOnly;
       }
     }
 
@@ -152,25 +152,27 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 
           // Aggregates the child states: any error, communication or execution flag wins in the
           // order checked below; otherwise the finalTest flags remain true only if every child
-          // shared one state. For example, children Available and NotAvailable clear finalTest2
-          // and finalTest3 and fall through to Available.
+          // shared one state. For example, children ActiveUnchanged and ActiveNoValueAvailable clear finalTest2
+          // and finalTest3 and fall through to ActiveUnchanged.
           foreach (IItemPresenter curPresenter in this.OrderedChildPresenterGroupsAndPresentersInternal)
           {
             ItemState itemState = curPresenter.State;
 
             switch (itemState)
             {
-              case ItemState.NotAvailable:
+              case ItemState.ActiveNoValueAvailable:
                 finalTest1 = finalTest2 = false;
                 break;
-              case ItemState.Available:
+              case ItemState.ActiveUnchanged:
+              case ItemState.ActiveDifferentFromDevice:
+              case ItemState.ActiveDynamic:
                 finalTest1 = finalTest3 = false;
                 break;
-              case ItemState.Executing:
+              case ItemState.ActiveChanged:
                 test1 = true;
                 finalTest1 = finalTest3 = finalTest2 = false;
                 break;
-              case ItemState.InputValueError:
+              case ItemState.ActiveInvalid:
                 test2 = true;
                 finalTest1 = finalTest3 = finalTest2 = false;
                 break;
@@ -191,11 +193,11 @@ namespace BasicComponents.BasicDeviceModel.Presentation
             }
           }
 
-          // Priority order: InputValueError, then CommunicationRunning, Executing,
+          // Priority order: ActiveInvalid, then CommunicationRunning, ActiveChanged,
           // LossOfConnection. A single child in one of these states decides the group state.
           if (test2)
           {
-            return ItemState.InputValueError;
+            return ItemState.ActiveInvalid;
           }
           if (test3)
           {
@@ -203,29 +205,29 @@ namespace BasicComponents.BasicDeviceModel.Presentation
           }
           if (test1)
           {
-            return ItemState.Executing;
+            return ItemState.ActiveChanged;
           }
           if (test4)
           {
             return ItemState.LossOfConnection;
           }
-          // finalTest2 stays true only if every child is Available or LossOfConnection. No flags
-          // have been set at this point, so every child is Available.
+          // finalTest2 stays true only if every child is ActiveUnchanged or LossOfConnection. No flags
+          // have been set at this point, so every child is ActiveUnchanged.
           if (finalTest2)
           {
-            return ItemState.Available;
+            return ItemState.ActiveUnchanged;
           }
           if (finalTest3)
           {
-            return ItemState.NotAvailable;
+            return ItemState.ActiveNoValueAvailable;
           }
           // finalTest1 stays true only if every child is Inactive. An empty group keeps all three
-          // flags true and returns Available at finalTest2 first.
+          // flags true and returns ActiveUnchanged at finalTest2 first.
           if (finalTest1)
           {
             return ItemState.Inactive;
           }
-          return ItemState.Available;
+          return ItemState.ActiveUnchanged;
         }
       }
     }
@@ -294,7 +296,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
       set
       {
         // Dummy implementation
-        this.ExplicitState = (value ? ItemState.Available : ItemState.Inactive);
+        this.ExplicitState = (value ? ItemState.ActiveUnchanged : ItemState.Inactive);
         // The state is recomputed after the change, so listeners receive the aggregated state and
         // not the value just set.
         SignalStatusChanged(this.State);
@@ -438,7 +440,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 
     private EditModeAdministrator _editModeAdministrator;
 
-    private ItemState _explicitState = ItemState.Available;
+    private ItemState _explicitState = ItemState.ActiveUnchanged;
 
     private readonly IDeviceModelInfrastructure _infrastructure;
 
@@ -557,7 +559,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
           {
             case ParameterAccessRights.ReadOnly:
               {
-                if (accessRights == ItemAccessRights.ViewOnly)
+                if (accessRights == ItemAccessRights.ReadOnly)
                 {
                   presenter.AccessRights = accessRights;
                 }
@@ -570,7 +572,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
               }
             case ParameterAccessRights.WriteOnly:
               {
-                if (accessRights == ItemAccessRights.EditAccess)
+                if (accessRights == ItemAccessRights.WriteOnly)
                 {
                   presenter.AccessRights = accessRights;
                 }

@@ -83,6 +83,23 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         /// <summary>
         /// Custom conversion algorithm
         /// </summary>
-        Custom
+        Custom,
+        Unknown,
+        // Other spellings of the members above.
+        Bin = Binary,
+        Dec = Decimal,
+        Dec0 = Decimal0,
+        Dec1 = Decimal1,
+        Dec2 = Decimal2,
+        Dec3 = Decimal3,
+        Dec4 = Decimal4,
+        Dec5 = Decimal5,
+        Dec6 = Decimal6,
+        Dec7 = Decimal7,
+        Dec8 = Decimal8,
+        Dec9 = Decimal9,
+        DecINF = DecimalE5,
+        HEXADECIMAL = Hexadecimal,
+        Hex = Hexadecimal
     }
 }

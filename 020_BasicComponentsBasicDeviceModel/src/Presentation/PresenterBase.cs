@@ -80,7 +80,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 
     protected bool IsWriteOnlyPresenter()
     {
-      return (this.AccessRights == ItemAccessRights.EditAccess);
+      return (this.AccessRights == ItemAccessRights.WriteOnly);
     }
 
     /// <summary>
@@ -92,9 +92,9 @@ namespace BasicComponents.BasicDeviceModel.Presentation
       {
         ParameterState state;
 
-        // Transmission progress is reported only for presenters without EditAccess. With
-        // EditAccess the state is reduced to NotAvailable or Available.
-        if (AccessRights != ItemAccessRights.EditAccess)
+        // Transmission progress is reported only for presenters without WriteOnly rights. With
+        // WriteOnly rights the state is reduced to ActiveNoValueAvailable or ActiveUnchanged.
+        if (AccessRights != ItemAccessRights.WriteOnly)
         {
           ITransmitter parameterTransmitter = this._parameterBase.Transmitter;
           // CommunicationRunning requires both that the transmitter sends progress-changed events
@@ -109,31 +109,35 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         else
         {
           state = this._parameterBase.State;
-          if (state == ParameterState.Invalid)
+          if (state == ParameterState.NoValueAvailable)
           {
-            return ItemState.NotAvailable;
+            return ItemState.ActiveNoValueAvailable;
           }
 
-          return ItemState.Available;
+          return ItemState.ActiveUnchanged;
         }
 
         switch (state)
         {
-          case ParameterState.Invalid:
+          case ParameterState.NoValueAvailable:
           {
-            return ItemState.NotAvailable;
+            return ItemState.ActiveNoValueAvailable;
           }
-          case ParameterState.Valid:
+          case ParameterState.Unchanged:
           {
-            return ItemState.Available;
+            return ItemState.ActiveUnchanged;
           }
           case ParameterState.Changed:
           {
-            return ItemState.Executing;
+            return ItemState.ActiveChanged;
           }
-          case ParameterState.InputValueError:
+          case ParameterState.Invalid:
           {
-            return ItemState.InputValueError;
+            return ItemState.ActiveInvalid;
+          }
+          case ParameterState.DifferentFromDevice:
+          {
+            return ItemState.ActiveDifferentFromDevice;
           }
           case ParameterState.LossOfConnection:
           {
@@ -153,7 +157,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
     }
 
     /// <summary>
-    /// Maps only Valid, Changed and InputValueError. Invalid, LossOfConnection and any other state
+    /// Maps only Unchanged, Changed and Invalid. NoValueAvailable, LossOfConnection and any other state
     /// throw while the parameter is active.
     /// </summary>
     protected static ItemState TestItemState(bool isParameterActive, ParameterState parameterState)
@@ -162,17 +166,17 @@ namespace BasicComponents.BasicDeviceModel.Presentation
       {
         switch (parameterState)
         {
-          case ParameterState.Valid:
+          case ParameterState.Unchanged:
           {
-            return ItemState.Available;
+            return ItemState.ActiveUnchanged;
           }
           case ParameterState.Changed:
           {
-            return ItemState.Executing;
+            return ItemState.ActiveChanged;
           }
-          case ParameterState.InputValueError:
+          case ParameterState.Invalid:
           {
-            return ItemState.InputValueError;
+            return ItemState.ActiveInvalid;
           }
           default:
           {
@@ -249,7 +253,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
     bool IEditApartmentMember.Join(IEditApartment editApartment)
     {
       // View-only presenters never join. A presenter already in an apartment also refuses to join.
-      if (AccessRights == ItemAccessRights.ViewOnly)
+      if (AccessRights == ItemAccessRights.ReadOnly)
       {
         return false;
       }
@@ -382,7 +386,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
       }
       else
       {
-        if (this.AccessRights != ItemAccessRights.ViewOnly)
+        if (this.AccessRights != ItemAccessRights.ReadOnly)
         {
           accessor.SafeMode = true;
         }
@@ -433,11 +437,11 @@ namespace BasicComponents.BasicDeviceModel.Presentation
     {
       get
       {
-        if (this.AccessRights == ItemAccessRights.ViewOnly)
+        if (this.AccessRights == ItemAccessRights.ReadOnly)
         {
           return false;
         }
-        else if (this.State == ItemState.InputValueError)
+        else if (this.State == ItemState.ActiveInvalid)
         {
           return true;
         }
@@ -484,7 +488,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
       set
       {
         // Dummy implementation
-        this.ExplicitState = (value ? ItemState.Available : ItemState.Inactive);
+        this.ExplicitState = (value ? ItemState.ActiveUnchanged : ItemState.Inactive);
         SignalStatusChanged(this.State);
       }
     }
@@ -498,7 +502,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 
     private IEditApartment _editApartment;
 
-    private ItemState _explicitState = ItemState.Available;
+    private ItemState _explicitState = ItemState.ActiveUnchanged;
 
     private readonly IDictionary<IPresenterNotificationListener, IPresenterNotificationListener> _notificationListeners =
       new Dictionary<IPresenterNotificationListener, IPresenterNotificationListener>();

@@ -109,27 +109,27 @@ namespace BasicComponents.BasicDeviceModel.Presentation
       {
         switch (helpScope)
         {
-          case HelpScope.ParameterDefinition:
+          case HelpScope.ItemHelp:
             retVal = _primitiveParameter.Description;
             break;
 
-          case HelpScope.Translation:
+          case HelpScope.ItemDefaultValueHelp:
             retVal = FormatHelpText();
             break;
 
-          case HelpScope.TranslationPlus:
+          case HelpScope.ItemMinValueHelp:
             retVal = FormatHelpText();
             break;
 
-          case HelpScope.TranslationAdvanced:
+          case HelpScope.ItemMaxValueHelp:
             retVal = FormatHelpText();
             break;
 
-          case HelpScope.Value:
+          case HelpScope.ItemValueHelp:
             retVal = FormatValueHelpText();
             break;
 
-          case HelpScope.Value2:
+          case HelpScope.ItemValueHelp2:
             retVal = FormatValueHelpText2();
             break;
         }
@@ -181,7 +181,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
       // Nothing is written while the state reports an input error. A pending validator with a bad
       // test value counts as that error. In every case the validator is dropped and listeners are
       // notified afterwards.
-      if (State != ItemState.InputValueError)
+      if (State != ItemState.ActiveInvalid)
       {
         // Dereference value to remove leading and trailing whitespace
         System.Text.RegularExpressions.Group valueGroup = new System.Text.RegularExpressions.Regex(GetInputValidationRegExp).Match(value).Groups["value"];
@@ -359,9 +359,9 @@ namespace BasicComponents.BasicDeviceModel.Presentation
     /// </summary>
     public ItemState State()
     {
-      // Text that fails the pattern is reported as InputValueError without calling
+      // Text that fails the pattern is reported as ActiveInvalid without calling
       // TestEngineeringValue.
-      ItemState retState = ItemState.InputValueError;
+      ItemState retState = ItemState.ActiveInvalid;
 
       //regexp
       var validateValueGroup = new System.Text.RegularExpressions.Regex(_presenter.GetInputValidationRegExp).Match(_currentValue).Groups["value"];

@@ -1,4 +1,5 @@
 using System;
+using BasicComponents.BaseServices;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
@@ -48,18 +49,18 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 // With neither discrete constraints nor ranges the text editor stays the choice.
                 // Discrete values alone give a pick list. Both kinds give a list that also accepts
                 // typed values.
-                EditorType eType = EditorType.TextEditor;
+                EditorType eType = EditorType.Text;
                 if ((_parameter.ValueConstraints.Count > 0) && (_parameter.ValueRangeConstraints.Count == 0))
                 {
-                    eType = EditorType.ListEditor;
+                    eType = EditorType.Selection;
                 }
                 else if ((_parameter.ValueConstraints.Count == 0) && (_parameter.ValueRangeConstraints.Count > 0))
                 {
-                    eType = EditorType.TextEditor;
+                    eType = EditorType.Text;
                 }
                 else if ((_parameter.ValueConstraints.Count > 0) && (_parameter.ValueRangeConstraints.Count > 0))
                 {
-                    eType = EditorType.ListComboEditor;
+                    eType = EditorType.SelectionOrText;
                 }
 
                 return eType;
@@ -111,7 +112,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 }
                 catch (Exception)
                 {
-                    testResult = TestItemState(_parameter.Active, ParameterState.WrongRange);
+                    testResult = TestItemState(_parameter.Active, ParameterState.Invalid);
                 }
             }
             else
@@ -126,7 +127,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 }
                 catch (Exception)
                 {
-                    testResult = TestItemState(_parameter.Active, ParameterState.WrongRange);
+                    testResult = TestItemState(_parameter.Active, ParameterState.Invalid);
                 }
             }
 
@@ -144,7 +145,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         {
             long returnValue;
             // Only binary, hexadecimal and decimal can be parsed. Octal and Custom throw
-            // NotImplementedException, which TestEngineeringValue turns into WrongRange but
+            // NotImplementedException, which TestEngineeringValue turns into Invalid but
             // SetEngineeringValue passes on to its caller.
             switch (NumberSystem)
             {

@@ -1,4 +1,5 @@
 using System;
+using BasicComponents.BaseServices;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
@@ -46,18 +47,18 @@ namespace BasicComponents.BasicDeviceModel.Presentation
             {
                 // With neither constraints nor ranges the text editor is kept. Discrete values
                 // alone give a list. Both kinds give an editable list.
-                EditorType eType = EditorType.TextEditor;
+                EditorType eType = EditorType.Text;
                 if ((_parameter.ValueConstraints.Count > 0) && (_parameter.ValueRangeConstraints.Count == 0))
                 {
-                    eType = EditorType.ListEditor;
+                    eType = EditorType.Selection;
                 }
                 else if ((_parameter.ValueConstraints.Count == 0) && (_parameter.ValueRangeConstraints.Count > 0))
                 {
-                    eType = EditorType.TextEditor;
+                    eType = EditorType.Text;
                 }
                 else if ((_parameter.ValueConstraints.Count > 0) && (_parameter.ValueRangeConstraints.Count > 0))
                 {
-                    eType = EditorType.ListComboEditor;
+                    eType = EditorType.SelectionOrText;
                 }
 
                 return eType;
@@ -104,7 +105,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
             if (HasValueTransformer())
             {
                 // This parse sits outside the try, so a non-numeric string throws to the caller
-                // instead of reporting WrongRange.
+                // instead of reporting Invalid.
                 double testValueAsDouble = double.Parse(testValue, NumberStyles.Float, CultureInfo.CurrentCulture);
                 double testValueAsValue = ValueTransformer.ToRawValue(testValueAsDouble);
 
@@ -117,7 +118,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 }
                 catch (Exception)
                 {
-                    testResult = TestItemState(_parameter.Active, ParameterState.WrongRange);
+                    testResult = TestItemState(_parameter.Active, ParameterState.Invalid);
                 }
             }
             else
@@ -131,7 +132,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 }
                 catch (Exception)
                 {
-                    testResult = TestItemState(_parameter.Active, ParameterState.WrongRange);
+                    testResult = TestItemState(_parameter.Active, ParameterState.Invalid);
                 }
             }
 

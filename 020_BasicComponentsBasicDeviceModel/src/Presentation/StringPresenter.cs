@@ -1,4 +1,5 @@
 using System;
+using BasicComponents.BaseServices;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
@@ -43,7 +44,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         {
             get
             {
-                return EditorType.TextEditor;
+                return EditorType.Text;
             }
         }
 
@@ -58,19 +59,19 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 // pattern.
                 switch (_parameter.StringEncoding)
                 {
-                    case ParameterStringEncoding.Ascii:
+                    case ParameterStringEncoding.Ascii7Bit:
                         // ASCII allows only code points 0 to 127.
                         regExp = "(?<value>^([\\x00-\\x7F]){0," + _parameter.Length.ToString(CultureInfo.InvariantCulture) + "}$)";
                         break;
-                    case ParameterStringEncoding.Ansi:
+                    case ParameterStringEncoding.Ascii8Bit:
                         // 1252 Latin 1 8-bit ANSI character code range
                         regExp = "(?<value>^([\\x00-\\xFF]){0," + _parameter.Length.ToString(CultureInfo.InvariantCulture) + "}$)";
                         break;
-                    case ParameterStringEncoding.Unicode:
+                    case ParameterStringEncoding.Utf16:
                         // UTF-16 and UTF-32 have no pattern, so reading this property for such a
                         // parameter throws.
                         throw new NotImplementedException("Implement RegEx for UTF16.");
-                    case ParameterStringEncoding.UTF32:
+                    case ParameterStringEncoding.Utf32:
                         throw new NotImplementedException("Implement RegEx for UTF32.");
                     case ParameterStringEncoding.Utf8:
                         // Unicode character code range                        
@@ -193,11 +194,11 @@ namespace BasicComponents.BasicDeviceModel.Presentation
             {
                 charTypeFormat = typeof(StringPresenter).FullName + ".UTF8";
             }
-            else if (stringType == ParameterStringEncoding.Unicode)
+            else if (stringType == ParameterStringEncoding.Utf16)
             {
                 charTypeFormat = typeof(StringPresenter).FullName + ".UTF16";
             }
-            else if (stringType == ParameterStringEncoding.UTF32)
+            else if (stringType == ParameterStringEncoding.Utf32)
             {
                 charTypeFormat = typeof(StringPresenter).FullName + ".UTF32";
             }

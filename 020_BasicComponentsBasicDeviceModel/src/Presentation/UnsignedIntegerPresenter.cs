@@ -37,21 +37,21 @@ namespace BasicComponents.BasicDeviceModel.Presentation
             {
                 // Plain text box is the fallback when the parameter has neither discrete values
                 // nor ranges.
-                EditorType editorType = EditorType.TextBox;
+                EditorType editorType = EditorType.Text;
 
                 // Discrete values alone give a fixed list; ranges alone need free entry; both
                 // together need a list that also accepts typed values.
                 if ((_parameter.ValueConstraints.Count > 0) && (_parameter.ValueRangeConstraints.Count == 0))
                 {
-                    editorType = EditorType.StaticDropDownBox;
+                    editorType = EditorType.Selection;
                 }
                 else if ((_parameter.ValueConstraints.Count == 0) && (_parameter.ValueRangeConstraints.Count > 0))
                 {
-                    editorType = EditorType.TextBox;
+                    editorType = EditorType.Text;
                 }
                 else if ((_parameter.ValueConstraints.Count > 0) && (_parameter.ValueRangeConstraints.Count > 0))
                 {
-                    editorType = EditorType.EditableDropDownBox;
+                    editorType = EditorType.SelectionOrText;
                 }
 
                 return editorType;
@@ -118,7 +118,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 catch (Exception)
                 {
                     //No valid engineeringValue 
-                    result = TestItemState(_parameter.Active, ParameterState.InvalidValue);
+                    result = TestItemState(_parameter.Active, ParameterState.Invalid);
                 }
             }
             else
@@ -133,7 +133,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 catch (Exception)
                 {
                     //No valid engineeringValue 
-                    result = TestItemState(_parameter.Active, ParameterState.InvalidValue);
+                    result = TestItemState(_parameter.Active, ParameterState.Invalid);
                 }                
             }
             return result;
@@ -395,7 +395,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         /// <summary>
         /// Looks up a name for the value: discrete values first, then ranges; the first match wins.
         /// </summary>
-        protected string GetDisplayValue(ulong value, bool editable, bool useHelpFormat = false)
+        protected string GetDisplayValue(ulong value, bool editable = false, bool useHelpFormat = false)
         {
             ValueConstraintBase item = null;
             if (_parameter.ValueConstraints.Count > 0)

@@ -63,6 +63,7 @@ namespace PWBaseAddin.BaseClasses
 							// True means only that the work was queued on the GUI thread, not that
 							// DoStartAction has finished.
 							bret = true;
+							SetState(enumActionState.ACTIVE);
 							invoker.BeginInvoke(new InvokeDelegate(DoStartAction));
 						}
 						else

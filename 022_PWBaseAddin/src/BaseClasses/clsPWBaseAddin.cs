@@ -659,7 +659,7 @@ namespace PWBaseAddin.BaseClasses
                     case System.Windows.Forms.DialogResult.Cancel:
                         ret = QuaneVelEnumMessageReturn.CANCEL;
                         break;
-                    case System.Windows.Forms.DialogResult.Continue:
+                    case (System.Windows.Forms.DialogResult)11: // Continue (not in .NET Framework 4.8)
                         break;
                     case System.Windows.Forms.DialogResult.Ignore:
                         ret = QuaneVelEnumMessageReturn.IGNORE;

@@ -7,6 +7,7 @@ namespace PWBaseAddin.BaseClasses
   public enum enumActionState
   {
     INITIALIZED = 0,
+    NONE = INITIALIZED,
     ACTIVE = 5,
     DONESUCCESS = 10,
     DONECANCEL = 15,

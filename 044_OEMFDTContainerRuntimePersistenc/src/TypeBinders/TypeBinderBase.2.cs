@@ -57,7 +57,7 @@ public abstract partial class TypeBinderBase : System.Runtime.Serialization.Seri
         /// <returns>Controls if the given assembly is supporte or not.</returns>
         /// <remarks>comparison is case-insensitive. The assembly name comparison is
         /// done by comparing the assembly name and the public key token.</remarks>
-        protected override bool MatchesAssembly(AssemblyName assemblyName)
+        protected override bool Matches(AssemblyName assemblyName)
         {
             // Compare case independant assembly names.
             // Note: The assembly names are expected to be each part of the assembly's fullname.
@@ -130,7 +130,7 @@ public abstract partial class TypeBinderBase : System.Runtime.Serialization.Seri
         /// <param name="assemblyName">The assembly name to evaluate.</param>
         /// <returns>Controls if the given assembly is supporte or not.</returns>
         /// <remarks>comparison is case-insensitive.</remarks>
-        protected override bool MatchesAssembly(AssemblyName assemblyName)
+        protected override bool Matches(AssemblyName assemblyName)
         {
             if (!this.matchFullName)
             {

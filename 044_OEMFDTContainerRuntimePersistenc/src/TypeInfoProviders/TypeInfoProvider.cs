@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using Fdt.Dtm;
+using RuntimeFrame.Persistence;
 using OEMFDTContainer.Runtime.Persistence.Version300;
 
 /// <summary>

@@ -85,7 +85,7 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3.Ui
                 { "exceptionMessageText", e.Message },
                 { "exceptionDetails", GetInnerExceptionMessageText(e) },
             };
-            return new FdtFitsError { message = jobject.ToString(), responseCode = FdtFitsResponseCode.OperationFailed };
+            return new FdtFitsError { message = jobject.ToString(), responseCode = FdtFitsResponseCode.FdtOperationFailedError };
         }
 
         private static string GetInnerExceptionMessageText(Exception e)
@@ -129,9 +129,9 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3.Ui
         {
             return new FdtFitsDataSubSetInfo
             {
-                dictionary = info.Dictionary,
+                dictionary = (FdtFitsSubsetDictionary)info.Dictionary,
                 key = info.Key,
-                modificationAction = info.ModificationAction
+                modificationAction = (FdtFitsDataSubsetModificationAction)info.ModificationAction
             };
         }
     }

@@ -197,7 +197,7 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3.Ui
             {
                 this.LogDtmEvent(LogEventTypeEnum.Debug, LogContext, "catch (FdtOperationCancelledException e)");
 
-                FdtFitsError error = new FdtFitsError { responseCode = FdtFitsResponseCode.OperationCancelled };
+                FdtFitsError error = new FdtFitsError { responseCode = FdtFitsResponseCode.FdtOperationCancelledError };
                 FdtFitsResponse theResponse = state.BuildErrorResponse(error);
                 return theResponse;
             }

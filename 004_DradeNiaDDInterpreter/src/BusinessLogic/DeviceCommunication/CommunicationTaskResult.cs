@@ -23,6 +23,14 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
         /// <summary>
         /// The communication task result canceled.
         /// </summary>
-        Canceled = 2
+        Canceled = 2,
+        OKwithErrors,
+        // Other spellings of the members above.
+        Aborted = Canceled,
+        Cancelled = Canceled,
+        Error = Failed,
+        OK = Succeeded,
+        Success = Succeeded,
+        Successful = Succeeded
     }
 }

@@ -11,6 +11,16 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
   {
     VariableRead,
     Write,
-    ProcessDataRead
+    ProcessDataRead,
+    // Other spellings of the members above.
+    CyclicDynamicVariableReading = VariableRead,
+    CyclicProcessDataReading = ProcessDataRead,
+    DeviceToProcessDataItem = ProcessDataRead,
+    DeviceToVariable = VariableRead,
+    ProcessData = ProcessDataRead,
+    ProcessDataValues = ProcessDataRead,
+    Value = VariableRead,
+    VariableToDevice = Write,
+    Variables = VariableRead
   }
 }

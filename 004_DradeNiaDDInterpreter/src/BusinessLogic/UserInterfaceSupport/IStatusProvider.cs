@@ -47,7 +47,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 
         /// <summary>
         /// Returns true if actually there is a difference between the device values and the data with
-        /// the state <see cref="ItemState.Valid"/>.
+        /// the state <see cref="ItemState.ActiveUnchanged"/>.
         /// </summary>
         /// <example>The value of a setpoint that has been changed but not downloaded to the device.</example>
         bool HasValuesDifferentFromDevice { get; }

@@ -71,5 +71,31 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
         /// Any unspecified cause for state changed.
         /// </summary>
         Other,
+        /// <summary>
+        /// The layout changed: areas or columns were shown or hidden.
+        /// </summary>
+        Layout,
+        // Other spellings of the members above.
+        CancelBtnInfoChanged = CommunicationTaskProgress,
+        ChannelTypeChanged = Layout,
+        CommunicationInProgressChanged = CommunicationInProgress,
+        CommunicationProgressChanged = CommunicationTaskProgress,
+        Configuration = Layout,
+        ConnectionChangedExtended = ConnectionState,
+        ConnectionStateChanged = ConnectionState,
+        DataStateChanged = DataSetState,
+        DeviceReplicationValuesAvailableChanged = DeviceReplicationValue,
+        EventsStateChanged = EventsState,
+        ExternalCommandExecutionStatusChanged = Other,
+        ProcessDataStateChanged = ProcessDataState,
+        SelectedConnectionInfo = ConnectionState,
+        StatusOfButtonClearEventHistoryEnabled = EventMonitor,
+        StatusOfButtonCyclicReadingEnabled = DataSynchronizationState,
+        StatusOfButtonDeviceReplicationReadEnabled = DeviceReplicationValue,
+        StatusOfButtonDeviceReplicationValueColumnEnabled = DeviceReplicationValue,
+        StatusOfButtonDeviceReplicationWriteEnabled = DeviceReplicationValue,
+        StatusOfButtonEventMonitorEnabled = EventMonitor,
+        StatusOfColumnVisibility = Layout,
+        StatusProviderCreated = Other
     }
 }

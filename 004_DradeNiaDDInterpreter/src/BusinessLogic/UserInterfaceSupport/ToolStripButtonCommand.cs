@@ -12,6 +12,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
         /// <summary>
         /// The user pressed the button.
         /// </summary>
-        OnClicked
+        OnClicked,
+        // Other spellings of the members above.
+        Click = OnClicked
     }
 }

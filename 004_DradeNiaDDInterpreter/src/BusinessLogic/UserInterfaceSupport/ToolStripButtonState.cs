@@ -23,6 +23,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
         /// <summary>
         /// If set, the tool strip button is in checked state.
         /// </summary>
-        IsChecked = 2
+        IsChecked = 2,
+        // Other spellings of the members above.
+        Checked = IsChecked,
+        Enabled = IsEnabled,
+        Invalid = Nothing
     }
 }

@@ -17,5 +17,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
         /// CheckBox.
         /// </summary>
         CheckBox,
+        // Other spellings of the members above.
+        PushButton = Button,
+        Switch = CheckBox
     }
 }

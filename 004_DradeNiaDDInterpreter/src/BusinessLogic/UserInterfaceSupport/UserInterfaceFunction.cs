@@ -59,5 +59,39 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
         /// communicate with the device.
         /// </summary>
         MainOperation,
+        /// <summary>
+        /// Plugged in user interface compares data sets.
+        /// </summary>
+        DataSetComparison,
+        // Functions of earlier versions; the plug-in service refuses them.
+        EventDiagnosis,
+        ParameterManager,
+        ProcessVariableView,
+        ProcessVariableViewRequestData,
+        ProcessVariableViewResponseData,
+        SequenceDetailedView,
+        Teach,
+        // Other spellings of the members above.
+        About = Info,
+        AboutInfoMenu = Info,
+        All = MainOperation,
+        ConnectionInformation = Info,
+        DetailedDeviceStatus = Diagnosis,
+        DeviceConfiguration = MainOperation,
+        DeviceOperation = Custom,
+        DiagnosisMenu = Diagnosis,
+        EventMenu = Events,
+        EventMonitor = Events,
+        EventMonitoring = Events,
+        IdentificationMenu = Identification,
+        IoUsageUi = MainOperation,
+        ObservationMenu = Observation,
+        ObservationSetting = Observation,
+        OpenInGenericUserInterfaceMode = MainOperation,
+        OpenRoleDetails = Parameter,
+        ParameterMenu = Parameter,
+        ParameterSetting = Parameter,
+        ProcessDataInfoMenu = ProcessDataInfo,
+        ProcessDataMenu = ProcessData
     }
 }

@@ -19,5 +19,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_
         MasterCycleTime,
 
         MinCycleTime,
+
+        None,
     }
 }

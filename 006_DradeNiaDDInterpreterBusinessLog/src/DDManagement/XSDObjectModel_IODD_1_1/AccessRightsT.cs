@@ -11,5 +11,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_
         rw,
 
         wo,
+
+        none,
     }
 }

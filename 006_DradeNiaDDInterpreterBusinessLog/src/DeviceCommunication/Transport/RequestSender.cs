@@ -343,10 +343,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport
     /// </summary>
     private void LogRequest(TransactionType transactionType, IRequestItem requestItem)
     {
-      if (_loggingService.IsLoggerEnabled(LoggingLevel.Information | LoggingLevel.CommunicationData, _typeName))
+      if (_loggingService.IsLoggerEnabled(LoggingLevel.Info | LoggingLevel.CommunicationData, _typeName))
       {
         string text = String.Format(CultureInfo.InvariantCulture, "{0}Request   InvokeId = {1}", transactionType, requestItem.InvokeId);
-        _loggingService.LogMessage(LoggingLevel.Information | LoggingLevel.CommunicationData, _loggingService.GetMetaInfo("S"), _typeName, text, String.Empty);
+        _loggingService.LogMessage(LoggingLevel.Info | LoggingLevel.CommunicationData, _loggingService.GetMetaInfo("S"), _typeName, text, String.Empty);
       }
     }
 

@@ -168,7 +168,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport
       // Releases whatever transaction is currently prepared with a null item. The Aborted event
       // then reports whether the abort carried an exception.
       SetAndSignalResponseItem(_waitingTransactionType, null);
-      SignalAbort(responseItem.Exception == null ? AbortReason.Regular : AbortReason.Exception);
+      SignalAbort(responseItem.Exception == null ? AbortReason.AbortResponseFromCommunicationProvider : AbortReason.ExceptionInTransactionResponse);
     }
 
     public void ConnectResponse(IResponseItem responseItem)
@@ -333,10 +333,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport
       // only logged at information level and leave the stored item and the event untouched.
       if (transactionType == TransactionType.ReadAppearedEvents && _waitingTransactionType != TransactionType.ReadAppearedEvents)
       {
-        if (_loggingService.IsLoggerEnabled(LoggingLevel.Information | LoggingLevel.CommunicationData, _typeName))
+        if (_loggingService.IsLoggerEnabled(LoggingLevel.Info | LoggingLevel.CommunicationData, _typeName))
         {
           String text = responseItem == null ? "Continuing without a response!" : String.Format(CultureInfo.InvariantCulture, "{0}Response   InvokeId = {1}", transactionType, responseItem.InvokeId);
-          _loggingService.LogMessage(LoggingLevel.Information | LoggingLevel.CommunicationData, _loggingService.GetMetaInfo("S"), _typeName, text, String.Empty);
+          _loggingService.LogMessage(LoggingLevel.Info | LoggingLevel.CommunicationData, _loggingService.GetMetaInfo("S"), _typeName, text, String.Empty);
         }
 
         return;
@@ -358,10 +358,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport
       _responseItem = responseItem;
       _waitHandle.Set();
 
-      if (_loggingService.IsLoggerEnabled(LoggingLevel.Information | LoggingLevel.CommunicationData, _typeName))
+      if (_loggingService.IsLoggerEnabled(LoggingLevel.Info | LoggingLevel.CommunicationData, _typeName))
       {
         String text = responseItem == null ? "Signaling wait handle. Any waiting request now continues without a response!" : String.Format(CultureInfo.InvariantCulture, "{0}Response   InvokeId = {1}", transactionType, responseItem.InvokeId);
-        _loggingService.LogMessage(LoggingLevel.Information | LoggingLevel.CommunicationData, _loggingService.GetMetaInfo("S"), _typeName, text, String.Empty);
+        _loggingService.LogMessage(LoggingLevel.Info | LoggingLevel.CommunicationData, _loggingService.GetMetaInfo("S"), _typeName, text, String.Empty);
       }
     }
 

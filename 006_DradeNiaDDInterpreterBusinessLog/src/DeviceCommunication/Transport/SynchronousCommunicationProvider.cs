@@ -23,7 +23,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport {
         /// Failure messages are logged under this combined Debug, XmlIn and XmlOut level. Request
         /// and response lines use the Info level below.
         /// </summary>
-        private const LoggingLevel LogLevel = LoggingLevel.Debug | LoggingLevel.XmlIn | LoggingLevel.XmlOut;
+        private const LoggingLevel LogLevel = LoggingLevel.Trace | LoggingLevel.CommunicationData | LoggingLevel.CommunicationData;
         private const LoggingLevel TransactionLogLevel = LoggingLevel.Info;
 
         #endregion
@@ -648,11 +648,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport {
                 _loggingService.LogMessage(TransactionLogLevel, _loggingService.GetMetaInfo("S"), _typeName, message, String.Empty);
             }
 
-            if (_loggingService.IsLoggerEnabled(LoggingLevel.Verbose, _typeName))
+            if (_loggingService.IsLoggerEnabled(LoggingLevel.Trace, _typeName))
             {
                 string info = infoFunction();
                 if (info != null)
-                    _loggingService.LogMessage(LoggingLevel.Verbose, _loggingService.GetMetaInfo("S"), _typeName,
+                    _loggingService.LogMessage(LoggingLevel.Trace, _loggingService.GetMetaInfo("S"), _typeName,
                         info, String.Empty);
             }
         }

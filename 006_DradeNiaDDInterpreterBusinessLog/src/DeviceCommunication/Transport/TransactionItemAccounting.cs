@@ -12,7 +12,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport {
     internal sealed class TransactionItemAccounting : ITransactionItemAccounting, ITerminatable {
         private IList<ITransactionItem> _pendingRequests;
         private IList<ITransactionItem> _pendingResponses;
-        private const LoggingLevel TRACELEVEL = LoggingLevel.Trace | LoggingLevel.Communication;
+        private const LoggingLevel TRACELEVEL = LoggingLevel.Trace | LoggingLevel.CommunicationData;
         /// <summary>
         /// Written by the deliverer thread and read by the Deliver* handlers. Only connect,
         /// disconnect and abort change it; every other response type is dropped while it is false.
@@ -339,7 +339,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport {
                         break;
                     }
 
-                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Exception, loggerName)) {
+                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Error, loggerName)) {
                         _loggingService.LogException(e, loggerName);
                     }
                 }
@@ -382,7 +382,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport {
                         _loggingService.LogMessage(TRACELEVEL, string.Empty, loggerName, message, string.Empty);
                     }
                 } catch (Exception e) {
-                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Exception, loggerName)) {
+                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Error, loggerName)) {
                         _loggingService.LogException(e, loggerName);
                     }
                 }
@@ -423,7 +423,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport {
                         _loggingService.LogMessage(TRACELEVEL, string.Empty, loggerName, message, string.Empty);
                     }
                 } catch (Exception e) {
-                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Exception, loggerName)) {
+                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Error, loggerName)) {
                         _loggingService.LogException(e, loggerName);
                     }
                 }
@@ -484,7 +484,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport {
                         _loggingService.LogMessage(TRACELEVEL, string.Empty, loggerName, message, string.Empty);
                     }
                 } catch (Exception e) {
-                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Exception, loggerName)) {
+                    if (_loggingService.IsLoggerEnabled(LoggingLevel.Error, loggerName)) {
                         _loggingService.LogException(e, loggerName);
                     }
                 }

@@ -77,14 +77,14 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                 // Marks the read apartment as failed when no response arrived, including when the
                 // call threw; the exception itself still propagates.
                 if (response == null)
-                    ReadTransmissionApartment.ProcessDataState = Presentation.ProcessDataState.ExecError;
+                    ReadTransmissionApartment.ProcessDataState = Presentation.ProcessDataState.Invalid;
             }
 
             // A null response that got past the call reaches this line and throws here, after the
             // error state was already set.
             ReadTransmissionApartment.ProcessDataState = (response.ProcessDataValid)
-                                                             ? Presentation.ProcessDataState.Ok
-                                                             : Presentation.ProcessDataState.ExecError;
+                                                             ? Presentation.ProcessDataState.Valid
+                                                             : Presentation.ProcessDataState.Invalid;
 
             // Protocol-level errors are checked before the data is converted, so a failed response
             // never overwrites target values.

@@ -4,7 +4,6 @@ using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.Converters;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
-using DradeNia.DDInterpreter.BusinessLogic.Services.StringTable;
 #region Using
 
 #endregion

@@ -50,7 +50,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 // Input data and output data are read through separate calls; the direction stored
                 // in the metadata selects which one is used.
-                responseItem = (dataDirection == ProcessDataDirection.InputData)
+                responseItem = (dataDirection == ProcessDataDirection.In)
               ? managedConnection.ReadProcessDataIn(0, 0, false, string.Empty)
               : managedConnection.ReadProcessDataOut(0, 0, false, string.Empty);
             }
@@ -60,7 +60,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                 // exception still propagates to the caller.
                 if (responseItem == null)
                 {
-                    this.ReadTransmissionApartment.ProcessDataState = Presentation.ProcessDataState.DefectiveDataOrNotAvailable;
+                    this.ReadTransmissionApartment.ProcessDataState = Presentation.ProcessDataState.Invalid;
                 }
             }
 
@@ -69,7 +69,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             this.ReadTransmissionApartment.ProcessDataState = 
                  responseItem.ProcessDataValid
                ? Presentation.ProcessDataState.Valid
-               : Presentation.ProcessDataState.DefectiveDataOrNotAvailable;
+               : Presentation.ProcessDataState.Invalid;
 
             this.HandleDradeNiaSpecificProcessDataCommunicationError(
                 metaData,
@@ -113,7 +113,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             }
 
             // ignore ReadOnly PD
-            if (metaData.Direction == ProcessDataDirection.InputData)
+            if (metaData.Direction == ProcessDataDirection.In)
             {
                 return;
             }

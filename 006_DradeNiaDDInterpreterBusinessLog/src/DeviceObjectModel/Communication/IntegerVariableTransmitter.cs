@@ -1,6 +1,5 @@
 using System;
 using BasicComponents.BasicDeviceModel.Parameter;
-using BasicComponents.Utilities.CommunicationTracing;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.Converters;

@@ -63,7 +63,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 // The direction selects between input data and output data; both calls use index 0
                 // and subindex 0.
-                responseItem = (dataDirection == ProcessDataDirection.InputData)
+                responseItem = (dataDirection == ProcessDataDirection.In)
                 ? managedConnection.ReadProcessDataIn(0, 0, false, string.Empty)
                 : managedConnection.ReadProcessDataOut(0, 0, false, string.Empty);
             }
@@ -73,7 +73,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                 // exception still propagates.
                 if (responseItem == null)
                 {
-                    this.ReadTransmissionApartment.ProcessDataState = Presentation.ProcessDataState.DefectiveDataOrNotAvailable;
+                    this.ReadTransmissionApartment.ProcessDataState = Presentation.ProcessDataState.Invalid;
                 }
             }
 
@@ -82,7 +82,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             this.ReadTransmissionApartment.ProcessDataState =
                    responseItem.ProcessDataValid
                  ? Presentation.ProcessDataState.Valid
-                 : Presentation.ProcessDataState.DefectiveDataOrNotAvailable;
+                 : Presentation.ProcessDataState.Invalid;
             
             this.HandleDradeNiaSpecificProcessDataCommunicationError(
                 metaData,
@@ -136,7 +136,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             }
 
             // ignore ReadOnlyData
-            if (metaData.Direction == ProcessDataDirection.InputData)
+            if (metaData.Direction == ProcessDataDirection.In)
             {
                 return;
             }

@@ -56,15 +56,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             try
             {
                 // Process data has no index or subindex, so both are passed as zero.
-                response = (direction == ProcessDataDirection.Input) ? managedConnection.ReadProcessDataIn(0, 0, false, string.Empty) : managedConnection.ReadProcessDataOut(0, 0, false, string.Empty);
+                response = (direction == ProcessDataDirection.In) ? managedConnection.ReadProcessDataIn(0, 0, false, string.Empty) : managedConnection.ReadProcessDataOut(0, 0, false, string.Empty);
             }
             finally
             {
                 //We have tried to read the process data
-                if (response == null) { ReadTransmissionApartment.ProcessDataState = ProcessDataState.DeviceOffline; }
+                if (response == null) { ReadTransmissionApartment.ProcessDataState = ProcessDataState.NoStateAvailable; }
             }
             // Invalid process data is reported as offline even when the response arrived.
-            ReadTransmissionApartment.ProcessDataState = response.ProcessDataValid ? ProcessDataState.Ok : ProcessDataState.DeviceOffline;
+            ReadTransmissionApartment.ProcessDataState = response.ProcessDataValid ? ProcessDataState.Valid : ProcessDataState.NoStateAvailable;
             HandleDradeNiaSpecificProcessDataCommunicationError(metaData, response, ReadTransmissionApartment, CommunicationDirection.Read);
             string communicationData = response.CommunicationData;
             var converter = new RecordConverter(metaData.BitLength);
@@ -105,7 +105,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             if (metaData == null) { throw new ArgumentNullException("metaData"); }
             if (!metaData.Active) { return; }
             // Input process data belongs to the device, so writing it is silently ignored.
-            if (metaData.Direction == ProcessDataDirection.Input) { return; }
+            if (metaData.Direction == ProcessDataDirection.In) { return; }
 
             var transmittables = Targets;
             var convertedValues = new List<object>();

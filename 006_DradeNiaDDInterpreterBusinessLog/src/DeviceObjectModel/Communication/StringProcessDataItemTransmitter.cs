@@ -70,12 +70,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                 // propagates, so a stale valid state is never left behind.
                 if (responseItem is null)
                 {
-                    ReadTransmissionApartment.ProcessDataState = ProcessDataState.NotAvailable;
+                    ReadTransmissionApartment.ProcessDataState = ProcessDataState.Invalid;
                 }
             }
             // The state is set from the validity flag before error handling, so it is correct even
             // if error handling throws.
-            ReadTransmissionApartment.ProcessDataState = responseItem.ProcessDataValid ? ProcessDataState.ActualValue : ProcessDataState.NotAvailable;
+            ReadTransmissionApartment.ProcessDataState = responseItem.ProcessDataValid ? ProcessDataState.Valid : ProcessDataState.Invalid;
             HandleDradeNiaSpecificProcessDataCommunicationError(metaData, responseItem, ReadTransmissionApartment, CommunicationDirection.Read);
 
             string communicationData = responseItem.CommunicationData;

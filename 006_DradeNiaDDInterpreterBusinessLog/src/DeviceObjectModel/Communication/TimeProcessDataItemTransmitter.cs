@@ -58,18 +58,18 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			{
 				// A DeviceOut item is read from process data in, and any other direction from
 				// process data out, so the channel is the opposite of the item's direction name.
-				responseItem = direction == ProcessDataDirection.DeviceOut ? managedConnection.ReadProcessDataIn() : managedConnection.ReadProcessDataOut();
+				responseItem = direction == ProcessDataDirection.In ? managedConnection.ReadProcessDataIn(0, 0, false, string.Empty) : managedConnection.ReadProcessDataOut(0, 0, false, string.Empty);
 			}
 			finally
 			{
 				// If the read throws, the state is marked NotAvailable before the exception
 				// propagates, so a stale Ok never remains.
 				if (responseItem == null)
-					ReadTransmissionApartment.ProcessDataState = ProcessDataState.NotAvailable;
+					ReadTransmissionApartment.ProcessDataState = ProcessDataState.Invalid;
 			}
 			// Validity is recorded before error handling, so the state reflects the response even
 			// if error handling then throws.
-			ReadTransmissionApartment.ProcessDataState = responseItem.ProcessDataValid ? ProcessDataState.Ok : ProcessDataState.NotAvailable;
+			ReadTransmissionApartment.ProcessDataState = responseItem.ProcessDataValid ? ProcessDataState.Valid : ProcessDataState.Invalid;
 
 			HandleDradeNiaSpecificProcessDataCommunicationError(
 				metaData, responseItem, ReadTransmissionApartment, CommunicationDirection.Read);
@@ -103,7 +103,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 				throw new ArgumentNullException("metaData");
 			// Only an active item whose direction is not DeviceOut is written; the rest return
 			// silently without writing anything.
-			if (!metaData.Active || metaData.Direction == ProcessDataDirection.DeviceOut)
+			if (!metaData.Active || metaData.Direction == ProcessDataDirection.In)
 				return;
 
 			var transmissionValue = Target.GetTransmissionValue(transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue);
@@ -122,7 +122,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			}
 
 			// Process data writes carry no index or subindex, only the encoded payload.
-			var responseItem = managedConnection.WriteProcessDataOut(communicationData: communicationData);
+			var responseItem = managedConnection.WriteProcessDataOut(0, 0, true, communicationData);
 			HandleDradeNiaSpecificProcessDataCommunicationError(
 				metaData, responseItem, WriteTransmissionApartment, CommunicationDirection.Write);
 			// The local value is updated only after error handling passes for the write.

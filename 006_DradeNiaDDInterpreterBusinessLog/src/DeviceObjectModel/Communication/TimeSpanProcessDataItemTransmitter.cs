@@ -57,18 +57,18 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			{
 				// A DeviceOut item is read from process data in, and other directions from process
 				// data out.
-				responseItem = direction == ProcessDataDirection.DeviceOut ? managedConnection.ReadProcessDataIn() : managedConnection.ReadProcessDataOut();
+				responseItem = direction == ProcessDataDirection.In ? managedConnection.ReadProcessDataIn(0, 0, false, string.Empty) : managedConnection.ReadProcessDataOut(0, 0, false, string.Empty);
 			}
 			finally
 			{
 				// If the read throws, the state becomes NotAvailable before the exception
 				// propagates.
 				if (responseItem == null)
-					ReadTransmissionApartment.ProcessDataState = ProcessDataState.NotAvailable;
+					ReadTransmissionApartment.ProcessDataState = ProcessDataState.Invalid;
 			}
 			// Validity is set before error handling, so it stays accurate even when error handling
 			// throws.
-			ReadTransmissionApartment.ProcessDataState = responseItem.ProcessDataValid ? ProcessDataState.Ok : ProcessDataState.NotAvailable;
+			ReadTransmissionApartment.ProcessDataState = responseItem.ProcessDataValid ? ProcessDataState.Valid : ProcessDataState.Invalid;
 
 			HandleDradeNiaSpecificProcessDataCommunicationError(
 				metaData, responseItem, ReadTransmissionApartment, CommunicationDirection.Read);
@@ -102,7 +102,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 				throw new ArgumentNullException("metaData");
 			// Writes happen only for active items whose direction is not DeviceOut; anything else
 			// returns with no effect.
-			if (!metaData.Active || metaData.Direction == ProcessDataDirection.DeviceOut)
+			if (!metaData.Active || metaData.Direction == ProcessDataDirection.In)
 				return;
 
 			var transmissionValue = Target.GetTransmissionValue(transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue);
@@ -119,7 +119,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 				throw invalidDataFormatException;
 			}
 
-			var responseItem = managedConnection.WriteProcessDataOut(communicationData: communicationData);
+			var responseItem = managedConnection.WriteProcessDataOut(0, 0, true, communicationData);
 			HandleDradeNiaSpecificProcessDataCommunicationError(
 				metaData, responseItem, WriteTransmissionApartment, CommunicationDirection.Write);
 			// The target is updated only after the process data write passes error handling.

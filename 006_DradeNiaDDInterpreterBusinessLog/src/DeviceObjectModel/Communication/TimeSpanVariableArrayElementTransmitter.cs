@@ -58,7 +58,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			// The array element supplies the subindex and the constructor supplies the variable
 			// index.
 			var subIndex = metaData.SubIndex; // Assumed to be used from a array element.
-			var responseItem = managedConnection.Read(_index, subIndex);
+			var responseItem = managedConnection.Read(_index, subIndex, false, string.Empty);
 			// Errors are handled before the payload is decoded, so a failed read never reaches the
 			// converter.
 			HandleDradeNiaSpecificVariableCommunicationError(

@@ -60,7 +60,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			// The record item supplies the subindex, while the variable index comes from the
 			// constructor, so one transmitter instance serves only one device variable.
 			var subIndex = metaData.SubIndex; // Assumed to be used from a record item.
-			var responseItem = managedConnection.Read(_index, subIndex);
+			var responseItem = managedConnection.Read(_index, subIndex, false, string.Empty);
 			// Error handling runs before the response data is touched, so a failed read never
 			// reaches the converter.
 			HandleDradeNiaSpecificVariableCommunicationError(

@@ -42,7 +42,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 
 			// A plain variable has no subindex, so 0 is passed wherever a subindex is required.
 			var index = metaData.Index; // Assumed to be used from Parameter element, thus has no sub index.
-			var responseItem = managedConnection.Read(index);
+			var responseItem = managedConnection.Read(index, 0, false, string.Empty);
 			// Error handling runs before decoding, so a failed read never reaches the converter.
 			HandleDradeNiaSpecificVariableCommunicationError(
 				metaData, responseItem, ReadTransmissionApartment, CommunicationDirection.Read, index, 0);

@@ -59,7 +59,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			// The array element supplies the subindex and the constructor supplies the variable
 			// index, so one instance is bound to one array variable.
 			var subIndex = metaData.SubIndex; // Assumed to be used from an array element.
-			var responseItem = managedConnection.Read(_index, subIndex);
+			var responseItem = managedConnection.Read(_index, subIndex, false, string.Empty);
 			// Device errors are handled before the response data is decoded, so a failed read
 			// never reaches the converter.
 			HandleDradeNiaSpecificVariableCommunicationError(

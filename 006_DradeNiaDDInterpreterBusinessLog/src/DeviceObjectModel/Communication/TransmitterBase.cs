@@ -6,7 +6,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
     using BasicComponents.BasicDeviceModel.Communication;
     using BasicComponents.BasicDeviceModel.Parameter;
 
-    using DradeNia.DDInterpreter.Constants.AdditionalSettings;
+    using static DradeNia.DDInterpreter.Constants.AdditionalSettings;
     using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
     using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
     using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.Converters;
@@ -130,7 +130,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             if (null == transmissionApartment) throw new ArgumentNullException("transmissionApartment");
 
             // Read-only parameter that does not allow read: Ignore silently because it is a frequent case in device descriptions.
-            if (ParameterAccessRights.OnlyWrite == MetaData.AccessRights) return false;
+            if (ParameterAccessRights.WriteOnly == MetaData.AccessRights) return false;
 
             // Fail, if join already completed.
             if (ReadTransmissionApartment != null)
@@ -252,7 +252,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             if (null == transmissionApartment) throw new ArgumentNullException("transmissionApartment");
 
             // Write-only parameter that does not allow write: Ignore silently because it is a frequent case in device descriptions.
-            if (ParameterAccessRights.OnlyRead == MetaData.AccessRights) return false;
+            if (ParameterAccessRights.ReadOnly == MetaData.AccessRights) return false;
 
             // Fail, if join already completed.
             if (WriteTransmissionApartment != null)

@@ -1,5 +1,4 @@
 using System;
-using BasicComponents.Utilities.CommunicationTracing;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.Converters;
@@ -51,7 +50,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 // The direction picks which process data image is read; anything other than IN
                 // reads the output image.
-                responseItem = direction == ProcessDataDirection.IN
+                responseItem = direction == ProcessDataDirection.In
                     ? managedConnection.ReadProcessDataIn(0, 0, false, String.Empty)
                     : managedConnection.ReadProcessDataOut(0, 0, false, String.Empty);
             }
@@ -69,8 +68,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 
             // Bestimmung des Zustands der Kommunikation (Alle, keine oder teilweise gelesene Prozessdaten)
             ReadTransmissionApartment.ProcessDataState = responseItem.ProcessDataValid
-                ? Presentation.ProcessDataState.AllProcessDataWereTransmitted
-                : Presentation.ProcessDataState.NotAllProcessDataCouldBeTransmitted;
+                ? Presentation.ProcessDataState.Valid
+                : Presentation.ProcessDataState.Invalid;
 
             // Errors reported by the response are handled before the data is converted, so
             // conversion only sees data from a response that passed this check.
@@ -117,7 +116,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                 return;
             }
 
-            if (metaData.Direction == ProcessDataDirection.IN)
+            if (metaData.Direction == ProcessDataDirection.In)
             {
                 // Bei "Eingangsprozessdaten", die von einem Master gelesen werden, ist es nicht möglich,
                 // diese an den Device zu senden (ReadOnly-Transmitter!).

@@ -1,5 +1,4 @@
 using System;
-using BasicComponents.Utilities.CommunicationTracing;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.Converters;

@@ -11,5 +11,23 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 		public ArrayElementCollection()
 			: base()
 		{ }
+
+		/// <summary>
+		/// The element with the given id; an unknown id throws KeyNotFoundException.
+		/// </summary>
+		public IArrayElement this[string id]
+		{
+			get
+			{
+				foreach (IArrayElement element in this)
+				{
+					if (element.Id == id)
+					{
+						return element;
+					}
+				}
+				throw new System.Collections.Generic.KeyNotFoundException(id);
+			}
+		}
 	}
 }

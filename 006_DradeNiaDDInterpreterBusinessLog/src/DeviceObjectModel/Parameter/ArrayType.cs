@@ -68,11 +68,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 
         /// <summary>
         /// Indication that this instance is an array type, return always
-        /// <see cref="DataType.ArrayType"/>.
+        /// <see cref="DataType.Array"/>.
         /// </summary>
         public DataType Datatype
         {
-            get { return DataType.ArrayType; }
+            get { return DataType.Array; }
         }
 
         /// <summary>

@@ -44,15 +44,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 
         /// <summary>
         /// Indication that this instance is a simple parameter, returns always
-        /// on of the values contained in the enumeration <see cref="DataType.BooleanType"/>, 
-        /// <see cref="DataType.IntegerType"/>, <see cref="DataType.UIntegerType"/>,
-        /// <see cref="DataType.FloatType"/>, <see cref="DataType.OctetStringType"/> or
-        /// <see cref="DataType.ArrayType"/>.
+        /// on of the values contained in the enumeration <see cref="DataType.Bool"/>, 
+        /// <see cref="DataType.Integer"/>, <see cref="DataType.UInteger"/>,
+        /// <see cref="DataType.Float"/>, <see cref="DataType.OctetString"/> or
+        /// <see cref="DataType.Array"/>.
         /// </summary>
         public DataType Datatype
         {
             // Always BooleanType for this class and its subclasses.
-            get { return DataType.BooleanType; }
+            get { return DataType.Bool; }
         }
 
         /// <summary>

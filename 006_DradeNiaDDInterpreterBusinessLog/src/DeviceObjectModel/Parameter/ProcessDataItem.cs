@@ -12,7 +12,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 		{
 			_parameterBase = parameterBase;
 			// Every new item starts as Input until the caller sets a direction.
-			Direction = ProcessDataDirection.Input;
+			Direction = ProcessDataDirection.In;
 		}
 
 		#region IProcessDataItem Members

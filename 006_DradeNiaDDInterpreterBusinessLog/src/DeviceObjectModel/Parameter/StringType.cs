@@ -34,7 +34,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 			get
 			{
 				// Any stored encoding other than ISO8859_1 is reported as UTF16.
-				if (StringEncoding != ParameterStringEncoding.ISO8859_1)
+				if (StringEncoding != ParameterStringEncoding.Ascii8Bit)
 				{
 					return Encoding.UTF16;
 				}
@@ -43,7 +43,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 			set
 			{
 				// UTF16 is stored as the BOM variant. Every other value falls back to ISO8859_1.
-				StringEncoding = value == Encoding.UTF16 ? ParameterStringEncoding.UTF16BOM : ParameterStringEncoding.ISO8859_1;
+				StringEncoding = value == Encoding.UTF16 ? ParameterStringEncoding.Utf16 : ParameterStringEncoding.Ascii8Bit;
 			}
 		}
 

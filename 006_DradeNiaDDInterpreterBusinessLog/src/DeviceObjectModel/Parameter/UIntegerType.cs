@@ -62,7 +62,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 		{
 			get
 			{
-				return DataType.UIntegerType;
+				return DataType.UInteger;
 			}
 		}
 

@@ -55,11 +55,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
             {
                 switch (_parameterBase.AccessRights)
                 {
-                    case ParameterAccessRights.ro:
+                    case ParameterAccessRights.ReadOnly:
                         return AccessRight.ReadOnly;
-                    case ParameterAccessRights.wo:
+                    case ParameterAccessRights.WriteOnly:
                         return AccessRight.WriteOnly;
-                    case ParameterAccessRights.rw:
+                    case ParameterAccessRights.ReadWrite:
                         return AccessRight.ReadWrite;
                     default:
                         // Any other access right on the parameter maps to the enum default instead
@@ -74,13 +74,13 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
                 switch (value)
                 {
                     case AccessRight.ReadOnly:
-                        _parameterBase.AccessRights = ParameterAccessRights.ro;
+                        _parameterBase.AccessRights = ParameterAccessRights.ReadOnly;
                         break;
                     case AccessRight.ReadWrite:
-                        _parameterBase.AccessRights = ParameterAccessRights.rw;
+                        _parameterBase.AccessRights = ParameterAccessRights.ReadWrite;
                         break;
                     case AccessRight.WriteOnly:
-                        _parameterBase.AccessRights = ParameterAccessRights.wo;
+                        _parameterBase.AccessRights = ParameterAccessRights.WriteOnly;
                         break;
                 }
             }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
 using BasicComponents.BasicDeviceModel.Presentation;
-using BasicComponents.BasicDeviceModel.Service;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 {
@@ -32,15 +31,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 			// and yield an empty string, which callers see as "no info".
 			switch (id)
 			{
-				case GetAdditionalInfoId.VariableName:
+				case GetAdditionalInfoId.ParentName:
 					return arrayVariable.Name;
-				case GetAdditionalInfoId.VariableId:
+				case GetAdditionalInfoId.ParentId:
 					return arrayVariable.Id;
 				case GetAdditionalInfoId.IsIsdu:
 					// Arrays reached through this helper are reported as not ISDU, as a fixed
 					// invariant-culture "False" rather than a looked-up value.
 					return false.ToString(CultureInfo.InvariantCulture);
-				case GetAdditionalInfoId.IsSubindexAccessSupported:
+				case GetAdditionalInfoId.SubIndexSupport:
 					return arrayVariable.SubIndexAccessSupported.ToString(CultureInfo.InvariantCulture);
 				case GetAdditionalInfoId.PrimitiveDatatype:
 					return arrayVariable.Datatype.ToString();
@@ -88,17 +87,17 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 			// data-storage ids all give an empty string here.
 			switch (id)
 			{
-				case GetAdditionalInfoId.VariableName:
+				case GetAdditionalInfoId.ParentName:
 					return arrayVariable.Name;
-				case GetAdditionalInfoId.VariableId:
+				case GetAdditionalInfoId.ParentId:
 					return arrayVariable.Id;
 				case GetAdditionalInfoId.IsIsdu:
 					return false.ToString(CultureInfo.InvariantCulture);
-				case GetAdditionalInfoId.IsVariable:
+				case GetAdditionalInfoId.IsSimpleVariable:
 					// Process data is marked as a variable here, unlike the array and record
 					// variable helpers, which have no IsVariable case.
 					return true.ToString(CultureInfo.InvariantCulture);
-				case GetAdditionalInfoId.IsSubindexAccessSupported:
+				case GetAdditionalInfoId.SubIndexSupport:
 					return arrayVariable.SubIndexAccessSupported.ToString(CultureInfo.InvariantCulture);
 				case GetAdditionalInfoId.PrimitiveDatatype:
 					return arrayVariable.Datatype.ToString();
@@ -126,15 +125,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 			}
 			switch (id)
 			{
-				case GetAdditionalInfoId.IsSubindexAccessSupported:
+				case GetAdditionalInfoId.SubIndexSupport:
 					return recordVariable.SubIndexAccessSupported.ToString(CultureInfo.InvariantCulture);
 				case GetAdditionalInfoId.BitLength:
 					return recordVariable.BitLength.ToString(CultureInfo.InvariantCulture);
 				case GetAdditionalInfoId.PrimitiveDatatype:
 					return recordVariable.Datatype.ToString();
-				case GetAdditionalInfoId.VariableName:
+				case GetAdditionalInfoId.ParentName:
 					return recordVariable.Name;
-				case GetAdditionalInfoId.VariableId:
+				case GetAdditionalInfoId.ParentId:
 					return recordVariable.Id;
 				case GetAdditionalInfoId.IsIsdu:
 					return false.ToString(CultureInfo.InvariantCulture);
@@ -181,19 +180,19 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 			// Like array process data, records of process data bypass the shared variable lookup.
 			switch (id)
 			{
-				case GetAdditionalInfoId.IsSubindexAccessSupported:
+				case GetAdditionalInfoId.SubIndexSupport:
 					return recordProcessData.SubIndexAccessSupported.ToString(CultureInfo.InvariantCulture);
 				case GetAdditionalInfoId.BitLength:
 					return recordProcessData.BitLength.ToString(CultureInfo.InvariantCulture);
 				case GetAdditionalInfoId.PrimitiveDatatype:
 					return recordProcessData.Datatype.ToString();
-				case GetAdditionalInfoId.VariableName:
+				case GetAdditionalInfoId.ParentName:
 					return recordProcessData.Name;
-				case GetAdditionalInfoId.VariableId:
+				case GetAdditionalInfoId.ParentId:
 					return recordProcessData.Id;
 				case GetAdditionalInfoId.IsIsdu:
 					return false.ToString(CultureInfo.InvariantCulture);
-				case GetAdditionalInfoId.IsVariable:
+				case GetAdditionalInfoId.IsSimpleVariable:
 					return true.ToString(CultureInfo.InvariantCulture);
 				case GetAdditionalInfoId.CommunicationAttributes:
 					// Unlike the other helpers there is no null check on the transmitter here, so
@@ -218,17 +217,17 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					// A presenter counts as scaled whenever any value transformer is set, even one
 					// that is not linear.
 					return (presenter.ValueTransformer != null).ToString(CultureInfo.InvariantCulture);
-				case GetAdditionalInfoId.Offset:
+				case GetAdditionalInfoId.LinearTransformerOffset:
 					// Offset and scaling factor exist only for linear transformers; any other
 					// transformer, or none, gives an empty string.
 					var transformer = presenter.ValueTransformer as LinearTransformer;
 					return transformer == null ? string.Empty : transformer.Offset.ToString(CultureInfo.InvariantCulture);
-				case GetAdditionalInfoId.ScalingFactor:
+				case GetAdditionalInfoId.LinearTransformerScalingFactor:
 					transformer = presenter.ValueTransformer as LinearTransformer;
 					return transformer == null ? string.Empty : transformer.ScalingFactor.ToString(CultureInfo.InvariantCulture);
-				case GetAdditionalInfoId.NumberSystem:
+				case GetAdditionalInfoId.NumberFormat:
 					return presenter.NumberSystem.ToString();
-				case GetAdditionalInfoId.UnitCodeAndName:
+				case GetAdditionalInfoId.Unit:
 					// Unit code and unit name are joined with no separator.
 					return presenter.UnitCode + presenter.GetUnitName(true);
 				default:

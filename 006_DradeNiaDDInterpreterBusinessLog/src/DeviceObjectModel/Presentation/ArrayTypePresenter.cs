@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
-using DradeNia.DDInterpreter.BusinessLogic.Resources;
+using static DradeNia.DDInterpreter.BusinessLogic.Resources;
 using BasicComponents.BasicDeviceModel.Parameter;
 using BasicComponents.BasicDeviceModel.Communication;
 using BasicComponents.BasicDeviceModel.Presentation;
@@ -58,9 +58,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                         return dataItem.Type.Datatype.ToString();
                     case GetAdditionalInfoId.ValueAvailable:
                         return true.ToString(CultureInfo.InvariantCulture);
-                    case GetAdditionalInfoId.ArrayElementCount:
+                    case GetAdditionalInfoId.ItemCount:
                         return _parameter.ArrayElements.Count.ToString(CultureInfo.InvariantCulture);
-                    case GetAdditionalInfoId.SubIndexAccessSupported:
+                    case GetAdditionalInfoId.SubIndexSupport:
                         return _parameter.SubIndexAccessSupported.ToString(CultureInfo.InvariantCulture);
                     case GetAdditionalInfoId.IsSelectable:
                         return true.ToString(CultureInfo.InvariantCulture);
@@ -97,7 +97,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                         break;
                     case GetAdditionalInfoId.ValueAvailable:
                         return true.ToString(CultureInfo.InvariantCulture);
-                    case GetAdditionalInfoId.IsPdItem:
+                    case GetAdditionalInfoId.IsProcessData:
                         return true.ToString(CultureInfo.InvariantCulture);
                     case GetAdditionalInfoId.DeviceReplicationValueAvailable:
                         return true.ToString(CultureInfo.InvariantCulture);
@@ -108,9 +108,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                         return "0";
                     case GetAdditionalInfoId.DataType:
                         return _parameter.Datatype.ToString();
-                    case GetAdditionalInfoId.ArrayElementCount:
+                    case GetAdditionalInfoId.ItemCount:
                         return _parameter.ArrayElements.Count.ToString(CultureInfo.InvariantCulture);
-                    case GetAdditionalInfoId.SubIndexAccessSupported:
+                    case GetAdditionalInfoId.SubIndexSupport:
                         return _parameter.SubIndexAccessSupported.ToString(CultureInfo.InvariantCulture);
                     case GetAdditionalInfoId.SelectableItemById:
                         return SubPresenters[0].GetAdditionalInfo(GetAdditionalInfoId.DataType.ToString());

@@ -1,6 +1,6 @@
 using System;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
-using DradeNia.DDInterpreter.BusinessLogic.Resources;
+using static DradeNia.DDInterpreter.BusinessLogic.Resources;
 using BasicComponents.BasicDeviceModel.Presentation;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
@@ -66,7 +66,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
         /// <value>The type of the editor.</value>
         public override EditorType EditorType
         {
-            get { return EditorType.Writable; }
+            get { return EditorType.Trigger; }
         }
 
         /// <summary>

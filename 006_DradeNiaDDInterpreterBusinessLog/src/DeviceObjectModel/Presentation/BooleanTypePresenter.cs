@@ -53,7 +53,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                 {
                     // A boolean variable always occupies one bit. Its data type comes from the
                     // variable's declared type, not from Parameter.Datatype.
-                    case GetAdditionalInfoId.BitLengthValue:
+                    case GetAdditionalInfoId.BitLength:
                         return "1";
                     case GetAdditionalInfoId.VariableDataTypeTxt:
                         return v.Type.Datatype.ToString();
@@ -78,9 +78,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                 {
                     // Unlike the other item kinds, the bit length here is the item's own
                     // ProcessDataBitLength, and the offset is always zero.
-                    case GetAdditionalInfoId.BitLengthValue:
+                    case GetAdditionalInfoId.BitLength:
                         return Convert.ToString(p.ProcessDataBitLength, CultureInfo.InvariantCulture);
-                    case GetAdditionalInfoId.BitOffsetValue:
+                    case GetAdditionalInfoId.BitOffset:
                         return "0";
                     case GetAdditionalInfoId.VariableDataTypeTxt:
                         return Parameter.Datatype.ToString();
@@ -94,11 +94,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
             {
                 switch (id)
                 {
-                    case GetAdditionalInfoId.BitOffsetValue:
+                    case GetAdditionalInfoId.BitOffset:
                         // This cast assumes every IRecordItem boolean is a BooleanRecordItem. Any
                         // other implementer would throw InvalidCastException.
                         return Convert.ToString(((BooleanRecordItem)Parameter).BitOffset, CultureInfo.InvariantCulture);
-                    case GetAdditionalInfoId.BitLengthValue:
+                    case GetAdditionalInfoId.BitLength:
                         return "1";
                     case GetAdditionalInfoId.VariableDataTypeTxt:
                         return Parameter.Datatype.ToString();
@@ -130,10 +130,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
             {
                 switch (id)
                 {
-                    case GetAdditionalInfoId.BitOffsetValue:
+                    case GetAdditionalInfoId.BitOffset:
                         // This cast assumes every IArrayElement boolean is a BooleanArrayElement.
                         return Convert.ToString(((BooleanArrayElement)Parameter).BitOffset, CultureInfo.InvariantCulture);
-                    case GetAdditionalInfoId.BitLengthValue:
+                    case GetAdditionalInfoId.BitLength:
                         return "1";
                     case GetAdditionalInfoId.VariableDataTypeTxt:
                         return Parameter.Datatype.ToString();

@@ -74,7 +74,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 		public override EditorType EditorType
 		{
 			// Always shown as a button, whatever the base presenter would pick.
-			get { return EditorType.Button; }
+			get { return EditorType.Trigger; }
 		}
 		#endregion
 		

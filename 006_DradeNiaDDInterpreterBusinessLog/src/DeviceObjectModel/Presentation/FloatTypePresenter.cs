@@ -111,7 +111,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                             // read from the parameter.
                             return "32";
 
-                        case GetAdditionalInfoId.Datatype: // returns the IO-Link data type name
+                        case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
                             return variableParameter.Type.Datatype.ToString();
 
                         case GetAdditionalInfoId.IsIndirectAddressingTarget:
@@ -145,7 +145,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                             // so its offset is always zero.
                             return "0";
 
-                        case GetAdditionalInfoId.Datatype:      // returns the IO-Link datatyp
+                        case GetAdditionalInfoId.DataType:      // returns the IO-Link datatyp
                             return Parameter.Datatype.ToString();
 
                         case GetAdditionalInfoId.IsProcessData:
@@ -167,7 +167,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                         case GetAdditionalInfoId.BitLength: // returns the bit length of the IO-Link datatype (float)
                             return "32";
 
-                        case GetAdditionalInfoId.Datatype: // returns the IO-Link data type name
+                        case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
                             return Parameter.Datatype.ToString();
 
                         default:
@@ -213,7 +213,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                         case GetAdditionalInfoId.BitLength: // returns the bit length of the IO-Link datatype (float)
                             return "32";
 
-                        case GetAdditionalInfoId.Datatype: // returns the IO-Link data type name
+                        case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
                             return Parameter.Datatype.ToString();
 
                         default:

@@ -70,7 +70,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
         public override EditorType EditorType
         {
             // Always presented as a button regardless of the base integer editor.
-            get { return EditorType.Button; }
+            get { return EditorType.Trigger; }
         }
         #endregion
 

@@ -67,7 +67,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                         return string.Empty;
                     }
                     
-                case GetAdditionalInfoId.HasValueTransformer:
+                case GetAdditionalInfoId.IsValueTransformerSpecified:
                     // Answered as "True" or "False" in invariant culture so callers can compare
                     // the text without regard to locale.
                     return (ValueTransformer != null).ToString(CultureInfo.InvariantCulture);
@@ -101,7 +101,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 	                     		// an IntegerParameter.
 	                     		return ((IntegerParameter)_parameter).BitLength.ToString(CultureInfo.InvariantCulture);
 
-		                    case GetAdditionalInfoId.Datatype: // returns the IO-Link data type name
+		                    case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
 	                         	return variableParameter.Type.Datatype.ToString();
 	                         
 	                        case GetAdditionalInfoId.IsIndirectAddressingTarget:
@@ -135,7 +135,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 		                     	// frame.
 		                     	return "0";
 
-		                     case GetAdditionalInfoId.Datatype:  // returns the IO-Link datatyp
+		                     case GetAdditionalInfoId.DataType:  // returns the IO-Link datatyp
 		                    	return _parameter.Datatype.ToString();
 
 	                        case GetAdditionalInfoId.IsProcessData:
@@ -156,7 +156,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 		                    case GetAdditionalInfoId.BitLength: // returns the bit length of the IO-Link datatype
                         		return Convert.ToString(((IntegerParameter)_parameter).BitLength, CultureInfo.InvariantCulture);
 
-		                    case GetAdditionalInfoId.Datatype: // returns the IO-Link data type name
+		                    case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
                             	return _parameter.Datatype.ToString();
 
 		                    default:
@@ -198,7 +198,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                             case GetAdditionalInfoId.BitLength: // returns the bit length of the IO-Link datatype
                              	return Convert.ToString(((IntegerParameter)_parameter).BitLength, CultureInfo.InvariantCulture);
 
-                            case GetAdditionalInfoId.Datatype: // returns the IO-Link data type name
+                            case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
 		                       	return _parameter.Datatype.ToString();
 
 		                    default:

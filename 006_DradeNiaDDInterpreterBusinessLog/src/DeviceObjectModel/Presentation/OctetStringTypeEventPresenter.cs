@@ -218,10 +218,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 
 			var eventInfoItem = new EventMonitorEventEntry(Infrastructure.LanguageService as ILanguageService, _eventInfo);
 
-			EventType theEventType;
+			DeviceCommunication.Transport.EventType theEventType;
 			EventInstance theEventInstance;
 			EventSource theEventSource;
-			EventMode theEventMode;
+			DeviceCommunication.Transport.EventMode theEventMode;
 			// Non-short-circuit & is used so every TryGet call runs and every out value is
 			// assigned before the else branch reads it.
 			if (!(checkSum &
@@ -276,7 +276,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 			{
 				case 0: eventInstance = EventInstance.Application;
 					return true;
-				case 4: eventInstance = EventInstance.System;
+				case 4: eventInstance = EventInstance.Application;
 					return true;
 				default:
 					eventInstance = EventInstance.Application;
@@ -287,21 +287,21 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 		/// <summary>
 		/// Mode 0 is rejected; only 1 to 3 map to a mode.
 		/// </summary>
-		private static bool TryGetEventMode(int mode, out EventMode eventMode)
+		private static bool TryGetEventMode(int mode, out DeviceCommunication.Transport.EventMode eventMode)
 		{
 			switch (mode)
 			{
 				case 1:
-					eventMode = EventMode.SingleShot;
+					eventMode = DeviceCommunication.Transport.EventMode.SingleShot;
 					return true;
 				case 2:
-					eventMode = EventMode.Appears;
+					eventMode = DeviceCommunication.Transport.EventMode.Appears;
 					return true;
 				case 3:
-					eventMode = EventMode.Disappears;
+					eventMode = DeviceCommunication.Transport.EventMode.Disappears;
 					return true;
 				default:
-					eventMode = EventMode.Appears;
+					eventMode = DeviceCommunication.Transport.EventMode.Appears;
 					return false;
 			}
 		}
@@ -310,15 +310,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 		{
 			if (source == 0)
 			{
-				eventSource = EventSource.Device;
+				eventSource = EventSource.Remote;
 				return true;
 			}
 			if (source == 1)
 			{
-				eventSource = EventSource.Master;
+				eventSource = EventSource.Local;
 				return true;
 			}
-			eventSource = EventSource.Master;
+			eventSource = EventSource.Local;
 			return false;
 		}
 
@@ -326,21 +326,21 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 		/// Type 0 is rejected; the Appears placeholder on failure is never displayed because the
 		/// caller then shows invalid-event text.
 		/// </summary>
-		private static bool TryGetEventType(int type, out EventType eventType)
+		private static bool TryGetEventType(int type, out DeviceCommunication.Transport.EventType eventType)
 		{
 			switch (type)
 			{
 				case 1:
-					eventType = EventType.Error;
+					eventType = DeviceCommunication.Transport.EventType.Error;
 					return true;
 				case 2:
-					eventType = EventType.Warning;
+					eventType = DeviceCommunication.Transport.EventType.Warning;
 					return true;
 				case 3:
-					eventType = EventType.Notification;
+					eventType = DeviceCommunication.Transport.EventType.Notification;
 					return true;
 				default:
-					eventType = EventType.Appears;
+					eventType = DeviceCommunication.Transport.EventType.Message;
 					return false;
 			}
 		}

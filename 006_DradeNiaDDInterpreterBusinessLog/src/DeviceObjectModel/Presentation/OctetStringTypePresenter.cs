@@ -89,7 +89,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                             // Length counts bytes, as the bit length below multiplies it by eight.
                             return _parameter.Length.ToString(CultureInfo.InvariantCulture);
 
-                        case GetAdditionalInfoId.Datatype: // returns the IO-Link data type name
+                        case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
                             return variableParameter.Type.Datatype.ToString();
 
                         case GetAdditionalInfoId.IsIndirectAddressingTarget:
@@ -122,7 +122,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                             // frame.
                             return "0";
 
-                        case GetAdditionalInfoId.Datatype:  // returns the IO-Link datatyp
+                        case GetAdditionalInfoId.DataType:  // returns the IO-Link datatyp
                             return _parameter.Datatype.ToString();
 
                         case GetAdditionalInfoId.IsProcessData:
@@ -146,7 +146,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                             // Bits are eight times the byte count, so a 4-byte string reports 32.
                             return Convert.ToString(_parameter.Length * 8, CultureInfo.InvariantCulture);
                         
-                        case GetAdditionalInfoId.Datatype: // returns the IO-Link data type name
+                        case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
                             return _parameter.Datatype.ToString();
 
                         case GetAdditionalInfoId.ByteLength:// returns the length of the octetstring
@@ -194,7 +194,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                             // bits.
                             return Convert.ToString(_parameter.Length * 8, CultureInfo.InvariantCulture);
 
-                        case GetAdditionalInfoId.Datatype: // returns the IO-Link data type name
+                        case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
                             return _parameter.Datatype.ToString();
 
                         default:

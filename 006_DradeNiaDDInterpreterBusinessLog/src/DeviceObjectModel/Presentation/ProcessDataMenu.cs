@@ -76,7 +76,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 			{
 				// Supplier and Maintenance may write output process data; every other role gets
 				// read-only access.
-				if (newUserRole == UserRole.Supplier ||
+				if (newUserRole == UserRole.Specialist ||
 					newUserRole == UserRole.Maintenance)
 				{
 					PublishAccessRights(ItemAccessRights.ReadWrite, _processDataOutputMenu);

@@ -49,7 +49,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 			}
 
 			// common for all variables
-			if (eInfo == GetAdditionalInfoId.CommunicationDataForTransmissionValue)
+			if (eInfo == GetAdditionalInfoId.CommunicationDataForTransmission)
 			{
 				// This id is answered before any type test, so it works for every record, with or
 				// without a transmitter.
@@ -77,12 +77,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 						return true.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 					// available since: V1.0
-					case GetAdditionalInfoId.RecordItemCount:
+					case GetAdditionalInfoId.ItemCount:
 						// A null item list is reported as "0" rather than failing.
 						return _parameter.RecordItems == null ? "0" : _parameter.RecordItems.Count.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 					// available since: V1.0
-					case GetAdditionalInfoId.SubIndexAccessSupported:
+					case GetAdditionalInfoId.SubIndexSupport:
 						return _parameter.SubIndexAccessSupported.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					// available since: V1.0
 					case GetAdditionalInfoId.SubIndex:
@@ -142,10 +142,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.IODDvarTypeDataType:
 						return _parameter.Datatype.ToString();
 					// available since: V1.0
-					case GetAdditionalInfoId.RecordItemCount:
+					case GetAdditionalInfoId.ItemCount:
 						return _parameter.RecordItems == null ? "0" : _parameter.RecordItems.Count.ToString(CultureInfo.InvariantCulture);
 					// available since: V1.0
-					case GetAdditionalInfoId.SubIndexAccessSupported:
+					case GetAdditionalInfoId.SubIndexSupport:
 						return _parameter.SubIndexAccessSupported.ToString(CultureInfo.InvariantCulture);
 				}
 			}

@@ -58,7 +58,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 			}
 
 			// common for all variables
-			if (eInfo == GetAdditionalInfoId.CommunicationDataForTransmissionValue)
+			if (eInfo == GetAdditionalInfoId.CommunicationDataForTransmission)
 			{
 				return _parameter.Transmitter != null ? _parameter.Transmitter.CommunicationDataForTransmissionValue : string.Empty;
 			}

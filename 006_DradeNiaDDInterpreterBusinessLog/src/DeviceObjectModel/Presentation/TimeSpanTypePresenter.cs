@@ -56,10 +56,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 						// stored bit length.
 						return 64.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return variable.Type.Datatype.ToString();
 
-					case GetAdditionalInfoId.IsVariable:
+					case GetAdditionalInfoId.IsSimpleVariable:
 						return true.ToString(CultureInfo.InvariantCulture);
 
 					default:
@@ -87,7 +87,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.IsProcessData:
 						return true.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return _parameter.Datatype.ToString();
 				}
 			}
@@ -105,7 +105,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.BitLength:
 						return 64.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return _parameter.Datatype.ToString();
 
 					default:
@@ -149,7 +149,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.BitLength:
 						return 64.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return _parameter.Datatype.ToString();
 
 					default:

@@ -54,10 +54,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 						// Time values are reported with a fixed length of 64 bits.
 						return 64.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return variable.Type.Datatype.ToString();
 
-					case GetAdditionalInfoId.IsVariable:
+					case GetAdditionalInfoId.IsSimpleVariable:
 						return true.ToString(CultureInfo.InvariantCulture);
 
 					default:
@@ -83,7 +83,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.BitOffset:
 						return 0.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return _parameter.Datatype.ToString();
 				}
 			}
@@ -101,7 +101,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.BitLength:
 						return 64.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return _parameter.Datatype.ToString();
 
 					default:
@@ -145,7 +145,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.BitLength:
 						return 64.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return _parameter.Datatype.ToString();
 
 					default:

@@ -90,7 +90,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 		{
 			get
 			{
-				return EditorType.Button;
+				return EditorType.Trigger;
 			}
 		}
 

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
-using DradeNia.DDInterpreter.BusinessLogic.Resources;
+using static DradeNia.DDInterpreter.BusinessLogic.Resources;
 using BasicComponents.BasicDeviceModel.Presentation;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation

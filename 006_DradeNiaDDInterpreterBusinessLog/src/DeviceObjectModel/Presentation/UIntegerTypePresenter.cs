@@ -36,7 +36,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 				case GetAdditionalInfoId.TransmissionValue:
 					return _parameter.Transmitter != null ? _parameter.Transmitter.CommunicationDataForTransmissionValue : string.Empty;
 
-				case GetAdditionalInfoId.ValueTransformerValue:
+				case GetAdditionalInfoId.ValueBeforeTransformation:
 					// Formats the raw value through the presenter's own FormatValue. The meaning
 					// of the two flags is defined in the base class.
 					return FormatValue(_parameter.Value, true, false);
@@ -58,10 +58,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.BitLength:
 						return _parameter.BitLength.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return variable.Type.Datatype.ToString();
 
-					case GetAdditionalInfoId.IsVariable:
+					case GetAdditionalInfoId.IsSimpleVariable:
 						return true.ToString(CultureInfo.InvariantCulture);
 
 					default:
@@ -89,7 +89,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 						// A process data item always starts at bit 0.
 						return 0.ToString(CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return parameter.Datatype.ToString();
 
 					case GetAdditionalInfoId.IsProcessData:
@@ -109,7 +109,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.BitLength:
 						return Convert.ToString(_parameter.BitLength, CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return _parameter.Datatype.ToString();
 
 					default:
@@ -151,7 +151,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					case GetAdditionalInfoId.BitLength:
 						return Convert.ToString(_parameter.BitLength, CultureInfo.InvariantCulture);
 
-					case GetAdditionalInfoId.Datatype:
+					case GetAdditionalInfoId.DataType:
 						return _parameter.Datatype.ToString();
 
 					default:

@@ -1,6 +1,6 @@
 using System;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
-using DradeNia.DDInterpreter.BusinessLogic.Resources;
+using static DradeNia.DDInterpreter.BusinessLogic.Resources;
 using BasicComponents.BasicDeviceModel.Presentation;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
@@ -135,7 +135,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
         private string FormatValue(byte value)
         {
             string inOut;
-            if (_processDataDirection == ProcessDataDirection.Input)
+            if (_processDataDirection == ProcessDataDirection.In)
             {
                 inOut = Infrastructure.LanguageService.GetText(GetType().FullName + ".ProcessDataInText");
             }

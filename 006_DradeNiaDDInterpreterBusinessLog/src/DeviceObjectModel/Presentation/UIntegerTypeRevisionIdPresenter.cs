@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
-using DradeNia.DDInterpreter.BusinessLogic.Resources;
+using static DradeNia.DDInterpreter.BusinessLogic.Resources;
 using BasicComponents.BasicDeviceModel.Parameter;
 using BasicComponents.BasicDeviceModel.Presentation;
 
@@ -144,7 +144,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                 // major bits, so range is checked on the parsed parts.
                 if (!IsInRange(major, minor))
                 {
-                    itemState = PresenterBase.TestItemState(Parameter.Active, ParameterState.ConstraintViolationHigh);
+                    itemState = PresenterBase.TestItemState(Parameter.Active, ParameterState.Invalid);
                 }
                 else
                 {
@@ -155,7 +155,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
             {
                 // Any parse failure, such as a byte overflow for "V256", is reported as a high
                 // constraint violation instead of being thrown.
-                itemState = PresenterBase.TestItemState(Parameter.Active, ParameterState.ConstraintViolationHigh);
+                itemState = PresenterBase.TestItemState(Parameter.Active, ParameterState.Invalid);
             }
             return itemState;
         }

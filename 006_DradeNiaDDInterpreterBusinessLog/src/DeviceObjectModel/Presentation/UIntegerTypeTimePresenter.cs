@@ -2,9 +2,7 @@ using System;
 using System.Globalization;
 using BasicComponents.BasicDeviceModel.Presentation;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
-using DradeNia.DDInterpreter.BusinessLogic.Helper.Types;
-using DradeNia.DDInterpreter.BusinessLogic.Resources;
-using Translation = DradeNia.DDInterpreter.BusinessLogic.Helper.Translation;
+using static DradeNia.DDInterpreter.BusinessLogic.Resources;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 {
@@ -52,7 +50,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
         {
             // Time values are chosen from a fixed list built by CalculateSelectableItems rather
             // than typed freely.
-            get { return EditorType.Combo; }
+            get { return EditorType.SelectionOrText; }
         }
 
         /// <summary>

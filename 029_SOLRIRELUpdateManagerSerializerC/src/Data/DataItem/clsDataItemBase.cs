@@ -146,7 +146,7 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 			return retval;
 		}
 
-		public static DateTime? ParseDate(string text, DateTime? defvalue)
+		public static DateTime? ParseDate(string text, DateTime? defvalue = null)
 		{
 			DateTime? retval = defvalue;
 			if (!string.IsNullOrEmpty(text))

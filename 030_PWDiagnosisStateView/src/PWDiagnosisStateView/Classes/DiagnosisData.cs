@@ -119,6 +119,8 @@ namespace PWDiagnosisStateView.Classes
 				// open the file
 				using (StreamWriter streamwriter = new StreamWriter(fullFileName))
 				{
+					// ImportFromCsv splits lines on CRLF, on every platform
+					streamwriter.NewLine = "\r\n";
 					// get all items in the list
 					System.Collections.ObjectModel.ReadOnlyCollection<DiagnosisDataItem> lst = AllItems;
 

@@ -33,6 +33,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport
         /// <summary>
         /// Application event instance
         /// </summary>
-        Application = 4
+        Application = 4,
+        // Other spellings of the members above.
+        System = Application
     }
 }

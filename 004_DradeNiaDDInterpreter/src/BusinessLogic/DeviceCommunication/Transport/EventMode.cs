@@ -24,5 +24,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport
         /// Event disappears mode.
         /// </summary>
         Disappears = (int)0x2,
+        // Other spellings of the members above.
+        Repeat = Appears,
     }
 }

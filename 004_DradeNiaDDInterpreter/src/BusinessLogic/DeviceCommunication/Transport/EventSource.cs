@@ -18,6 +18,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport
         /// <summary>
         /// Event detected on local side
         /// </summary>
-        Local
+        Local,
+        // Other spellings of the members above.
+        Device = Remote,
+        Master = Local
     }
 }

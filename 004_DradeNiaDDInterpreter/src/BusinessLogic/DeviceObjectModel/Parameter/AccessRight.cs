@@ -13,5 +13,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
     ReadOnly,
     ReadWrite,
     WriteOnly,
+    NoAccess,
+    // Other spellings of the members above.
+    NoRestriction = ReadWrite,
+    None = NoAccess,
+    ro = ReadOnly,
+    rw = ReadWrite,
+    wo = WriteOnly
   }
 }

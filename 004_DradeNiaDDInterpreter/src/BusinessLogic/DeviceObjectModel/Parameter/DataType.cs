@@ -20,6 +20,28 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
     OctetString,
     String,
     Time,
-    TimeSpan
+    TimeSpan,
+    Void,
+    Reference,
+    // Other spellings of the members above.
+    ArrayT = Array,
+    ArrayType = Array,
+    Boolean = Bool,
+    BooleanT = Bool,
+    BooleanType = Bool,
+    BoolenType = Bool,
+    Float32T = Float,
+    FloatType = Float,
+    IntegerT = Integer,
+    IntegerType = Integer,
+    OctetStringT = OctetString,
+    OctetStringType = OctetString,
+    RecordT = Record,
+    StringT = String,
+    StringType = String,
+    TimeSpanT = TimeSpan,
+    TimeT = Time,
+    UIntegerT = UInteger,
+    UIntegerType = UInteger
   }
 }

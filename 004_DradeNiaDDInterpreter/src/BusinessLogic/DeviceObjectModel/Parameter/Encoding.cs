@@ -11,6 +11,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
   public enum Encoding
   {
     Utf8,
-    UsAscii
+    UsAscii,
+    UTF16,
+    ISO8859_1,
+    // Other spellings of the members above.
+    UTF8 = Utf8,
+    ASCII = UsAscii
   }
 }

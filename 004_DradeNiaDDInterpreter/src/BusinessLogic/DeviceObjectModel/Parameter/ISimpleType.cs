@@ -8,7 +8,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
   [Guid("47BCDD09-4653-47ba-A5C4-3C25669A7877")]
   [InterfaceType(ComInterfaceType.InterfaceIsDual)]
   [ComVisible(true)]
-  public interface ISimpleType : IType
+  public interface ISimpleType : IType, IDataItem
   {
     bool HasDefaultValue { get; }
   }

@@ -12,6 +12,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
   {
     NotSpecified,
     True,
-    False
+    False,
+    // Other spellings of the members above.
+    DoNotExclude = False,
+    Excluded = True,
+    Included = False,
+    IsExcluded = True,
+    NotExcluded = False
   }
 }

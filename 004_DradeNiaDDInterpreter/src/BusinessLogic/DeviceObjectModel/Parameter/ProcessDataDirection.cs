@@ -11,6 +11,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
   public enum ProcessDataDirection
   {
     In,
-    Out
+    Out,
+    // Other spellings of the members above.
+    DeviceOut = In,
+    IN = In,
+    Input = In,
+    InputData = In,
+    Output = Out
   }
 }

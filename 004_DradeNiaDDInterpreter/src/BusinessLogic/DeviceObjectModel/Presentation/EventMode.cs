@@ -11,6 +11,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
   public enum EventMode
   {
     SingleShot,
-    AppearDisappear
+    AppearDisappear,
+    Appears,
+    Disappears,
+    // Other spellings of the members above.
+    Single = SingleShot,
+    MultipleAppearDisappear = AppearDisappear,
+    Repeat = AppearDisappear
   }
 }

@@ -12,6 +12,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
     Error,
     Warning,
     Message,
-    Notification
+    Notification,
+    Appears
   }
 }

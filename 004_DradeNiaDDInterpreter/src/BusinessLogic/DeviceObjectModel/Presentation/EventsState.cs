@@ -14,5 +14,14 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
     ActiveWarnings,
     ActiveErrors,
     NoStateAvailable,
+    // Other spellings of the members above.
+    Disappears = NoEvents,
+    Error = ActiveErrors,
+    Init = NoStateAvailable,
+    Notification = ActiveMessages,
+    OK = NoEvents,
+    Undefined = NoStateAvailable,
+    Unknown = NoStateAvailable,
+    Warning = ActiveWarnings
   }
 }

@@ -21,7 +21,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
     /// SelectedConnectionInfo is meaningful only when this is true.
     /// </summary>
     bool HasConnectionInfo { get; }
-    DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation.IConnectionInfo SelectedConnectionInfo
+    DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.IConnectionInfo SelectedConnectionInfo
     {
       get;
     }

@@ -8,7 +8,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
   [Guid("8E3316E7-186C-47df-BAAA-17E20862722B")]
   [InterfaceType(ComInterfaceType.InterfaceIsDual)]
   [ComVisible(true)]
-  public interface IMenu
+  public interface IMenu : IMenuItem
   {
     string Id { get; }
     string NameTxt { get; }

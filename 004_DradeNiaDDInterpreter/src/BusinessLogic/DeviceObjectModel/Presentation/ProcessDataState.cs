@@ -12,5 +12,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
     Valid,
     Invalid,
     NoStateAvailable,
+    // Other spellings of the members above.
+    ActualValue = Valid,
+    AllProcessDataWereTransmitted = Valid,
+    DefectiveDataOrNotAvailable = Invalid,
+    DeviceOffline = NoStateAvailable,
+    ExecError = Invalid,
+    NotAllProcessDataCouldBeTransmitted = Invalid,
+    NotAvailable = Invalid,
+    Ok = Valid,
+    Undefined = NoStateAvailable
   }
 }

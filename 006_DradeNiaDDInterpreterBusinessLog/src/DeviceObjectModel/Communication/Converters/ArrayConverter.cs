@@ -62,7 +62,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                     case DataType.Void:
                     case DataType.Reference:
                         throw new NotSupportedException();
-                    case DataType.IntegerType:
+                    case DataType.Integer:
                         var intArrayItem = (IIntegerType)arrayItem;
 
                         // In IO-Link BitLength is specified for defining also negative value.
@@ -90,7 +90,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                         }
 
                         break;
-                    case DataType.UIntegerType:
+                    case DataType.UInteger:
                         var uIntArrayItem = (IUIntegerType)arrayItem;
 
                         bitsCount = uIntArrayItem.BitLength;
@@ -109,7 +109,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                         }
 
                         break;
-                    case DataType.FloatType:
+                    case DataType.Float:
                         const ushort FloatArrayElementBitsCount = 32;
                         bitsCount = FloatArrayElementBitsCount;
                         bool[] floatBytesArray = new bool[bitsCount];
@@ -127,7 +127,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                         }
 
                         break;
-                    case DataType.BoolenType:
+                    case DataType.Bool:
                         const ushort BooleanArrayElementBitsCount = 1; // 1 bool - 1 bit
                         bitsCount = BooleanArrayElementBitsCount;
                         bool[] boolenBytesArray = new bool[bitsCount];
@@ -147,7 +147,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                         }
 
                         break;
-                    case DataType.OctetStringType:
+                    case DataType.OctetString:
                         var octetStringItem = (IOctetStringType)arrayItem;
 
                         // FixedLength is in bytes, and every element is taken as exactly that many
@@ -168,7 +168,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                         }
 
                         break;
-                    case DataType.StringType:
+                    case DataType.String:
                         var stringItem = (IStringType)arrayItem;
 
                         uint stringBitsCount = stringItem.FixedLength * 8; // One character has 8 bits
@@ -258,7 +258,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
 
             if (count != additionalInfo.Length)
             {
-                throw new ArgumentOutOfRangeException(message: Resources.ConverterInvalidObjectsLengths);
+                throw new ArgumentOutOfRangeException(paramName: "additionalInfo", message: Resources.ConverterInvalidObjectsLengths);
             }
 
             var allBits = new List<bool>();
@@ -277,7 +277,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                     case DataType.Void:
                     case DataType.Reference:
                         throw new NotSupportedException();
-                    case DataType.IntegerType:
+                    case DataType.Integer:
                         // Only signed integer types are accepted; an unsigned value is rejected
                         // even when it would fit.
                         if (!(convertibleObject is sbyte || convertibleObject is Int16 || convertibleObject is Int32 || convertibleObject is Int64))
@@ -289,7 +289,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
 
                         bits = FillBitArrayFromIntegerArrayElementValue((IntegerType)arrayElement, int64ToConvert);
                         break;
-                    case DataType.UIntegerType:
+                    case DataType.UInteger:
                         if (!(convertibleObject is byte || convertibleObject is UInt16 || convertibleObject is UInt32 || convertibleObject is UInt64))
                         {
                             throw new ArgumentOutOfRangeException(paramName: "convertible", message: Resources.ConverterInvalidDataType);
@@ -299,7 +299,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
 
                         bits = FillBitArrayFromUIntegerArrayElementValue((UIntegerType)arrayElement, uInt64ToConvert);
                         break;
-                    case DataType.FloatType:
+                    case DataType.Float:
                         // Only a boxed float is accepted; a double is rejected rather than
                         // narrowed.
                         if (!(convertibleObject is float))
@@ -311,7 +311,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
 
                         bits = FillBitArrayFromFloatArrayElementValue(floatToConvert);
                         break;
-                    case DataType.BoolenType:
+                    case DataType.Bool:
                         if (!(convertibleObject is bool))
                         {
                             throw new ArgumentOutOfRangeException(paramName: "convertible", message: Resources.ConverterInvalidDataType);
@@ -321,7 +321,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
 
                         bits = FillBitArrayFromBooleanArrayElementValue(booleanToConvert);
                         break;
-                    case DataType.OctetStringType:
+                    case DataType.OctetString:
                         var byteArrayToConvert = convertibleObject as byte[];
                         if (byteArrayToConvert == null)
                         {
@@ -330,7 +330,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
 
                         bits = FillBitArrayFromOctetStringArrayElementValue((OctetStringType)arrayElement, byteArrayToConvert);
                         break;
-                    case DataType.StringType:
+                    case DataType.String:
                         var stringToConvert = convertibleObject as string;
                         if (stringToConvert == null)
                         {

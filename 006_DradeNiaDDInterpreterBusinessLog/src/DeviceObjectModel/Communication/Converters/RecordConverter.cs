@@ -69,11 +69,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                     default:
                         var message = String.Format(Resources.ConverterUnknownDataType, datatype);
                         throw new ArgumentOutOfRangeException("additionalInfo", message);
-                    case DataType.ArrayT:
-                    case DataType.RecordT:
+                    case DataType.Array:
+                    case DataType.Record:
                         throw new NotSupportedException();
 
-                    case DataType.IntegerT:
+                    case DataType.Integer:
                         // Only signed CLR types are accepted here; an unsigned value of the same
                         // number is rejected rather than converted.
                         if (!(convertibleObject is SByte || convertibleObject is Int16 ||
@@ -86,7 +86,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                         tempBytesArray = FillBitArrayFromIntegerRecordItemValue((IntegerType)recordItem, integerValue);
                         break;
 
-                    case DataType.UIntegerT:
+                    case DataType.UInteger:
                         if (!(convertibleObject is Byte || convertibleObject is UInt16 ||
                               convertibleObject is UInt32 || convertibleObject is UInt64))
                         {
@@ -98,7 +98,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                                                                                    uIntegerValue);
                         break;
 
-                    case DataType.Float32T:
+                    case DataType.Float:
                         if (!(convertibleObject is Single))
                         {
                             throw new ArgumentOutOfRangeException("convertible", Resources.ConverterInvalidDataType);
@@ -108,7 +108,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                         tempBytesArray = FillBitArrayFromFloatRecordItemValue((Single)convertibleObject);
                         break;
 
-                    case DataType.BooleanT:
+                    case DataType.Bool:
                         if (!(convertibleObject is Boolean))
                         {
                             throw new ArgumentOutOfRangeException("convertible", Resources.ConverterInvalidDataType);
@@ -117,7 +117,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                         tempBytesArray = FillBitArrayFromBooleanRecordItemValue((Boolean)convertibleObject);
                         break;
 
-                    case DataType.OctetStringT:
+                    case DataType.OctetString:
                         var convertibleBytes = convertibleObject as Byte[];
                         if (convertibleBytes == null)
                         {
@@ -127,7 +127,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                                                                                       convertibleBytes);
                         break;
 
-                    case DataType.StringT:
+                    case DataType.String:
                         var convertibleString = convertibleObject as String;
                         if (convertibleString == null)
                         {
@@ -137,7 +137,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                                                                                  convertibleString);
                         break;
 
-                    case DataType.TimeT:
+                    case DataType.Time:
                         var convertibleDateTime = convertibleObject as HighGranularityDateTime;
                         if (convertibleDateTime == null)
                         {
@@ -147,7 +147,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                                                                                convertibleDateTime);
                         break;
 
-                    case DataType.TimeSpanT:
+                    case DataType.TimeSpan:
                         var convertibleTimeSpan = convertibleObject as HighGranularityTimeSpan;
                         if (convertibleTimeSpan == null)
                         {
@@ -239,11 +239,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                     default:
                         var message = String.Format(Resources.ConverterUnknownDataType, datatype);
                         throw new ArgumentOutOfRangeException("additionalInfo", message);
-                    case DataType.ArrayT:
-                    case DataType.RecordT:
+                    case DataType.Array:
+                    case DataType.Record:
                         throw new NotSupportedException();
 
-                    case DataType.IntegerT:
+                    case DataType.Integer:
                         {
                             // A bit offset or length past the record start shows up as
                             // IndexOutOfRangeException and is reported as invalid data.
@@ -259,7 +259,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                             break;
                         }
 
-                    case DataType.UIntegerT:
+                    case DataType.UInteger:
                         {
                             try
                             {
@@ -272,7 +272,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                             }
                             break;
                         }
-                    case DataType.Float32T:
+                    case DataType.Float:
                         {
                             try
                             {
@@ -284,7 +284,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                             }
                             break;
                         }
-                    case DataType.BooleanT:
+                    case DataType.Bool:
                         {
                             try
                             {
@@ -296,7 +296,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                             }
                             break;
                         }
-                    case DataType.OctetStringT:
+                    case DataType.OctetString:
                         {
                             try
                             {
@@ -308,7 +308,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                             }
                             break;
                         }
-                    case DataType.StringT:
+                    case DataType.String:
                         {
                             try
                             {
@@ -320,7 +320,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                             }
                             break;
                         }
-                    case DataType.TimeT:
+                    case DataType.Time:
                         {
                             try
                             {
@@ -332,7 +332,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
                             }
                             break;
                         }
-                    case DataType.TimeSpanT:
+                    case DataType.TimeSpan:
                         {
                             try
                             {

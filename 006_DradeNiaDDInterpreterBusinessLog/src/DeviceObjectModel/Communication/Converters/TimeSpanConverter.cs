@@ -4,7 +4,6 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication.C
 	using System.Globalization;
 
 	using BasicComponents.BasicDeviceModel.Datatypes;
-	using BasicComponents.BasicDeviceModel.Variables;
 
 	/// <summary>
 	/// Known data type: Time span.

@@ -188,7 +188,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 			{
 				processUpdater = new IntegerTypeProcessDataItemConditionUpdater();
 			}
-			else if (valueType.Datatype == DataType.Boolean)
+			else if (valueType.Datatype == DataType.Bool)
 			{
 				processUpdater = new BooleanTypeProcessDataItemConditionUpdater();
 			}
@@ -247,7 +247,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 								try
 								{
 									var processUpdater = CreateProcessDataItemConditionUpdater(processDataCollectionT, ref processDataCollection, element.Type);
-									((PrimitiveParameter)element).AddUpdater(processUpdater);
+									((BasicComponents.BasicDeviceModel.Parameter.PrimitiveParameter)element).AddUpdater(processUpdater);
 									// If no array element or record item matches the subindex,
 									// processDataUpdater stays null and no updater is attached.
 									processDataUpdater = (ISimpleType)element;
@@ -269,7 +269,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 								try
 								{
 									var processUpdater = CreateProcessDataItemConditionUpdater(processDataCollectionT, ref processDataCollection, element.Type);
-									((PrimitiveParameter)element).AddUpdater(processUpdater);
+									((BasicComponents.BasicDeviceModel.Parameter.PrimitiveParameter)element).AddUpdater(processUpdater);
 									processDataUpdater = (ISimpleType)element;
 									break;
 								}
@@ -284,7 +284,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 				else
 				{
 					var processUpdater = CreateProcessDataItemConditionUpdater(processDataCollectionT, ref processDataCollection, variable.Type);
-					((PrimitiveParameter)variable).AddUpdater(processUpdater);
+					((BasicComponents.BasicDeviceModel.Parameter.PrimitiveParameter)variable).AddUpdater(processUpdater);
 					processDataUpdater = (ISimpleType)variable;
 				}
 			}

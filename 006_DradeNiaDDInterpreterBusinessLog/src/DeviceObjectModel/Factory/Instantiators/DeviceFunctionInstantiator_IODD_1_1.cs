@@ -186,7 +186,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             {
                 updater = new IntegerTypeProcessDataItemConditionUpdater();
             }
-            else if (valueType.Datatype == DataType.Boolean)
+            else if (valueType.Datatype == DataType.Bool)
             {
                 updater = new BooleanTypeProcessDataItemConditionUpdater();
             }

@@ -1,6 +1,5 @@
 using System;
 
-using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Result;
 using DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_0_1;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instantiators

@@ -1,6 +1,5 @@
 using System;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
-using DradeNia.DDInterpreter.BusinessLogic.Helpers;
 using OD = DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_0_1;
 using Convert=System.Convert;
 using System.Globalization;
@@ -73,7 +72,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             // EventInfo defaults remain, and unrecognised enum values are ignored in the same way.
             if (eventT.modeSpecified)
             {
-                if (eventT.mode == OD.EventTMode.Single)
+                if (eventT.mode == OD.EventTMode.SingleShot)
                 {
                     returnValue.Mode = Presentation.EventMode.Single;
                 }

@@ -28,19 +28,19 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 			AccessRightsT accessRightsT)
 		{
 			// Any AccessRightsT value other than ro, rw and wo falls back to read-only.
-			var returnValue = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.ro;
+			var returnValue = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.ReadOnly;
 
 			if (accessRightsT == AccessRightsT.ro)
 			{
-				returnValue = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.ro;
+				returnValue = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.ReadOnly;
 			}
 			else if (accessRightsT == AccessRightsT.rw)
 			{
-				returnValue = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.rw;
+				returnValue = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.ReadWrite;
 			}
 			else if (accessRightsT == AccessRightsT.wo)
 			{
-				returnValue = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.wo;
+				returnValue = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.WriteOnly;
 			}
 
 			return returnValue;
@@ -56,19 +56,19 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 			DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight accessRight)
 		{
 			// Values outside ro, rw and wo map to ReadOnlyAccess.
-			var returnValue = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnlyAccess;
+			var returnValue = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnly;
 
-			if (accessRight == DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.ro)
+			if (accessRight == DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.ReadOnly)
 			{
-				returnValue = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnlyAccess;
+				returnValue = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnly;
 			}
-			else if (accessRight == DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.rw)
+			else if (accessRight == DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.ReadWrite)
 			{
-				returnValue = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadAndWriteAccess;
+				returnValue = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadWrite;
 			}
-			else if (accessRight == DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.wo)
+			else if (accessRight == DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.AccessRight.WriteOnly)
 			{
-				returnValue = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.WriteOnlyAccess;
+				returnValue = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.WriteOnly;
 			}
 
 			return returnValue;
@@ -84,19 +84,19 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 		{
 			// This behaves the same as MapParameterAccessRightsToItemAccessRights. Unknown values
 			// map to ReadOnlyAccess.
-			var returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnlyAccess;
+			var returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnly;
 
-			if (parameterAccessRights == BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnlyAccess)
+			if (parameterAccessRights == BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnly)
 			{
-				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnlyAccess;
+				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnly;
 			}
-			else if (parameterAccessRights == BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadAndWriteAccess)
+			else if (parameterAccessRights == BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadWrite)
 			{
-				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadAndWriteAccess;
+				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadWrite;
 			}
-			else if (parameterAccessRights == BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.WriteOnlyAccess)
+			else if (parameterAccessRights == BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.WriteOnly)
 			{
-				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.WriteOnlyAccess;
+				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.WriteOnly;
 			}
 
 			return returnValue;
@@ -111,18 +111,18 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 			BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights parameterAccessRights)
 		{
 			// Unlisted enum values keep the ReadOnlyAccess default.
-			var returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnlyAccess;
+			var returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnly;
 
 			switch (parameterAccessRights)
 			{
-				case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnlyAccess:
-					returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnlyAccess;
+				case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnly:
+					returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnly;
 					break;
-				case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadAndWriteAccess:
-					returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadAndWriteAccess;
+				case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadWrite:
+					returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadWrite;
 					break;
-				case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.WriteOnlyAccess:
-					returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.WriteOnlyAccess;
+				case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.WriteOnly:
+					returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.WriteOnly;
 					break;
 			}
 
@@ -256,19 +256,19 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 			AccessRightsT accessRightsT)
 		{
 			// Unknown values default to ReadOnlyAccess.
-			var returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnlyAccess;
+			var returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnly;
 
 			if (accessRightsT == AccessRightsT.ro)
 			{
-				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnlyAccess;
+				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnly;
 			}
 			else if (accessRightsT == AccessRightsT.rw)
 			{
-				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadAndWriteAccess;
+				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadWrite;
 			}
 			else if (accessRightsT == AccessRightsT.wo)
 			{
-				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.WriteOnlyAccess;
+				returnValue = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.WriteOnly;
 			}
 
 			return returnValue;

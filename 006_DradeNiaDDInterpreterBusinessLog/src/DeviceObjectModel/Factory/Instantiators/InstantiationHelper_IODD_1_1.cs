@@ -239,7 +239,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
         public static DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.Encoding GetEncoding(DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_1.CharacterEncodingT encoding)
         {
             // Every encoding other than ASCII, including values added later, maps to UTF8.
-            if (encoding == CharacterEncodingT.ASCII)
+            if (encoding == CharacterEncodingT.USASCII)
             {
                 return DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.Encoding.ASCII;
             }

@@ -143,7 +143,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 			{
 				updater = new IntegerTypeMenuConditionUpdater();
 			}
-			else if (valueType.Datatype == DataType.Boolean)
+			else if (valueType.Datatype == DataType.Bool)
 			{
 				updater = new BooleanTypeMenuConditionUpdater();
 			}

@@ -126,15 +126,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 
             MenuConditionUpdaterBase menuConditionUpdater = null;
 
-            if(valueType.Datatype == DataType.UIntegerT)
+            if(valueType.Datatype == DataType.UInteger)
             {
                 menuConditionUpdater = new UIntegerTypeMenuConditionUpdater();
             }
-            else if(valueType.Datatype == DataType.IntegerT)
+            else if(valueType.Datatype == DataType.Integer)
             {
                 menuConditionUpdater = new IntegerTypeMenuConditionUpdater();
             }
-            else if(valueType.Datatype == DataType.Boolean)
+            else if(valueType.Datatype == DataType.Bool)
             {
                 menuConditionUpdater = new BooleanTypeMenuConditionUpdater();
             }

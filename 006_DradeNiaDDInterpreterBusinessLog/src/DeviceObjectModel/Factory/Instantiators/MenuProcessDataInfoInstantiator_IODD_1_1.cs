@@ -2,13 +2,8 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
-using DradeNia.DDInterpreter.BusinessLogic.XMLAccess;
 using DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_1;
-using DradeNia.DDInterpreter.BusinessLogic.Language;
-using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Selection;
-using DradeNia.DDInterpreter.BusinessLogic.Processing.Selection;
-using BasicComponents.BasicDeviceModel.Enumerations;
-using ItemAccessRights = BasicComponents.BasicDeviceModel.Enumerations.ItemAccessRights;
+using ItemAccessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights;
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instantiators
 {
@@ -26,61 +21,61 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
       IType type = processDataItem.Type;
       IMenuItem presenter;
 
-      if (type.Datatype == DataType.BooleanT)
+      if (type.Datatype == DataType.Bool)
       {
         BooleanType booleanType = (BooleanType)processDataItem;
 
         presenter = CreateBooleanPresenter(processDataInfo, booleanType);
       }
-      else if (type.Datatype == DataType.Float32T)
+      else if (type.Datatype == DataType.Float)
       {
         FloatType floatType = (FloatType)processDataItem;
 
         presenter = CreateFloatPresenter(processDataInfo, floatType);
       }
-      else if (type.Datatype == DataType.IntegerT)
+      else if (type.Datatype == DataType.Integer)
       {
         IntegerType integerType = (IntegerType)processDataItem;
 
         presenter = CreateIntegerPresenter(processDataInfo, integerType);
       }
-      else if (type.Datatype == DataType.OctetStringT)
+      else if (type.Datatype == DataType.OctetString)
       {
         OctetStringType octetStringType = (OctetStringType)processDataItem;
 
         presenter = CreateOctetStringPresenter(octetStringType);
       }
-      else if (type.Datatype == DataType.StringT)
+      else if (type.Datatype == DataType.String)
       {
         StringType stringType = (StringType)processDataItem;
 
         presenter = CreateStringPresenter(stringType);
       }
-      else if (type.Datatype == DataType.TimeT)
+      else if (type.Datatype == DataType.Time)
       {
         TimeType timeType = (TimeType)processDataItem;
 
         presenter = CreateTimePresenter(timeType);
       }
-      else if (type.Datatype == DataType.TimeSpanT)
+      else if (type.Datatype == DataType.TimeSpan)
       {
         TimeSpanType timeSpanType = (TimeSpanType)processDataItem;
 
         presenter = CreateTimeSpanPresenter(timeSpanType);
       }
-      else if (type.Datatype == DataType.UIntegerT)
+      else if (type.Datatype == DataType.UInteger)
       {
         UIntegerType uintegerType = (UIntegerType)processDataItem;
 
         presenter = CreateUIntegerPresenter(processDataInfo, uintegerType);
       }
-      else if (type.Datatype == DataType.RecordT)
+      else if (type.Datatype == DataType.Record)
       {
         RecordType recordType = (RecordType)processDataItem;
 
         presenter = CreateRecordFromProcessDataInfo(processDataInfo, recordType);
       }
-      else if (type.Datatype == DataType.ArrayT)
+      else if (type.Datatype == DataType.Array)
       {
         ArrayType arrayType = (ArrayType)processDataItem;
 
@@ -122,49 +117,49 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 
         // Every element shares the single processDataInfo, so display format, transformer and unit
         // apply alike to all numeric and boolean elements.
-        if (type.Datatype == DataType.BooleanT)
+        if (type.Datatype == DataType.Bool)
         {
           itemPresenter =
             CreateBooleanPresenter(processDataInfo, (BooleanType)item);
         }
-        else if (type.Datatype == DataType.Float32T)
+        else if (type.Datatype == DataType.Float)
         {
           itemPresenter =
             CreateFloatPresenter(processDataInfo, (FloatType)item);
         }
-        else if (type.Datatype == DataType.IntegerT)
+        else if (type.Datatype == DataType.Integer)
         {
           itemPresenter =
             CreateIntegerPresenter(processDataInfo, (IntegerType)item);
         }
-        else if (type.Datatype == DataType.OctetStringT)
+        else if (type.Datatype == DataType.OctetString)
         {
           itemPresenter =
             CreateOctetStringPresenter((OctetStringType)item);
         }
-        else if (type.Datatype == DataType.StringT)
+        else if (type.Datatype == DataType.String)
         {
           itemPresenter =
             CreateStringPresenter((StringType)item);
         }
-        else if (type.Datatype == DataType.TimeT)
+        else if (type.Datatype == DataType.Time)
         {
           itemPresenter =
             CreateTimePresenter((TimeType)item);
         }
-        else if (type.Datatype == DataType.TimeSpanT)
+        else if (type.Datatype == DataType.TimeSpan)
         {
           itemPresenter =
             CreateTimeSpanPresenter((TimeSpanType)item);
         }
-        else if (type.Datatype == DataType.UIntegerT)
+        else if (type.Datatype == DataType.UInteger)
         {
           itemPresenter =
             CreateUIntegerPresenter(processDataInfo, (UIntegerType)item);
         }
         else
           throw new InstantiatorException(processDataInfo);
-        presenter.AddSubPresenter(itemPresenter);
+        presenter.AddSubPresenter((BasicComponents.BasicDeviceModel.Presentation.IItemPresenter)itemPresenter);
       }
       return presenter;
     }
@@ -269,42 +264,42 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
         IMenuItem itemPresenter;
         IType type = recordItem.Type;
 
-        if (type.Datatype == DataType.BooleanT)
+        if (type.Datatype == DataType.Bool)
         {
           itemPresenter = CreateBooleanPresenter
                 (processDataInfo, (BooleanType)recordItem);
         }
-        else if (type.Datatype == DataType.Float32T)
+        else if (type.Datatype == DataType.Float)
         {
           itemPresenter = CreateFloatPresenter
                 (processDataInfo, (FloatType)recordItem);
         }
-        else if (type.Datatype == DataType.IntegerT)
+        else if (type.Datatype == DataType.Integer)
         {
           itemPresenter = CreateIntegerPresenter
                 (processDataInfo, (IntegerType)recordItem);
         }
-        else if (type.Datatype == DataType.OctetStringT)
+        else if (type.Datatype == DataType.OctetString)
         {
           itemPresenter = CreateOctetStringPresenter
                 ((OctetStringType)recordItem);
         }
-        else if (type.Datatype == DataType.StringT)
+        else if (type.Datatype == DataType.String)
         {
           itemPresenter = CreateStringPresenter
                 ((StringType)recordItem);
         }
-        else if (type.Datatype == DataType.TimeT)
+        else if (type.Datatype == DataType.Time)
         {
           itemPresenter = CreateTimePresenter
                 ((TimeType)recordItem);
         }
-        else if (type.Datatype == DataType.TimeSpanT)
+        else if (type.Datatype == DataType.TimeSpan)
         {
           itemPresenter = CreateTimeSpanPresenter
                 ((TimeSpanType)recordItem);
         }
-        else if (type.Datatype == DataType.UIntegerT)
+        else if (type.Datatype == DataType.UInteger)
         {
           itemPresenter = CreateUIntegerPresenter
                 (processDataInfo, (UIntegerType)recordItem);
@@ -313,7 +308,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
           throw new InstantiatorException(processDataInfo);
 
         // Child order follows RecordItems, and an empty record gives a presenter with no children.
-        presenter.AddSubPresenter(itemPresenter);
+        presenter.AddSubPresenter((BasicComponents.BasicDeviceModel.Presentation.IItemPresenter)itemPresenter);
       }
 
       return presenter;

@@ -28,7 +28,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
       // null item.
       IRecordItem selectedrecordItem = GetRecordItem(processDataRecordItemInfo.subindex, processDataItem);
       IType refType = selectedrecordItem.Type;
-      if (refType.Datatype == DataType.Boolean)
+      if (refType.Datatype == DataType.Bool)
       {
         // The record item itself is cast to the concrete type, so the item's Type.Datatype must
         // agree with its runtime class or the cast throws InvalidCastException.

@@ -349,14 +349,14 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             else if (InstantiationHelper_IODD_1_1.IsProcessDataIn(uiRecordItemRefT.variableId, variable.Index, tempSubindex))
             {
                 UIntegerTypeProcessDataPresenter processDataPresenter =
-                    new UIntegerTypeProcessDataPresenter(presenterValue, ProcessDataDirection.Input);
+                    new UIntegerTypeProcessDataPresenter(presenterValue, ProcessDataDirection.In);
                 InstantiationHelper_IODD_1_1.SetAccessRights(uiRecordItemRefT, presenterValue, processDataPresenter);
                 returnValue = processDataPresenter;
             }
             else if (InstantiationHelper_IODD_1_1.IsProcessDataOut(uiRecordItemRefT.variableId, variable.Index, tempSubindex))
             {
                 UIntegerTypeProcessDataPresenter processDataPresenter =
-                    new UIntegerTypeProcessDataPresenter(presenterValue, ProcessDataDirection.Output);
+                    new UIntegerTypeProcessDataPresenter(presenterValue, ProcessDataDirection.Out);
                 InstantiationHelper_IODD_1_1.SetAccessRights(uiRecordItemRefT, presenterValue, processDataPresenter);
                 returnValue = processDataPresenter;
             }

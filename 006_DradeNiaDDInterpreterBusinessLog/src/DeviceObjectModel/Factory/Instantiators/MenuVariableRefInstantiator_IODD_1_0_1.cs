@@ -28,7 +28,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 			// The variable itself is cast to the concrete type matching its Datatype. If the
 			// object's class and its Type.Datatype disagree, the cast throws an
 			// InvalidCastException, not an InstantiatorException.
-			if (variableType.Datatype == DataType.Boolean)
+			if (variableType.Datatype == DataType.Bool)
 			{
 				BooleanType booleanType = (BooleanType)variable;
 				menuItem = CreateBooleanPresenter(uiVariableRefT, booleanType);

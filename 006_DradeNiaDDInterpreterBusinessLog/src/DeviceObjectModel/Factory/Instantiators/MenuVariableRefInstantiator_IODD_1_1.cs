@@ -40,7 +40,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             IType variableType = variable.Type;
             IMenuItem result;
 
-            if (variableType.Datatype == DataType.Boolean)
+            if (variableType.Datatype == DataType.Bool)
             {
                 BooleanType boolean = (BooleanType) variable;
                 result = CreateBooleanPresenter(uiVariableRefT, boolean);
@@ -152,7 +152,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                     throw new InstantiatorException(uiVariableRefT);
                 }
 
-                arrayTypePresenter.AddSubPresenter(subPresenter);
+                arrayTypePresenter.AddSubPresenter((BasicComponents.BasicDeviceModel.Presentation.IItemPresenter)subPresenter);
             }
             
             return arrayTypePresenter;
@@ -369,7 +369,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                     throw new InstantiatorException(uiVariableRefT);
                 }
 
-                recordTypePresenter.AddSubPresenter(subPresenter);
+                recordTypePresenter.AddSubPresenter((BasicComponents.BasicDeviceModel.Presentation.IItemPresenter)subPresenter);
             }
             return recordTypePresenter;
         }
@@ -417,7 +417,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                     if (isSupported)
                     {
                         subPresenter = CreateBooleanPresenter(uiVariableRefT, (BooleanType)item);
-                        recordTypePresenter.AddSubPresenter(subPresenter);
+                        recordTypePresenter.AddSubPresenter((BasicComponents.BasicDeviceModel.Presentation.IItemPresenter)subPresenter);
                     }
                 }
                 else

@@ -162,7 +162,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             Parameter.AccessRight accessRight;
             if (_isProcessDataIn)
             {
-                accessRight = Parameter.AccessRight.None;
+                accessRight = Parameter.AccessRight.NoAccess;
             }
             else
             {

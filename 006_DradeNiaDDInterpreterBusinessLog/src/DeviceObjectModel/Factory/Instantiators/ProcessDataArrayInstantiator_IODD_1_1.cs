@@ -124,7 +124,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 
             // Every element gets the same transmitter instance as the parent. An element left
             // without it would have no communication path.
-            foreach (ArrayElement arrayElement in arrayElementCollection)
+            foreach (BasicComponents.BasicDeviceModel.Parameter.ParameterBase arrayElement in arrayElementCollection)
             {
                 arrayElement.Transmitter = commBlock;
             }

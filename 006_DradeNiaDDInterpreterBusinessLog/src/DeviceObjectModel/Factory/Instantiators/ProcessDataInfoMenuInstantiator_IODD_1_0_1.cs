@@ -1,7 +1,6 @@
 using System;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
-using DradeNia.DDInterpreter.BusinessLogic.Helpers;
 using BasicComponents.BasicDeviceModel;
 using BasicComponents.BasicDeviceModel.Presentation;
 

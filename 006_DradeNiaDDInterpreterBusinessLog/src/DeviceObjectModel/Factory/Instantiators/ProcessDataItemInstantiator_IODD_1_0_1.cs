@@ -367,7 +367,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 
       // The description's encoding enumeration is mapped to a .NET Encoding once here. The item
       // and its transmitter then share it.
-      Encoding collectCharacterEncoding = InstantiationHelper_IODD_1_0_1.GetEncoding(characterEncoding);
+      DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter.Encoding collectCharacterEncoding = InstantiationHelper_IODD_1_0_1.GetEncoding(characterEncoding);
       StringProcessDataItem collectStringProcessDataItem = new StringProcessDataItem
        { Id = collectId
         , NameKey = collectName

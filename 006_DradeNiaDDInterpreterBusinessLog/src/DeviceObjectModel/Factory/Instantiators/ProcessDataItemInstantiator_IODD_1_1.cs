@@ -5,7 +5,6 @@ using BasicComponents.BasicDeviceModel.Parameter;
 using DradeNia.DDInterpreter.BusinessLogic;
 using DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_1;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication;
-using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instantiators.ParameterAccessRightRestrictions;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
 using ArrayT = DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_1.ArrayT;
 using UIntegerT = DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_1.UIntegerT;
@@ -41,7 +40,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             var typeObject = processDataItemT.Item.GetType();
             // Every branch sets this same direction on its result. For records and arrays it is
             // set after the nested instantiator has already built the item.
-            var direction = (isProcessDataIn) ? ProcessDataDirection.Input : ProcessDataDirection.Output;
+            var direction = (isProcessDataIn) ? ProcessDataDirection.In : ProcessDataDirection.Out;
             // Records and arrays are built by their own instantiators, which receive the direction
             // flag and session themselves instead of relying on this instance's fields.
             if (typeObject == typeof (RecordT))
@@ -121,7 +120,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                 // built by this class.
                 if (!_isProcessDataIn)
                     return AccessRight.ReadOnly;
-                return AccessRight.NoRestriction;
+                return AccessRight.ReadWrite;
             }
         }
         /// <summary>

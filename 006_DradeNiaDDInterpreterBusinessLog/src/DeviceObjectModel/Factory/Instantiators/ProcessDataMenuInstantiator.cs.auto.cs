@@ -6,7 +6,6 @@ using BasicComponents.BasicDeviceModel.Presentation;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel;
 using BasicComponents.BasicDeviceModel;
-using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Access;
 
 
 namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instantiators

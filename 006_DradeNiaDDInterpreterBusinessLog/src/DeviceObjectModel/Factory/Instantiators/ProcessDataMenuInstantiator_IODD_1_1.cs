@@ -76,7 +76,7 @@ internal class ProcessDataMenuInstantiator_IODD_1_1
         processDataOutputMenu.Id = "ProcessDataOutput";
         processDataOutputMenu.NameKey = "STD_TN_ProcessDataOut";
 
-        foreach (var processData in processDataCollection)
+        foreach (IProcessData processData in processDataCollection)
         {
             if (processData.InputProcessData is not null)
             {
@@ -454,7 +454,7 @@ internal class ProcessDataMenuInstantiator_IODD_1_1
         {
             // Each ref's items are added once per matching entry in the collection, so duplicate
             // ids in the collection repeat those items; ids that match nothing add nothing.
-            foreach (var processData in processDataCollection)
+            foreach (IProcessData processData in processDataCollection)
             {
                 if (processData.InputProcessData is not null &&
                     processData.InputProcessData.Id == processDataRef.processDataId)

@@ -1,7 +1,6 @@
 using System;
 using InterfaceToSystem = DradeNia.DDInterpreter.BusinessLogic.ISessionInfrastructure;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication;
-using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Label;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
 using DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_1;
 using Is = BasicComponents.BasicDeviceModel;
@@ -196,8 +195,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             parsedVariable.IsDynamic = isDynamic;
             
             parsedVariable.IsExcludedFromDataStorage = variable.excludedFromDataStorage
-                ? IsExcludedFromDataStorage.IsExcluded
-                : IsExcludedFromDataStorage.DoNotExclude;
+                ? IsExcludedFromDataStorage.True
+                : IsExcludedFromDataStorage.False;
 
             parsedVariable.ModifiesOtherParameters = modifiesOtherParameters;
 

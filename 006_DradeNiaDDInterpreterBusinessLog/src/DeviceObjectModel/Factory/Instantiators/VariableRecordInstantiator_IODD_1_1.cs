@@ -622,8 +622,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             result.IsDynamic = isDynamic;
             // The boolean from the file is mapped to the two-valued enum.
             result.IsExcludedFromDataStorage = variable.excludedFromDataStorage
-                ? IsExcludedFromDataStorage.Excluded
-                : IsExcludedFromDataStorage.Included;
+                ? IsExcludedFromDataStorage.True
+                : IsExcludedFromDataStorage.False;
             result.ModifiesOtherParameters = modifiesOtherVariables;
 
             // Record items without their own restriction inherit this value.

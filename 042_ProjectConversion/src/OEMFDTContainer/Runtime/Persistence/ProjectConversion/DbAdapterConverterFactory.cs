@@ -23,17 +23,17 @@ namespace OEMFDTContainer.Runtime.Persistence.ProjectConversion
         public IEngineeringDataConverter CreateEngineeringDataConverter(IRuntimeFrame runtimeFrame,
             EngineeringDataVersions sourceVersion)
         {
-            // Version2x is never returned by GetProjectEngineeringDataVersion, so callers must
+            // V2X is never returned by GetProjectEngineeringDataVersion, so callers must
             // learn that version some other way.
             switch (sourceVersion)
             {
-                case EngineeringDataVersions.Version2x:
+                case EngineeringDataVersions.V2X:
                     return new EngineeringDataConverterFromV2X(runtimeFrame);
-                case EngineeringDataVersions.Version300:
+                case EngineeringDataVersions.V300:
                     return new DtmEngineeringDataConverter(runtimeFrame);
-                case EngineeringDataVersions.Version310:
+                case EngineeringDataVersions.V310:
                     return new DefaultEngineeringDataConverter(runtimeFrame);
-                case EngineeringDataVersions.Version320:
+                case EngineeringDataVersions.V320:
                     return new EngineeringDataConverterFromV320(runtimeFrame);
                 default:
                     throw new NotImplementedException(sourceVersion.ToString());
@@ -49,15 +49,15 @@ namespace OEMFDTContainer.Runtime.Persistence.ProjectConversion
         {
             if (IsVersion300ProjectData(projectData))
             {
-                return EngineeringDataVersions.Version300;
+                return EngineeringDataVersions.V300;
             }
             if (IsVersion310ProjectData(projectData))
             {
-                return EngineeringDataVersions.Version310;
+                return EngineeringDataVersions.V310;
             }
             if (IsVersion320ProjectData(projectData))
             {
-                return EngineeringDataVersions.Version320;
+                return EngineeringDataVersions.V320;
             }
 
             // Data that none of the three readers accepts throws instead of falling back to a

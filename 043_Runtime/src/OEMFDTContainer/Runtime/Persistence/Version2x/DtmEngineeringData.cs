@@ -4,7 +4,6 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x
     using OEMFDTContainer.Runtime;
     using OEMFDTContainer.Runtime.Exceptions;
     using OEMFDTContainer.Runtime.Persistence.Version2x.TypeBinders;
-    using RuntimeFrame.Interfaces;
     using System;
     using System.Globalization;
     using System.IO;
@@ -356,7 +355,6 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x.Internal
     using Fdt;
     using OEMFDTContainer.Runtime;
     using OEMFDTContainer.Runtime.Tools;
-    using RuntimeFrame.Interfaces;
     using System;
     using System.Runtime.Serialization;
     using System.Security.Permissions;

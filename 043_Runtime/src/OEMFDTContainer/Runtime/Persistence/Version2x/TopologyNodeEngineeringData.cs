@@ -4,7 +4,6 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x
     using OEMFDTContainer.Runtime.Exceptions;
     using OEMFDTContainer.Runtime.Persistence.Version2x.Internal;
     using OEMFDTContainer.Runtime.Persistence.Version2x.TypeBinders;
-    using RuntimeFrame.Interfaces;
     using System;
     using System.Collections.Specialized;
     using System.Globalization;

@@ -1,0 +1,59 @@
+using System;
+using System.Globalization;
+using DradeNia.DDInterpreter;
+using DradeNia.DDInterpreter.BusinessLogic;
+using DradeNia.DDInterpreter.BusinessLogic.DDManagement;
+using DradeNia.GenericDeviceDTM.Configurator.Utilities;
+
+namespace DradeNia.GenericDeviceDTM.Configurator.BusinessLogic
+{
+    /// <summary>
+    /// Gets the interpreter's device catalogue service, which is installed beside the configurator,
+    /// and hands it the configurator's logging and message services.
+    /// </summary>
+    internal static class DeviceCatalogueServiceFactory
+    {
+        private const string CatalogueServiceTypeName =
+            "DradeNia.DDInterpreter.BusinessLogic.DDManagement.DeviceCatalogueService, DradeNia.DDInterpreter.BusinessLogic";
+
+        /// <summary>
+        /// Returns null (and logs why) when the interpreter cannot be loaded.
+        /// </summary>
+        internal static IDeviceCatalogueService Create(ILoggingService loggingService)
+        {
+            try
+            {
+                Type type = Type.GetType(CatalogueServiceTypeName, true);
+                var service = (IDeviceCatalogueService)Activator.CreateInstance(type);
+                type.GetMethod("Init").Invoke(service, new object[] { new Infrastructure(loggingService) });
+                return service;
+            }
+            catch (Exception exception)
+            {
+                loggingService.LogMessage(LoggingLevel.Error, "DTMConfigurator", string.Empty,
+                    string.Format(CultureInfo.InvariantCulture, "Cannot create the device catalogue: {0}", exception.Message), CatalogueServiceTypeName);
+                return null;
+            }
+        }
+
+        private sealed class Infrastructure : IInterpreterInfrastructure
+        {
+            internal Infrastructure(ILoggingService loggingService)
+            {
+                LoggingService = loggingService;
+            }
+
+            public ILoggingService LoggingService { get; }
+
+            /// <summary>
+            /// The configurator passes every folder to CreateCatalogue, so it has no defaults.
+            /// </summary>
+            public ISettings DefaultSettings
+            {
+                get { return null; }
+            }
+
+            public IMessageService MessageService { get; } = new MessageService();
+        }
+    }
+}

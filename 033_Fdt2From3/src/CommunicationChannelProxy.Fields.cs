@@ -1,0 +1,17 @@
+using System;
+using Fdt.Communication;
+using OEMFDTContainer.DtmRuntime;
+using OEMFDTContainer.Runtime;
+
+internal sealed partial class CommunicationChannelProxy
+{
+    /// <summary>The FDT 3 channel of the container, handed out through the FDT 2 interfaces.</summary>
+    private ICommunicationChannel _cc;
+
+    public CommunicationChannelProxy(IBaseAspects baseAspects, ICommChannelContainerFdt3 commChannelContainer)
+        : base(baseAspects)
+    {
+        _comChannel = commChannelContainer ?? throw new ArgumentNullException(nameof(commChannelContainer));
+        _cc = commChannelContainer.Fdt3CommunicationChannel;
+    }
+}

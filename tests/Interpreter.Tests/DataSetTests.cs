@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using System.Threading;
+using BasicComponents.BasicDeviceModel.Presentation;
+using DradeNia.DDInterpreter;
+using DradeNia.DDInterpreter.BusinessLogic;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
+using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
+using DradeNia.DDInterpreter.StandardUserInterfaces;
+using IoddDtmDevice;
+using Xunit;
+
+namespace Interpreter.Tests
+{
+    public class DataSetTests
+    {
+        /// <summary>A user interface without a window: the commands are given by the test.</summary>
+        private sealed class CommandOnlyUserInterface : IUserInterface
+        {
+            public IExternalControl ExternalControl { get { return null; } }
+            public string Id { get { return "CommandOnly"; } }
+            public ILayoutCustomization LayoutCustomization { get { return null; } }
+            public INotification Notification { get { return null; } }
+            public void Rebuild() { }
+            public void Update(string dummy) { }
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            // The user interface side runs on this thread's message loop, as in a window.
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void UploadSaveDownloadDifferencesAndLoadTheDataSet()
+        {
+            using (var host = new DtmHost())
+            {
+                IoLinkDevice device = OnlineTests.CreateSensor();
+                var persistence = new PersistenceService();
+                ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", device, persistence);
+                session.InitializeCommunication();
+                var callback = new CommunicationTaskCallback();
+
+                session.CommunicationTaskService.UploadRequest("upload", callback);
+                Assert.True(callback.Wait(TimeSpan.FromSeconds(20)));
+                Assert.Equal(CommunicationTaskResult.Succeeded, callback.Result);
+
+                IUserInterfaceManager manager = session.UserInterfacePlugInService.ConnectUserInterface(new CommandOnlyUserInterface(), UserInterfaceFunction.MainOperation, UserInterfaceScope.Combined);
+                IPrimitiveItemPresenter setpoint = manager.PresentationProvider.ParameterMenu.MenuItems.OfType<IPrimitiveItemPresenter>().First();
+                Assert.Equal("500 (Default)", setpoint.Value);
+
+                manager.CommandSink.SaveInterpreterDataSet();
+                Assert.Single(persistence.Store);
+
+                // Only the changed setpoint goes to the device; the mode changed on the device stays.
+                setpoint.SetValue("800");
+                device.SetParameter(65, 0, "02");
+                manager.CommandSink.DownloadDifferencesRequest();
+                Assert.True(WaitFor(() => device.GetParameter(64, 0) == "0320"));
+                Assert.Equal("02", device.GetParameter(65, 0));
+
+                manager.CommandSink.LoadInterpreterDataSet();
+                Assert.Equal("500 (Default)", setpoint.Value);
+
+                session.UserInterfacePlugInService.DisconnectUserInterface(manager.ManagedUserInterface);
+                host.CloseSession(session, device);
+            }
+        }
+    }
+}

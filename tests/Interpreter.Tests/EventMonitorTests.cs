@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using DradeNia.DDInterpreter.BusinessLogic;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
+using IoddDtmDevice;
+using Xunit;
+
+namespace Interpreter.Tests
+{
+    public class EventMonitorTests
+    {
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                Thread.Sleep(100);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void MonitorShowsDeviceEventsAndSavesClearsTheHistory()
+        {
+            using (var host = new DtmHost())
+            {
+                IoLinkDevice device = OnlineTests.CreateSensor();
+                ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", device);
+                string file = Path.Combine(Path.GetTempPath(), "EHR-Events-" + Path.GetRandomFileName() + ".xml");
+                try
+                {
+                    session.InitializeCommunication();
+                    IEventMonitorService monitor = session.EventMonitorService;
+                    // The monitor starts on an established connection: the DTM reads first, which
+                    // waits for the connection the session builds in the background.
+                    var callback = new CommunicationTaskCallback();
+                    session.CommunicationTaskService.ReadVariablesRequest("read", session.Device.DeviceFunction.CombinedScope.IdentificationMenuVariables, callback);
+                    Assert.True(callback.Wait(TimeSpan.FromSeconds(20)));
+                    monitor.Start();
+                    Assert.True(WaitFor(() => monitor.Enabled));
+
+                    device.RaiseEvent(6144, EventType.Warning, EventMode.Appears);
+                    Assert.True(WaitFor(() => monitor.ActiveEvents.Count == 1), string.Join("\n", host.Environment.Log.Entries.Where(e => !e.StartsWith("1"))));
+                    Assert.Equal("Sensor drift", monitor.ActiveEvents.Single().Name);
+
+                    monitor.SaveEventHistory(file);
+                    Assert.Contains("Sensor drift", File.ReadAllText(file));
+
+                    monitor.ClearEventHistory();
+                    Assert.Empty(monitor.EventHistory);
+
+                    monitor.Stop();
+                    Assert.True(WaitFor(() => !monitor.Enabled));
+                    host.CloseSession(session, device);
+                }
+                finally
+                {
+                    File.Delete(file);
+                }
+            }
+        }
+    }
+}

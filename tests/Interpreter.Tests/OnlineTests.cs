@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using BasicComponents.BasicDeviceModel.Presentation;
+using DradeNia.DDInterpreter;
+using DradeNia.DDInterpreter.BusinessLogic;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel;
+using IoddDtmDevice;
+using Xunit;
+
+namespace Interpreter.Tests
+{
+    public class OnlineTests
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
+
+        internal static IoLinkDevice CreateSensor()
+        {
+            var device = new IoLinkDevice(888, 4660);
+            device.SetParameter(16, 0, "4548522054657374");
+            device.SetParameter(18, 0, "5465737420536572");
+            device.SetParameter(64, 0, "01F4");
+            device.SetParameter(65, 0, "00");
+            device.SetParameter(66, 0, "FFF6");
+            device.SetParameter(67, 0, "3FC00000");
+            device.SetParameter(68, 0, "4C696E652031");
+            device.SetParameter(69, 0, "01");
+            device.SetParameter(70, 0, "050064");
+            device.SetParameter(70, 1, "05");
+            device.SetParameter(70, 2, "0064");
+            device.SetParameter(72, 0, "0019");
+            return device;
+        }
+
+        [Fact]
+        public void ReadAndWriteVariablesOnTheDevice()
+        {
+            using (var host = new DtmHost())
+            {
+                IoLinkDevice device = CreateSensor();
+                ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", device);
+                session.InitializeCommunication();
+                    IDeviceFunctionScope scope = session.Device.DeviceFunction.CombinedScope;
+                    var callback = new CommunicationTaskCallback();
+
+                    session.CommunicationTaskService.ReadVariablesRequest("read", scope.ParameterMenuVariables, callback);
+                    Assert.True(callback.Wait(Timeout));
+                    Assert.True(callback.Success);
+
+                    IPrimitiveItemPresenter setpoint = scope.UserInterfaceInfo.GetMenuSet(UserRole.Maintenance).ParameterMenu.MenuItems.OfType<IPrimitiveItemPresenter>().First();
+                    Assert.Equal("500 (Default)", setpoint.Value);
+
+                    setpoint.SetValue("700");
+                    session.CommunicationTaskService.DownloadRequest("download", callback);
+                    Assert.True(callback.Wait(Timeout));
+                    Assert.Equal(CommunicationTaskResult.Succeeded, callback.Result);
+                    Assert.Equal("02BC", device.GetParameter(64, 0));
+
+                    // Out of the range 0..1000: refused, the value stays.
+                    setpoint.SetValue("5000");
+                    Assert.Equal("700", setpoint.Value);
+                host.CloseSession(session, device);
+            }
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using ContainerExample.ProjectStores;
+using OEMFDTContainer.Runtime;
+using OEMFDTContainer.Runtime.Callbacks;
+using OEMFDTContainer.Runtime.Exceptions;
+using OEMFDTContainer.Runtime.Persistence.ProjectConversion;
+using OEMFDTContainer.Runtime.Persistence.Utilities;
+using Xunit;
+using V300 = OEMFDTContainer.Runtime.Persistence.Version300;
+using V400 = OEMFDTContainer.Runtime.Persistence.Version400;
+
+namespace Persistence.Tests
+{
+    public class PersistenceRuleTests
+    {
+        [Fact]
+        public void Version400_BusAddressesFdt1_OnlyOtherAddressesRaiseDataChanged()
+        {
+            var data = new V400.DtmEngineeringData { BusAddressesFdt1 = new[] { new BusAddress("<x/>", "1") } };
+            var changes = 0;
+            data.DataChanged += (sender, reason) => changes++;
+
+            data.BusAddressesFdt1 = new[] { new BusAddress("<x/>", "1") };
+            Assert.Equal(0, changes);
+            data.BusAddressesFdt1 = new[] { new BusAddress("<x/>", "1") { IsActiveBusAddress = true } };
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
+        public void Version400_AddDeviceIcon_EmptyNameRefusedWithItsMessage()
+        {
+            var e = Assert.Throws<ArgumentException>(() => new V400.ProjectEngineeringData().AddDeviceIcon(string.Empty, System.Drawing.SystemIcons.Information));
+            Assert.StartsWith("Parameter could not be empty.", e.Message);
+        }
+
+        [Fact]
+        public void StandardSerializer_TryDeserialize_OtherStoredTypeGivesNull()
+        {
+            OldProjects.CreateFrame(TextWriter.Null);
+            var blob = new V400.TopologyNodeEngineeringData("N").Serialize();
+            Assert.Null(new StandardSerializer().TryDeserialize<V400.ProjectEngineeringData>(blob));
+        }
+
+        [Fact]
+        public void Version300_NewerRecordVersionRefusedWithItsMessage()
+        {
+            byte[] blob;
+            using (var stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, 6);
+                blob = stream.ToArray();
+            }
+
+            var e = Assert.Throws<EngineeringDataReadException>(() => new V300.DtmEngineeringData().Deserialize(blob));
+            Assert.Equal("DTM engineering data: version 2 expected, version 6 found.", e.Message);
+        }
+
+        [Fact]
+        public void ConverterFactory_UnknownProjectDataRefused()
+        {
+            Assert.Throws<NotImplementedException>(() => new DbAdapterConverterFactory().GetProjectEngineeringDataVersion(new byte[] { 1, 2, 3 }));
+        }
+
+        [Fact]
+        public void MigrateFdt2_CopiesDtmInstanceDataAndConvertsItsEngineeringData()
+        {
+            var frame = OldProjects.CreateFrame(TextWriter.Null);
+            var source = OldProjects.CreateDb300("P");
+            var target = new MemoryDbAdapter2();
+
+            Assert.True(OldProjects.MigrateFdt2(frame, source, "P", target, "New", TextWriter.Null));
+
+            var sourceDtm = (IDTMInstanceData)source.Projects["P"].Dtms[0];
+            var dtm = target.Projects["New"].Dtms["DTM-1"];
+            Assert.Equal(sourceDtm.FormatId, dtm.FormatId);
+            Assert.Equal("dataset", dtm["parameters"].Descriptor);
+            Assert.Equal(new byte[] { 1, 2, 3 }, dtm["parameters"].ReadData());
+            Assert.Equal("param-DTM-1", V400.DtmEngineeringData.Deserialize(dtm.EngineeringData, frame.IocContainer).XmlParameterTag);
+        }
+    }
+}
