@@ -51,16 +51,18 @@ namespace DradeNia.GenericDeviceDTM.Configurator
         internal static int Main(string[] args)
         {
             LoggingService.ConfigureLog4Net("log4net.config", "DTMConfigurator");
-            Application.EnableVisualStyles();
-            Application.SetCompatibleTextRenderingDefault(false);
 
             CommandLine.InitializeGlobalProperties(args);
             if (CommandLine.CommandLineMode)
             {
+                // A command opens a window only to report something, so a silent -SET or -ADD
+                // also runs where there is no display.
                 CommandLine.RunCommand(null, args);
             }
             else
             {
+                Application.EnableVisualStyles();
+                Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run(new MainForm());
             }
             return ReturnValue;

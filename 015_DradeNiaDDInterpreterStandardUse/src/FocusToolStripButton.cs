@@ -8,7 +8,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
 	/// <summary>
 	/// Represents the FocusToolStripButton control that allows to focus it when performed mouse-down action over it. It implements the toolstrip-based button on which you can click to perform a command.
 	/// </summary>
-	public class FocusToolStripButton : ToolStripButton
+	public class FocusToolStripButton : System.Windows.Forms.ToolStripButton
 	{
 		#region Constructor...
 

@@ -503,7 +503,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
                 }
                 else
                 {
-                    ToolStripButton button = o as ToolStripButton;
+                    System.Windows.Forms.ToolStripButton button = o as System.Windows.Forms.ToolStripButton;
                     if (button != null)
                     {
                         previousButtonIsVisible |= button.Available;
@@ -527,7 +527,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
         /// equals AlwaysVisibleAlwaysEnabled, so any other value fixes the Enabled state set here.
         /// Unlisted values leave the button unchanged.
         /// </summary>
-        private void CustomizeButton(ButtonCustomization customization, ToolStripButton buttonToCustomize)
+        private void CustomizeButton(ButtonCustomization customization, System.Windows.Forms.ToolStripButton buttonToCustomize)
         {
             switch (customization)
             {
@@ -589,7 +589,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
         {
             try
             {
-                ToolStripButton button = sender as ToolStripButton;
+                System.Windows.Forms.ToolStripButton button = sender as System.Windows.Forms.ToolStripButton;
                 if (button != null)
                 {
                     // Tag holds the id set by SynchronizeDynamicToolbarButtons. An unset Tag makes
@@ -1034,7 +1034,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
                 return;
             }
 
-            List<int> ids = new List<int>(_toolbarToolStripButtonProvider.ToolStripButtonIds);
+            List<int> ids = new List<int>(System.Linq.Enumerable.Cast<int>(_toolbarToolStripButtonProvider.ToolStripButtonIds));
             toolStripPageControls.Visible = ids.Count != 0;
 
             if (toolStripPageControls.Items.Count < ids.Count)
@@ -1055,7 +1055,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
                 int id = ids[i];
                 IToolStripButton button = _toolbarToolStripButtonProvider.ToolStripButtonById(id);
 
-                ToolStripButton b = toolStripPageControls.Items[i] as ToolStripButton;
+                System.Windows.Forms.ToolStripButton b = toolStripPageControls.Items[i] as System.Windows.Forms.ToolStripButton;
                 if (b != null)
                 {
                     b.Tag = id;

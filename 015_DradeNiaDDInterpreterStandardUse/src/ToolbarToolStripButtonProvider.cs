@@ -97,7 +97,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
                 // so callers can enumerate the result without a null check.
                 if (_pageControlProvider.SelectedPage != null && _pageControlProvider.SelectedPage is IExtendedPage)
                 {
-                    return (_pageControlProvider.SelectedPage as IExtendedPage).ToolStripButtonIds;
+                    return new System.Collections.Generic.List<int>((_pageControlProvider.SelectedPage as IExtendedPage).ToolStripButtonIds);
                 }
                 return new System.Collections.Generic.List<int>();
             }

@@ -81,13 +81,18 @@ namespace FrameHost
                 addin.EndStartApplication(addin.BeginStartApplication(typ, typinfo, null, null));
                 return null;
             }
-            Control control = CreateControl(addin, ui.ControlName);
+            return ShowControl(CreateControl(addin, ui.ControlName), (IQuaneVelDescriptor)addin, typ, typinfo, modal || ui.DisplayTyp == QuaneVelEnumWindowDisplayTyp.Modal, windowid);
+        }
+
+        /// <summary>Opens the control in a window: initialises it with the window and source, sets the language, shows it. Null when it refuses to initialise.</summary>
+        public HostWindow ShowControl(Control control, IQuaneVelDescriptor source, QuaneVelEnumUserinterfaceType typ, string typinfo, bool modal = false, string windowid = null)
+        {
             var window = new HostWindow(this, windowid ?? clsGuid.GetGuid(), control);
             m_Windows[window.Id] = window;
             var ctrl = control as IQuaneVelControl;
             if (ctrl != null)
             {
-                if (!ctrl.EndInitialise(ctrl.BeginInitialise(window, (IQuaneVelDescriptor)addin, typ, typinfo, null, null)))
+                if (!ctrl.EndInitialise(ctrl.BeginInitialise(window, source, typ, typinfo, null, null)))
                 {
                     Forget(window);
                     window.Dispose();
@@ -99,7 +104,7 @@ namespace FrameHost
             if (show != null) show.EndShow(show.BeginShow(null, null));
             if (ShowWindows)
             {
-                if (modal || ui.DisplayTyp == QuaneVelEnumWindowDisplayTyp.Modal) window.ShowDialog();
+                if (modal) window.ShowDialog();
                 else window.Show();
             }
             return window;

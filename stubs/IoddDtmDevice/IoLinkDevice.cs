@@ -41,13 +41,10 @@ namespace IoddDtmDevice
         /// <summary>Process data the device sends (hex).</summary>
         public string ProcessDataIn { get; set; }
 
-        /// <summary>Process data last written to the device (hex).</summary>
-        public string ProcessDataOut { get; private set; }
+        /// <summary>Process data the device received last (hex).</summary>
+        public string ProcessDataOut { get; set; }
 
         public bool IsConnected { get; private set; }
-
-        /// <summary>Number of read and write requests served, connect and events left out.</summary>
-        public int ParameterRequestCount { get; private set; }
 
         public void SetParameter(ushort index, byte subIndex, string hexValue)
         {
@@ -151,14 +148,12 @@ namespace IoddDtmDevice
             {
                 response.CommunicationData = value;
             }
-            ParameterRequestCount++;
             Respond(response, r => _responseProvider.ReadResponse(r));
         }
 
         public void WriteRequest(IRequestItem requestItem)
         {
             SetParameter(requestItem.Index, requestItem.SubIndex, requestItem.CommunicationData);
-            ParameterRequestCount++;
             Respond(CreateResponse(requestItem), r => _responseProvider.WriteResponse(r));
         }
 

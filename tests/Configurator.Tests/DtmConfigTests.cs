@@ -39,6 +39,8 @@ namespace Configurator.Tests
                 start.EnvironmentVariables["ProgramFiles"] = Path.Combine(dir, "pf");
                 start.EnvironmentVariables["ProgramFiles(x86)"] = Path.Combine(dir, "pf86");
                 start.EnvironmentVariables["PROCESSOR_ARCHITECTURE"] = "AMD64";
+                // -set needs no display.
+                start.EnvironmentVariables.Remove("DISPLAY");
                 using (Process process = Process.Start(start))
                 {
                     Assert.True(process.WaitForExit(120000));

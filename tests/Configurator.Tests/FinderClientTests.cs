@@ -13,6 +13,7 @@ namespace Configurator.Tests
     /// <summary>
     /// The IODDfinder client (005) against the IODDfinder stand-in.
     /// </summary>
+    [Collection("Configurator")]
     public class FinderClientTests : IClassFixture<FinderServerFixture>
     {
         private readonly FinderServerFixture _server;
@@ -107,6 +108,33 @@ namespace Configurator.Tests
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
             Assert.Null(error);
             Assert.Single(result);
+        }
+
+        [Fact]
+        public void TreeGroupsByVendorDeviceAndHidesWhatTheFiltersExclude()
+        {
+            var tree = new TreeBuilder(new DownloadManager(_environment).DownloadIoddInfo(null, null));
+            tree.SetFilter(TreeLevel.Values.DradeNiaVersion, null);
+            tree.SetFilter(TreeLevel.Values.Device, null);
+            TreeItem vendor = Assert.Single(tree.Root.Children);
+            Assert.Equal(3, vendor.NumberOfIodds);
+            Assert.Contains("Test Sensor 100 / Test Sensor 200", vendor.Children.First(device => device.Children.Count() == 1).Text);
+
+            try
+            {
+                tree.SetFilter(TreeLevel.Values.Vendor, "^Emb");
+                tree.SetFilter(TreeLevel.Values.Device, "815");
+
+                vendor = Assert.Single(tree.Root.Children);
+                Assert.Equal(1, vendor.NumberOfIodds);
+                Assert.Equal(new[] { true, false }, vendor.Children.Select(device => device.IsHidden).OrderBy(hidden => !hidden));
+                Assert.Equal("815", tree.CreateDownloadIoddInfoFilter().DeviceId);
+            }
+            finally
+            {
+                tree.SetFilter(TreeLevel.Values.Vendor, null);
+                tree.SetFilter(TreeLevel.Values.Device, null);
+            }
         }
 
         /// <summary>

@@ -63,6 +63,10 @@ namespace Configurator.Tests
                 Assert.Equal("815", valve["Device ID"]);
                 Assert.Equal("TV-1", valve["Product ID"]);
                 Assert.Equal(Resources.check.ToBitmap().GetPixel(8, 8), ((Bitmap)valve["CRC Stamp Valid"]).GetPixel(8, 8));
+                using (var popUp = new ProductPopUp((DradeNia.DDInterpreter.BusinessLogic.DDManagement.IDeviceEntry)valve["VARIANTS"], new ToolStripDropDown()))
+                {
+                    Assert.Equal("TV-1", Field<DataTable>(popUp, "_dataTable").Rows[0]["Product ID"]);
+                }
 
                 ((Button)form.Controls.Find("btnAddFromIoddFinder", true).Single()).PerformClick();
                 var finder = Field<Form>(form, "_ioddFinderClientForm");
@@ -78,13 +82,19 @@ namespace Configurator.Tests
                 WaitFor(() => File.Exists(installed));
                 WaitFor(() => Program.Presenter.Devices.Rows.Count == 2);
 
+                treeBuilder.SetFilter(TreeLevel.Values.Device, null);
                 form.Close();
             }
         }
 
         [Fact]
-        public void SettingsAndAboutDialogsOpen()
+        public void SettingsAboutAndErrorDialogsOpen()
         {
+            using (var dialog = new ExceptionDialog())
+            {
+                dialog.SetException(new DradeNia.GenericDeviceDTM.Configurator.Utilities.SettingNotFoundException("No.Such"));
+                Assert.Contains("'No.Such'", Field<Label>(dialog, "_lblTopmostException").Text);
+            }
             CommandLine.InitializeGlobalProperties(new[] { "-SILENT" });
             using (var settings = new SettingsForm())
             {

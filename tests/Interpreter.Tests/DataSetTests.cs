@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using BasicComponents.BasicDeviceModel.Presentation;
 using DradeNia.DDInterpreter;
 using DradeNia.DDInterpreter.BusinessLogic;
@@ -26,13 +25,13 @@ namespace Interpreter.Tests
             public void Update(string dummy) { }
         }
 
-        private static bool WaitFor(Func<bool> condition)
+        /// <summary>Waits while pumping this thread's messages, as the user interface runs on them.</summary>
+        private static bool WaitFor(System.Func<bool> condition)
         {
-            // The user interface side runs on this thread's message loop, as in a window.
             for (int i = 0; i < 200 && !condition(); i++)
             {
                 System.Windows.Forms.Application.DoEvents();
-                Thread.Sleep(100);
+                System.Threading.Thread.Sleep(100);
             }
             return condition();
         }
@@ -51,21 +50,26 @@ namespace Interpreter.Tests
                 session.CommunicationTaskService.UploadRequest("upload", callback);
                 Assert.True(callback.Wait(TimeSpan.FromSeconds(20)));
                 Assert.Equal(CommunicationTaskResult.Succeeded, callback.Result);
+                Assert.Empty(host.Environment.Messages.Messages);
 
                 IUserInterfaceManager manager = session.UserInterfacePlugInService.ConnectUserInterface(new CommandOnlyUserInterface(), UserInterfaceFunction.MainOperation, UserInterfaceScope.Combined);
                 IPrimitiveItemPresenter setpoint = manager.PresentationProvider.ParameterMenu.MenuItems.OfType<IPrimitiveItemPresenter>().First();
                 Assert.Equal("500 (Default)", setpoint.Value);
+                // The process data came along: measured value 2, shown with gradient 0.1.
+                IPrimitiveItemPresenter measured = manager.PresentationProvider.ProcessDataMenu.ProcessDataInputMenu.MenuItems.OfType<IPrimitiveItemPresenter>().First();
+                Assert.Equal("0.2", measured.Value);
 
                 manager.CommandSink.SaveInterpreterDataSet();
                 Assert.Single(persistence.Store);
 
-                // Only the changed setpoint goes to the device; the mode changed on the device stays.
+                // Only the edited setpoint goes to the device; the mode changed on the device stays.
                 setpoint.SetValue("800");
                 device.SetParameter(65, 0, "02");
                 manager.CommandSink.DownloadDifferencesRequest();
                 Assert.True(WaitFor(() => device.GetParameter(64, 0) == "0320"));
                 Assert.Equal("02", device.GetParameter(65, 0));
 
+                // The value edited after saving comes back with the saved data set.
                 manager.CommandSink.LoadInterpreterDataSet();
                 Assert.Equal("500 (Default)", setpoint.Value);
 

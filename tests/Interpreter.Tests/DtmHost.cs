@@ -4,6 +4,10 @@ using DradeNia.DDInterpreter;
 using DradeNia.DDInterpreter.BusinessLogic;
 using IoddDtmDevice;
 
+// The interpreter keeps its services in static fields and holds one session at a time, as in the
+// DTM process, so the tests run one after the other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Interpreter.Tests
 {
     /// <summary>

@@ -17,18 +17,23 @@ namespace Interpreter.Tests
         internal static IoLinkDevice CreateSensor()
         {
             var device = new IoLinkDevice(888, 4660);
-            device.SetParameter(16, 0, "4548522054657374");
-            device.SetParameter(18, 0, "5465737420536572");
+            // Strings fill their fixed length; true is FF.
+            device.SetParameter(16, 0, "4548522054657374".PadRight(128, '0'));
+            device.SetParameter(18, 0, "5465737420536572".PadRight(128, '0'));
+            device.SetParameter(19, 0, "54532D313030".PadRight(128, '0'));
             device.SetParameter(64, 0, "01F4");
             device.SetParameter(65, 0, "00");
             device.SetParameter(66, 0, "FFF6");
             device.SetParameter(67, 0, "3FC00000");
-            device.SetParameter(68, 0, "4C696E652031");
-            device.SetParameter(69, 0, "01");
+            device.SetParameter(68, 0, "4C696E652031".PadRight(32, '0'));
+            device.SetParameter(69, 0, "FF");
             device.SetParameter(70, 0, "050064");
             device.SetParameter(70, 1, "05");
             device.SetParameter(70, 2, "0064");
             device.SetParameter(72, 0, "0019");
+            // Measured value 2 (bits 1..15), switch on (bit 0); output 7.
+            device.ProcessDataIn = "0005";
+            device.ProcessDataOut = "07";
             return device;
         }
 
@@ -38,6 +43,7 @@ namespace Interpreter.Tests
             using (var host = new DtmHost())
             {
                 IoLinkDevice device = CreateSensor();
+                device.SetParameter(64, 0, "012C");
                 ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", device);
                 session.InitializeCommunication();
                     IDeviceFunctionScope scope = session.Device.DeviceFunction.CombinedScope;
@@ -47,7 +53,11 @@ namespace Interpreter.Tests
                     Assert.True(callback.Wait(Timeout));
                     Assert.True(callback.Success);
 
-                    IPrimitiveItemPresenter setpoint = scope.UserInterfaceInfo.GetMenuSet(UserRole.Maintenance).ParameterMenu.MenuItems.OfType<IPrimitiveItemPresenter>().First();
+                    IPrimitiveItemPresenter[] parameters = scope.UserInterfaceInfo.GetMenuSet(UserRole.Maintenance).ParameterMenu.MenuItems.OfType<IPrimitiveItemPresenter>().ToArray();
+                    IPrimitiveItemPresenter setpoint = parameters[0];
+                    // The DTM's read fills the device replication values; the edited values stay.
+                    Assert.Equal("300", setpoint.DeviceReplicationValue);
+                    Assert.Equal("-10", parameters[2].DeviceReplicationValue);
                     Assert.Equal("500 (Default)", setpoint.Value);
 
                     setpoint.SetValue("700");

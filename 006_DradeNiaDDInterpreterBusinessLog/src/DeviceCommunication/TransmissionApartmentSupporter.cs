@@ -115,7 +115,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 {
                     // A differences download sends only parameters edited since the last transfer;
                     // every other write task sends all writable ones.
-                    if (primitiveParameter.State != ParameterState.Changed)
+                    if (primitiveParameter.State != ParameterState.DifferentFromDevice)
                     {
                         continue;
                     }

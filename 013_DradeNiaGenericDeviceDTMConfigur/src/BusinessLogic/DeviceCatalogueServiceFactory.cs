@@ -8,30 +8,26 @@ using DradeNia.GenericDeviceDTM.Configurator.Utilities;
 namespace DradeNia.GenericDeviceDTM.Configurator.BusinessLogic
 {
     /// <summary>
-    /// Gets the interpreter's device catalogue service, which is installed beside the configurator,
-    /// and hands it the configurator's logging and message services.
+    /// Makes the interpreter's device catalogue service and hands it the configurator's logging
+    /// and message services.
     /// </summary>
     internal static class DeviceCatalogueServiceFactory
     {
-        private const string CatalogueServiceTypeName =
-            "DradeNia.DDInterpreter.BusinessLogic.DDManagement.DeviceCatalogueService, DradeNia.DDInterpreter.BusinessLogic";
-
         /// <summary>
-        /// Returns null (and logs why) when the interpreter cannot be loaded.
+        /// Returns null (and logs why) when the catalogue service cannot be made.
         /// </summary>
         internal static IDeviceCatalogueService Create(ILoggingService loggingService)
         {
             try
             {
-                Type type = Type.GetType(CatalogueServiceTypeName, true);
-                var service = (IDeviceCatalogueService)Activator.CreateInstance(type);
-                type.GetMethod("Init").Invoke(service, new object[] { new Infrastructure(loggingService) });
+                var service = new DeviceCatalogueService();
+                service.Init(new Infrastructure(loggingService));
                 return service;
             }
             catch (Exception exception)
             {
                 loggingService.LogMessage(LoggingLevel.Error, "DTMConfigurator", string.Empty,
-                    string.Format(CultureInfo.InvariantCulture, "Cannot create the device catalogue: {0}", exception.Message), CatalogueServiceTypeName);
+                    string.Format(CultureInfo.InvariantCulture, "Cannot create the device catalogue: {0}", exception.Message), typeof(DeviceCatalogueService).FullName);
                 return null;
             }
         }

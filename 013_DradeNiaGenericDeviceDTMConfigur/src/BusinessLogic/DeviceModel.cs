@@ -7,6 +7,8 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using DradeNia.GenericDeviceDTM.Configurator.Utilities;
+using XSDObjectModel_IODD_1_0_1 = DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_0_1;
+using XSDObjectModel_IODD_1_1 = DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_1;
 
 namespace DradeNia.GenericDeviceDTM.Configurator.BusinessLogic
 {

@@ -771,9 +771,14 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
       {
         if (row.DataBoundItem is System.Data.DataRowView)
         {
+          // Selected is only set when it changes: setting it repaints the grid, and this runs
+          // from the paint handler.
           if ((bool)(row.DataBoundItem as System.Data.DataRowView).Row.ItemArray[0])
           {
-            row.Selected = true;
+            if (!row.Selected)
+            {
+              row.Selected = true;
+            }
 
             if (updateButtonDelete)
             {
@@ -781,7 +786,7 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
               btnDelete.Focus();
             }
           }
-          else
+          else if (row.Selected)
           {
             row.Selected = false;
           }

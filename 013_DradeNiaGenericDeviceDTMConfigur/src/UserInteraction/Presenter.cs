@@ -11,6 +11,8 @@ using DradeNia.DDInterpreter;
 using DradeNia.DDInterpreter.BusinessLogic.DDManagement;
 using DradeNia.GenericDeviceDTM.Configurator.BusinessLogic;
 using DradeNia.GenericDeviceDTM.Configurator.Properties;
+using IODD101 = DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_0_1;
+using IODD11 = DradeNia.DDInterpreter.BusinessLogic.DDManagement.XSDObjectModel_IODD_1_1;
 
 namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
 {
@@ -184,7 +186,7 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
                     ShowError(string.Format(CultureInfo.CurrentCulture, Resources.DeleteFileFailedMessage, device.DDFileName));
                 }
             }
-            Program.ProgressDialog.ProgressMessage(string.Empty, string.Empty, 0, false);
+            ShowProgress(null, 0);
             UpdateCatalogue();
         }
 
@@ -259,7 +261,7 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
                 ShowProgress(Resources.AddingProgressMessage, (uint)(++done * 100 / ddFiles.Count));
                 added |= AddFile(file);
             }
-            Program.ProgressDialog.ProgressMessage(string.Empty, string.Empty, 0, false);
+            ShowProgress(null, 0);
             UpdateCatalogue();
             return added;
         }
@@ -323,28 +325,36 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
         {
             var deviceModel = new DeviceModel();
             string ddVersion = DeviceModel.GetDradeNiaRevisionFromFileName(Path.GetFileName(ddFilePath));
-            IODeviceT device = (ddVersion == "1.0.1")
-                ? (IODeviceT)deviceModel.ParseIodd101DeviceDescription(Program.LoggingService, ddFilePath)
-                : deviceModel.ParseIodd11DeviceDescription(Program.LoggingService, ddFilePath);
-            if (device?.ProfileBody?.DeviceIdentity == null || device.DocumentInfo == null)
+            if (ddVersion == "1.0.1")
             {
-                return null;
+                var device = deviceModel.ParseIodd101DeviceDescription(Program.LoggingService, ddFilePath);
+                var identity = device?.ProfileBody?.DeviceIdentity;
+                return identity == null || device.DocumentInfo == null ? null : CreateDeviceFileInfo(ddVersion, device.DocumentInfo.version,
+                    identity.vendorId, identity.deviceId, identity.vendorName, identity.VendorLogo?.name,
+                    (identity.DeviceVariantCollection?.DeviceVariant ?? new IODD101.DeviceVariantT[0]).SelectMany(variant => new[] { variant.deviceSymbol, variant.deviceIcon }));
             }
-            DeviceIdentityT identity = device.ProfileBody.DeviceIdentity;
+            else
+            {
+                var device = deviceModel.ParseIodd11DeviceDescription(Program.LoggingService, ddFilePath);
+                var identity = device?.ProfileBody?.DeviceIdentity;
+                return identity == null || device.DocumentInfo == null ? null : CreateDeviceFileInfo(ddVersion, device.DocumentInfo.version,
+                    identity.vendorId, identity.deviceId, identity.vendorName, identity.VendorLogo?.name,
+                    (identity.DeviceVariantCollection?.DeviceVariant ?? new IODD11.DeviceVariantT[0]).SelectMany(variant => new[] { variant.deviceSymbol, variant.deviceIcon }));
+            }
+        }
+
+        private static DeviceFileInfo CreateDeviceFileInfo(string ddVersion, string fileVersion, ushort vendorId, uint deviceId, string vendorName, string vendorLogo, IEnumerable<string> variantFiles)
+        {
             var info = new DeviceFileInfo
             {
                 DdVersion = ddVersion,
-                VendorId = identity.vendorId.ToString(CultureInfo.InvariantCulture),
-                DeviceId = identity.deviceId.ToString(CultureInfo.InvariantCulture),
-                VendorName = identity.vendorName,
-                FileVersion = device.DocumentInfo.version
+                VendorId = vendorId.ToString(CultureInfo.InvariantCulture),
+                DeviceId = deviceId.ToString(CultureInfo.InvariantCulture),
+                VendorName = vendorName,
+                FileVersion = fileVersion
             };
-            info.Dependencies.Add(identity.VendorLogo?.name);
-            foreach (DeviceVariantT variant in identity.DeviceVariantCollection?.DeviceVariant ?? new DeviceVariantT[0])
-            {
-                info.Dependencies.Add(variant.deviceSymbol);
-                info.Dependencies.Add(variant.deviceIcon);
-            }
+            info.Dependencies.Add(vendorLogo);
+            info.Dependencies.AddRange(variantFiles);
             return info;
         }
 
@@ -383,11 +393,14 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
             return 0;
         }
 
+        /// <summary>
+        /// Shows the progress, or hides it when message is null; a silent run shows none.
+        /// </summary>
         private void ShowProgress(string message, uint percent)
         {
             if (!CommandLine.SilentMode)
             {
-                Program.ProgressDialog.ProgressMessage(Resources.IODDDTMConfigurator, message, percent, true);
+                Program.ProgressDialog.ProgressMessage(Resources.IODDDTMConfigurator, message, percent, message != null);
             }
         }
 

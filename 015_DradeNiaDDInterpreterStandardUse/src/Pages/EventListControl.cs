@@ -5,6 +5,8 @@ using System.Globalization;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
+using EventMode = DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport.EventMode;
+using EventType = DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport.EventType;
 using LidorSystems.IntegralUI;
 using LidorSystems.IntegralUI.Lists;
 using LidorSystems.IntegralUI.Style;

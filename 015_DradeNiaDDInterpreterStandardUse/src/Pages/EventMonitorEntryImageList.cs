@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using BasicComponents.BasicDeviceModel.Communication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
+using EventMode = DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport.EventMode;
 
 namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages {
 	/// <summary>

@@ -11,7 +11,6 @@ using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
 using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
-using DradeNia.DDInterpreter.UserInterfaces.Pages;
 
 namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages {
 	/// <summary>

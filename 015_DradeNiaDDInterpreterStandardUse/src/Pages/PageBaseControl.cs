@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using BasicComponents.BasicDeviceModel.Presentation;
 using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
-using BasicComponents.BasicDeviceModel.Presentation.BaseElementGroupDictionary;
 
 namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 {

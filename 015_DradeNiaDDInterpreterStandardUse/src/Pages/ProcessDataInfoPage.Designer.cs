@@ -6,7 +6,6 @@ using LidorSystems.IntegralUI.Lists;
 
 using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
 
-using BasicComponents.BasicDeviceModel.Parameters;
 using BasicComponents.BasicDeviceModel.Presentation;
 
 namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
@@ -78,7 +77,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                         TreeListGroupNestingConfiguration.SuppressChildGroups);
                 this.treeListCondition.ShowMinMaxColumns = false;
                 this.treeListCondition.ShowDefaultColumn = false;
-                this.labelHeadingCondition.Text = _infrastructure.LanguageService.GetText(
+                this.labelHeadingCondition.Text = Infrastructure.LanguageService.GetText(
                    this.GetType().FullName + ".ConditionSectionHeading");
             }
             else
@@ -97,7 +96,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                 this.treeListInput.ShowMinMaxColumns = false;
                 this.treeListInput.ShowDefaultColumn = false;
                 this.treeListInput.ShowBitInfoColumns = true;
-                this.labelHeadingInput.Text = _infrastructure.LanguageService.GetText(
+                this.labelHeadingInput.Text = Infrastructure.LanguageService.GetText(
                     this.GetType().FullName + ".InputSectionHeading");
             }
             else
@@ -118,7 +117,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                 this.treeListOutput.ShowMinMaxColumns = false;
                 this.treeListOutput.ShowDefaultColumn = false;
                 this.treeListOutput.ShowBitInfoColumns = true;
-                this.labelHeadingOutput.Text = _infrastructure.LanguageService.GetText(
+                this.labelHeadingOutput.Text = Infrastructure.LanguageService.GetText(
                     this.GetType().FullName + ".OutputSectionHeading");
             }
             else

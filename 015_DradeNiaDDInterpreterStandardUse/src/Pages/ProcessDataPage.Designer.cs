@@ -6,7 +6,6 @@ using LidorSystems.IntegralUI.Lists;
 
 using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
 
-using BasicComponents.BasicDeviceModel.Parameters;
 using BasicComponents.BasicDeviceModel.Presentation;
 
 namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
@@ -56,7 +55,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
             base.Init(infrastructure, presenterGroup, statusProvider, commandSink, function, itemStateImageList);
             this.SuspendLayout();
 
-            this.labelHeading.Text = _infrastructure.LanguageService.GetText(
+            this.labelHeading.Text = Infrastructure.LanguageService.GetText(
                 this.GetType().FullName + ".SectionHeading");
             this.RequiresCyclicProcessDataReading = presenterGroup.HasItemsWithCyclicReadRecommendation();
 
@@ -69,7 +68,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                 this.treeListInput.Init(Infrastructure, _inputGroup, itemStateImageList);
                 this.treeListInput.ShowMinMaxColumns = false;
                 this.treeListInput.ShowDefaultColumn = false;
-                this.labelHeadingInput.Text = _infrastructure.LanguageService.GetText(
+                this.labelHeadingInput.Text = Infrastructure.LanguageService.GetText(
                     this.GetType().FullName + ".InputSectionHeading");
             }
             else
@@ -86,7 +85,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                 this.treeListOutput.Init(Infrastructure, _outputGroup, itemStateImageList);
                 this.treeListOutput.ShowMinMaxColumns = false;
                 this.treeListOutput.ShowDefaultColumn = false;
-                this.labelHeadingOutput.Text = _infrastructure.LanguageService.GetText(
+                this.labelHeadingOutput.Text = Infrastructure.LanguageService.GetText(
                     this.GetType().FullName + ".OutputSectionHeading");
             }
             else

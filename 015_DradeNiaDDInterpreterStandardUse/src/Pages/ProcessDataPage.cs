@@ -8,7 +8,6 @@ using LidorSystems.IntegralUI.Lists;
 
 using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
 
-using BasicComponents.BasicDeviceModel.Parameters;
 using BasicComponents.BasicDeviceModel.Presentation;
 
 namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages

@@ -1,6 +1,5 @@
 using System;
 
-using DradeNia.DDInterpreter.BusinessLogic.Parameters;
 
 using BasicComponents.BasicDeviceModel.Presentation;
 

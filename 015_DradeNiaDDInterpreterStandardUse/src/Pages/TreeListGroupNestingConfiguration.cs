@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using LidorSystems.IntegralUI.Lists.TreeListView;
 using BasicComponents.BasicDeviceModel.Presentation;
 
 namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages

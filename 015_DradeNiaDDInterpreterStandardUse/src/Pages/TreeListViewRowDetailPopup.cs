@@ -1,6 +1,7 @@
 using BasicComponents.BasicDeviceModel.Presentation;
 using DradeNia.DDInterpreter;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel;
+using Parameter = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

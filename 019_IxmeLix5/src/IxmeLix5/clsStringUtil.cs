@@ -37,10 +37,11 @@ namespace IxmeLix5
             return true;
         }
 
-        /// <summary>Fills the placeholders %s1, %s2 ... (the language classes' rule).</summary>
+        /// <summary>Fills the placeholders %s1, %s2 ... (the language classes' rule), then a bare %s with the first value.</summary>
         public static string FillString(string text, params string[] filllist)
         {
-            return Language.FillString(text ?? "", filllist);
+            text = Language.FillString(text ?? "", filllist);
+            return filllist != null && filllist.Length > 0 ? text.Replace("%s", filllist[0]) : text;
         }
 
         /// <summary>Turns the escapes \n and \t of a stored text into line breaks and tabs.</summary>

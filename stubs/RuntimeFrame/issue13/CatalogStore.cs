@@ -7,6 +7,12 @@ using System.Drawing;
 
 namespace OEMFDTContainer.Runtime.Callbacks
 {
+    public partial interface IDBRecord2
+    {
+        /// <summary>Tells the record's listeners that its data changed.</summary>
+        void TriggerDataChangedEvent(string changedData, string changeInfo);
+    }
+
     /// <summary>The DTM catalogue: its xml content and the device icons beside it.</summary>
     public partial interface IDTMCatalogRecord2 : IDisposable, IDBRecord2
     {
