@@ -3,6 +3,7 @@ using System.IO;
 using BasicComponents.BasicDeviceModel.Communication;
 using BasicComponents.BasicDeviceModel.Presentation;
 using DradeNia.DDInterpreter.BusinessLogic;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation;
 using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
 
@@ -16,20 +17,22 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
     /// </summary>
     internal class AreaConnector : IToolBarExtendedStatusProvider, IStatusBarExtendedStatusProvider, IActionAreaExtendedStatusProvider,
         IApplicationAreaStatusProvider, IIdentificationAreaInfoProvider, IApplicationAreaCommandSink, IActionAreaCommandSink,
-        IIdentificationAreaCommandSink, IStatusBarCommandSink
+        IIdentificationAreaCommandSink, IStatusBarCommandSink, IPresentationProvider
     {
         private readonly ILayoutCustomization _layout;
         private readonly IUserInterfaceManager _manager;
         private readonly IMainOperationHostWindow _hostWindow;
         private readonly ToolbarToolStripButtonProvider _buttonProvider;
+        private readonly IPageControlProvider _pageControlProvider;
         private EventHandler<ToolBarStatusChangedEventArgs> _toolBarStatusChanged;
         private EventHandler<StatusBarStatusChangedEventArgs> _statusBarStatusChanged;
         private EventHandler<ActionAreaStatusChangedEventArgs> _actionAreaStatusChanged;
         private EventHandler<ApplicationAreaStatusChangedEventArgs> _applicationAreaStatusChanged;
 
         internal AreaConnector(ILayoutCustomization layout, IUserInterfaceManager manager, IMainOperationHostWindow hostWindow,
-            ToolbarToolStripButtonProvider buttonProvider)
+            ToolbarToolStripButtonProvider buttonProvider, IPageControlProvider pageControlProvider)
         {
+            _pageControlProvider = pageControlProvider;
             _layout = layout;
             _manager = manager;
             _hostWindow = hostWindow;
@@ -135,8 +138,26 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
 
         public ToolStripButtonState ToolStripButtonStateById(int toolStripButtonStateId)
         {
-            return _buttonProvider.ToolStripButtonStateById(toolStripButtonStateId);
+            var page = _pageControlProvider.SelectedPage as IExtendedPage;
+            return page == null ? ToolStripButtonState.Invalid : page.ToolStripButtonStateById(toolStripButtonStateId);
         }
+
+        #endregion
+
+        #region IPresentationProvider
+
+        // The session's menus; the event menu only while the session offers an event monitor,
+        // since the event page works on that service.
+        private IPresentationProvider Presentation { get { return _manager.PresentationProvider; } }
+        public IDeviceIdentificationInfo DeviceIdentificationInfo { get { return Presentation.DeviceIdentificationInfo; } }
+        public IMenu IdentificationMenu { get { return Presentation.IdentificationMenu; } }
+        public IMenu ParameterMenu { get { return Presentation.ParameterMenu; } }
+        public IMenu ObservationMenu { get { return Presentation.ObservationMenu; } }
+        public IMenu DiagnosisMenu { get { return Presentation.DiagnosisMenu; } }
+        public IProcessDataMenu ProcessDataMenu { get { return Presentation.ProcessDataMenu; } }
+        public IProcessDataInfoMenu ProcessDataInfoMenu { get { return Presentation.ProcessDataInfoMenu; } }
+        public IEventMenu EventMenu { get { return EventMonitorService == null ? null : Presentation.EventMenu; } }
+        public IAboutInfoMenu AboutInfoMenu { get { return Presentation.AboutInfoMenu; } }
 
         #endregion
 
@@ -144,7 +165,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
 
         public event EventHandler<IdentificationAreaInfoChangedEventArgs> InfoChanged;
 
-        private IDeviceIdentificationInfo Identification { get { return _manager.PresentationProvider.DeviceIdentificationInfo; } }
+        private IDeviceIdentificationInfo Identification { get { return Presentation.DeviceIdentificationInfo; } }
 
         public string DeviceImageFilePath
         {

@@ -63,6 +63,11 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
         {
             _plugInService = plugInService;
             _id = invokeId;
+            // The areas marshal the session's notifications through this control, so it needs its handle now.
+            if (!IsHandleCreated)
+            {
+                CreateHandle();
+            }
             IUserInterfaceEnvironment environment = plugInService.UserInterfaceEnvironment;
             IInterpreterInfrastructure interpreter = environment.InterpreterInfrastructure;
             _infrastructure.Init(environment.LanguageService, interpreter.LoggingService, environment.Settings, invokeId, this,
@@ -72,14 +77,14 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
             _infrastructure.StatusProvider = _manager.StatusProvider;
             _buttonProvider = new ToolbarToolStripButtonProvider();
             _buttonProvider.Update(_applicationArea);
-            _connector = new AreaConnector(this, _manager, hostWindow, _buttonProvider);
+            _connector = new AreaConnector(this, _manager, hostWindow, _buttonProvider, _applicationArea);
             _toolBarCommandSink = new ToolBarCommandSink(interpreter.LoggingService, _connector, _manager.CommandSink, this);
             _toolBarCommandSink.Update(_applicationArea);
             _connector.ToolBarCommandSink = _toolBarCommandSink;
 
             _identificationArea.Init(_infrastructure, _connector, _connector);
             _toolBar.Init(_infrastructure, _connector, _toolBarCommandSink, _buttonProvider);
-            _applicationArea.Init(_infrastructure, _manager.PresentationProvider, _connector, _connector);
+            _applicationArea.Init(_infrastructure, _connector, _connector, _connector);
             _navigationArea.Init(_applicationArea);
             _actionArea.Init(_infrastructure, _connector, _connector);
             _statusBar.Init(_infrastructure, _connector, _connector);

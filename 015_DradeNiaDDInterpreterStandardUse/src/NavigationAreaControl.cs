@@ -18,7 +18,8 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
         {
             Name = "NavigationAreaControl";
             Width = 160;
-            _pages.DisplayMember = "CaptionTxt";
+            _pages.FormattingEnabled = true;
+            _pages.Format += (sender, e) => e.Value = ((IPage)e.ListItem).CaptionTxt;
             _pages.SelectedIndexChanged += OnSelectedIndexChanged;
             Controls.Add(_pages);
         }

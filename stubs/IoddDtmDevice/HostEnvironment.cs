@@ -95,10 +95,8 @@ namespace IoddDtmDevice
             get { lock (_messages) { return _messages.ToArray(); } }
         }
 
-        public bool CanOpenPrivateDialog
-        {
-            get { return false; }
-        }
+        /// <summary>Whether the interpreter may open its own dialogs (file dialogs); false unless the host sets it.</summary>
+        public bool CanOpenPrivateDialog { get; set; }
 
         public MessageBoxResult ShowMessageBox(MessageBoxType type, string title, string message)
         {

@@ -66,7 +66,7 @@ namespace Interpreter.Tests
                 setpoint.SetValue("800");
                 device.SetParameter(65, 0, "02");
                 manager.CommandSink.DownloadDifferencesRequest();
-                Assert.True(WaitFor(() => device.GetParameter(64, 0) == "0320"));
+                Assert.True(WaitFor(() => device.GetParameter(64, 0) == "0320" && !manager.StatusProvider.CommunicationInProgress));
                 Assert.Equal("02", device.GetParameter(65, 0));
 
                 // The value edited after saving comes back with the saved data set.
@@ -75,6 +75,58 @@ namespace Interpreter.Tests
 
                 session.UserInterfacePlugInService.DisconnectUserInterface(manager.ManagedUserInterface);
                 host.CloseSession(session, device);
+            }
+        }
+
+        /// <summary>
+        /// Answers the next file dialog as a user does: types the path into its file name box and
+        /// presses its accept button.
+        /// </summary>
+        private static void ChooseFileInNextDialog(string path)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                System.Windows.Forms.Form dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Modal);
+                if (dialog != null)
+                {
+                    timer.Dispose();
+                    dialog.ActiveControl.Text = path;
+                    ((System.Windows.Forms.IButtonControl)dialog.AcceptButton).PerformClick();
+                }
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void ExportThenImportTheDataSetThroughTheFileDialogs()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EHR-DataSet-" + System.IO.Path.GetRandomFileName() + ".xml");
+            using (var host = new DtmHost())
+            {
+                host.Environment.Messages.CanOpenPrivateDialog = true;
+                ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", OnlineTests.CreateSensor());
+                IUserInterfaceManager manager = session.UserInterfacePlugInService.ConnectUserInterface(new CommandOnlyUserInterface(), UserInterfaceFunction.MainOperation, UserInterfaceScope.Combined);
+                IPrimitiveItemPresenter setpoint = manager.PresentationProvider.ParameterMenu.MenuItems.OfType<IPrimitiveItemPresenter>().First();
+                try
+                {
+                    setpoint.SetValue("800");
+                    ChooseFileInNextDialog(file);
+                    manager.CommandSink.ExportInterpreterDataSet();
+                    Assert.Contains("vendorId=\"888\"", System.IO.File.ReadAllText(file));
+
+                    setpoint.SetValue("600");
+                    ChooseFileInNextDialog(file);
+                    manager.CommandSink.ImportInterpreterDataSet();
+                    Assert.Equal("800", setpoint.Value);
+                    Assert.Empty(host.Environment.Messages.Messages);
+                }
+                finally
+                {
+                    session.UserInterfacePlugInService.DisconnectUserInterface(manager.ManagedUserInterface);
+                    host.Interpreter.SessionService.TerminateSession(session.Id);
+                    System.IO.File.Delete(file);
+                }
             }
         }
     }

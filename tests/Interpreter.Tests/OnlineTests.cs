@@ -38,7 +38,7 @@ namespace Interpreter.Tests
         }
 
         [Fact]
-        public void ReadAndWriteVariablesOnTheDevice()
+        public void ReadAndWriteVariablesAndProcessDataOnTheDevice()
         {
             using (var host = new DtmHost())
             {
@@ -61,10 +61,14 @@ namespace Interpreter.Tests
                     Assert.Equal("500 (Default)", setpoint.Value);
 
                     setpoint.SetValue("700");
+                    // The download also writes the process data out that was set on its presenter.
+                    IPrimitiveItemPresenter output = scope.ProcessDataMenu.ProcessDataOutputMenu.MenuItems.OfType<IPrimitiveItemPresenter>().Single();
+                    output.SetValue("9");
                     session.CommunicationTaskService.DownloadRequest("download", callback);
                     Assert.True(callback.Wait(Timeout));
                     Assert.Equal(CommunicationTaskResult.Succeeded, callback.Result);
                     Assert.Equal("02BC", device.GetParameter(64, 0));
+                    Assert.Equal("09", device.ProcessDataOut);
 
                     // Out of the range 0..1000: refused, the value stays.
                     setpoint.SetValue("5000");

@@ -88,7 +88,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
         ObservationMenu = Observation,
         ObservationSetting = Observation,
         OpenInGenericUserInterfaceMode = MainOperation,
-        OpenRoleDetails = Parameter,
+        OpenRoleDetails = MainOperation,
         ParameterMenu = Parameter,
         ParameterSetting = Parameter,
         ProcessDataInfoMenu = ProcessDataInfo,

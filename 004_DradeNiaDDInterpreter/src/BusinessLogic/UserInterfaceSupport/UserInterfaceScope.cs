@@ -28,7 +28,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
         // Other spellings of the members above.
         Channel = Combined,
         CombinedScope = Combined,
-        Device = Global,
+        Device = Combined,
         Runtime = Global,
         SingleDevice = Global
     }

@@ -107,18 +107,15 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             return returnValue;
         }
         /// <summary>
-        /// The restriction depends only on the flag stored by ParseProcessData. When the item is
-        /// not process data in, it is ReadOnly; process data in items get NoRestriction. Reading
-        /// this before ParseProcessData has run gives ReadOnly, because the flag still defaults to
-        /// false.
+        /// The restriction depends only on the flag stored by ParseProcessData. Process data in
+        /// items are ReadOnly; the others get NoRestriction. Reading this before ParseProcessData
+        /// has run gives NoRestriction, because the flag still defaults to false.
         /// </summary>
         private AccessRight AccessRightRestrictions
         {
             get 
             {
-                // Swapping these two results reverses the access right for every primitive item
-                // built by this class.
-                if (!_isProcessDataIn)
+                if (_isProcessDataIn)
                     return AccessRight.ReadOnly;
                 return AccessRight.ReadWrite;
             }

@@ -1,0 +1,180 @@
+using System.Linq;
+using BasicComponents.BasicDeviceModel.Communication;
+using BasicComponents.BasicDeviceModel.Presentation;
+using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
+using DradeNia.DDInterpreter.StandardUserInterfaces;
+using DradeNia.DDInterpreter.StandardUserInterfaces.Pages;
+using LidorSystems.IntegralUI.Lists;
+using Xunit;
+
+namespace StandardUI.Tests
+{
+    public class StandardUITests
+    {
+        [Theory]
+        [InlineData(UiHost.Sensor, "0")]
+        [InlineData(UiHost.Valve, "0")]
+        [InlineData(UiHost.Sensor, "55")]
+        public void OpensTheUserInterfaceInGenericModeAndAsRoleDetails(string ddFileName, string functionId)
+        {
+            using (var host = new UiHost(ddFileName, functionId))
+            {
+                Assert.NotNull(host.Window);
+                Assert.Contains(host.Ui.PageControlProvider.AvailablePages, p => p is VariablePage && p.Function == UserInterfaceFunction.ParameterSetting);
+                Assert.Contains(host.Ui.PageControlProvider.AvailablePages, p => p is ProcessDataPage);
+                Assert.NotNull(host.Ui.PageControlProvider.SelectedPage);
+                Assert.True(UiHost.Pump(() => host.Ui.UserInterfaceManager.StatusProvider.CurrentConnectionState == ConnectionState.Connected));
+            }
+        }
+
+        [Fact]
+        public void RefusesAnEmptyOrForeignFunctionCall()
+        {
+            using (var host = new UiHost(UiHost.Sensor))
+            {
+                var control = new DradeNia.DDInterpreter.StandardUserInterfaces.FDTAdapter.DTMMainOperationControl();
+                Assert.False(control.Init("a", string.Empty, host.Dtm));
+                Assert.False(control.Init("b", "<FDT><FDTFunctionCall functionId=\"55\"/></FDT>", host.Dtm));
+                // Right schema, but no function id: the parse fails and the call is refused.
+                Assert.False(control.Init("c", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\"/>", host.Dtm));
+                Assert.False(control.Init("d", Jigfdt("0"), null));
+            }
+        }
+
+        [Fact]
+        public void ParameterPageWritesAnEditedValueAndMarksOneOutOfRange()
+        {
+            using (var host = new UiHost(UiHost.Sensor))
+            {
+                var page = host.Ui.PageControlProvider.AvailablePages.OfType<VariablePage>().First(p => p.Function == UserInterfaceFunction.ParameterSetting);
+                host.Ui.PageControlProvider.SelectPage(page);
+                TreeListRow setpoint = UiHost.Find<TreeListView>(page).SelectMany(l => AllNodes(l.Nodes)).Select(n => n.Tag).OfType<TreeListRow>()
+                    .First(r => r.Presenter.Name.Contains("Setpoint"));
+                Assert.Equal("0", setpoint.MinValue);
+                Assert.Equal("1000", setpoint.MaxValue);
+                IStatusProvider status = host.Ui.UserInterfaceManager.StatusProvider;
+                // Out of the range 0..1000: marked while typed, refused on Enter, never written.
+                ((IEditor)setpoint.Editor).TrySetValue("5000");
+                Assert.True(UiHost.Pump(() => setpoint.State == ItemState.ActiveInvalid), setpoint.State.ToString());
+                Type("5000", setpoint.Editor);
+                host.Ui.ToolBarCommandSink.DownloadRequest();
+                UiHost.Pump(() => !status.CommunicationInProgress);
+                Assert.Equal("01F4", host.Dtm.Device.GetParameter(64, 0));
+
+                Type("700", setpoint.Editor);
+                host.Ui.ToolBarCommandSink.DownloadRequest();
+                Assert.True(UiHost.Pump(() => host.Dtm.Device.GetParameter(64, 0) == "02BC"), host.Dtm.Device.GetParameter(64, 0));
+            }
+        }
+
+        [Fact]
+        public void ShowsTheProcessDataInAndOut()
+        {
+            using (var host = new UiHost(UiHost.Sensor))
+            {
+                // Measured value 2 (bits 1..15, shown scaled by 0.1), switch on (bit 0).
+                host.Dtm.Device.ProcessDataIn = "0005";
+                host.Dtm.Device.ProcessDataOut = "07";
+                var page = host.Ui.PageControlProvider.AvailablePages.OfType<ProcessDataPage>().Single();
+                host.Ui.PageControlProvider.SelectPage(page);
+                ICommandSink commands = host.Ui.ToolBarCommandSink;
+                commands.StartDataSynchronizationRequest(DataSynchronizationType.CyclicProcessDataReading);
+                IStatusProvider status = host.Ui.UserInterfaceManager.StatusProvider;
+                Assert.True(UiHost.Pump(() => status.DataSynchronizationRunning(DataSynchronizationType.CyclicProcessDataReading)));
+
+                var lists = UiHost.Find<TreeListView>(page).ToList();
+                Assert.Equal(2, lists.Count);
+                Assert.True(UiHost.Pump(() => CellTexts(lists[1]).Contains("0.2")), string.Join("|", CellTexts(lists[1])));
+                Assert.True(UiHost.Pump(() => CellTexts(lists[0]).Contains("7")));
+
+                commands.StopDataSynchronizationRequest(DataSynchronizationType.CyclicProcessDataReading);
+                Assert.True(UiHost.Pump(() => !status.DataSynchronizationRunning(DataSynchronizationType.CyclicProcessDataReading)));
+            }
+        }
+
+        [Fact]
+        public void ShowsAboutAndConnectionInformation()
+        {
+            using (var host = new UiHost(UiHost.Valve))
+            {
+                var infoPages = host.Ui.PageControlProvider.AvailablePages.OfType<InfoPage>().ToList();
+                Assert.NotEmpty(infoPages);
+                Assert.All(infoPages, p => Assert.Equal(UserInterfaceFunction.About, p.Function));
+                Assert.True(host.Ui.SelectPage(UserInterfaceFunction.About));
+                Assert.Same(infoPages[0], host.Ui.PageControlProvider.SelectedPage);
+                Assert.Contains(UiHost.Find<System.Windows.Forms.TextBox>(infoPages[0]), t => t.Text.Length > 0);
+            }
+        }
+
+        [Fact]
+        public void CloseRequestClosesTheWindowAndEndsTheUserInterface()
+        {
+            using (var host = new UiHost(UiHost.Sensor))
+            {
+                var ui = host.Ui;
+                host.Adapter.CloseRequest();
+                Assert.True(UiHost.Pump(() => host.Window.IsDisposed || !host.Window.Visible));
+                Assert.Null(ui.UserInterfaceManager);
+            }
+        }
+
+        [Fact]
+        public void ToolbarSavesUploadsAndDownloadsTheDataSet()
+        {
+            using (var host = new UiHost(UiHost.Sensor))
+            {
+                ICommandSink commands = host.Ui.ToolBarCommandSink;
+                IStatusProvider status = host.Ui.UserInterfaceManager.StatusProvider;
+                Assert.True(UiHost.Pump(() => status.CurrentConnectionState == ConnectionState.Connected));
+                commands.SaveInterpreterDataSet();
+                Assert.True(UiHost.Pump(() => host.Dtm.Persistence.Store.Count > 0), "save");
+                Assert.Equal("01F4", host.Dtm.Device.GetParameter(64, 0));
+                host.Dtm.Device.SetParameter(64, 0, "012C");
+                commands.UploadRequest();
+                Assert.True(UiHost.Pump(() => !status.CommunicationInProgress), "upload");
+                Assert.True(status.DeviceReplicationValuesAvailable);
+                host.Dtm.Device.SetParameter(64, 0, "0001");
+                commands.DownloadRequest();
+                Assert.True(UiHost.Pump(() => !status.CommunicationInProgress), "download");
+                // The upload took 300 from the device into the data set; the download wrote it back.
+                Assert.Equal("012C", host.Dtm.Device.GetParameter(64, 0));
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<TreeListViewNode> AllNodes(System.Collections.Generic.IEnumerable<TreeListViewNode> nodes)
+        {
+            foreach (var node in nodes)
+            {
+                yield return node;
+                foreach (var child in AllNodes(node.Nodes)) yield return child;
+            }
+        }
+
+        /// <summary>Types the text into the editor and presses Enter.</summary>
+        private static void Type(string text, System.Windows.Forms.Control editor)
+        {
+            ((IEditor)editor).TrySetValue(text);
+            editor.GetType().GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
+                new[] { typeof(object), typeof(System.Windows.Forms.KeyEventArgs) }, null)
+                .Invoke(editor, new object[] { editor, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Enter) });
+        }
+
+        private static string Jigfdt(string id) { return IoddDtm.IoddDtmStandIn.FunctionCall(id); }
+
+        private static string[] CellTexts(TreeListView list)
+        {
+            return TreeListViewNodesText(list).ToArray();
+        }
+
+        private static System.Collections.Generic.IEnumerable<string> TreeListViewNodesText(TreeListView list)
+        {
+            foreach (TreeListViewNode node in list.Nodes)
+            {
+                foreach (TreeListViewSubItem cell in node.SubItems)
+                {
+                    yield return cell.Controls.Count > 0 ? ((System.Windows.Forms.Control)cell.Controls[0]).Text : cell.Text;
+                }
+            }
+        }
+    }
+}
