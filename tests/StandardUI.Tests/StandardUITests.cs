@@ -1,6 +1,7 @@
 using System.Linq;
 using BasicComponents.BasicDeviceModel.Communication;
 using BasicComponents.BasicDeviceModel.Presentation;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 using DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport;
 using DradeNia.DDInterpreter.StandardUserInterfaces;
 using DradeNia.DDInterpreter.StandardUserInterfaces.Pages;
@@ -89,6 +90,32 @@ namespace StandardUI.Tests
 
                 commands.StopDataSynchronizationRequest(DataSynchronizationType.CyclicProcessDataReading);
                 Assert.True(UiHost.Pump(() => !status.DataSynchronizationRunning(DataSynchronizationType.CyclicProcessDataReading)));
+            }
+        }
+
+        [Fact]
+        public void EventMonitorShowsDeviceEventsAndStartsStopsAndClears()
+        {
+            using (var host = new UiHost(UiHost.Sensor))
+            {
+                var page = host.Ui.PageControlProvider.AvailablePages.OfType<EventMonitorPage>().Single();
+                host.Ui.PageControlProvider.SelectPage(page);
+                IToolBarCommandSink toolbar = host.Ui.ToolBarCommandSink;
+                toolbar.SetEventMonitorEnabledState(true);
+                Assert.True(UiHost.Pump(() => page.IsEventMonitorEnabled));
+
+                host.Dtm.Device.RaiseEvent(6144, EventType.Warning, EventMode.Appears);
+                var lists = UiHost.Find<TreeListView>(page).ToList();
+                // History first, then the active events.
+                Assert.True(UiHost.Pump(() => lists[1].Nodes.Count == 1));
+                Assert.Contains(lists[1].Nodes[0].SubItems, c => c.Text == "6144");
+                Assert.Contains(lists[0].Nodes.Cast<TreeListViewNode>(), n => n.SubItems.Any(c => c.Text == "6144"));
+
+                toolbar.ClearEventHistory();
+                Assert.True(UiHost.Pump(() => lists[0].Nodes.Count == 0), lists[0].Nodes.Count.ToString());
+                Assert.Equal(1, lists[1].Nodes.Count);
+                toolbar.SetEventMonitorEnabledState(false);
+                Assert.True(UiHost.Pump(() => !page.IsEventMonitorEnabled));
             }
         }
 

@@ -24,12 +24,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
         ///   it can initialize its connection while reusing current device communication.
         /// </remarks>
         Combined,
-        SequenceAndEventEditor,
         // Other spellings of the members above.
         Channel = Combined,
         CombinedScope = Combined,
         Device = Combined,
         Runtime = Global,
+        SequenceAndEventEditor = Combined,
         SingleDevice = Global
     }
 }
