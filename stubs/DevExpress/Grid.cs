@@ -422,15 +422,17 @@ namespace DevExpress.XtraGrid
         {
             if (m_View == null || e.RowIndex < 0 || e.ColumnIndex < 0) return;
             GridColumn column = m_View.Columns[e.ColumnIndex];
-            var appearance = new AppearanceObject
-            {
-                Font = column.AppearanceCell.Font ?? e.CellStyle.Font,
-                ForeColor = (e.State & DataGridViewElementStates.Selected) != 0 ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor
-            };
+            bool selected = (e.State & DataGridViewElementStates.Selected) != 0;
+            Color fore = selected ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor;
+            if (fore.IsEmpty || fore.A == 0) fore = selected ? SystemColors.HighlightText : SystemColors.ControlText;
+            var appearance = new AppearanceObject { Font = column.AppearanceCell.Font ?? e.CellStyle.Font ?? Grid.Font, ForeColor = fore };
             using (var cache = new GraphicsCache(e.Graphics))
             {
                 var args = new DevExpress.XtraGrid.Views.Base.RowCellCustomDrawEventArgs(cache, e.CellBounds, appearance, m_View.RowHandleOf(e.RowIndex), column);
-                e.PaintBackground(e.CellBounds, true);
+                using (var back = new SolidBrush(selected ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor))
+                {
+                    e.Graphics.FillRectangle(back, e.CellBounds);
+                }
                 m_View.RaiseDraw(args);
                 if (args.Handled) e.Handled = true;
             }
