@@ -1,6 +1,7 @@
 // Stand-in for the native IODD DTM and its frame: the start of the stand-in program.
 using System;
 using System.Windows.Forms;
+using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
 
 namespace IoddDtm
 {
@@ -28,6 +29,20 @@ namespace IoddDtm
                     }
                     return 2;
                 }
+                // The device's side: a user makes the device report an event (its code from the IODD).
+                var device = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 30 };
+                var code = new TextBox { Width = 80 };
+                var raise = new Button { Text = "Raise", AutoSize = true };
+                raise.Click += (s, e) =>
+                {
+                    ushort value;
+                    if (ushort.TryParse(code.Text, out value))
+                        dtm.Device.RaiseEvent(value, EventType.Warning, EventMode.Appears);
+                };
+                device.Controls.Add(new Label { Text = "Device event code:", AutoSize = true, Anchor = AnchorStyles.Left });
+                device.Controls.Add(code);
+                device.Controls.Add(raise);
+                window.Controls.Add(device);
                 Application.Run(window);
             }
             return 0;
