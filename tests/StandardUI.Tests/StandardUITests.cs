@@ -111,6 +111,15 @@ namespace StandardUI.Tests
                 Assert.Contains(lists[1].Nodes[0].SubItems, c => c.Text == "6144");
                 Assert.Contains(lists[0].Nodes.Cast<TreeListViewNode>(), n => n.SubItems.Any(c => c.Text == "6144"));
 
+                // What the page's save dialog hands on: the history, written to the chosen file.
+                string file = System.IO.Path.GetTempFileName();
+                host.Ui.UserInterfaceManager.EventMonitorService.SaveEventHistory(file);
+                var saved = System.Xml.Linq.XDocument.Load(file).Root;
+                System.IO.File.Delete(file);
+                Assert.Equal(UiHost.Sensor, System.IO.Path.GetFileName((string)saved.Attribute("ddFileName")));
+                Assert.Equal("Appears", (string)saved.Elements().Single(e => (string)e.Attribute("code") == "6144").Attribute("mode"));
+                // The connection state rows before it carry the state's text.
+                Assert.Contains(saved.Elements(), e => (string)e.Attribute("description") == "Connected");
                 toolbar.ClearEventHistory();
                 Assert.True(UiHost.Pump(() => lists[0].Nodes.Count == 0), lists[0].Nodes.Count.ToString());
                 Assert.Equal(1, lists[1].Nodes.Count);
