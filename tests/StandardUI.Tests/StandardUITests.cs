@@ -131,14 +131,18 @@ namespace StandardUI.Tests
         [Fact]
         public void ShowsAboutAndConnectionInformation()
         {
-            using (var host = new UiHost(UiHost.Valve))
+            using (var host = new UiHost(UiHost.Sensor))
             {
                 var infoPages = host.Ui.PageControlProvider.AvailablePages.OfType<InfoPage>().ToList();
-                Assert.NotEmpty(infoPages);
+                Assert.Equal(2, infoPages.Count);
                 Assert.All(infoPages, p => Assert.Equal(UserInterfaceFunction.About, p.Function));
                 Assert.True(host.Ui.SelectPage(UserInterfaceFunction.About));
                 Assert.Same(infoPages[0], host.Ui.PageControlProvider.SelectedPage);
                 Assert.Contains(UiHost.Find<System.Windows.Forms.TextBox>(infoPages[0]), t => t.Text.Length > 0);
+                // The connection page: the IODD's connection symbol and its description.
+                host.Ui.PageControlProvider.SelectPage(infoPages[1]);
+                Assert.True(UiHost.Pump(() => UiHost.Find<System.Windows.Forms.TextBox>(infoPages[1]).Any(t => t.Text == "M12 connector, 4 pins")));
+                Assert.Contains(UiHost.Find<System.Windows.Forms.PictureBox>(infoPages[1]), p => p.Image != null);
             }
         }
 
