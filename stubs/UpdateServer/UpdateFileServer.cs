@@ -53,6 +53,8 @@ namespace UpdateServer
         private void Answer(HttpListenerContext context)
         {
             HttpListenerResponse response = context.Response;
+            // Once sending has begun the headers are out; a failed write then means the client went away.
+            bool sending = false;
             try
             {
                 string file = Path.Combine(m_Folder, Path.GetFileName(Uri.UnescapeDataString(context.Request.Url.AbsolutePath)));
@@ -74,6 +76,7 @@ namespace UpdateServer
 
                 response.ContentType = file.EndsWith(".pwupd") ? "text/xml; charset=utf-8" : "application/octet-stream";
                 response.ContentLength64 = data.Length - offset;
+                sending = true;
                 for (long sent = offset; sent < data.Length; sent += CCHUNK)
                 {
                     int count = (int)Math.Min(CCHUNK, data.Length - sent);
@@ -87,7 +90,10 @@ namespace UpdateServer
             catch (Exception ex)
             {
                 Console.Error.WriteLine("UpdateFileServer: " + ex.Message);
-                response.StatusCode = 500;
+                if (!sending)
+                {
+                    response.StatusCode = 500;
+                }
             }
             finally
             {
