@@ -63,6 +63,7 @@ namespace Configurator.Tests
                 Assert.Equal("815", valve["Device ID"]);
                 Assert.Equal("TV-1", valve["Product ID"]);
                 Assert.Equal(Resources.check.ToBitmap().GetPixel(8, 8), ((Bitmap)valve["CRC Stamp Valid"]).GetPixel(8, 8));
+                Assert.IsType<DataGridViewImageCell>(grid.Rows[0].Cells["CRC Stamp Valid"]);
                 using (var popUp = new ProductPopUp((DradeNia.DDInterpreter.BusinessLogic.DDManagement.IDeviceEntry)valve["VARIANTS"], new ToolStripDropDown()))
                 {
                     Assert.Equal("TV-1", Field<DataTable>(popUp, "_dataTable").Rows[0]["Product ID"]);
@@ -81,6 +82,16 @@ namespace Configurator.Tests
                 string installed = Path.Combine(_fixture.IoddFolder, "888", "4711-IODD1.1", "EHR-TestSensor-20210601-IODD1.1.xml");
                 WaitFor(() => File.Exists(installed));
                 WaitFor(() => Program.Presenter.Devices.Rows.Count == 2);
+
+                // A download that finds nothing leaves nothing to add, also once an add finishes.
+                var addButton = Field<Button>(finder, "_btnAdd");
+                Assert.True(addButton.Enabled);
+                Field<TextBox>(finder, "_deviceFilter").Text = "999";
+                Field<Button>(finder, "_btnDownload").PerformClick();
+                WaitFor(() => Field<Button>(finder, "_btnDownload").Enabled);
+                Assert.Equal(0, treeBuilder.Root.NumberOfIodds);
+                ((IoddFinderClientForm)finder).OnAddFinished();
+                Assert.False(addButton.Enabled);
 
                 treeBuilder.SetFilter(TreeLevel.Values.Device, null);
                 form.Close();

@@ -23,6 +23,7 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
         private readonly ProgressBar _progressBar = new ProgressBar { Dock = DockStyle.Top, Height = 8, Visible = false };
         private readonly OverviewUserControl _overview = new OverviewUserControl { Dock = DockStyle.Fill };
         private TreeBuilder _treeBuilder;
+        private TreeItem _selectedItem;
 
         internal IoddFinderClientForm(Action<DownloadIoddInfoFilter> downloadIoddInfo, Action<IoddEntry> addIodd, Action cleanup)
         {
@@ -85,6 +86,7 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
 
         public void OnSelectionChanged(TreeItem selectedTreeItem)
         {
+            _selectedItem = selectedTreeItem;
             _btnAdd.Enabled = selectedTreeItem?.IoddEntry != null;
         }
 
@@ -125,7 +127,7 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
 
         internal void OnAddFinished()
         {
-            _btnAdd.Enabled = _overview.SelectedItem?.IoddEntry != null;
+            _btnAdd.Enabled = _selectedItem?.IoddEntry != null;
         }
 
         private void OnDownloadClick()
@@ -150,6 +152,8 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
             if (_treeBuilder?.Root != null && !IsDisposed)
             {
                 _overview.CreateVisibleTree(_treeBuilder.Root);
+                // The new tree has nothing selected (mono's TreeView still returns the removed node).
+                OnSelectionChanged(null);
             }
         }
     }

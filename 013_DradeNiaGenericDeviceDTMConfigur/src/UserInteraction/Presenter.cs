@@ -44,7 +44,7 @@ namespace DradeNia.GenericDeviceDTM.Configurator.UserInteraction
             {
                 Devices.Columns.Add(column, typeof(string));
             }
-            Devices.Columns.Add(Resources.CRCStampValid, typeof(Image));
+            Devices.Columns.Add(Resources.CRCStampValid, typeof(Bitmap));
             Devices.Columns.Add(VariantsColumn, typeof(object));
             UpdateCatalogue();
         }
