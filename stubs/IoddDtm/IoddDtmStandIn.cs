@@ -26,6 +26,7 @@ namespace IoddDtm
         internal const uint English = 1033;
         private readonly Dictionary<string, Form> _windows = new Dictionary<string, Form>();
         private readonly Dictionary<string, object> _items = new Dictionary<string, object>();
+        private readonly WindowMessageService _messages = new WindowMessageService();
         private string _lockHolder;
         private int _invokeCount;
 
@@ -35,7 +36,8 @@ namespace IoddDtm
             string baseDir = AppDomain.CurrentDomain.BaseDirectory;
             string ioddFolder = Path.GetDirectoryName(Path.GetFullPath(ioddFilePath));
             string ddFileName = Path.GetFileName(ioddFilePath);
-            Environment = new HostEnvironment(Path.Combine(baseDir, "Config"));
+            // The frame shows the DTM's messages and questions to its user.
+            Environment = new HostEnvironment(Path.Combine(baseDir, "Config"), _messages);
             // The frame lets the DTM open its own dialogs (file dialogs of load, import and export).
             Environment.Messages.CanOpenPrivateDialog = true;
             Interpreter = new Interpreter();
@@ -93,6 +95,7 @@ namespace IoddDtm
             var window = new Form { Text = "IODD DTM - " + DDFileName, Size = new System.Drawing.Size(1000, 700) };
             window.Controls.Add(control);
             _windows[invokeId] = window;
+            _messages.Owner = window;
             if (!control.Init(invokeId, functionCall, this))
             {
                 _windows.Remove(invokeId);

@@ -12,11 +12,11 @@ namespace IoddDtmDevice
     /// <summary>Interpreter environment of the DTM: logger, message boxes and configuration folder.</summary>
     public class HostEnvironment : IInterpreterEnvironment
     {
-        public HostEnvironment(string configFolderPath)
+        public HostEnvironment(string configFolderPath, HostMessageService messages = null)
         {
             ConfigFolderPath = configFolderPath;
             Log = new HostLoggingService();
-            Messages = new HostMessageService();
+            Messages = messages ?? new HostMessageService();
         }
 
         public string ConfigFolderPath { get; private set; }
@@ -76,19 +76,16 @@ namespace IoddDtmDevice
     }
 
     /// <summary>
-    /// Message boxes of a host without a window: each message is kept and answered with the
-    /// result set in <see cref="Answer"/>.
+    /// Message boxes of the host: each message is kept; a test that sets <see cref="Answer"/>
+    /// answers every message with it, otherwise <see cref="Ask"/> answers (a host without a
+    /// window: nobody, None).
     /// </summary>
     public class HostMessageService : IMessageService
     {
         private readonly List<string> _messages = new List<string>();
 
-        public HostMessageService()
-        {
-            Answer = MessageBoxResult.Ok;
-        }
-
-        public MessageBoxResult Answer { get; set; }
+        /// <summary>The fixed answer a test gives to every message; null when nobody set it.</summary>
+        public MessageBoxResult? Answer { get; set; }
 
         public IList<string> Messages
         {
@@ -100,16 +97,22 @@ namespace IoddDtmDevice
 
         public MessageBoxResult ShowMessageBox(MessageBoxType type, string title, string message)
         {
-            lock (_messages)
-            {
-                _messages.Add(type + ": " + title + ": " + message);
-            }
-            return Answer;
+            return ShowMessageBoxEx(type, title, message, MessageBoxButton.Ok, MessageBoxDefaultResult.Ok);
         }
 
         public MessageBoxResult ShowMessageBoxEx(MessageBoxType type, string title, string message, MessageBoxButton button, MessageBoxDefaultResult defaultResult)
         {
-            return ShowMessageBox(type, title, message);
+            lock (_messages)
+            {
+                _messages.Add(type + ": " + title + ": " + message);
+            }
+            return Answer ?? Ask(type, title, message, button, defaultResult);
+        }
+
+        /// <summary>Asks the user; a host without a window has nobody to ask.</summary>
+        protected virtual MessageBoxResult Ask(MessageBoxType type, string title, string message, MessageBoxButton button, MessageBoxDefaultResult defaultResult)
+        {
+            return MessageBoxResult.None;
         }
 
         public void ProgressMessage(string title, string message, uint percent, bool show)

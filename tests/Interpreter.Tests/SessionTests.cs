@@ -27,6 +27,7 @@ namespace Interpreter.Tests
                     IDeviceFunctionScope scope = sessions.GetSessionById(id).Device.DeviceFunction.CombinedScope;
                     Assert.Equal(index, scope.Variables[variableId].Index);
                     Assert.Equal(1, scope.ProcessDatas.Count);
+                    Assert.Equal("Process data input", scope.ProcessDataMenu.ProcessDataInputMenu.NameTxt);
 
                     IMenuSet menuSet = scope.UserInterfaceInfo.GetMenuSet(UserRole.Maintenance);
                     IMenu[] menus = { menuSet.IdentificationMenu, menuSet.ParameterMenu, menuSet.ObservationMenu, menuSet.DiagnosisMenu };

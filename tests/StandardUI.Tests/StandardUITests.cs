@@ -47,10 +47,7 @@ namespace StandardUI.Tests
         {
             using (var host = new UiHost(UiHost.Sensor))
             {
-                var page = host.Ui.PageControlProvider.AvailablePages.OfType<VariablePage>().First(p => p.Function == UserInterfaceFunction.ParameterSetting);
-                host.Ui.PageControlProvider.SelectPage(page);
-                TreeListRow setpoint = UiHost.Find<TreeListView>(page).SelectMany(l => AllNodes(l.Nodes)).Select(n => n.Tag).OfType<TreeListRow>()
-                    .First(r => r.Presenter.Name.Contains("Setpoint"));
+                TreeListRow setpoint = ParameterRow(host, "Setpoint");
                 Assert.Equal("0", setpoint.MinValue);
                 Assert.Equal("1000", setpoint.MaxValue);
                 IStatusProvider status = host.Ui.UserInterfaceManager.StatusProvider;
@@ -138,11 +135,35 @@ namespace StandardUI.Tests
                 Assert.All(infoPages, p => Assert.Equal(UserInterfaceFunction.About, p.Function));
                 Assert.True(host.Ui.SelectPage(UserInterfaceFunction.About));
                 Assert.Same(infoPages[0], host.Ui.PageControlProvider.SelectedPage);
-                Assert.Contains(UiHost.Find<System.Windows.Forms.TextBox>(infoPages[0]), t => t.Text.Length > 0);
+                System.Version version = host.Ui.UserInterfaceManager.PresentationProvider.GetType().Assembly.GetName().Version;
+                Assert.Contains(UiHost.Find<System.Windows.Forms.TextBox>(infoPages[0]), t => t.Text.StartsWith("IODD interpreter for FDT") && t.Text.EndsWith("Version " + version));
                 // The connection page: the IODD's connection symbol and its description.
                 host.Ui.PageControlProvider.SelectPage(infoPages[1]);
                 Assert.True(UiHost.Pump(() => UiHost.Find<System.Windows.Forms.TextBox>(infoPages[1]).Any(t => t.Text == "M12 connector, 4 pins")));
                 Assert.Contains(UiHost.Find<System.Windows.Forms.PictureBox>(infoPages[1]), p => p.Image != null);
+            }
+        }
+
+        [Fact]
+        public void SystemCommandAsksTheUserAndIsWrittenOnlyOnYes()
+        {
+            using (var host = new UiHost(UiHost.Sensor))
+            {
+                TreeListRow command = ParameterRow(host, "System command");
+                Assert.True(UiHost.Pump(() => host.Ui.UserInterfaceManager.StatusProvider.CurrentConnectionState == ConnectionState.Connected));
+                IoddDtmDevice.HostMessageService messages = host.Dtm.Environment.Messages;
+                host.Dtm.Device.SetParameter(2, 0, "00");
+
+                messages.Answer = DradeNia.DDInterpreter.MessageBoxResult.No;
+                ((System.Windows.Forms.Button)command.Editor).PerformClick();
+                Assert.True(UiHost.Pump(() => messages.Messages.Count(m => m.EndsWith(": Restore factory settings")) == 1));
+                UiHost.Pump();
+                Assert.Equal("00", host.Dtm.Device.GetParameter(2, 0));
+
+                messages.Answer = DradeNia.DDInterpreter.MessageBoxResult.Yes;
+                ((System.Windows.Forms.Button)command.Editor).PerformClick();
+                Assert.True(UiHost.Pump(() => host.Dtm.Device.GetParameter(2, 0) == "82"), host.Dtm.Device.GetParameter(2, 0));
+                Assert.Equal(2, messages.Messages.Count(m => m.EndsWith(": Restore factory settings")));
             }
         }
 
@@ -173,12 +194,24 @@ namespace StandardUI.Tests
                 commands.UploadRequest();
                 Assert.True(UiHost.Pump(() => !status.CommunicationInProgress), "upload");
                 Assert.True(status.DeviceReplicationValuesAvailable);
+                // The read-only identification the device lacks: the error names its cause.
+                Assert.True(UiHost.Pump(() => host.Dtm.Environment.Messages.Messages.Any(m => m.Contains("1. Reading index 16, subindex 0 failed: Index not available"))),
+                    string.Join("\n", host.Dtm.Environment.Messages.Messages));
                 host.Dtm.Device.SetParameter(64, 0, "0001");
                 commands.DownloadRequest();
                 Assert.True(UiHost.Pump(() => !status.CommunicationInProgress), "download");
                 // The upload took 300 from the device into the data set; the download wrote it back.
                 Assert.Equal("012C", host.Dtm.Device.GetParameter(64, 0));
             }
+        }
+
+        /// <summary>Shows the parameter page and returns the first row whose name holds the text.</summary>
+        private static TreeListRow ParameterRow(UiHost host, string name)
+        {
+            var page = host.Ui.PageControlProvider.AvailablePages.OfType<VariablePage>().First(p => p.Function == UserInterfaceFunction.ParameterSetting);
+            host.Ui.PageControlProvider.SelectPage(page);
+            return UiHost.Find<TreeListView>(page).SelectMany(l => AllNodes(l.Nodes)).Select(n => n.Tag).OfType<TreeListRow>()
+                .First(r => r.Presenter.Name.Contains(name));
         }
 
         private static System.Collections.Generic.IEnumerable<TreeListViewNode> AllNodes(System.Collections.Generic.IEnumerable<TreeListViewNode> nodes)

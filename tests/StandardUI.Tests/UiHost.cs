@@ -24,6 +24,8 @@ namespace StandardUI.Tests
         internal UiHost(string ddFileName, string functionId = "0")
         {
             Dtm = new IoddDtmStandIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "IODD", ddFileName));
+            // The test answers every message itself; the stand-in would show a message box.
+            Dtm.Environment.Messages.Answer = DradeNia.DDInterpreter.MessageBoxResult.Ok;
             Window = Dtm.OpenUserInterface(IoddDtmStandIn.FunctionCall(functionId));
             if (Window != null)
             {
