@@ -40,6 +40,14 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
         internal InfoPage()
         {
             InitializeComponent();
+            // Mono wraps text set before the handle exists at a width of its own and keeps those lines:
+            // set it again once the handle is there.
+            textBoxVersionInfo.HandleCreated += (sender, e) =>
+            {
+                string text = textBoxVersionInfo.Text;
+                textBoxVersionInfo.Text = string.Empty;
+                textBoxVersionInfo.Text = text;
+            };
         }
 
         internal void Init(IUserInterfaceInfrastructure infrastructure, IAboutInfoMenu menu,
