@@ -28,6 +28,8 @@ namespace FrameHost
         {
             SystemInformation = new SystemInformation(systempath);
             GUIThreadInvoker = new GUIThreadInvoker();
+            // the frame's GUI thread is the one it is made on: waits there keep its messages flowing
+            AsyncResultNoResult.GUIThread = Thread.CurrentThread;
             UIKernel = new UIKernel(this, null);
             Kernel = new Kernel(this);
         }
@@ -69,8 +71,9 @@ namespace FrameHost
         }
 
         /// <summary>
-        /// Asks the add-in which control shows (typ, typinfo) and opens it in a window. Without a
-        /// control name the add-in starts the application itself (BeginStartApplication); then null.
+        /// Asks the add-in which control shows (typ, typinfo) and opens it in a window, modal for
+        /// dialogs and About boxes. Without a control name the add-in starts the application itself
+        /// (BeginStartApplication); then null.
         /// </summary>
         public HostWindow OpenUserInterface(IQuaneVelAddinKernel addin, QuaneVelEnumUserinterfaceType typ, string typinfo, bool modal = false, string windowid = null)
         {
@@ -81,7 +84,8 @@ namespace FrameHost
                 addin.EndStartApplication(addin.BeginStartApplication(typ, typinfo, null, null));
                 return null;
             }
-            return ShowControl(CreateControl(addin, ui.ControlName), (IQuaneVelDescriptor)addin, typ, typinfo, modal || ui.DisplayTyp == QuaneVelEnumWindowDisplayTyp.Modal, windowid);
+            return ShowControl(CreateControl(addin, ui.ControlName), (IQuaneVelDescriptor)addin, typ, typinfo, modal || ui.DisplayTyp == QuaneVelEnumWindowDisplayTyp.Modal
+                || typ == QuaneVelEnumUserinterfaceType.AUTModalDialog || typ == QuaneVelEnumUserinterfaceType.ADDINABOUT, windowid);
         }
 
         /// <summary>Opens the control in a window: initialises it with the window and source, sets the language, shows it. Null when it refuses to initialise.</summary>
@@ -104,7 +108,11 @@ namespace FrameHost
             if (show != null) show.EndShow(show.BeginShow(null, null));
             if (ShowWindows)
             {
-                if (modal) window.ShowDialog();
+                if (modal)
+                {
+                    window.ShowDialog();
+                    window.Unload();
+                }
                 else window.Show();
             }
             return window;
@@ -196,18 +204,25 @@ namespace FrameHost
         }
         public QuaneVelEnumMessageReturn EndShowMessageBox(IAsyncResult asyncResult) { return Async.End<QuaneVelEnumMessageReturn>(asyncResult); }
 
-        /// <summary>Runs action with a progress window (shown when windows are shown) on a worker thread; the result completes when it returns.</summary>
+        /// <summary>
+        /// Runs action on a worker thread with a progress window (shown when windows are shown),
+        /// which is made, updated and closed on the GUI thread; the result completes once it is closed.
+        /// </summary>
         public IAsyncResult BeginShowProgressWindow(string invokeid, IQuaneVelDescriptor source, string title, EventHandler<QuaneVelEventWindowArgs> action, AsyncCallback callback, object state)
         {
-            var window = new HostWindow(m_Host, invokeid, null) { Text = title };
+            var window = (HostWindow)GUIThreadInvoker.EndInvoke(GUIThreadInvoker.BeginInvoke(new Func<HostWindow>(() =>
+            {
+                var w = new HostWindow(m_Host, invokeid, null) { Text = title };
+                if (m_Host.ShowWindows) w.Show();
+                return w;
+            })));
             var result = new AsyncResult<bool>(callback, state);
-            if (m_Host.ShowWindows) window.Show();
             ThreadPool.QueueUserWorkItem(_ =>
             {
                 Exception error = null;
                 try { action(source, new QuaneVelEventWindowArgs(window)); }
                 catch (Exception ex) { error = ex; }
-                if (window.IsHandleCreated) window.BeginInvoke(new MethodInvoker(window.Close));
+                window.Invoke(new MethodInvoker(window.Close));
                 if (error != null) result.SetAsCompleted(error, false); else result.SetAsCompleted(true, false);
             });
             return result;
@@ -280,7 +295,7 @@ namespace FrameHost
 
         private bool m_Unloaded;
 
-        private bool Unload()
+        internal bool Unload()
         {
             if (m_Unloaded) return true;
             var ctrl = Control as IQuaneVelControl;
@@ -291,7 +306,9 @@ namespace FrameHost
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             m_Cancel.Cancel();
-            if (!Unload()) e.Cancel = true;
+            // A modal window's control is unloaded once ShowDialog returns (Host.ShowControl): under
+            // mono a button's DialogResult closes the form before the button's Click handlers run.
+            if (!Modal && !Unload()) e.Cancel = true;
             base.OnFormClosing(e);
         }
 

@@ -239,7 +239,11 @@ namespace FrameHost
         public Project() : base(null) { }
 
         public ReadOnlyCollection<IQuaneVelProjectNode> Collection { get { lock (m_Nodes) return m_Nodes.ToList().AsReadOnly(); } }
-        public void Add(IQuaneVelProjectNode node) { lock (m_Nodes) m_Nodes.Add(node); }
+        public void Add(IQuaneVelProjectNode node) { lock (m_Nodes) m_Nodes.Add(node); OnChanged(); }
+
+        /// <summary>Raised when a node is added or removed, or a project is opened or made (the frame's tree follows it).</summary>
+        public event EventHandler Changed;
+        internal void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }
         public IQuaneVelProjectNode GetProjectNode(string id) { lock (m_Nodes) return m_Nodes.FirstOrDefault(n => n.Id == id); }
 
         private IAsyncResult SetState(string nodeid, QuaneVelEnumNodeOnlineState s, AsyncCallback callback, object state)
@@ -267,6 +271,7 @@ namespace FrameHost
         {
             int removed;
             lock (m_Nodes) removed = m_Nodes.RemoveAll(n => n.Id == nodeid || n.Parents.Any(p => p.Id == nodeid));
+            if (removed > 0) OnChanged();
             return Async.Done(removed > 0, callback, state);
         }
         public bool EndRemoveProjectNode(IAsyncResult asyncResult) { return Async.End<bool>(asyncResult); }
@@ -337,7 +342,7 @@ namespace FrameHost
         public IAsyncResult BeginOpenProject(string invokeid, string projectname, QuaneVelEnumSaveMode savemode, QuaneVelEnumErrorMode errormode, AsyncCallback callback, object state)
         {
             bool ok = File.Exists(projectname);
-            if (ok) ProjectName = projectname;
+            if (ok) { ProjectName = projectname; m_Kernel.Project.OnChanged(); }
             return Async.Done(ok, callback, state);
         }
         public bool EndOpenProject(IAsyncResult asyncResult) { return Async.End<bool>(asyncResult); }
@@ -345,6 +350,7 @@ namespace FrameHost
         public IAsyncResult BeginNewProject(string invokeid, string projectname, QuaneVelEnumSaveMode savemode, QuaneVelEnumErrorMode errormode, AsyncCallback callback, object state)
         {
             ProjectName = projectname ?? "";
+            m_Kernel.Project.OnChanged();
             return Async.Done(true, callback, state);
         }
         public bool EndNewProject(IAsyncResult asyncResult) { return Async.End<bool>(asyncResult); }
@@ -370,8 +376,11 @@ namespace FrameHost
         public bool EndScanDeviceCatalogue(IAsyncResult asyncResult) { return Async.End<bool>(asyncResult); }
     }
 
-    /// <summary>The kernel: a project (bus with three devices), a catalogue of three device types and the services.</summary>
-    public class Kernel : IQuaneVelKernel
+    /// <summary>
+    /// The kernel: a project (bus with three devices), a catalogue of three device types and the
+    /// services. It is also the frame's action interface (what 022's load and new project actions ask of it).
+    /// </summary>
+    public class Kernel : IQuaneVelKernel, IQuaneVelAction
     {
         public Kernel(Host host)
         {
@@ -414,5 +423,12 @@ namespace FrameHost
         IQuaneVelClipboard IQuaneVelKernel.Clipboard { get { return Clipboard; } }
         IQuaneVelDiagnosis IQuaneVelKernel.Diagnosis { get { return Diagnosis; } }
         IQuaneVelAction IQuaneVelKernel.Action { get { return Action; } }
+
+        public IAsyncResult BeginOpenProject(string invokeid, string projectname, QuaneVelEnumSaveMode savemode, QuaneVelEnumErrorMode errormode, AsyncCallback callback, object state) { return Action.BeginOpenProject(invokeid, projectname, savemode, errormode, callback, state); }
+        public bool EndOpenProject(IAsyncResult asyncResult) { return Action.EndOpenProject(asyncResult); }
+        public IAsyncResult BeginNewProject(string invokeid, string projectname, QuaneVelEnumSaveMode savemode, QuaneVelEnumErrorMode errormode, AsyncCallback callback, object state) { return Action.BeginNewProject(invokeid, projectname, savemode, errormode, callback, state); }
+        public bool EndNewProject(IAsyncResult asyncResult) { return Action.EndNewProject(asyncResult); }
+        public void ProjectAddClipboardNode(string invokeid, IQuaneVelProjectNode parent, IQuaneVelClipboardNode node) { Action.ProjectAddClipboardNode(invokeid, parent, node); }
+        public void ClipboardAddProjectNode(string invokeid, IQuaneVelProjectNode node) { Action.ClipboardAddProjectNode(invokeid, node); }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FrameHost;
@@ -59,7 +60,17 @@ namespace AddIns.Tests
             Assert.Equal(enumActionState.DONESUCCESS, disconnect.State);
             Assert.Equal(QuaneVelEnumNodeOnlineState.OFFLINE, nodes[3].OnlineState);
 
-            new clsActionNewProject(addin).StartAction();
+            // the frame makes and opens projects for the load and new project actions
+            var newproject = new clsActionNewProject(addin);
+            newproject.StartAction();
+            Assert.Equal(enumActionState.DONESUCCESS, newproject.State);
+            string file = Path.GetTempFileName();
+            var load = new clsActionLoadProject(addin, file);
+            load.StartAction();
+            File.Delete(file);
+            Assert.Equal(enumActionState.DONESUCCESS, load.State);
+            Assert.Equal(file, host.Kernel.Action.ProjectName);
+
             var remove = new clsActionRemoveDevices(addin, nodes[3].Id);
             remove.StartAction();
             Assert.Equal(enumActionState.DONESUCCESS, remove.State);

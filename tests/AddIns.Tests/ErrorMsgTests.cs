@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using FrameHost;
@@ -14,22 +15,29 @@ namespace AddIns.Tests
         public void ErrorOpensItsMessageAndAnIgnoredSourceOpensNoMore()
         {
             Host host = Frame.NewHost();
+            host.ShowWindows = true; // the message window is modal, as in the frame
             Frame.Load(host, "PWErrorMsg.dll");
             IQuaneVelProjectNode node = host.Kernel.Project.Collection[1], other = host.Kernel.Project.Collection[2];
 
-            host.Kernel.ErrorHandler.BeginAdd("", node, "Overpressure", null, null);
-            HostWindow wnd = host.Windows.Single();
-            Assert.Equal("Overpressure", Frame.Find<RichTextBox>(wnd.Control, "txtMsg").Text);
-            Assert.Equal(node.Caption, Frame.Find<Label>(wnd.Control, "lblSource").Text);
-
-            Frame.Find<CheckBox>(wnd.Control, "chkError").Checked = true;
-            Frame.Click(wnd.Control, "btOK");
+            var shown = new List<string>();
+            using (var user = new Timer { Interval = 50 })
+            {
+                // while a message window is open, the user reads it, ticks "ignore" and presses OK
+                user.Tick += (s, e) =>
+                {
+                    HostWindow wnd = host.Windows.SingleOrDefault();
+                    if (wnd == null || !wnd.Visible) return;
+                    shown.Add(Frame.Find<Label>(wnd.Control, "lblSource").Text + ": " + Frame.Find<RichTextBox>(wnd.Control, "txtMsg").Text);
+                    Frame.Find<CheckBox>(wnd.Control, "chkError").Checked = true;
+                    Frame.Find<Button>(wnd.Control, "btOK").PerformClick();
+                };
+                user.Start();
+                host.Kernel.ErrorHandler.BeginAdd("", node, "Overpressure", null, null);
+                host.Kernel.ErrorHandler.BeginAdd("", node, "Overpressure again", null, null);
+                host.Kernel.ErrorHandler.BeginAdd("", other, "Underrange", null, null);
+            }
+            Assert.Equal(new[] { node.Caption + ": Overpressure", other.Caption + ": Underrange" }, shown);
             Assert.Empty(host.Windows);
-
-            host.Kernel.ErrorHandler.BeginAdd("", node, "Overpressure again", null, null);
-            Assert.Empty(host.Windows);
-            host.Kernel.ErrorHandler.BeginAdd("", other, "Underrange", null, null);
-            Assert.Equal("Underrange", Frame.Find<RichTextBox>(host.Windows.Single().Control, "txtMsg").Text);
         }
 
         [Fact]

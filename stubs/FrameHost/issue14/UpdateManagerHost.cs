@@ -34,6 +34,8 @@ namespace FrameHost
         private readonly IQuaneVelUpdateManager m_Manager;
         private readonly ListView m_List = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
         private readonly Label m_Status = new Label { Dock = DockStyle.Bottom, Height = 20 };
+        /// <summary>The last click's error; the status line shows it until the next click.</summary>
+        private string m_Error;
 
         public UpdateWindow(IQuaneVelUpdateManager manager)
         {
@@ -72,13 +74,14 @@ namespace FrameHost
             var button = new Button { Text = text, AutoSize = true };
             button.Click += (s, e) =>
             {
+                m_Error = null;
                 try
                 {
                     action();
                 }
                 catch (Exception ex)
                 {
-                    m_Status.Text = text + ": " + ex.Message;
+                    m_Error = text + ": " + ex.Message;
                 }
                 Fill();
             };
@@ -95,7 +98,7 @@ namespace FrameHost
                 m_List.Items.Add(item);
                 item.Selected = info.TypeId == selected;
             }
-            m_Status.Text = "Last update: " + (m_Manager.LastUpdate.HasValue ? m_Manager.LastUpdate.Value.ToString() : "never");
+            m_Status.Text = m_Error ?? "Last update: " + (m_Manager.LastUpdate.HasValue ? m_Manager.LastUpdate.Value.ToString() : "never");
         }
     }
 }
