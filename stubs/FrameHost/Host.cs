@@ -222,7 +222,7 @@ namespace FrameHost
                 Exception error = null;
                 try { action(source, new QuaneVelEventWindowArgs(window)); }
                 catch (Exception ex) { error = ex; }
-                window.Invoke(new MethodInvoker(window.Close));
+                GUIThreadInvoker.EndInvoke(GUIThreadInvoker.BeginInvoke(new MethodInvoker(window.Close)));
                 if (error != null) result.SetAsCompleted(error, false); else result.SetAsCompleted(true, false);
             });
             return result;
