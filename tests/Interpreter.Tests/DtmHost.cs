@@ -48,7 +48,7 @@ namespace Interpreter.Tests
         internal void CloseSession(ISession session, IoLinkDevice device)
         {
             session.PrepareToTerminateCommunicationRequest();
-            device.WaitUntilPreparedToTerminate(TimeSpan.FromSeconds(20));
+            Xunit.Assert.True(device.WaitUntilPreparedToTerminate(TimeSpan.FromSeconds(20)), "prepared to terminate");
             session.TerminateCommunication();
             Interpreter.SessionService.TerminateSession(session.Id);
         }

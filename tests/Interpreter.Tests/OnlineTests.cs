@@ -76,5 +76,23 @@ namespace Interpreter.Tests
                 host.CloseSession(session, device);
             }
         }
+
+        [Fact]
+        public void ReadInWhichEveryReadFailsEndsAndTheSessionCanClose()
+        {
+            using (var host = new DtmHost())
+            {
+                // The device holds none of the identification indexes: every read of the task fails.
+                var device = new IoLinkDevice(888, 4660);
+                ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", device);
+                session.InitializeCommunication();
+                var callback = new CommunicationTaskCallback();
+                session.CommunicationTaskService.ReadVariablesRequest("read", session.Device.DeviceFunction.CombinedScope.IdentificationMenuVariables, callback);
+                Assert.True(callback.Wait(Timeout), string.Join("\n", host.Environment.Log.Entries));
+                Assert.False(callback.Success);
+                Assert.Contains(host.Environment.Messages.Messages, m => m.StartsWith("Exclamation: Controller read error: ") && m.Contains("Reading index 16, subindex 0 failed: Index not available"));
+                host.CloseSession(session, device);
+            }
+        }
     }
 }

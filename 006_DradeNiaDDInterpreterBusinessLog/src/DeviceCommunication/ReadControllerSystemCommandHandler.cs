@@ -31,11 +31,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 		/// <param name="numberOfApartmentMembers">The number of communication apartment members.</param>
 		internal override void OnTaskFinished (IWriteTransmissionApartment writeTransmissionApartment, List<Exception> exceptions, CommunicationTaskResult communicationTaskResult, int numberOfApartmentMembers)
 		{
-			// OK, OKwithErrors and Aborted are the only results handled; any other value throws,
-			// so a new result value needs its own case here.
+			// OK (success) and OKwithErrors (failure) end the block read with the upload end
+			// command, Aborted with the break command; CommunicationTaskResult has no other value.
 			switch (communicationTaskResult)
 			{
-				case CommunicationTaskResult.Succeeded:
+				case CommunicationTaskResult.OK:
+				case CommunicationTaskResult.OKwithErrors:
 
 					// The end command is sent only when block transmission is enabled, a command
 					// variable exists and the apartment holds more than one member, the same guard
@@ -46,7 +47,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 					}
 
 					break;
-				case CommunicationTaskResult.Canceled:
+				case CommunicationTaskResult.Aborted:
 					// An aborted block read is closed with a break command instead of the upload
 					// end command.
 					if (UseBlockParameterTransmissionFeature && SystemCommandVariable != null && numberOfApartmentMembers > 1)

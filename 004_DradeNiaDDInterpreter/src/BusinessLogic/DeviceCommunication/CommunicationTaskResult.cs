@@ -24,11 +24,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
         /// The communication task result canceled.
         /// </summary>
         Canceled = 2,
-        OKwithErrors,
         // Other spellings of the members above.
         Aborted = Canceled,
         Cancelled = Canceled,
         Error = Failed,
+        OKwithErrors = Failed,
         OK = Succeeded,
         Success = Succeeded,
         Successful = Succeeded
