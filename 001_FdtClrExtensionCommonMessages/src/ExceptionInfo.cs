@@ -64,6 +64,7 @@ namespace Fdt.ClrExtension.Common.Messages
                 if (exceptionInfo.SerializedException != null)
                 {
                     IFormatter formatter = new BinaryFormatter();
+                    formatter.Binder = new ExceptionBinder();
                     using (MemoryStream stream = new MemoryStream(exceptionInfo.SerializedException, false))
                     {
                         exception = (Exception)formatter.Deserialize(stream);
@@ -94,5 +95,33 @@ namespace Fdt.ClrExtension.Common.Messages
         /// </summary>
         [DataMember]
         private byte[] SerializedException { get; set; }
+
+        /// <summary>
+        /// Restricts deserialized types to exceptions, their data dictionary and value types
+        /// (e.g. enum values in the data); the types of their members pass this binder too
+        /// </summary>
+        private sealed class ExceptionBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = null;
+                try
+                {
+                    type = Type.GetType(typeName + ", " + assemblyName, false);
+                }
+                // An assembly found in another version than named cannot be loaded; its type is
+                // refused like an unknown one.
+                catch (FileLoadException)
+                {
+                }
+                if (type != null && (typeof(Exception).IsAssignableFrom(type) || type.IsValueType
+                    || type.FullName == "System.Collections.ListDictionaryInternal"
+                    || type.FullName == "System.Collections.ListDictionaryInternal+DictionaryNode"))
+                {
+                    return type;
+                }
+                throw new SerializationException("Type is not allowed: " + typeName);
+            }
+        }
     }
 }
