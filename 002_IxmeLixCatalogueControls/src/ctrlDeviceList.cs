@@ -158,7 +158,7 @@ namespace IxmeLix.Catalogue.Controls
                             {
                                 if (m_List[indexRow].Node == value)
                                 {
-                                    selectedRow = indexRow;
+                                    selectedRow = gridDataView.GetRowHandle(indexRow);
                                     break;
                                 }
                             }

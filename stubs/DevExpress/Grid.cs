@@ -1,7 +1,7 @@
 // Stand-in for the DevExpress WinForms grid: GridControl, GridView and GridColumn built on a
-// virtual-mode DataGridView with a find panel. Row handles are the indices of the rows in the
-// data source (an IList); the view shows the rows the find text and ActiveFilterCriteria let
-// through, sorted by SortInfo. Unbound columns get and set their values through
+// virtual-mode DataGridView with a find panel. The view shows the rows of the data source (an
+// IList) that the find text and ActiveFilterCriteria let through, sorted by SortInfo; a row
+// handle is a row's position among these shown rows (GetRowHandle maps a data source index). Unbound columns get and set their values through
 // CustomUnboundColumnData; cells can be drawn by CustomDrawCell.
 using System;
 using System.Collections;
@@ -155,28 +155,36 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 var dgv = m_Grid == null ? null : m_Grid.Grid;
                 int r = dgv == null || dgv.CurrentCell == null ? -1 : dgv.CurrentCell.RowIndex;
-                return r >= 0 && r < m_Rows.Count ? m_Rows[r] : InvalidRowHandle;
+                return r >= 0 && r < m_Rows.Count ? r : InvalidRowHandle;
             }
             set
             {
-                int r = m_Rows.IndexOf(value);
+                int r = value;
                 var dgv = m_Grid == null ? null : m_Grid.Grid;
-                if (r < 0 || dgv == null) return;
+                if (r < 0 || r >= m_Rows.Count || dgv == null) return;
                 var col = dgv.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Visible);
                 if (col != null) dgv.CurrentCell = dgv.Rows[r].Cells[col.Index];
             }
         }
 
+        /// <summary>A row handle is the row's position among the shown rows.</summary>
         public object GetRow(int rowhandle)
         {
-            return m_List != null && rowhandle >= 0 && rowhandle < m_List.Count ? m_List[rowhandle] : null;
+            return rowhandle >= 0 && rowhandle < m_Rows.Count ? ListRow(m_Rows[rowhandle]) : null;
+        }
+
+        /// <summary>The handle of the data source's row, or InvalidRowHandle when it is not shown.</summary>
+        public int GetRowHandle(int listindex)
+        {
+            int r = m_Rows.IndexOf(listindex);
+            return r >= 0 ? r : InvalidRowHandle;
         }
 
         public GridHitInfo CalcHitInfo(Point pt)
         {
             var hit = m_Grid.Grid.HitTest(pt.X, pt.Y);
             bool inrow = hit.Type == DataGridViewHitTestType.Cell && hit.RowIndex >= 0 && hit.RowIndex < m_Rows.Count;
-            return new GridHitInfo(inrow ? m_Rows[hit.RowIndex] : InvalidRowHandle, inrow);
+            return new GridHitInfo(inrow ? hit.RowIndex : InvalidRowHandle, inrow);
         }
 
         /// <summary>Shows only the rows one of whose visible columns contains the text (case-insensitive).</summary>
@@ -241,7 +249,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             try
             {
                 int oldcount = m_Rows.Count;
-                int focused = FocusedRowHandle;
+                int focused = FocusedRowHandle >= 0 ? m_Rows[FocusedRowHandle] : -1;
                 var rows = new List<int>();
                 var filter = ActiveFilterCriteria as Predicate<object>;
                 for (int i = 0; m_List != null && i < m_List.Count; i++)
@@ -259,7 +267,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 }
                 m_Rows = rows;
                 if (m_Grid != null) m_Grid.ShowRows(m_Rows.Count);
-                if (m_Rows.Contains(focused)) FocusedRowHandle = focused;
+                if (m_Rows.Contains(focused)) FocusedRowHandle = m_Rows.IndexOf(focused);
                 if (oldcount != m_Rows.Count) RowCountChanged?.Invoke(this, EventArgs.Empty);
             }
             finally
@@ -269,24 +277,26 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (m_Grid != null) m_Grid.Grid.Invalidate();
         }
 
-        internal object GetValue(GridColumn column, int rowhandle)
+        internal object GetValue(GridColumn column, int listindex)
         {
-            var e = new CustomColumnDataEventArgs(column, rowhandle, GetRow(rowhandle), null, true);
+            var e = new CustomColumnDataEventArgs(column, listindex, ListRow(listindex), null, true);
             CustomUnboundColumnData?.Invoke(this, e);
             return e.Value;
         }
 
-        internal void SetValue(GridColumn column, int rowhandle, object value)
+        internal void SetValue(GridColumn column, int listindex, object value)
         {
-            CustomUnboundColumnData?.Invoke(this, new CustomColumnDataEventArgs(column, rowhandle, GetRow(rowhandle), value, false));
+            CustomUnboundColumnData?.Invoke(this, new CustomColumnDataEventArgs(column, listindex, ListRow(listindex), value, false));
         }
 
-        private string DisplayText(GridColumn column, int rowhandle)
+        private string DisplayText(GridColumn column, int listindex)
         {
-            return Convert.ToString(GetValue(column, rowhandle)) ?? "";
+            return Convert.ToString(GetValue(column, listindex)) ?? "";
         }
 
-        internal int RowHandleOf(int gridrow) { return gridrow >= 0 && gridrow < m_Rows.Count ? m_Rows[gridrow] : InvalidRowHandle; }
+        private object ListRow(int listindex) { return m_List != null && listindex >= 0 && listindex < m_List.Count ? m_List[listindex] : null; }
+        internal int ListIndexOf(int gridrow) { return gridrow >= 0 && gridrow < m_Rows.Count ? m_Rows[gridrow] : -1; }
+        internal int RowHandleOf(int gridrow) { return gridrow >= 0 && gridrow < m_Rows.Count ? gridrow : InvalidRowHandle; }
         internal void RaiseDraw(RowCellCustomDrawEventArgs e) { CustomDrawCell?.Invoke(this, e); }
         internal void RaiseFocusedRowChanged(int prev, int now) { FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(prev, now)); }
         internal void RaiseDoubleClick(EventArgs e) { DoubleClick?.Invoke(this, e); }
@@ -329,8 +339,8 @@ namespace DevExpress.XtraGrid
             Controls.Add(Grid);
             Controls.Add(m_FindPanel);
             FindBox.TextChanged += (s, e) => { if (m_View != null) m_View.ApplyFindFilter(FindBox.Text); };
-            Grid.CellValueNeeded += (s, e) => e.Value = m_View.GetValue(m_View.Columns[e.ColumnIndex], m_View.RowHandleOf(e.RowIndex));
-            Grid.CellValuePushed += (s, e) => { m_View.SetValue(m_View.Columns[e.ColumnIndex], m_View.RowHandleOf(e.RowIndex), e.Value); Grid.InvalidateRow(e.RowIndex); };
+            Grid.CellValueNeeded += (s, e) => e.Value = m_View.GetValue(m_View.Columns[e.ColumnIndex], m_View.ListIndexOf(e.RowIndex));
+            Grid.CellValuePushed += (s, e) => { m_View.SetValue(m_View.Columns[e.ColumnIndex], m_View.ListIndexOf(e.RowIndex), e.Value); Grid.InvalidateRow(e.RowIndex); };
             Grid.CurrentCellDirtyStateChanged += (s, e) =>
             {
                 var edit = Grid.CurrentCell == null ? null : m_View.Columns[Grid.CurrentCell.ColumnIndex].ColumnEdit;
