@@ -97,11 +97,11 @@ namespace AppDomainExtension.Carriers.Parameter
 
         private static void LoadReferencedAssembly (string fullName, string dtmRootPath, IEnumerable<FileInfo> dllFiles)
         {
-            // A name with no comma has no assembly part to look up.
+            // A name with no comma is the assembly name alone.
             int iPos = fullName.IndexOf (',');
             if (iPos == -1)
             {
-                return;
+                iPos = fullName.Length;
             }
 
             var fileName = fullName.Substring (0, iPos) + ".dll";
