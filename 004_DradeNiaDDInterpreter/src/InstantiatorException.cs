@@ -86,9 +86,16 @@ namespace DradeNia.DDInterpreter
                 {
                     stringBuilder.Append(propertyInfo.Name);
                     stringBuilder.Append("   ");
-                    // Unlike the constructor without an inner exception, a throwing getter is not
-                    // caught here and escapes from the constructor.
-                    stringBuilder.Append(propertyInfo.GetValue(originatorObject, null));
+                    // As in the constructor without an inner exception, a throwing getter is
+                    // replaced by a marker text.
+                    try
+                    {
+                        stringBuilder.Append(propertyInfo.GetValue(originatorObject, null));
+                    }
+                    catch (Exception)
+                    {
+                        stringBuilder.Append("Not available.");
+                    }
                     stringBuilder.Append("\n");
                 }
 
@@ -132,9 +139,9 @@ namespace DradeNia.DDInterpreter
                 throw new ArgumentNullException("info");
             }
             base.GetObjectData(info, context);
-            // Stored under the key "Message", which the base Exception also writes into the same
-            // SerializationInfo.
-            info.AddValue("Message", _message);
+            // Stored under its own key, apart from the "Message" entry the base Exception writes
+            // into the same SerializationInfo.
+            info.AddValue("InstantiatorMessage", _message);
         }
 
         /// <summary>
@@ -159,6 +166,7 @@ namespace DradeNia.DDInterpreter
         private InstantiatorException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            _message = info.GetString("InstantiatorMessage");
         }
 
         #endregion ISerializable Members
