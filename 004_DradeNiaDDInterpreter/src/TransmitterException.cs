@@ -17,7 +17,13 @@ namespace DradeNia.DDInterpreter
         /// Private because the class is sealed; used only by deserialization.
         /// </summary>
         private EnhancedTransmitterException(SerializationInfo info, StreamingContext context)
-            : base(info, context) { }
+            : base(info, context)
+        {
+            ErrorCode = info.GetByte("EnhancedTransmitterException.ErrorCode");
+            AdditionalCode = info.GetByte("EnhancedTransmitterException.AdditionalCode");
+            ErrorTypeInfoDescription = info.GetString("EnhancedTransmitterException.ErrorTypeInfoDescription");
+            ErrorTypeInfoName = info.GetString("EnhancedTransmitterException.ErrorTypeInfoName");
+        }
 
         /// <summary>
         /// Initializes a new instance of the
@@ -100,9 +106,12 @@ namespace DradeNia.DDInterpreter
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            // ErrorCode, AdditionalCode and the ErrorTypeInfo texts are not added here, so they
-            // are not carried through serialization.
+            // ErrorCode, AdditionalCode and the ErrorTypeInfo texts are added after the base data.
             base.GetObjectData(info, context);
+            info.AddValue("EnhancedTransmitterException.ErrorCode", ErrorCode);
+            info.AddValue("EnhancedTransmitterException.AdditionalCode", AdditionalCode);
+            info.AddValue("EnhancedTransmitterException.ErrorTypeInfoDescription", ErrorTypeInfoDescription);
+            info.AddValue("EnhancedTransmitterException.ErrorTypeInfoName", ErrorTypeInfoName);
         }
     }
 
@@ -209,8 +218,8 @@ namespace DradeNia.DDInterpreter
                 throw new ArgumentNullException("info");
             }
             base.GetObjectData(info, context);
-            // Same key "Message" that the base Exception serializes; the stored value may be null.
-            info.AddValue("Message", _message);
+            // Kept under its own key, apart from the base "Message"; the stored value may be null.
+            info.AddValue("TransmitterException.Message", _message);
         }
 
         /// <summary>
@@ -266,6 +275,7 @@ namespace DradeNia.DDInterpreter
         protected TransmitterException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            _message = info.GetString("TransmitterException.Message");
         }
 
         /// <summary>
