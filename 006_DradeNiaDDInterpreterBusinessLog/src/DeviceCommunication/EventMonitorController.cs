@@ -693,11 +693,16 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
 				_eventsAppeared = true;
 
-				// Returning here skips RaiseOnTransmissionEnded and leaves
-				// _communicationInProgress set to true, so a count added in the task coordinator
-				// is not removed.
+				// Without event data the transmission is ended here before returning, so the
+				// count added in the task coordinator is removed.
 				if (responseItem.EventData == null)
 				{
+					RaiseOnTransmissionEnded();
+					_communicationInProgress = false;
+					foreach (IEventMonitorNotificationListener notificationListener in _notificationListeners)
+					{
+						notificationListener.OnCommunicationInProgressChanged();
+					}
 					return;
 				}
 
@@ -739,6 +744,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
 				if (responseItem.EventData == null)
 				{
+					RaiseOnTransmissionEnded();
+					_communicationInProgress = false;
+					foreach (IEventMonitorNotificationListener notificationListener in _notificationListeners)
+					{
+						notificationListener.OnCommunicationInProgressChanged();
+					}
 					return;
 				}
 
