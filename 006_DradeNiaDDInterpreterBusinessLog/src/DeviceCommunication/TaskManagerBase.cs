@@ -473,7 +473,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
         throw new ArgumentNullException("presentationProvider");
       }
 
-      // The active task is claimed before the connection check, and it is not reset if the check
+      // The active task is claimed before the connection check, and it is reset again if the check
       // throws.
       this._taskCoordinator.SetActiveTask(TaskType.WriteSynchronization);
 
@@ -483,6 +483,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
       if (this._managedConnection.ConnectionState != ConnectionState.Connected)
       {
         string wrongConnectionStateForTask = this._languageService.GetText(this.GetType().FullName + ".WrongConnectionStateForTask");
+        this._taskCoordinator.ResetActiveTask(TaskType.WriteSynchronization);
         throw new CommunicationManagerException(string.Format(CultureInfo.InvariantCulture, wrongConnectionStateForTask, this._managedConnection.ConnectionState));
       }
 
@@ -899,9 +900,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
         {
           try
           {
-            // This removes the count for the synchronization task. Each individual transmission is
-            // also counted through the transmission events.
-            this._taskCoordinator.RemoveOneCommunicationInProgress();
+            // No count is held for the synchronization task itself; each transmission is counted
+            // through the transmission events.
             taskController.Terminate();
             this._taskCoordinator.ResetActiveTask(taskType);
             switch (taskType)
