@@ -463,15 +463,21 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport {
                     foreach (ITransactionItem item in items) {
                         if (item.Type == transactionType &&
                             item.RequestItem.InvokeId == responseItem.InvokeId) {
-                            // Keep-alive items stay pending so they can match again. Their
-                            // ResponseItem is overwritten on each match.
+                            // Keep-alive items stay pending so they can match again. Each
+                            // match of a keep-alive item queues a copy with its own response.
+                            ITransactionItem matchedItem = item;
                             if (!item.KeepAlive) {
                                 _pendingRequests.Remove(item);
+                            } else {
+                                matchedItem = new TransactionItem(item.Type) {
+                                                                                 RequestItem = new RequestItem(item.RequestItem),
+                                                                                 KeepAlive = true
+                                                                             };
                             }
 
-                            item.ResponseItem = responseItem;
+                            matchedItem.ResponseItem = responseItem;
 
-                            _pendingResponses.Add(item);
+                            _pendingResponses.Add(matchedItem);
 
                             break;
                         }
