@@ -38,8 +38,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 			{
 				_registeredPersistables.Add(persistableItem, facade);
 				_target.RegisterPersitableItem(facade);
-				// One handler serves all items, so a dirty event from any item notifies the
-				// listeners of every registered wrapper, not just the sender's.
+				// One handler serves all items; a dirty event from an item notifies the
+				// listeners of that item's wrapper only.
 				persistableItem.ContentDirty += SignalContentDirty;
 			}
 		}
@@ -70,7 +70,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic
 
 		private void SignalContentDirty(object sender, System.EventArgs e)
 		{
-			foreach (var facade in _registeredPersistables.Values)
+			var item = sender as BasicComponents.BaseServices.IPersistable;
+			PersistableFacade facade;
+			if (item != null && _registeredPersistables.TryGetValue(item, out facade))
 			{
 				facade.SignalContentDirty();
 			}
