@@ -374,6 +374,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
             // Meanwhile a command of the user gets processed by the user interface thread and performes an synchronous request to the busines logic queue.
             // Now two queues are waiting for events that will never comma as long as the window mesage queue is not processed as expected.
             // It seems to help when we create and start a nother new thread prior invoking the initial upload request.
+            ILoggingService loggingService = _loggingService;
             new Thread (obj =>
                         {
                            try
@@ -395,6 +396,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
 
                               // We have to sleep a while since data with initial values from parameter cache files are downloaded into the interpreter during output requests that are otherwise ignored
                               Thread.Sleep (500);
+                              // Nothing is requested once the manager has been terminated meanwhile.
+                              if (_commandSink == null) return;
                               // Yes uploads the values from the device; No loads the device
                               // replication values instead.
                               if (result == MessageBoxResult.Yes)
@@ -408,7 +411,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport
                            }
                            catch (Exception exc)
                            {
-                              _loggingService.LogException (exc, GetType ().FullName);
+                              loggingService.LogException (exc, GetType ().FullName);
                            }
                         })
                   {
