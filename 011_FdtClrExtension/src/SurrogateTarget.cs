@@ -26,7 +26,7 @@ namespace Fdt.ClrExtension
         /// Gets the target .NET Standard version.
         /// </summary>
         [DataMember]
-        public TargetNetStandard TargetNetStandard { get; }
+        public TargetNetStandard TargetNetStandard { get; private set; }
 
         /// <summary>
         /// Gets the target .NET Standard version as a <see cref="Version"/> instance with its Major and Minor values set from <see cref="TargetNetStandard.NetStandardVersion"/>.
