@@ -103,13 +103,14 @@ namespace PWDO_FDT.DbAdapter
                 {
                     try
                     {
-                        // Failures from the kernel are only logged, so the data changed event is
-                        // still raised after a failed save.
+                        // Failures from the kernel are logged and passed on to the caller, so the
+                        // data changed event is not raised after a failed save.
                         m_PWKernel.Catalogue.EndSetPersistentData(result);
                     }
                     catch (Exception e)
                     {
                         PWDebug.ShowData(1, "Save Catalog data exception: " + e.Message);
+                        throw;
                     }
                 }
             }
