@@ -152,6 +152,13 @@ namespace PWDO_FDT.DbAdapter
                 return;
             }
 
+            // An icon without image has no file to save, so it gets no map entry either; a mapped
+            // file that is missing would make the whole load fail.
+            if (catalogIcon.Icon == null)
+            {
+                return;
+            }
+
             // Add an entry to the icon map that maps the icon id to the path.
             m_IconMap.Add(catalogIcon.Id, Guid.NewGuid().ToString("D"));
 
