@@ -127,6 +127,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces {
                      if (pictureBoxDevice.Image != null)
                      {
                         pictureBoxDevice.Image.Dispose();
+                        pictureBoxDevice.Image = null;
                      }
 
                      Image newImage = new Bitmap(imageFilePath);
@@ -151,6 +152,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces {
                      if (pictureBoxVendor.Image != null)
                      {
                         pictureBoxVendor.Image.Dispose();
+                        pictureBoxVendor.Image = null;
                      }
 
                      Image newImage = new Bitmap(imageFilePath);
