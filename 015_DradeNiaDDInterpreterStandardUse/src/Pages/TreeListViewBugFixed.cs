@@ -101,7 +101,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                 {
                     if ((prev.IsExpanded && prev.Visible) && prev.Enabled)
                     {
-                        while ((prev != null) && prev.IsExpanded)
+                        while (prev.IsExpanded && (this.GetLastVisibleNode(prev) != null))
                         {
                             prev = this.GetLastVisibleNode(prev);
                         }
