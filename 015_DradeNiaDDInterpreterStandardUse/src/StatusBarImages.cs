@@ -186,12 +186,12 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
         /// <summary>
         /// Each image is disposed once and then nulled. A repeated call or an already-null field
         /// therefore never disposes an image twice. The images are independent, so the order of the
-        /// blocks carries no meaning. The same release runs whether this is called from Dispose or
+        /// blocks carries no meaning. The release runs only when this is called from Dispose, never
         /// from the finalizer.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
-            if (!_disposed)
+            if (!_disposed && disposing)
             {
                 if (_statusBarConnectionStateStandBy != null)
                 {
@@ -301,7 +301,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
         }
         
         /// <summary>
-        /// Does work only if Dispose was never called.
+        /// Releases no images, because controls may still be drawing them.
         /// </summary>
         ~StatusBarImages()
         {
