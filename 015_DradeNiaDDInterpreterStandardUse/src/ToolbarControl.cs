@@ -1075,8 +1075,9 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
                         // a Base64 string. An invalid string or image data throws here, and this
                         // method does not catch it.
                         using (MemoryStream imageMemoryStream = new MemoryStream(Convert.FromBase64String(button.SerializedImage)))
+                        using (Image decodedImage = Image.FromStream(imageMemoryStream))
                         {
-                            b.Image = Image.FromStream(imageMemoryStream);
+                            b.Image = new Bitmap(decodedImage);
                         }
                     }
 
