@@ -43,19 +43,29 @@ namespace PWFDIAddin
         }
 
         /// <summary>
-        /// Hash and equality use only PackageNumber. UpdateList never sets it, so every listed
-        /// package compares equal to every other and hashes to 0.
+        /// Hash and equality use PackageNumber, PackageId, PackageVersion and PackageLocation,
+        /// so listed packages stay distinct even when PackageNumber is not set.
         /// </summary>
         public override int GetHashCode()
         {
-            return PackageNumber;
+            unchecked
+            {
+                int hash = PackageNumber;
+                hash = hash * 31 + (PackageId == null ? 0 : PackageId.GetHashCode());
+                hash = hash * 31 + (PackageVersion == null ? 0 : PackageVersion.GetHashCode());
+                hash = hash * 31 + (PackageLocation == null ? 0 : PackageLocation.GetHashCode());
+                return hash;
+            }
         }
 
         public bool Equals(FDIPackage other)
         {
             if (other == null)
                 return false;
-            return PackageNumber.Equals(other.PackageNumber);
+            return PackageNumber.Equals(other.PackageNumber)
+                && string.Equals(PackageId, other.PackageId)
+                && string.Equals(PackageVersion, other.PackageVersion)
+                && string.Equals(PackageLocation, other.PackageLocation);
         }
 
         public bool IsChecked
