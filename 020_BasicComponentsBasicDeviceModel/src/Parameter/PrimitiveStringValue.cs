@@ -43,8 +43,12 @@ namespace BasicComponents.BasicDeviceModel.Parameter
         /// </param>
         public override void LoadContentFromString(string data)
         {
-            // A null here becomes the current value, and IsDirty and TestHasChanged then throw
-            // when calling Equals on it.
+            // A null here is rejected, so IsDirty and TestHasChanged never call Equals on null.
+            if (data == null)
+            {
+                throw new ArgumentNullException("data");
+            }
+
             _currentValue = data;
             _originalValue = data;
 
