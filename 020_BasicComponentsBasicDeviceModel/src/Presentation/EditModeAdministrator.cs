@@ -44,7 +44,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         /// </summary>
         public void RefreshPresenterAccessor(IPresenterAccessor accessor)
         {
-            if (accessor.AccessControlToken == AccessControlToken)
+            if (accessor != null && accessor.AccessControlToken == AccessControlToken)
             {
                 accessor.RefreshState();
             }
@@ -56,6 +56,11 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         /// </summary>
         public void SetupPresenterAccessor(IPresenterAccessor accessor)
         {
+            if (accessor == null)
+            {
+                return;
+            }
+
             if (accessor.AccessControlToken == AccessControlToken)
             {
                 accessor.SafeMode = false;
