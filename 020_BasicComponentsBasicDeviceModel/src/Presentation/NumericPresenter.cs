@@ -191,8 +191,19 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 {
                     exponent--;
                     int indexOfDecimalSeparator = mantissa.IndexOf(decimalSeparator, StringComparison.Ordinal);
-                    mantissa = mantissa.Remove(indexOfDecimalSeparator, 1);
+                    if (indexOfDecimalSeparator < 0)
+                    {
+                        indexOfDecimalSeparator = mantissa.Length;
+                    }
+                    else
+                    {
+                        mantissa = mantissa.Remove(indexOfDecimalSeparator, 1);
+                    }
                     indexOfDecimalSeparator++;
+                    if (indexOfDecimalSeparator > mantissa.Length)
+                    {
+                        mantissa = mantissa + "0";
+                    }
                     mantissa = mantissa.Insert(indexOfDecimalSeparator, decimalSeparator);
                 }
                 if (exponent == 0)
@@ -203,7 +214,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 {
                     // With a positive exponent and at least three digits after the separator,
                     // three more digits move left of it, so 1.2345E3 becomes 1234.5.
-                    if (((mantissa.Substring(mantissa.IndexOf(decimalSeparator, StringComparison.Ordinal) + 1)).Length >= 3) && (exponent > 0))
+                    if (mantissa.Contains(decimalSeparator) && ((mantissa.Substring(mantissa.IndexOf(decimalSeparator, StringComparison.Ordinal) + 1)).Length >= 3) && (exponent > 0))
                     {
                         for (int i = 0; i < 3; i++)
                         {
