@@ -66,9 +66,9 @@ namespace PWBaseAddin.BaseClasses
 			{
 				if (m_Version == "")
 				{
-					// The version is resolved lazily from the assembly calling this getter, only
+					// The version is resolved lazily from the assembly defining this add-in, only
 					// if none was set.
-					m_Version = Assembly.GetCallingAssembly().GetName().Version.ToString();
+					m_Version = this.GetType().Assembly.GetName().Version.ToString();
 				}
 				return m_Version; 
 			}
