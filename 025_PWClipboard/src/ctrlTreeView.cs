@@ -191,6 +191,7 @@ namespace PWClipboard
                 // The sort runs to completion inside this call, so both buffers are freed only
                 // after it returns.
                 base.WndProc(ref msgSort);
+                GC.KeepAlive(tSortCB.lpfnCompare);
                 Marshal.FreeHGlobal(ptrComparisonStruct);
                 Marshal.FreeBSTR(pParam);
             }
