@@ -31,14 +31,32 @@ namespace IODD_DTMConfig
 
             if (args.Length >= 1)
             {
-                // Arguments are joined with plain spaces, so an argument that itself contains
-                // spaces reaches setup.exe split unless the caller quoted it.
-                myProcess.Arguments = string.Join(" ", args);
+                // Each argument is quoted where needed before joining, so an argument that
+                // itself contains spaces reaches setup.exe as one argument.
+                myProcess.Arguments = string.Join(" ", Array.ConvertAll(args, QuoteArgument));
             }
 
             // Waiting matters: the configurator below must not run until setup has finished
             // installing it.
             Process.Start(myProcess).WaitForExit();
+        }
+
+        private static string QuoteArgument(string arg)
+        {
+            if (arg.Length > 0 && arg.IndexOfAny(new[] { ' ', '\t', '"' }) < 0)
+                return arg;
+            var sb = new System.Text.StringBuilder("\"");
+            int backslashes = 0;
+            foreach (char c in arg)
+            {
+                if (c == '\\') { backslashes++; continue; }
+                if (c == '"') sb.Append('\\', backslashes * 2 + 1);
+                else sb.Append('\\', backslashes);
+                backslashes = 0;
+                sb.Append(c);
+            }
+            sb.Append('\\', backslashes * 2);
+            return sb.Append('"').ToString();
         }
 
         private static void ConfigIODDDTM()
