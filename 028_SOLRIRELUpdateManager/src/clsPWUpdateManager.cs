@@ -347,7 +347,10 @@ namespace SOLRIREL.UpdateManager
 
                 // Returns a snapshot copy, so callers can enumerate it while SetServer rebuilds
                 // the list.
-                return new ReadOnlyCollection<IQuaneVelUpdateInfo>(m_UpdateInfoList.ToArray().Cast<PWID.Interfaces.IQuaneVelUpdateInfo>().ToList());
+                lock (m_LockObject)
+                {
+                    return new ReadOnlyCollection<IQuaneVelUpdateInfo>(m_UpdateInfoList.ToArray().Cast<PWID.Interfaces.IQuaneVelUpdateInfo>().ToList());
+                }
             }
         }
 
@@ -463,12 +466,15 @@ namespace SOLRIREL.UpdateManager
         public IQuaneVelUpdateInfo GetUpdateInfo(QuaneVelEnumUpdateInfoType infotype, string id)
         {
             IQuaneVelUpdateInfo ret = null;
-            foreach (var item in m_UpdateInfoList)
+            lock (m_LockObject)
             {
-                if (item.UpdateInfoType == infotype && id == item.TypeId)
+                foreach (var item in m_UpdateInfoList)
                 {
-                    ret = item;
-                    break;
+                    if (item.UpdateInfoType == infotype && id == item.TypeId)
+                    {
+                        ret = item;
+                        break;
+                    }
                 }
             }
             return ret;
@@ -1012,9 +1018,9 @@ namespace SOLRIREL.UpdateManager
                 ReadOnlyCollection<IQuaneVelCatalogueNode> ret = null;
                 lock (m_LockObject)
                 {
-                    // AsReadOnly wraps the live list rather than copying it, so a later SetServer
-                    // clears and refills what callers hold.
-                    ret = m_CatalogueItemList.AsReadOnly();
+                    // A copy of the list is wrapped, so a later SetServer does not change what
+                    // callers hold.
+                    ret = new ReadOnlyCollection<IQuaneVelCatalogueNode>(m_CatalogueItemList.ToList());
                 }
                 return ret;
             }
