@@ -26,6 +26,7 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 		{
 			m_DateFormatList = new List<string>();
 			m_DateFormatList.Add("yyyy-MM-ddTHH:mm:ss");
+			m_DateFormatList.Add("yyyy-MM-dd HH:mm:ss");
 			m_DateFormatList.Add("yyyy-MM-ddTHH:mm");
 			m_DateFormatList.Add("yyyy-MM-dd");
 			m_DateFormatList.Add("HH:mm:ss");
@@ -165,8 +166,8 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 		}
 
 		/// <summary>
-		/// Writes a space between date and time, unlike LastUpdateString's "T" form, and ParseDate
-		/// accepts no format with a space.
+		/// Writes a space between date and time, unlike LastUpdateString's "T" form; ParseDate
+		/// accepts both forms.
 		/// </summary>
 		public static void WriteAttributeValue(XmlTextWriter wrt, string name, DateTime? value)
 		{
