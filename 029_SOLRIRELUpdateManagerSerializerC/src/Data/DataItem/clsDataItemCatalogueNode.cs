@@ -147,8 +147,9 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
                 else
                 {
                     using (var bitmapstream = new MemoryStream(value))
+                    using (var streambitmap = new Bitmap(bitmapstream))
                     {
-                        DeviceBitmap = new Bitmap(bitmapstream);
+                        DeviceBitmap = new Bitmap(streambitmap);
                     }
                 }
             }
