@@ -171,6 +171,7 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.General
 					}
 					catch (Exception ex)
 					{
+						if ((ex is WebException) && (((WebException)ex).Response != null)) ((WebException)ex).Response.Close();
 						PWDebug.ShowData(0, "HTTP Response: " + url.ToString() + " Elapsed: " + mytimemeasure.TimeElapstMS.ToString("0") + "ms EXCEPTION: " + ex.Message);
 						if (m_LogWriter != null)
 							WriteLog("## RESPONSE  :\n## Exception: " + ex.Message + "\n## END       : " + System.DateTime.Now.ToString("yyyy-dd-MM HH:mm:ss.ffffzzz"));
@@ -213,6 +214,7 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.General
 						}
 						catch (Exception ex)
 						{
+							if ((ex is WebException) && (((WebException)ex).Response != null)) ((WebException)ex).Response.Close();
 							PWDebug.ShowData(0, "HTTP Response: " + url.ToString() + " Elapsed: " + mytimemeasure.TimeElapstMS.ToString("0") + "ms EXCEPTION: " + ex.Message);
 							if (m_LogWriter != null)
 								WriteLog("## RESPONSE  :\n## Exception: " + ex.Message + "\n## END       : " + System.DateTime.Now.ToString("yyyy-dd-MM HH:mm:ss.ffffzzz"));
