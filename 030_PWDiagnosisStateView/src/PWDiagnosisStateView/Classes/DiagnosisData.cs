@@ -141,7 +141,7 @@ namespace PWDiagnosisStateView.Classes
 
 						// Must match the exact format tried first by ImportFromCsv, e.g.
 						// "2024-03-05 14:07:09".
-						sb.Append(item.TimeStamp.ToString("yyyy-MM-dd HH:mm:ss"));
+						sb.Append(item.TimeStamp.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
 						sb.Append(",");
 						sb.Append(StringToCSV(item.DeviceTag));
 						sb.Append(",");
