@@ -206,11 +206,27 @@ namespace PWDO_FDT.DiagnosisScan
 														updateException = new QuaneVelException("IDtmSingleDeviceDataAccess->ReadRequest failed");
 													}
 												}
+												else
+												{
+													lock (m_LockObj)
+													{
+														m_InvokeId = "";
+													} // lock
+													updateException = new QuaneVelException("Cast of DTM to IDtmSingleDeviceDataAccess failed.");
+												}
 											}
 											catch (Exception ex)
 											{
 												updateException = ex;
 											}
+										}
+										else
+										{
+											lock (m_LockObj)
+											{
+												m_InvokeId = "";
+											} // lock
+											updateException = new QuaneVelException("IQuaneVelProjectNode->BeginGetObjectPointer failed.");
 										}
 									}
 									catch (Exception ex)
