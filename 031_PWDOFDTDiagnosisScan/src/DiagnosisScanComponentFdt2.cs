@@ -388,6 +388,7 @@ namespace PWDO_FDT.DiagnosisScan
                             }
                             // Release DTM pointer (by BeginReleaseObjectPointer, EndReleaseObjectPointer not required)
                             ProjectNode.BeginReleaseObjectPointer (clsGuid.GetGuid(false), null, null);
+                            dtmPtr = null;
                         }
                         else
                         {
@@ -398,9 +399,8 @@ namespace PWDO_FDT.DiagnosisScan
                     {
                         error = ex;
                     }
-                    // When the pointer was obtained and the interface checks ran,
-                    // BeginReleaseObjectPointer has already been called once above, so this path
-                    // releases a second time. Only the release here is guarded against exceptions.
+                    // When the pointer was already released above, dtmPtr is cleared, so this path
+                    // releases only if that release was not reached. Only the release here is guarded against exceptions.
                     if (dtmPtr != null)
                     {
                         // Release DTM pointer anyway if required in any case
