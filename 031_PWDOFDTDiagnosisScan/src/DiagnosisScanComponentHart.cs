@@ -143,8 +143,8 @@ namespace PWDO_FDT.DiagnosisScan
 		}
 
         /// <summary>
-        /// When several bits are set, priority is out of spec, then check function, then failure.
-        /// For example 0x81 maps to PARAM, not NOK, and 0x90 maps to FUNC. Bits other than these
+        /// When several bits are set, priority is failure, then out of spec, then check function.
+        /// For example 0x81 maps to NOK, and 0x11 maps to PARAM. Bits other than these
         /// three are ignored, so 0x02 maps to OK.
         /// </summary>
         private QuaneVelEnumProjectNodeDiagnosisState GetDiagnosisState(int statusValue)
@@ -158,8 +158,13 @@ namespace PWDO_FDT.DiagnosisScan
             {
                 return QuaneVelEnumProjectNodeDiagnosisState.OK;
             }
+            // Failure
+            if ((statusValue & (int)HartStatusBits.Failure) != 0)
+            {
+                return QuaneVelEnumProjectNodeDiagnosisState.NOK;
+            }
             // Out of specification
-            if ((statusValue & (int)HartStatusBits.OutOfSpecification) != 0)
+            else if ((statusValue & (int)HartStatusBits.OutOfSpecification) != 0)
             {
                 return QuaneVelEnumProjectNodeDiagnosisState.PARAM;
             }
@@ -167,11 +172,6 @@ namespace PWDO_FDT.DiagnosisScan
             else if ((statusValue & (int)HartStatusBits.CheckFunction) != 0)
             {
                 return QuaneVelEnumProjectNodeDiagnosisState.FUNC;
-            }
-            // Failure
-            else if ((statusValue & (int)HartStatusBits.Failure) != 0)
-            {
-                return QuaneVelEnumProjectNodeDiagnosisState.NOK;
             }
 
             // This line can't be reached, because the first test covers every value where none of
