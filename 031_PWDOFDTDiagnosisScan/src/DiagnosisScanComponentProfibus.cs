@@ -575,10 +575,12 @@ namespace PWDO_FDT.DiagnosisScan
                 To determine if a diagnosis is OK we must check if all relevant bits are zero.
                 bit 0 to 7 in first byte
                 bit 0 to 5 and 7 in second byte
+                bit 0 to 3 in third byte
                 */
                 if ((cmdNum1 & 0xFF) == 0 && (cmdNum2 & CBIT_ZERO) == 0 && (cmdNum2 & CBIT_ONE) == 0 &&
                     (cmdNum2 & CBIT_TWO) == 0 && (cmdNum2 & CBIT_THREE) == 0 && (cmdNum2 & CBIT_FOUR) == 0 &&
-                        (cmdNum2 & CBIT_FIVE) == 0 && (cmdNum2 & CBIT_SEVEN) == 0)
+                        (cmdNum2 & CBIT_FIVE) == 0 && (cmdNum2 & CBIT_SEVEN) == 0 &&
+                            (cmdNum3_4 & (CBIT_ZERO | CBIT_ONE | CBIT_TWO | CBIT_THREE)) == 0)
                 {
                     result = QuaneVelEnumProjectNodeDiagnosisState.OK;
                 }
