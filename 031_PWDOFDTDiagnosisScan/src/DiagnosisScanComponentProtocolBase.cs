@@ -24,8 +24,8 @@ namespace PWDO_FDT.DiagnosisScan
 		public DiagnosisScanComponentProtocolBase(IQuaneVelProjectNode node): base(node)
 		{
             // Only a device whose first parent is an FDT channel node gets a parent communication
-            // node. Otherwise m_ParentCommNode stays null, and starting a scan then reports
-            // nothing and never finishes.
+            // node. Otherwise m_ParentCommNode stays null, and starting a scan then ends
+            // right away with an exception.
             if (this.ProjectNode.Parents.Count > 0)
             {
                 m_ParentCommNode = this.ProjectNode.Parents[0];
@@ -295,8 +295,8 @@ namespace PWDO_FDT.DiagnosisScan
 
 				Exception exp = null;
 
-				// With no parent communication node, exp stays null and FinishDiagnosisUpdate is
-				// never called, so the AsyncResult stays pending until it is cancelled.
+				// With no parent communication node, the scan ends right away with an
+				// exception.
 				if (m_ParentCommNode != null)
 				{
 					try
@@ -397,6 +397,10 @@ namespace PWDO_FDT.DiagnosisScan
 					{
 						exp = ex;
 					}
+				}
+				else
+				{
+					exp = new QuaneVelException("No parent FDT channel node found.");
 				}
 
 				if (exp != null)
