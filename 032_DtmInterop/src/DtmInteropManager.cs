@@ -141,7 +141,7 @@ internal sealed partial class DtmInteropManager : RuntimeAspectBase, IDtmInterop
                 var channelId = parentNode.GetCommChannelID(sourceDtmKey);
                 // The opened DTM is disposed when the block ends, so channel data must be read
                 // inside it.
-                using (var parentDtm = ((IDTMListItem)sourceDtmListItem).OpenDTM())
+                using (var parentDtm = ((IDTMListItem)_project.RuntimeDtmList[parentDtmId]).OpenDTM())
                 {
                     var channelItem = parentDtm.CommChannelInfos.FirstOrDefault(channel => channel.Id == channelId);
                     var parentProtocols = channelItem == null ? null : channelItem.SupportedProtocols;
