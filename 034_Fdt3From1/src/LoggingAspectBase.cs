@@ -6,7 +6,7 @@ using OEMFDTContainer.Runtime;
 /// <summary>
 /// Provides logging with the internal event logging API on top of the common runtime aspects.
 /// </summary>
-internal sealed class LoggingAspectBase : BaseAspects
+internal class LoggingAspectBase : BaseAspects
 {
     #region protected methods
 
