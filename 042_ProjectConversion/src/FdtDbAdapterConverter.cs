@@ -260,8 +260,9 @@ internal sealed class FdtDbAdapterConverter : IDbAdapterConverter
 
             conversionProgress = 0;
             ReportProgress(conversionProgress);
-            // One progress unit per project. An empty list gives a total of zero, but no division
-            // happens because the loop body never runs.
+            // One progress unit per project, plus one per DTM and topology node, added as each
+            // project is opened. An empty list gives a total of zero, but no division happens
+            // because the loop body never runs.
             conversionTotal = projectList.Count;
 
             foreach (String sourceID in projectList)
@@ -276,6 +277,7 @@ internal sealed class FdtDbAdapterConverter : IDbAdapterConverter
                     DbAdapterConverterFactory converterFactory = new DbAdapterConverterFactory();
                     EngineeringDataVersions projectVersion = converterFactory.GetProjectEngineeringDataVersion(version);
                     converter = converterFactory.CreateEngineeringDataConverter(frame, projectVersion);
+                    conversionTotal = conversionTotal + sourceProjectRecord.DTMTable.Count() + sourceProjectRecord.TopologyTable.Count();
 
                     // Every project in the list is created under the same targetProjectID.
                     IProjectRecord2 projectRecord2 = targetDatabase.CreateNewProjectRecord(targetProjectID, userInformation);
@@ -372,10 +374,9 @@ internal sealed class FdtDbAdapterConverter : IDbAdapterConverter
 
     private void LogEvent(LogEventTypeEnum eventType, String message)
     {
-        // A direct cast throws InvalidCastException when aspects is not null but does not
-        // implement ILoggingAspectProvider; the null check only covers a frame without
-        // IBaseAspects.
-        ILoggingAspectProvider loggingAspectProvider = (ILoggingAspectProvider)aspects;
+        // The safe cast yields null when aspects is null or does not implement
+        // ILoggingAspectProvider; nothing is logged then.
+        ILoggingAspectProvider loggingAspectProvider = aspects as ILoggingAspectProvider;
 
         if (loggingAspectProvider != null)
         {
