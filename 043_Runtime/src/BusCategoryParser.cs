@@ -35,9 +35,9 @@ internal static class BusCategoryParser
         {
             foreach (XmlNode busProtocolInfoNode in nodeList)
             {
-                // The "//" path searches the whole document, not just this node, so each protocol
-                // info node sees every CommunicationCapabilities element in the file.
-                XmlNodeList innerNodeList = busProtocolInfoNode.SelectNodes("//a:CommunicationCapabilities", namespaceManager);
+                // The ".//" path searches only beneath this node, so each protocol info node sees
+                // only its own CommunicationCapabilities elements.
+                XmlNodeList innerNodeList = busProtocolInfoNode.SelectNodes(".//a:CommunicationCapabilities", namespaceManager);
                 if (innerNodeList != null && innerNodeList.Count > 0)
                 {
                     // we have commcaps
@@ -47,9 +47,9 @@ internal static class BusCategoryParser
                     // produces two definitions of different category types.
                     foreach (XmlNode commCapNode in innerNodeList)
                     {
-                        // XmlNode.Value is null for element nodes, so this throws
-                        // NullReferenceException unless the selected node carries a value.
-                        string value = commCapNode.Value.ToLower();
+                        // XmlNode.Value is null for element nodes, so the element's text content
+                        // is read instead.
+                        string value = commCapNode.InnerText.ToLower();
                         switch (value)
                         {
                             case "master_or_gateway":
