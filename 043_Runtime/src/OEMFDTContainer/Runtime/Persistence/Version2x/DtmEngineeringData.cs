@@ -245,6 +245,8 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x
 
             surrogateSelector.AddSurrogate(typeof(FDTVersion), formatter.Context, surrogate);
 
+            formatter.SurrogateSelector = surrogateSelector;
+
             formatter.Serialize(stream, this.SupportedFdtVersion);
 
             formatter.SurrogateSelector = originalSelector;
