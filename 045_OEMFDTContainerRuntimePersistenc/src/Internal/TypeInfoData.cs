@@ -78,7 +78,7 @@ namespace OEMFDTContainer.Runtime.Persistence.Version400.Internal
         /// <param name="iocContainer">The <see cref="IIocContainer"/>.</param>
         public void PostDeserialize(IIocContainer iocContainer)
             {
-            if (_providerData.Length == 0)
+            if (string.IsNullOrEmpty(_providerData))
                 {
                 // There is no provider data in older project files.
                 Provider = null;
