@@ -24,6 +24,6 @@ public static class SimpleSerializer
 
 	public static T Deserialize<T>(string content)
 	{
-		return Deserialize<T>(Encoding.ASCII.GetBytes(content));
+		return Deserialize<T>(Encoding.UTF8.GetBytes(content));
 	}
 }
