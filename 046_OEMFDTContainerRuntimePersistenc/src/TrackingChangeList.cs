@@ -187,11 +187,11 @@ public sealed class TrackingChangeList<T> : ICollection<T>, IList<T>, IEnumerabl
 			{
 				if (match(_list[i]))
 				{
-					_list[i] = item;
+					this[i] = item;
 					return;
 				}
 			}
-			_list.Add(item);
+			Add(item);
 		}
 	}
 
