@@ -17,8 +17,6 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt2
 {
     public static class Fdt2DatatypeHelper
     {
-        private static readonly byte[] fixedVersionBytes = Encoding.ASCII.GetBytes("Fdt.Deployment.Version, Fdt.Deployment, Version=4.0.0.0, Culture=neutral, PublicKeyToken=d2cac75824c32a37");
-
         private static readonly Regex versionRegex = new Regex(@"Fdt\.Deployment\.Version, Fdt\.Deployment, Version=4.[0-9]+.[0-9]+.[0-9]+, Culture=neutral, PublicKeyToken=d2cac75824c32a37");
 
         /// <summary>
@@ -53,9 +51,12 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt2
         {
             var stringBuffer = Encoding.ASCII.GetString(buffer);
             // ASCII maps one character to one byte, so each match index is also the byte offset
-            // where the fixed text is copied over the buffer in place.
+            // where the matched text, with its version components set to zero, is copied over the buffer in place.
             foreach (System.Text.RegularExpressions.Match match in versionRegex.Matches(stringBuffer))
-                CopyFixedVersion(buffer, match.Index);
+            {
+                var fixedBytes = Encoding.ASCII.GetBytes(Regex.Replace(match.Value, @"(?<=Version=4\.[0-9.]*)[0-9]", "0"));
+                Array.Copy(fixedBytes, 0, buffer, match.Index, fixedBytes.Length);
+            }
 
         }
 
@@ -80,12 +81,6 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt2
                 currentAssemblyInfo.Path = new Uri(filefullName);
 
             return currentAssemblyInfo;
-        }
-
-        private static void CopyFixedVersion(byte[] a, int b)
-        {
-            // This copies the full length of the fixed text starting at the match offset.
-            Array.Copy(fixedVersionBytes, 0, a, b, fixedVersionBytes.Length);
         }
 
 
