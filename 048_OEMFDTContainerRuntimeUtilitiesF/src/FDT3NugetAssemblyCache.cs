@@ -34,7 +34,7 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
             if (!_initialized)
             {
                 AppDomain.CurrentDomain.AssemblyResolve += ResolveNugetAssemblyEvent;
-                AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += ResolveNugetAssemblyEvent;
+                AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += ResolveNugetReflectionOnlyAssemblyEvent;
                 _initialized = true;
             }
         }
@@ -83,6 +83,17 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
                 return Assembly.LoadFrom(matchAssembly.GetLocation());
             }
             return null;
+        }
+
+        private static Assembly ResolveNugetReflectionOnlyAssemblyEvent(object sender, ResolveEventArgs args)
+        {
+            if (VersionSensitiveAssemblyCache.TryGetAssembly(new AssemblyName(args.Name)) != null)
+            {
+                return null;
+            }
+
+            var matchAssembly = CandidateAssemblyCache.FirstOrDefault(record => record.GetAssemblyName().FullName == args.Name);
+            return matchAssembly == null ? null : Assembly.ReflectionOnlyLoadFrom(matchAssembly.GetLocation());
         }
 
         private static IReadOnlyCollection<CachedAssemblyEntry> InitializeCandidateAssemblyCache()
