@@ -52,11 +52,17 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
 			var index = p.IndexOfAny(new char[]{',','['});
 			// A generic name carries bracketed arguments with their own commas, so the split uses
 			// the first comma after the last ']'. With no comma at all, index is -1 and the
-			// indexing throws.
-			if(p[index] == '[')
+			// whole name is the leading part.
+			if(index >= 0 && p[index] == '[')
 			{
 				var lastSqBracketPosition = p.LastIndexOf(']');
 				index = p.IndexOf(',', lastSqBracketPosition);
+			}
+
+			if(index < 0)
+			{
+				s = string.Empty;
+				return p;
 			}
 
 			// The +2 skips the comma and the space after it, so a name like "A.B, Lib" yields
