@@ -225,6 +225,8 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3.Ui
             private readonly int[] requestIndex;
             private AsyncCallback outerCallback;
             private IAsyncResult outerAsyncResult;
+            private bool completed;
+            private readonly object sync = new object();
 
             public SendMessageJsonAsyncState(FdtFitsRequest request)
             {
@@ -234,14 +236,31 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3.Ui
 
             public void SetCompletion(AsyncCallback callback, IAsyncResult asyncResult)
             {
-                this.outerCallback = callback;
-                this.outerAsyncResult = asyncResult;
+                bool alreadyCompleted;
+                lock (this.sync)
+                {
+                    this.outerCallback = callback;
+                    this.outerAsyncResult = asyncResult;
+                    alreadyCompleted = this.completed;
+                }
+                if (alreadyCompleted)
+                {
+                    callback?.Invoke(asyncResult);
+                }
             }
 
             public void Complete()
             {
-                // Throws if the caller passed a null callback.
-                this.outerCallback(this.outerAsyncResult);
+                AsyncCallback callback;
+                IAsyncResult asyncResult;
+                lock (this.sync)
+                {
+                    this.completed = true;
+                    callback = this.outerCallback;
+                    asyncResult = this.outerAsyncResult;
+                }
+                // If SetCompletion has not run yet, it notifies the caller once it does.
+                callback?.Invoke(asyncResult);
             }
 
             public FdtFitsResponse BuildResponse(DtmWebUiMessage[] webUiMessages)
