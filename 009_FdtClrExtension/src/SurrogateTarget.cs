@@ -34,13 +34,13 @@ namespace Fdt.ClrExtension
 		/// TargetCLR that the surrogate process is using.
 		/// </summary>
 		[DataMember]
-		public TargetCLR TargetClr { get; }
+		public TargetCLR TargetClr { get; private set; }
 
 		/// <summary>
 		/// Target platform of the surrogate process.
 		/// </summary>
 		[DataMember]
-		public TargetPlatform TargetPlatform { get; }
+		public TargetPlatform TargetPlatform { get; private set; }
 
 		/// <summary>
 		/// Build and revision are dropped so Equals and GetHashCode ignore them.
