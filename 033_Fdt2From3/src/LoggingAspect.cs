@@ -5,7 +5,7 @@ using OEMFDTContainer.Runtime.Utilities;
 /// <summary>
 /// Contains common functionality the Fdt2 aspects provided by the container.
 /// </summary>
-internal sealed class LoggingAspect : BaseAspects
+internal class LoggingAspect : BaseAspects
 {
     #region constructors
 
