@@ -80,5 +80,17 @@ namespace Persistence.Tests
             Assert.Equal(new byte[] { 1, 2, 3 }, dtm["parameters"].ReadData());
             Assert.Equal("param-DTM-1", V400.DtmEngineeringData.Deserialize(dtm.EngineeringData, frame.IocContainer).XmlParameterTag);
         }
+
+        [Fact]
+        public void MigrateFdt2_ProgressOfAProjectWithDtmsAndNodesStaysWithin100()
+        {
+            var output = new StringWriter();
+
+            Assert.True(OldProjects.MigrateFdt2(OldProjects.CreateFrame(TextWriter.Null), OldProjects.CreateDb300("P"), "P", new MemoryDbAdapter2(), "New", output));
+
+            var progress = output.ToString().Split('\n').Where(l => l.StartsWith("progress ")).Select(l => int.Parse(l.Substring(9).TrimEnd('%', '\r'))).ToList();
+            Assert.Equal(100, progress.Last());
+            Assert.All(progress, p => Assert.InRange(p, 0, 100));
+        }
     }
 }
