@@ -22,5 +22,15 @@ namespace RuntimeUtilities.Tests
             Assert.Null(Fdt2DatatypeHelper.FixFdtAssemblyNameToFdt20((string)null));
             Assert.Equal("Other, Version=4.3.2.7", Fdt2DatatypeHelper.FixFdtAssemblyNameToFdt20("Other, Version=4.3.2.7"));
         }
+
+        [Fact]
+        public void MultiDigitVersionInABufferIsZeroedAtItsOwnLength()
+        {
+            var buffer = Encoding.ASCII.GetBytes("a " + Fixed.Replace("4.0.0.0", "4.12.5.9") + " b");
+
+            Fdt2DatatypeHelper.FixFdtAssemblyNameToFdt20(buffer);
+
+            Assert.Equal("a " + Fixed.Replace("4.0.0.0", "4.00.0.0") + " b", Encoding.ASCII.GetString(buffer));
+        }
     }
 }

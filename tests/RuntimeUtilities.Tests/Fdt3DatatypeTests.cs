@@ -44,6 +44,12 @@ namespace RuntimeUtilities.Tests
         }
 
         [Fact]
+        public void TypeParserResolvesAPlainTypeName()
+        {
+            Assert.Equal(typeof(BusProtocol), TypeParser.GetType("Fdt.BusProtocol"));
+        }
+
+        [Fact]
         public void Fdt3AssemblyNameFixWritesTheTokenAtEachHartDdMatch()
         {
             var text = "x HartDD, Version=1.2.3.4, Culture=neutral, PublicKeyToken=null";

@@ -84,7 +84,19 @@ namespace RuntimeUtilities.Tests
             Assert.Throws<InvalidOperationException>(() => bridge.BeginSendMessages(null, null, null, null));
         }
 
-        /// <summary>A DTM's typed messaging that answers each EchoRequest once the test lets it finish.</summary>
+        [Fact]
+        public void ADtmThatAnswersAtOnceStillCallsTheCallerBack()
+        {
+            dtm.AnswerAtOnce = true;
+            IAsyncResult called = null;
+
+            var asyncResult = bridge.BeginSendMessagesJson(new FdtFitsRequest { id = "r2", serviceData = new[] { Message(3, "EchoRequest", "{\"Text\":\"c\"}") } }, r => called = r, null);
+
+            Assert.Same(asyncResult, called);
+            Assert.Equal("C", (string)JObject.Parse(bridge.EndSendMessagesJson(asyncResult).responseData.Single().messageData)["Text"]);
+        }
+
+        /// <summary>A DTM's typed messaging that answers each EchoRequest once the test lets it finish, or at once.</summary>
         private sealed class DtmMessaging : IDtmUiMessaging
         {
             private TaskCompletionSource<FdtList<DtmResponseMessage>> pending;
@@ -92,6 +104,8 @@ namespace RuntimeUtilities.Tests
             public readonly List<EchoRequest> Received = new List<EchoRequest>();
 
             public Exception Failure;
+
+            public bool AnswerAtOnce;
 
             public DtmMessageTypes UiMessageTypes => new DtmMessageTypes
             {
@@ -112,6 +126,13 @@ namespace RuntimeUtilities.Tests
             {
                 Received.AddRange(requests.Cast<EchoRequest>());
                 pending = new TaskCompletionSource<FdtList<DtmResponseMessage>>(asyncState);
+                if (AnswerAtOnce)
+                {
+                    Finish();
+                    callback(pending.Task);
+                    return pending.Task;
+                }
+
                 pending.Task.ContinueWith(t => callback(t));
                 return pending.Task;
             }
