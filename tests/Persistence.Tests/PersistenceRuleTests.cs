@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
+using System.Text.RegularExpressions;
 using ContainerExample.ProjectStores;
+using Fdt.Dtm.Network;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Callbacks;
 using OEMFDTContainer.Runtime.Exceptions;
@@ -27,6 +30,32 @@ namespace Persistence.Tests
             Assert.Equal(0, changes);
             data.BusAddressesFdt1 = new[] { new BusAddress("<x/>", "1") { IsActiveBusAddress = true } };
             Assert.Equal(1, changes);
+        }
+
+        [Fact]
+        public void Version400_ReplaceOrAddBusAddressFdt2_RaisesDataChanged()
+        {
+            var data = new V400.DtmEngineeringData();
+            var changes = 0;
+            data.DataChanged += (sender, reason) => changes++;
+
+            data.BusAddressesFdt2.ReplaceOrAddItem(a => true, new AddressInfo());
+            data.BusAddressesFdt2.ReplaceOrAddItem(a => true, new AddressInfo());
+            Assert.Equal(2, changes);
+        }
+
+        [Fact]
+        public void Version400_DtmDataWithoutProviderMember_LoadsWithoutTypeInfo()
+        {
+            var frame = OldProjects.CreateFrame(TextWriter.Null);
+            var envelope = Encoding.UTF8.GetString(new V400.DtmEngineeringData { XmlParameterTag = "p" }.Serialize());
+            var content = Regex.Match(envelope, "\"c\":\"([^\"]*)\"").Groups[1].Value;
+            var json = Encoding.UTF8.GetString(Convert.FromBase64String(content.Replace("\\/", "/"))).Replace("\"d\":\"\",", "");
+            var blob = Encoding.UTF8.GetBytes(envelope.Replace(content, Convert.ToBase64String(Encoding.UTF8.GetBytes(json)).Replace("/", "\\/")));
+
+            var data = V400.DtmEngineeringData.Deserialize(blob, frame.IocContainer);
+            Assert.Null(data.DeviceTypeInfo);
+            Assert.Equal("p", data.XmlParameterTag);
         }
 
         [Fact]
