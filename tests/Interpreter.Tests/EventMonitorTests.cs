@@ -21,6 +21,20 @@ namespace Interpreter.Tests
             return condition();
         }
 
+        private static IEventMonitorService StartMonitor(ISession session)
+        {
+            session.InitializeCommunication();
+            IEventMonitorService monitor = session.EventMonitorService;
+            // The monitor starts on an established connection: the DTM reads first, which
+            // waits for the connection the session builds in the background.
+            var callback = new CommunicationTaskCallback();
+            session.CommunicationTaskService.ReadVariablesRequest("read", session.Device.DeviceFunction.CombinedScope.IdentificationMenuVariables, callback);
+            Assert.True(callback.Wait(TimeSpan.FromSeconds(20)));
+            monitor.Start();
+            Assert.True(WaitFor(() => monitor.Enabled));
+            return monitor;
+        }
+
         [Fact]
         public void MonitorShowsDeviceEventsAndSavesClearsTheHistory()
         {
@@ -31,15 +45,7 @@ namespace Interpreter.Tests
                 string file = Path.Combine(Path.GetTempPath(), "EHR-Events-" + Path.GetRandomFileName() + ".xml");
                 try
                 {
-                    session.InitializeCommunication();
-                    IEventMonitorService monitor = session.EventMonitorService;
-                    // The monitor starts on an established connection: the DTM reads first, which
-                    // waits for the connection the session builds in the background.
-                    var callback = new CommunicationTaskCallback();
-                    session.CommunicationTaskService.ReadVariablesRequest("read", session.Device.DeviceFunction.CombinedScope.IdentificationMenuVariables, callback);
-                    Assert.True(callback.Wait(TimeSpan.FromSeconds(20)));
-                    monitor.Start();
-                    Assert.True(WaitFor(() => monitor.Enabled));
+                    IEventMonitorService monitor = StartMonitor(session);
 
                     device.RaiseEvent(6144, EventType.Warning, EventMode.Appears);
                     Assert.True(WaitFor(() => monitor.ActiveEvents.Count == 1), string.Join("\n", host.Environment.Log.Entries.Where(e => !e.StartsWith("1"))));
@@ -59,6 +65,29 @@ namespace Interpreter.Tests
                 {
                     File.Delete(file);
                 }
+            }
+        }
+
+        [Fact]
+        public void EventsReportedWhileAnotherIsHandledAreAllShown()
+        {
+            using (var host = new DtmHost())
+            {
+                IoLinkDevice device = OnlineTests.CreateSensor();
+                ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", device);
+                IEventMonitorService monitor = StartMonitor(session);
+
+                // While the monitor handles the first event, two more answers of the subscription
+                // arrive and wait for the same delivery.
+                device.RaiseEvent(6144, EventType.Warning, EventMode.Appears);
+                Assert.True(SpinWait.SpinUntil(() => monitor.ActiveEvents.Count == 1, 20000));
+                device.RaiseEvent(16384, EventType.Error, EventMode.Appears);
+                device.RaiseEvent(6144, EventType.Warning, EventMode.Appears);
+                Assert.True(WaitFor(() => monitor.ActiveEvents.Count == 2), monitor.ActiveEvents.Count.ToString());
+
+                monitor.Stop();
+                Assert.True(WaitFor(() => !monitor.Enabled));
+                host.CloseSession(session, device);
             }
         }
     }
