@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using BasicComponents.BasicDeviceModel;
 using BasicComponents.BasicDeviceModel.Datatypes;
@@ -110,6 +111,19 @@ namespace DeviceModel.Tests
             Assert.Equal("FF h", presenter.Value);
             presenter.SetValue("80");
             Assert.Equal(-128L, parameter.Value);
+        }
+
+        [Fact]
+        public void SinglePresenterShowsAFloatWhoseExponentIsShiftedPastTheMantissa()
+        {
+            _host.Language.AddStringEntry("en", typeof(NumericPresenter).FullName + ".FloatFormat", "{0:G}");
+            var parameter = new SingleParameter { Id = "V_Gain", AccessRights = ParameterAccessRights.ReadWrite };
+            parameter.ConnectValue(new PrimitiveValue<float>());
+            Add(parameter);
+            parameter.Value = 1.5e-7f;
+            var presenter = new SinglePresenter(parameter) { AccessRights = ItemAccessRights.ReadWrite };
+
+            Assert.Equal(1.5e-7f, Convert.ToSingle(presenter.Value, CultureInfo.CurrentCulture));
         }
 
         [Fact]
