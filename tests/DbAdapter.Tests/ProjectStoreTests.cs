@@ -141,6 +141,18 @@ namespace DbAdapter.Tests
         }
 
         [Fact]
+        public void CatalogueIconWithoutImageLeavesTheOtherIconsLoadable()
+        {
+            using (var device = Open(new PersistentDataItem("PWDO_FDT")))
+            {
+                IDTMCatalogRecord2 catalogue = Locked(device.DbAdapter.GetDtmCatalogRecord());
+                Guid type = Guid.NewGuid();
+                catalogue.SaveIcons(new ReadOnlyCollection<DTMCatalogIcon>(new[] { new DTMCatalogIcon(type, "Missing", null), new DTMCatalogIcon(type, "Dev", SystemIcons.Information) }));
+                Assert.Equal("Dev", Assert.Single(catalogue.LoadIcons()).Id);
+            }
+        }
+
+        [Fact]
         public void TreeWithoutAdapterVersionIsUpgradedThroughTheHiddenConverter()
         {
             // Without engineering data nothing is converted and the marker stays "0".
