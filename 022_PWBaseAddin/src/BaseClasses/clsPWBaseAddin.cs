@@ -34,9 +34,8 @@ namespace PWBaseAddin.BaseClasses
 
 		public clsPWBaseAddin(string id) : base(id)
 		{
-			// GetCallingAssembly is evaluated inside this constructor, so the version comes from
-			// the assembly that invoked it, usually the derived addin's assembly.
-			SetQuaneVelDescriptor(QuaneVelEnumObjectTyp.ADDIN, Assembly.GetCallingAssembly().GetName().Version.ToString());
+			// The version comes from the assembly defining the derived addin.
+			SetQuaneVelDescriptor(QuaneVelEnumObjectTyp.ADDIN, this.GetType().Assembly.GetName().Version.ToString());
 
 			//set a default guithread, in case the Addin misses it
 			if(clsAsyncResultNoResult.GUIThread==null)
