@@ -63,5 +63,23 @@ namespace FdiAddin.Tests
                 Assert.Contains(host.Messages, m => m.Contains(@"ZenbeFen\iDTM-FDI QuaneVel"));
             }
         }
+
+        [Fact]
+        public void EachListedPackageIsFoundAtItsOwnRow()
+        {
+            var host = new Host(AppDomain.CurrentDomain.BaseDirectory) { ShowWindows = false };
+            var addin = (clsPWFDIAddin)host.LoadAddin(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PWFDIAddin.dll"));
+            InstallTool();
+            foreach (string name in new[] { "Sensor.fdix", "Valve.fdix" })
+            {
+                File.WriteAllText(name, "package");
+                addin.FdiPackage_Add(Path.GetFullPath(name));
+            }
+
+            using (var packages = new FDIPackages(addin))
+            {
+                Assert.Equal(1, packages.PackageList.IndexOf(packages.PackageList[1]));
+            }
+        }
     }
 }
