@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using FrameHost;
 using PWDiagnosisStateView;
@@ -58,6 +60,29 @@ namespace AddIns.Tests
             Application.DoEvents();
             Assert.Null(host.UIKernel.GetWindow(wnd.Id));
             Assert.False(host.GetMenu(addin, QuaneVelEnumMenuTyp.MTView).Single().Checked);
+        }
+
+        [Fact]
+        public void ExportedTimestampsImportUnchangedUnderANonGregorianCulture()
+        {
+            Host host = Frame.NewHost();
+            var addin = (AddinBase)Frame.Load(host, "PWDiagnosisStateView.dll");
+            var view = (ctrlDiagnosisStateView)Frame.OpenView(host, addin).Control;
+            host.Kernel.Diagnosis.Report(host.Kernel.Project.Collection[1], QuaneVelEnumProjectNodeDiagnosisState.Failure);
+            string csv = Path.GetTempFileName();
+            CultureInfo previous = CultureInfo.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                view.CurrentGrid.ExportCsv(csv);
+                Assert.True(view.HistoryGrid.ImportCsv(csv));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previous;
+                File.Delete(csv);
+            }
+            Assert.Equal(view.CurrentGrid.DataView.AllItems.Single().TimeStamp.Year, view.HistoryGrid.DataView.AllItems.Single().TimeStamp.Year);
         }
 
         [Fact]
