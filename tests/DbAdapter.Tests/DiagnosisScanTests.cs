@@ -105,6 +105,37 @@ namespace DbAdapter.Tests
         }
 
         [Fact]
+        public void HartFailureBitOutranksOutOfSpecification()
+        {
+            m_Project.Hart.DeviceStatus = 0x81;
+            QuaneVelDiagnosisDataItem item = Wait(m_Device.StartDiagnosis(m_Device.CreateScanner(m_Project.HartNode)));
+            Assert.Equal(QuaneVelEnumProjectNodeDiagnosisState.NOK, item.State);
+        }
+
+        [Fact]
+        public void ProfibusFailureInTheThirdDiagnosisByteIsNotOk()
+        {
+            m_Project.Profibus.Diagnosis = 0x00000100;
+            QuaneVelDiagnosisDataItem item = Wait(m_Device.StartDiagnosis(m_Device.CreateScanner(m_Project.ProfibusNode)));
+            Assert.Equal(QuaneVelEnumProjectNodeDiagnosisState.Failure, item.State);
+        }
+
+        [Fact]
+        public void Fdt2ScanReleasesTheObjectPointerOnce()
+        {
+            m_Project.Fdt2Status = StatusFlag.FdtOk;
+            Wait(m_Device.StartDiagnosis(m_Device.CreateScanner(m_Project.Fdt2Node)));
+            Assert.Equal(0, m_Project.Fdt2Node.PointerCount);
+        }
+
+        [Fact]
+        public void ProtocolScanOfADeviceNotOnAChannelEndsWithAnException()
+        {
+            var node = new ProjectNode("HART device", "PT-102", "4", m_Project.HartNode.CatalogueObject, null) { ObjectPointer = m_Project.Hart };
+            Assert.Throws<QuaneVelException>(() => Wait(m_Device.StartDiagnosis(new DiagnosisScanComponentHart(node))));
+        }
+
+        [Fact]
         public void CommunicationErrorOfTheDeviceEndsTheScanWithAnException()
         {
             m_Project.Fdt1.CommunicationError = "timeout";
