@@ -197,6 +197,7 @@ namespace SOLRIREL.UpdateManager.Classes
             }
             catch (Exception ex)
             {
+                if ((ex is WebException) && (((WebException)ex).Response != null)) ((WebException)ex).Response.Close();
                 PWDebug.ShowException(ex);
                 local.SetState(QuaneVelEnumUpdateInfoDownloadState.PAUSED, false);
                 local.Error = ex.Message;
