@@ -529,7 +529,7 @@ namespace QuaneVel.Print
             if (!this.bTemplatesCopied) {
                 this.bTemplatesCopied = true;
                 xSL_SUBDIR = clsFile.GetPath(Text);
-                clsFile.AddDirSep(xSL_SUBDIR);
+                xSL_SUBDIR = clsFile.AddDirSep(xSL_SUBDIR);
                 // The loop skips only files with an XSL extension, so every other support file is
                 // copied next to the generated HTML where relative references in it can find it.
                 string text2 = FileSystem.Dir(clsShared.QuaneVelSystemInformation.XSLTemplatePath + "*.*", FileAttribute.Normal);
