@@ -132,6 +132,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
         {
             var processDataCollection = new ProcessDataCollection();
 
+            if (deviceToInstantiate.ProfileBody.DeviceFunction.ProcessDataCollection == null)
+            {
+                return processDataCollection;
+            }
+
             // Each process data is keyed by its id; the condition updater later looks entries up
             // by that id.
             foreach (ProcessDataT process in deviceToInstantiate.ProfileBody.DeviceFunction.ProcessDataCollection.ProcessData)
