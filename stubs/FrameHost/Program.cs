@@ -1,5 +1,5 @@
 // Stand-in for the frame application: its main window and start.
-//   FrameHost.exe --fdt-device-object DIR          (console job of issue 13's FDT device object host)
+//   FrameHost.exe --fdt-device-object DIR          (console job of the FDT device object host)
 //   FrameHost.exe [--close-after SECONDS] [--update-manager DLL] [--error TEXT] [--diagnosis] [--print]
 //                 [ADDIN.dll [CLASSID]] ...
 // The main window shows the project tree (copy a node with its menu or Ctrl+C, or drag it) and the

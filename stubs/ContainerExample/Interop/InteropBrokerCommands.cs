@@ -1,4 +1,4 @@
-// Stand-in frame jobs of issue 10: the interop broker (032 with 033, 034), device matching and
+// Stand-in frame jobs: the interop broker (032 with 033, 034), device matching and
 // the interop log, on the engine's stand-in frame and stand-in DTMs and containers.
 using System;
 using System.Collections.Generic;

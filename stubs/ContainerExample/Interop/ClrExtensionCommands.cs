@@ -1,4 +1,4 @@
-// Stand-in frame jobs of issue 9: the container-to-surrogate messages (001) and the loading of
+// Stand-in frame jobs: the container-to-surrogate messages (001) and the loading of
 // DTM objects into child AppDomains (021 with 003).
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs of issue 8, run by the container example (stand-in for the frame): save and load 4.0
+// Persistence jobs, run by the container example (stand-in for the frame): save and load 4.0
 // engineering data, convert 2.x / 3.0 data, migrate a whole project store.
 using System;
 using System.Collections;

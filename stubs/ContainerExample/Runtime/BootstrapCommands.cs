@@ -1,4 +1,4 @@
-// Stand-in frame jobs of issue 7, part 1: how the frame bootstraps the runtime (039, 048) and
+// Stand-in frame jobs: how the frame bootstraps the runtime (039, 048) and
 // reads the FDT 3 deployment folders (048).
 using System;
 using System.IO;

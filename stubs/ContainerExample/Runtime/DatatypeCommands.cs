@@ -1,4 +1,4 @@
-// Stand-in frame jobs of issue 7, part 2: the FDT data-type helpers (047, 048) on files given.
+// Stand-in frame jobs: the FDT data-type helpers (047, 048) on files given.
 using System;
 using System.IO;
 using System.Linq;

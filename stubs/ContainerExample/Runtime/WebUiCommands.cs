@@ -1,4 +1,4 @@
-// Stand-in frame job of issue 7, part 3: a DTM WebUI's FITS JSON request sent through 048's JSON
+// Stand-in frame job: a DTM WebUI's FITS JSON request sent through 048's JSON
 // bridge to a DTM's typed messaging (a stand-in DTM that keeps parameters in memory).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in frame jobs of issue 10: network data and DTM parameter XML (036).
+// Stand-in frame jobs: network data and DTM parameter XML (036).
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Host side of the issue 8 jobs: the frame set-up (engine stand-in, type whitelist), old
+// Host side of the persistence jobs: the frame set-up (engine stand-in, type whitelist), old
 // engineering data made by the project's own 2.x writer and 3.0 types, and the project stores.
 using System;
 using System.Collections;
