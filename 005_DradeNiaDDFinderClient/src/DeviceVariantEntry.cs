@@ -104,7 +104,7 @@ namespace DradeNia.DDFinderClient
                     ulong hours = totalHours - totalDay * 24;
                     ulong day = totalDay;
                     // The base has DateTimeKind.Unspecified, so the result is not marked as UTC.
-                    _uploaDateTime = _uploaDateTime.AddDays((double)day);
+                    _uploaDateTime = _uploaDateTime.AddDays(day);
                     _uploaDateTime = _uploaDateTime.AddHours(hours);
                     _uploaDateTime = _uploaDateTime.AddSeconds(seconds);
                     _uploaDateTime = _uploaDateTime.AddMilliseconds(milliSeconds);

@@ -24,7 +24,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DDManagement
             this.Setup(standardDefinitions.DatatypeCollection);
             if (standardDefinitions.VariableCollection != null && standardDefinitions.VariableCollection.Variable != null) {
                 foreach (IODDStandardVariableT variable in standardDefinitions.VariableCollection.Variable) {
-                    this.ResolveReferences((DataItemT)variable);
+                    this.ResolveReferences(variable);
                 }
             }
         }
@@ -50,11 +50,11 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DDManagement
             VariableCollectionT variables = deviceFunction.VariableCollection;
             if (variables.Variable != null) {
                 foreach (VariableT variable in variables.Variable) {
-                    this.ResolveReferences((DataItemT)variable);
+                    this.ResolveReferences(variable);
                 }
             }
             if (variables.DirectParameterOverlay != null) {
-                this.ResolveReferences((DataItemT)variables.DirectParameterOverlay);
+                this.ResolveReferences(variables.DirectParameterOverlay);
             }
             if (deviceFunction.ProcessDataCollection.ProcessData != null) {
                 foreach (ProcessDataT processData in deviceFunction.ProcessDataCollection.ProcessData) {

@@ -282,9 +282,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel
             if (itemPresenter is IPrimitiveItemPresenter || itemPresenter is IComplexItemPresenter)
             {
                IVariable variable = FindVariableOfPresenter(itemPresenter);
-               if (variable != null && !variableCollection.ContainsKey(((IDataItem)variable).Id))
+               if (variable != null && !variableCollection.ContainsKey(variable.Id))
                {
-                  variableCollection.Add(((IDataItem)variable).Id, variable);
+                  variableCollection.Add(variable.Id, variable);
                }
             }
             else

@@ -17,7 +17,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel
       [SuppressMessage("Microsoft.Naming", "CA1720: AvoidTypeNamesInParameters", Scope = "member", Target = "CDradeNia.DDInterpreter.BusinessLogic.DictionaryBase<TKey,TValue,TIValue,TICollection>.#CopyTo(System.UInt64[], System.Int32)", MessageId = "int", Justification = "It refers to a native data type.")]
       public void CopyTo(TIValue[] array, int index)
       {
-         ((ICollection)this).CopyTo((Array)array, index);
+         ((ICollection)this).CopyTo(array, index);
       }
 
       [SuppressMessage("Microsoft.Design", "CA1043:UseIntegralOrStringArgumentForIndexers", Justification = "TKey must not restricted to int or string! It depends on the base!")]

@@ -16,7 +16,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel
 
       public void CopyTo(TIValue[] array, int index)
       {
-         ((ICollection)this).CopyTo((Array)array, index);
+         ((ICollection)this).CopyTo(array, index);
       }
 
       [SuppressMessage("Microsoft.Design", "CA1043:UseIntegralOrStringArgumentForIndexers", Justification = "TKey must not restricted to int or string! It depends on the base!")]

@@ -35,7 +35,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
            
             // Subindex 0 addresses the whole parameter; an empty payload is sent because a read
             // carries no data.
-            IResponseItem responseItem = managedConnection.Read((UInt16)variableIndex, 0, false, string.Empty);
+            IResponseItem responseItem = managedConnection.Read(variableIndex, 0, false, string.Empty);
             // Device or connection errors are handled here, before the payload is decoded.
             this.HandleDradeNiaSpecificVariableCommunicationError(metaData, responseItem, this.ReadTransmissionApartment, CommunicationDirection.Read, variableIndex,0);
 

@@ -83,7 +83,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             try
             {
                 // The width comes from ProcessDataBitLength, not from a parameter bit length.
-                long transmissionValue = (long)c.ConvertFromCommunicationData(communicationData, metaData.ProcessDataBitLength);
+                long transmissionValue = c.ConvertFromCommunicationData(communicationData, metaData.ProcessDataBitLength);
                 this.Target.SetTransmissionValue(
                     transmissionValue,
                     (transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue));

@@ -48,7 +48,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             Byte subIndex = metaData.SubIndex;
 
             // The device is addressed by the array's index together with the element's subindex.
-            IResponseItem responseItem = managedConnection.Read((UInt16)variableIndex, (Byte)subIndex, false, string.Empty);
+            IResponseItem responseItem = managedConnection.Read(variableIndex, subIndex, false, string.Empty);
             // Errors are checked before decoding, so a failed read never touches the stored value.
             this.HandleDradeNiaSpecificVariableCommunicationError(
                 metaData,
@@ -65,7 +65,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 // Decoding uses the element's bit length; data of the wrong size throws
                 // ArgumentException, which is reported as a format error.
-                long transmissionValue = (long)c.ConvertFromCommunicationData(communicationData, metaData.BitLength);
+                long transmissionValue = c.ConvertFromCommunicationData(communicationData, metaData.BitLength);
                 this.Target.SetTransmissionValue(
                     transmissionValue,
                     (transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue));
@@ -104,7 +104,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                 throw new TransmitterException(metaData, this.SessionInfrastructure.LanguageService.GetText(this.GetType().FullName + ".TransmitterInvalidDataFormat"), aoor);
             }
 
-            IResponseItem responseItem = managedConnection.Write(_index, (Byte)subIndex, false, communicationData);
+            IResponseItem responseItem = managedConnection.Write(_index, subIndex, false, communicationData);
             this.HandleDradeNiaSpecificVariableCommunicationError(metaData, responseItem, this.WriteTransmissionApartment, CommunicationDirection.Write, _index, subIndex);
 
             // The current value is updated only after a successful write; the replication value is

@@ -47,7 +47,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             Byte subIndex = metaData.SubIndex;
 
             // The device is addressed by the record's index together with the item's subindex.
-            IResponseItem responseItem = managedConnection.Read((UInt16)variableIndex, (Byte)subIndex, false, string.Empty);
+            IResponseItem responseItem = managedConnection.Read(variableIndex, subIndex, false, string.Empty);
             // Errors are checked first, so a failed read leaves the stored value unchanged.
             this.HandleDradeNiaSpecificVariableCommunicationError(
                 metaData,
@@ -64,7 +64,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 // A payload that does not match BitLength throws ArgumentException, which is
                 // reported as invalid communication data.
-                long transmissionValue = (long)c.ConvertFromCommunicationData(communicationData, metaData.BitLength);
+                long transmissionValue = c.ConvertFromCommunicationData(communicationData, metaData.BitLength);
                 this.Target.SetTransmissionValue(
                     transmissionValue,
                     (transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue));
@@ -107,7 +107,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             }
 
             // The write goes to the record's index and the item's subindex.
-            IResponseItem responseItem = managedConnection.Write((UInt16)_index, (Byte)subIndex, false, communicationData);
+            IResponseItem responseItem = managedConnection.Write(_index, subIndex, false, communicationData);
             this.HandleDradeNiaSpecificVariableCommunicationError(metaData, responseItem, this.WriteTransmissionApartment, CommunicationDirection.Write, _index, subIndex);
 
             // Set only after a successful write, and only the current value; the replication value

@@ -107,7 +107,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 // A payload that does not match the rounded byte length throws ArgumentException,
                 // which is reported as invalid communication data.
-                byte[] transmissionValue = (byte[])c.ConvertFromCommunicationData(communicationData, transmissionValueByteLength);
+                byte[] transmissionValue = c.ConvertFromCommunicationData(communicationData, transmissionValueByteLength);
                 this.Target.SetTransmissionValue(
                     transmissionValue,
                     (transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue));

@@ -46,7 +46,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             Byte subIndex = metaData.SubIndex;
 
             // The device is addressed by the array's index together with the element's subindex.
-            IResponseItem responseItem = managedConnection.Read((UInt16)variableIndex, (Byte)subIndex, false, string.Empty);
+            IResponseItem responseItem = managedConnection.Read(variableIndex, subIndex, false, string.Empty);
             this.HandleDradeNiaSpecificVariableCommunicationError(
                 metaData,
                 responseItem,
@@ -62,7 +62,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 // A payload that does not match the byte length throws ArgumentException, which is
                 // reported as a format error.
-                byte[] transmissionValue = (byte[])c.ConvertFromCommunicationData(communicationData, metaData.Length);
+                byte[] transmissionValue = c.ConvertFromCommunicationData(communicationData, metaData.Length);
                 this.Target.SetTransmissionValue(
                     transmissionValue,
                     (transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue));
@@ -103,7 +103,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                 throw new TransmitterException(metaData, this.SessionInfrastructure.LanguageService.GetText(this.GetType().FullName + ".TransmitterInvalidDataFormat"), aoor);
             }
 
-            IResponseItem responseItem = managedConnection.Write((UInt16)variableIndex, (Byte)subIndex, false, communicationData);
+            IResponseItem responseItem = managedConnection.Write(variableIndex, subIndex, false, communicationData);
             this.HandleDradeNiaSpecificVariableCommunicationError(metaData, responseItem, this.WriteTransmissionApartment, CommunicationDirection.Write, variableIndex, subIndex);
 
             // The current value is updated after the write succeeds; the replication value is not.

@@ -49,7 +49,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 
             // Inactive items are skipped without any communication, and the target keeps its
             // value.
-            if (!((BasicComponents.BasicDeviceModel.Parameter.ParameterBase)metaData).Active)
+            if (!metaData.Active)
             {
                 return;
             }
@@ -113,7 +113,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                 throw new ArgumentNullException(nameof(metaData));
             }
 
-            if (!((BasicComponents.BasicDeviceModel.Parameter.ParameterBase)metaData).Active)
+            if (!metaData.Active)
             {
                 return;
             }

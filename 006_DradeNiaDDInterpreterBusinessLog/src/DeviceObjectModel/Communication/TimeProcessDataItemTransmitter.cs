@@ -79,7 +79,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			{
 				// The cast to ushort keeps only the low 16 bits of ProcessDataBitLength, so a
 				// length of 65536 or more would wrap.
-				var transmissionValue = transmitter.ConvertFromCommunicationData(communicationData, (ushort)metaData.ProcessDataBitLength);
+				var transmissionValue = transmitter.ConvertFromCommunicationData(communicationData, metaData.ProcessDataBitLength);
 				Target.SetTransmissionValue(transmissionValue, transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue);
 			}
 			catch (ArgumentException argumentException)
@@ -113,7 +113,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 				var converter = new TimeConverter();
 				// The same ushort cast as on the read path applies, keeping the encoded width
 				// consistent in both directions.
-				communicationData = converter.ConvertToCommunicationData(transmissionValue, (ushort)metaData.ProcessDataBitLength);
+				communicationData = converter.ConvertToCommunicationData(transmissionValue, metaData.ProcessDataBitLength);
 			}
 			catch (ArgumentOutOfRangeException exception)
 			{

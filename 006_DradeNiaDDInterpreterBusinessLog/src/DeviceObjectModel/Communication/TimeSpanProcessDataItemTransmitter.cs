@@ -78,7 +78,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			{
 				// The ushort cast wraps lengths of 65536 or more, so the bit length must stay
 				// below that.
-				var transmissionValue = transmitter.ConvertFromCommunicationData(communicationData, (ushort)metaData.ProcessDataBitLength);
+				var transmissionValue = transmitter.ConvertFromCommunicationData(communicationData, metaData.ProcessDataBitLength);
 				Target.SetTransmissionValue(transmissionValue, transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue);
 			}
 			catch (ArgumentException argumentException)
@@ -111,7 +111,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			{
 				var converter = new TimeSpanConverter();
 				// This uses the same cast width as the read path so durations round-trip.
-				communicationData = converter.ConvertToCommunicationData(transmissionValue, (ushort)metaData.ProcessDataBitLength);
+				communicationData = converter.ConvertToCommunicationData(transmissionValue, metaData.ProcessDataBitLength);
 			}
 			catch (ArgumentOutOfRangeException exception)
 			{

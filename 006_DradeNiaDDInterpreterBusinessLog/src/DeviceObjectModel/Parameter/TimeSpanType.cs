@@ -72,7 +72,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 			{
 				// Each call returns a copy, so a caller changing the result cannot alter the
 				// stored default.
-				return HighGranularityTimeSpan.Clone ((IHighGranularityTimeSpan)base.DefaultValue);
+				return HighGranularityTimeSpan.Clone (base.DefaultValue);
 			}
 		}
 
@@ -87,7 +87,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 		{
 			get
 			{
-				return HighGranularityTimeSpan.Clone ((IHighGranularityTimeSpan)base.Value);
+				return HighGranularityTimeSpan.Clone (base.Value);
 			}
 			set
 			{
@@ -101,7 +101,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 		{
 			get
 			{
-				return HighGranularityTimeSpan.Clone ((IHighGranularityTimeSpan)base.DeviceReplicationValue);
+				return HighGranularityTimeSpan.Clone (base.DeviceReplicationValue);
 			}
 			set
 			{

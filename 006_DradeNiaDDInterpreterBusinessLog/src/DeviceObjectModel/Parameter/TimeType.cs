@@ -74,7 +74,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 			{
 				// The stored default must be a HighGranularityDateTime, otherwise the cast throws.
 				// A copy is returned so callers cannot change it.
-				HighGranularityDateTime defaultValue = (HighGranularityDateTime)base.DefaultValue;
+				HighGranularityDateTime defaultValue = base.DefaultValue;
 				HighGranularityDateTime clonedValue = HighGranularityDateTime.Clone (defaultValue);
 				return clonedValue;
 			}
@@ -91,7 +91,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 		{
 			get
 			{
-				HighGranularityDateTime currentValue = (HighGranularityDateTime)base.Value;
+				HighGranularityDateTime currentValue = base.Value;
 				HighGranularityDateTime clonedValue = HighGranularityDateTime.Clone (currentValue);
 				return clonedValue;
 			}
@@ -108,7 +108,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 		{
 			get
 			{
-				HighGranularityDateTime replicationValue = (HighGranularityDateTime)base.DeviceReplicationValue;
+				HighGranularityDateTime replicationValue = base.DeviceReplicationValue;
 				HighGranularityDateTime clonedValue = HighGranularityDateTime.Clone (replicationValue);
 				return clonedValue;
 			}

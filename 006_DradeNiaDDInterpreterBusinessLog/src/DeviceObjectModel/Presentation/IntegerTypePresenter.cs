@@ -99,7 +99,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 	                     		// Unlike floats, the width varies per integer type, so it is read
 	                     		// from the parameter; the cast assumes every IntegerType here is
 	                     		// an IntegerParameter.
-	                     		return ((IntegerParameter)_parameter).BitLength.ToString(CultureInfo.InvariantCulture);
+	                     		return _parameter.BitLength.ToString(CultureInfo.InvariantCulture);
 
 		                    case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
 	                         	return variableParameter.Type.Datatype.ToString();
@@ -154,7 +154,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                             	return Convert.ToString(((IntegerRecordItem)_parameter).BitOffset, CultureInfo.InvariantCulture);
 
 		                    case GetAdditionalInfoId.BitLength: // returns the bit length of the IO-Link datatype
-                        		return Convert.ToString(((IntegerParameter)_parameter).BitLength, CultureInfo.InvariantCulture);
+                        		return Convert.ToString(_parameter.BitLength, CultureInfo.InvariantCulture);
 
 		                    case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
                             	return _parameter.Datatype.ToString();
@@ -196,7 +196,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                              	return Convert.ToString(((IntegerArrayElement)_parameter).BitOffset, CultureInfo.InvariantCulture);
 
                             case GetAdditionalInfoId.BitLength: // returns the bit length of the IO-Link datatype
-                             	return Convert.ToString(((IntegerParameter)_parameter).BitLength, CultureInfo.InvariantCulture);
+                             	return Convert.ToString(_parameter.BitLength, CultureInfo.InvariantCulture);
 
                             case GetAdditionalInfoId.DataType: // returns the IO-Link data type name
 		                       	return _parameter.Datatype.ToString();

@@ -13,17 +13,17 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport
         /// <summary>
         /// Single shot event mode.
         /// </summary>
-        SingleShot = (int)0x00,
+        SingleShot = 0x00,
 
         /// <summary>
         /// Event appears mode.
         /// </summary>
-        Appears = (int)0x1,
+        Appears = 0x1,
 
         /// <summary>
         /// Event disappears mode.
         /// </summary>
-        Disappears = (int)0x2,
+        Disappears = 0x2,
         // Other spellings of the members above.
         Repeat = Appears,
     }

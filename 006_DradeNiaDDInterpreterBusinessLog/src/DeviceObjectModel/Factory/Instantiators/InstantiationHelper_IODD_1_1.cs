@@ -134,7 +134,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 
             // The cast to uint keeps the bit pattern of bitOffset. A negative source value would
             // become a large unsigned offset instead of throwing.
-            return (uint)recordItem.bitOffset;
+            return recordItem.bitOffset;
         }
 
         /// <summary>
@@ -591,7 +591,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
         /// <returns>The default <see cref="Single"/> value.</returns>
         public static Single GetSingleFloatValue(String value)
         {
-            float floatValue = (Single)0;
+            float floatValue = 0;
             if (!String.IsNullOrEmpty(value))
             {
                 switch (value)
@@ -1064,7 +1064,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                 // The result is never shorter than fixedLength and never shorter than the parsed
                 // data. For example "1234" with fixedLength 4 gives {0x12, 0x34, 0x00, 0x00}.
                 // "123456" with fixedLength 1 gives {0x12, 0x34, 0x56}.
-                if (fixedLength >= (int)(hexString.Length / 2))
+                if (fixedLength >= hexString.Length / 2)
                 {
                     elementLength = fixedLength;
                 }
@@ -1076,7 +1076,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                 element = new byte[elementLength];
                 // Bytes fill the array from index 0 in text order, so any padding up to
                 // fixedLength is trailing zeros, not leading ones.
-                for (int j = 0; j != (int)(hexString.Length / 2); ++j)
+                for (int j = 0; j != hexString.Length / 2; ++j)
                 {
                     element[j] = byte.Parse(hexString.Substring(j * 2, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
                 }

@@ -235,7 +235,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 											updater.AddUpdateCondition(condition.value, (Menu)_instantiatedMenus[conditionList.Key]);
 
 											// Add updater
-											((PrimitiveParameter)recordItem).AddUpdater((IUpdater)updater);
+											((PrimitiveParameter)recordItem).AddUpdater(updater);
 										}
 									}
 								}
@@ -254,7 +254,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 											updater.AddUpdateCondition(condition.value, (Menu)_instantiatedMenus[conditionList.Key]);
 
 											// Add updater
-											((PrimitiveParameter)arrayElement).AddUpdater((IUpdater)updater);
+											((PrimitiveParameter)arrayElement).AddUpdater(updater);
 										}
 									}
 								}
@@ -278,7 +278,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 								updater.AddUpdateCondition(condition.value, (Menu)_instantiatedMenus[conditionList.Key]);
 
 								// Add updater
-								((PrimitiveParameter)variable).AddUpdater((IUpdater)updater);
+								((PrimitiveParameter)variable).AddUpdater(updater);
 							}
 
 						}

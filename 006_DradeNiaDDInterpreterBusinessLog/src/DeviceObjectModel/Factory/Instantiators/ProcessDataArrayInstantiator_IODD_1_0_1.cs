@@ -371,7 +371,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                 BasicComponents.BasicDeviceModel.Parameter.PrimitiveBinaryDataValue value = new BasicComponents.BasicDeviceModel.Parameter.PrimitiveBinaryDataValue();
                 arrayElement.ConnectValue(value);
                 arrayElement.Id = BasicComponents.BasicDeviceModel.Parameter.IdHelper.CreateStructuredId(arrayProcessDataItem.Id, subindex);
-                arrayElement.Length = (uint)fixedLength;
+                arrayElement.Length = fixedLength;
                 arrayElement.NameKey = string.Format("{0}.StringFormat",
                     typeof(Parameter.ArrayElement).FullName);
                 arrayElement.AccessRights = InstantiationHelper_IODD_1_0_1.ConvertAccessRights(arrayProcessDataItem.AccessRight);
@@ -423,7 +423,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                 arrayElement.Id = arrayProcessDataItem.Id + "_" + subindex;
                 Parameter.Encoding encoding = InstantiationHelper_IODD_1_0_1.GetEncoding(((iDev.StringT)((iDev.ArrayT)processDataItemT.Item).Item).encoding);
                 arrayElement.Encoding = encoding;
-                arrayElement.Length = (uint)fixedLength;
+                arrayElement.Length = fixedLength;
                 arrayElement.NameKey = string.Format("{0}.StringFormat",
                     typeof(Parameter.ArrayElement).FullName);
                 arrayElement.AccessRights = InstantiationHelper_IODD_1_0_1.ConvertAccessRights(arrayProcessDataItem.AccessRight);

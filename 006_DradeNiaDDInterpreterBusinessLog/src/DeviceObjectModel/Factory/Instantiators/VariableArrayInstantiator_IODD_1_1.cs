@@ -469,7 +469,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 
                 // Default value checked in validator.
                 string defaultOrValue = defaultValueOfVariable ?? String.Empty;
-                element.Length = (UInt32) fixedLength;
+                element.Length = fixedLength;
 
                 // The hex default is converted into a byte array of fixedLength; an absent default
                 // is passed on as an empty string.
