@@ -184,7 +184,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
 				// calls this with a null sender.
 				if (_closeButtonCustomization == ButtonCustomization.ButtonEnabledByStatus)
 				{
-					buttonClose.Enabled = ((IActionAreaStatusProvider)_statusProvider).CloseEnabled;
+					buttonClose.Enabled = _statusProvider.CloseEnabled;
 				}
 			}
 		}

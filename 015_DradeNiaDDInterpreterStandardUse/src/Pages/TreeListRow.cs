@@ -243,7 +243,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                 }
 
                 if (primitive.EditorType != EditorType.Trigger ||
-                    ((IItemPresenter)primitive).Id != "V_SystemCommand")
+                    primitive.Id != "V_SystemCommand")
                 {
                     return result;
                 }

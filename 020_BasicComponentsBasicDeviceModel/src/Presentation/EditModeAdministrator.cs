@@ -83,7 +83,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         {
             foreach (var contentPresenter in _editApartmentMembers)
             {
-                if (contentPresenter.EditApartment == (IEditApartment)this)
+                if (contentPresenter.EditApartment == this)
                 {
                     contentPresenter.TriggerAccessorRefresh();
                 }
@@ -189,7 +189,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
             // B) Invalidate all elements   
             foreach (var editApartmentMember in _editApartmentMembers)
             {
-                if (editApartmentMember.EditApartment == (IEditApartment)this)
+                if (editApartmentMember.EditApartment == this)
                 {
                     editApartmentMember.Leave();
                 }
@@ -208,7 +208,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
         {
             foreach (IEditApartmentMember editApartmentMember in editApartmentMembers)
             {
-                if (editApartmentMember.EditApartment == (IEditApartment)this)
+                if (editApartmentMember.EditApartment == this)
                 {
                     IDataPackageItemAdministration dataPackageItem = editApartmentMember.UnderlyingDataPackageItem;
                     if (dataPackageItem != null)

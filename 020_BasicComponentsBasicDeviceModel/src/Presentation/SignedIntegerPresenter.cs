@@ -346,7 +346,7 @@ namespace BasicComponents.BasicDeviceModel.Presentation
                 // GetDisplayValueRange, for example, calls FormatValue without that flag.
                 if (HasValueTransformer() && !ignoreTransformer)
                 {
-                    double engineeringValue = ValueTransformer.ToEngineeringValue((double)value);
+                    double engineeringValue = ValueTransformer.ToEngineeringValue(value);
                     if (useHelpFormat)
                     {
                         convertedValue = string.Format(CultureInfo.CurrentCulture, GetFloatHelpFormatCode(), engineeringValue);
