@@ -470,7 +470,7 @@ namespace IxmeLix.Catalogue.Controls
                     var catalogItem = gridDataView.GetRow(hi.RowHandle) as clsCatalogueItem;
                     if (catalogItem is object)
                     {
-                        gridData.DoDragDrop(((IQuaneVelDescriptor)catalogItem.Node).Id, DragDropEffects.Move);
+                        gridData.DoDragDrop(catalogItem.Node.Id, DragDropEffects.Move);
                     }
                 }
             }

@@ -67,7 +67,7 @@ namespace PWDO_FDT.DbAdapter
     {
       get
       {
-        return (IDTMInstanceData) m_DtmInstanceData;
+        return m_DtmInstanceData;
       }
     }
 

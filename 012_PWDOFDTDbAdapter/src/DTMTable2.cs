@@ -194,7 +194,7 @@ namespace PWDO_FDT.DbAdapter
         }
 
         IDTMRecord2 idtmrecord2 = m_DtmRecords[dtmId];
-        if (idtmrecord2 != null && ((IDBRecord2) idtmrecord2).IsLocked)
+        if (idtmrecord2 != null && idtmrecord2.IsLocked)
         {
           throw new RemoveLockedRecordException(m_Language.GetString("DbAdapter",
                                                                      "RemoveLockedRecordExceptionLockedEntryCouldNotBeRemoved",

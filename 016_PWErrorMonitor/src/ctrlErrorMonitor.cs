@@ -179,7 +179,7 @@ namespace PWErrorMonitor
 
 					var withBlock = this_Source;
 					m_Language = new clsControlLanguageHelper(withBlock.MainLanguage, this, null);
-					withBlock.MonitorWndId = ((IQuaneVelDescriptor)base.Wnd).Id;
+					withBlock.MonitorWndId = base.Wnd.Id;
 
 					// Acknowledges pending errors before subscribing, so opening the monitor does
 					// not start with the alert raised for errors that already exist.

@@ -68,7 +68,7 @@ namespace IxmeLix5
         public void SetAsCompleted(TResult result, bool completedSynchronously)
         {
             m_Result = result;
-            SetAsCompleted((Exception)null, completedSynchronously);
+            SetAsCompleted(null, completedSynchronously);
         }
 
         public new TResult EndInvoke()

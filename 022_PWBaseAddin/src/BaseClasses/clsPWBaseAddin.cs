@@ -566,7 +566,7 @@ namespace PWBaseAddin.BaseClasses
 
                 // Blocks until the kernel's message box completes; if BeginShowMessageBox returns
                 // null the result stays ABORT.
-                IAsyncResult asyn = m_UIKernel.BeginShowMessageBox(msid, this as IQuaneVelDescriptor, message, title, typ, null, null);
+                IAsyncResult asyn = m_UIKernel.BeginShowMessageBox(msid, this, message, title, typ, null, null);
                 if (asyn != null)
                 {
                     ret = m_UIKernel.EndShowMessageBox(asyn);

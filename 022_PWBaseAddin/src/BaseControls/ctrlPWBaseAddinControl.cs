@@ -177,8 +177,8 @@ namespace PWBaseAddin.BaseControls
 
                 if (m_SourceObject != null)
                 {
-                    IQuaneVelInfomation info = (IQuaneVelInfomation)m_SourceObject;
-                    IQuaneVelDescriptor desc = (IQuaneVelDescriptor)m_SourceObject;
+                    IQuaneVelInfomation info = m_SourceObject;
+                    IQuaneVelDescriptor desc = m_SourceObject;
                     // An icon set through the Icon property is kept. All other values are replaced
                     // by the source object's, including an id-less version set by
                     // SetQuaneVelDescriptor.

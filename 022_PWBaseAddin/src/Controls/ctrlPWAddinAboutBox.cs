@@ -175,7 +175,7 @@ namespace PWBaseAddin.Controls
         {
             // If SourceObject is null, desc.Version throws. ActionInitialize catches the exception
             // and EndInitialise reports it.
-            IQuaneVelDescriptor desc = (IQuaneVelDescriptor)SourceObject;
+            IQuaneVelDescriptor desc = SourceObject;
             txtVersion.Text = desc.Version;
             // Uses the assembly of the source object's runtime type, not this base library. The
             // tooltip shows the full path when the box is too narrow.

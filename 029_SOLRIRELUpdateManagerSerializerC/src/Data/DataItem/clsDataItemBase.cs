@@ -200,7 +200,7 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 		#region Get/Set
 
 		[XmlAttribute]
-		[DefaultValue((string)(null))]
+		[DefaultValue(null)]
 		public string Id { get; set; }
 		#endregion
 
@@ -519,7 +519,7 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 						string value = (string)property.GetValue(this, null);
 						if (!string.IsNullOrEmpty(value))
 						{
-							var newnode = (XmlElement)element.OwnerDocument.CreateElement(rawentries.Value[0]);
+							var newnode = element.OwnerDocument.CreateElement(rawentries.Value[0]);
 							newnode.InnerXml = value;
 							element.AppendChild(newnode);
 						}
@@ -534,7 +534,7 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 							{
 								if (!string.IsNullOrEmpty(item))
 								{
-									var newnode = (XmlElement)element.OwnerDocument.CreateElement(rawentries.Value[0]);
+									var newnode = element.OwnerDocument.CreateElement(rawentries.Value[0]);
 									newnode.InnerXml = item;
 									element.AppendChild(newnode);
 								}

@@ -206,7 +206,7 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 				if ((this.LocalFileSize > 0) && (this.LocalFileWithPath != null))
 				{
 					// This can go above 100 if the file on disk is larger than LocalFileSize.
-					num = (((float)this.DonwloadSize) / ((float)this.LocalFileSize)) * 100;
+					num = (this.DonwloadSize / ((float)this.LocalFileSize)) * 100;
 				}
 				return num;
 			}

@@ -48,7 +48,7 @@ namespace PWDiagnosisStateView.GUI
             m_HistoryGrid.SetView(m_Addin, m_Addin.DiagnosisData.HistoryView);
             m_About.SetAddin(m_Addin);
             OnLanguage();
-            m_Addin.DiagnosisStateViewWndId = ((IQuaneVelDescriptor)ControlParent).Id;
+            m_Addin.DiagnosisStateViewWndId = ControlParent.Id;
             return true;
         }
 
