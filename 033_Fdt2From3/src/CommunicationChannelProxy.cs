@@ -26,7 +26,7 @@ internal sealed partial class CommunicationChannelProxy : BaseAspects, ICommunic
         if (communication != null)
         {
             // Use the logging communication if logging is enabled
-            string logPath = Settings.GetSetting("FdtProxyCommPath", (string)null);
+            string logPath = Settings.GetSetting("FdtProxyCommPath", null);
             if (!string.IsNullOrEmpty(logPath))
             {
                 return new LoggingCommunication(communication, logPath, _comChannel.DtmId);
@@ -53,7 +53,7 @@ internal sealed partial class CommunicationChannelProxy : BaseAspects, ICommunic
         {
             // Releases the channel only once; later calls find _comChannel null and skip.
             _cc = null;
-            ((IDisposable)_comChannel).Dispose();
+            _comChannel.Dispose();
             _comChannel = null;
         }
     }

@@ -462,7 +462,7 @@ namespace OEMFDTContainer.Runtime.Persistence.Version400
             var knowTypes = KnownTypesAnalyzerFdt2.GetKnownTypes<TrackingChangeList<AddressInfo>>(_busAddressesFdt2);
             // The cast requires the list to be a TrackingChangeList<AddressInfo>. Any other
             // implementation throws InvalidCastException.
-            _busAddressesFdt2Data = Convert.ToBase64String(serializer.Serialize((TrackingChangeList<AddressInfo>)_busAddressesFdt2, knowTypes));
+            _busAddressesFdt2Data = Convert.ToBase64String(serializer.Serialize(_busAddressesFdt2, knowTypes));
         }
 
         private void SerializeBusAddressFdt3()
@@ -476,7 +476,7 @@ namespace OEMFDTContainer.Runtime.Persistence.Version400
             var serializer = new StandardSerializer(null);
 
             var knowTypes = KnownTypesAnalyzerFdt3.GetKnownTypes<TrackingChangeList<AddressInfo>>(_busAddressesFdt3);
-            _busAddressesFdt3Data = Convert.ToBase64String(serializer.Serialize((TrackingChangeList<AddressInfo>)_busAddressesFdt3, knowTypes));
+            _busAddressesFdt3Data = Convert.ToBase64String(serializer.Serialize(_busAddressesFdt3, knowTypes));
         }
 
         private void ClearInvalidFdt2BusAddresses()
