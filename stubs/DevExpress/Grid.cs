@@ -397,7 +397,7 @@ namespace DevExpress.XtraGrid
             foreach (GridColumn c in m_View.Columns)
             {
                 DataGridViewColumn col = c.ColumnEdit is DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit
-                    ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                    ? new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
                 col.Name = c.Name;
                 col.SortMode = DataGridViewColumnSortMode.NotSortable;
                 col.Width = c.Width;

@@ -43,7 +43,7 @@ namespace Fdt.Transformers
             deviceMissingFromPdk = deviceTypeInfo == null;
             modificationInDtm = Read<ModificationInDtm>(root);
             var deviceModification = (string)root.Attribute("modificationInDevice");
-            modificationInDevice = deviceModification == null ? (ModificationInDevice?)null : (ModificationInDevice)Enum.Parse(typeof(ModificationInDevice), deviceModification);
+            modificationInDevice = deviceModification == null ? null : (ModificationInDevice)Enum.Parse(typeof(ModificationInDevice), deviceModification);
             networkDataInfo = Read<NetworkDataInfo>(root) ?? networkDataInfo;
             addressInfo = Read<AddressInfo>(root) ?? addressInfo;
             activeProtocols = root.Elements(Ns + "ActiveProtocol").Select(p => new Guid((string)p.Attribute("id"))).ToList();

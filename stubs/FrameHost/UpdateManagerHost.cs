@@ -16,7 +16,7 @@ namespace FrameHost
         public static IQuaneVelUpdateManager Create(Host host, string dll)
         {
             Type type = Assembly.LoadFrom(System.IO.Path.GetFullPath(dll)).GetType("SOLRIREL.UpdateManager.clsPWUpdateManager", true);
-            return (IQuaneVelUpdateManager)Activator.CreateInstance(type, (IQuaneVelKernel)host.Kernel);
+            return (IQuaneVelUpdateManager)Activator.CreateInstance(type, host.Kernel);
         }
 
         public static void Open(Host host, MainWindow main, string dll)

@@ -50,7 +50,7 @@ namespace LidorSystems.IntegralUI.Lists
         /// <summary>The siblings' collection that holds the node.</summary>
         internal Collection<TreeListViewNode> Siblings
         {
-            get { return Parent != null ? (Collection<TreeListViewNode>)Parent.Nodes : (Owner != null ? Owner.Nodes : null); }
+            get { return Parent != null ? Parent.Nodes : (Owner != null ? Owner.Nodes : null); }
         }
 
         public TreeListViewNode PrevNode

@@ -46,7 +46,7 @@ namespace OEMFDTContainer.Runtime.Utilities.DtmUiHosting
             }
 
             var parameters = new System.Windows.Interop.HwndSourceParameters(name) { WindowStyle = unchecked((int)0x80000000) };
-            var source = new System.Windows.Interop.HwndSource(parameters) { RootVisual = element as System.Windows.Media.Visual };
+            var source = new System.Windows.Interop.HwndSource(parameters) { RootVisual = element };
             return new WpfHost(source, source.Handle);
         }
 

@@ -34,7 +34,7 @@ namespace StandInDtm
                     }
                     else if (method.DeclaringType == typeof(object) || method.Name == "Dispose")
                     {
-                        value = method.Name == "GetHashCode" ? GetHashCode() : method.Name == "Equals" ? (object)ReferenceEquals(GetTransparentProxy(), call.Args[0]) : method.Name == "ToString" ? GetProxiedType().Name : null;
+                        value = method.Name == "GetHashCode" ? GetHashCode() : method.Name == "Equals" ? ReferenceEquals(GetTransparentProxy(), call.Args[0]) : method.Name == "ToString" ? GetProxiedType().Name : null;
                     }
                     else
                     {

@@ -76,8 +76,8 @@ namespace AddIns.Tests
             Assert.Equal(enumActionState.DONESUCCESS, remove.State);
             Assert.Null(host.Kernel.Project.GetProjectNode(nodes[3].Id));
 
-            HostWindow about = host.OpenUserInterface((IQuaneVelAddinKernel)addin, QuaneVelEnumUserinterfaceType.ADDINABOUT, "");
-            var close = new clsActionCloseUI(addin, (IQuaneVelWindow)about, false);
+            HostWindow about = host.OpenUserInterface(addin, QuaneVelEnumUserinterfaceType.ADDINABOUT, "");
+            var close = new clsActionCloseUI(addin, about, false);
             close.StartAction();
             Assert.Equal(enumActionState.DONESUCCESS, close.State);
             Assert.Null(host.UIKernel.GetWindow(about.Id));

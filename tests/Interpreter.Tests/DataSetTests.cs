@@ -92,7 +92,7 @@ namespace Interpreter.Tests
                 {
                     timer.Dispose();
                     dialog.ActiveControl.Text = path;
-                    ((System.Windows.Forms.IButtonControl)dialog.AcceptButton).PerformClick();
+                    dialog.AcceptButton.PerformClick();
                 }
             };
             timer.Start();
