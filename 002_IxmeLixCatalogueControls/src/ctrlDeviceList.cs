@@ -102,7 +102,6 @@ namespace IxmeLix.Catalogue.Controls
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception e = ex;
                     ProjectData.ClearProjectError();
                 }
 
@@ -123,7 +122,6 @@ namespace IxmeLix.Catalogue.Controls
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception e = ex;
                     ProjectData.ClearProjectError();
                 }
 
@@ -175,8 +173,7 @@ namespace IxmeLix.Catalogue.Controls
                     catch (Exception ex)
                     {
                         ProjectData.SetProjectError(ex);
-                        Exception e = ex;
-                        PWDebug.ShowException(e);
+                        PWDebug.ShowException(ex);
                         ProjectData.ClearProjectError();
                     }
                 }
@@ -202,8 +199,7 @@ namespace IxmeLix.Catalogue.Controls
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception e = ex;
-                PWDebug.ShowException(e);
+                PWDebug.ShowException(ex);
                 ProjectData.ClearProjectError();
             }
 
@@ -219,8 +215,7 @@ namespace IxmeLix.Catalogue.Controls
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception e = ex;
-                PWDebug.ShowException(e);
+                PWDebug.ShowException(ex);
                 ProjectData.ClearProjectError();
             }
         }

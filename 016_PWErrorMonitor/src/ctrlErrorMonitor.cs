@@ -201,8 +201,7 @@ namespace PWErrorMonitor
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception e0 = ex;
-				PWDebug.ShowException(e0);
+				PWDebug.ShowException(ex);
 				ProjectData.ClearProjectError();
 			}
 			return functionReturnValue;
@@ -239,8 +238,7 @@ namespace PWErrorMonitor
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception e0 = ex;
-				PWDebug.ShowException(e0);
+				PWDebug.ShowException(ex);
 				ProjectData.ClearProjectError();
 			}
 			return functionReturnValue;
@@ -264,8 +262,7 @@ namespace PWErrorMonitor
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception e0 = ex;
-				PWDebug.ShowException(e0);
+				PWDebug.ShowException(ex);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -287,8 +284,7 @@ namespace PWErrorMonitor
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception e0 = ex;
-				PWDebug.ShowException(e0);
+				PWDebug.ShowException(ex);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -308,8 +304,7 @@ namespace PWErrorMonitor
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception e0 = ex;
-				PWDebug.ShowException(e0);
+				PWDebug.ShowException(ex);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -329,8 +324,7 @@ namespace PWErrorMonitor
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception e0 = ex;
-				PWDebug.ShowException(e0);
+				PWDebug.ShowException(ex);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -560,8 +554,7 @@ namespace PWErrorMonitor
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception e0 = ex;
-				PWDebug.ShowException(e0);
+				PWDebug.ShowException(ex);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -599,8 +592,7 @@ namespace PWErrorMonitor
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception e0 = ex;
-				PWDebug.ShowException(e0);
+				PWDebug.ShowException(ex);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -619,8 +611,7 @@ namespace PWErrorMonitor
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception e0 = ex;
-				PWDebug.ShowException(e0);
+				PWDebug.ShowException(ex);
 				ProjectData.ClearProjectError();
 			}
 		}

@@ -391,7 +391,6 @@ namespace QuaneVel.Print
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception ex2 = ex;
                     // When the leading part is not a number, it is taken as the print document
                     // name and uityp stays 0.
                     printDoc = s;
@@ -418,7 +417,6 @@ namespace QuaneVel.Print
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception ex2 = ex;
                     ProjectData.ClearProjectError();
                 }
             }
@@ -568,8 +566,7 @@ namespace QuaneVel.Print
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                PWDebug.ShowException(ex2);
+                PWDebug.ShowException(ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -630,8 +627,7 @@ namespace QuaneVel.Print
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
-                PWDebug.ShowException(ex2);
+                PWDebug.ShowException(ex);
                 ProjectData.ClearProjectError();
             }
         }
