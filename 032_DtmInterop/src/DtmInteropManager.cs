@@ -40,9 +40,9 @@ internal sealed partial class DtmInteropManager : RuntimeAspectBase, IDtmInterop
 
         // Each registry returns the first factory whose source version matches, so registering two
         // factories with the same source version leaves the later one unreachable.
-        this.av = new InteropFactoryRegistry<IDtmInteropFactoryFdt1>(this);
-        this.av.RegisterFactory(typeof(DtmInteropFactoryFdt1From2));
-        this.av.RegisterFactory(typeof(DtmInteropFactoryFdt1From1));
+        this._fdt1Factories = new InteropFactoryRegistry<IDtmInteropFactoryFdt1>(this);
+        this._fdt1Factories.RegisterFactory(typeof(DtmInteropFactoryFdt1From2));
+        this._fdt1Factories.RegisterFactory(typeof(DtmInteropFactoryFdt1From1));
 
         this._fdt2Factories = new InteropFactoryRegistry<IDtmInteropFactoryFdt2>(this);
         this._fdt2Factories.RegisterFactory(typeof(DtmInteropFactoryFdt2From1));
@@ -59,7 +59,7 @@ internal sealed partial class DtmInteropManager : RuntimeAspectBase, IDtmInterop
 
         // These registrations come after protocol discovery; they only have to be in place before
         // the first adapter request.
-        this.av.RegisterFactory(typeof(DtmInteropFactoryFdt1From3));
+        this._fdt1Factories.RegisterFactory(typeof(DtmInteropFactoryFdt1From3));
         this._fdt3Factories.RegisterFactory(typeof(DtmInteropFactoryFdt3From1));
     }
 
@@ -205,7 +205,7 @@ internal sealed partial class DtmInteropManager : RuntimeAspectBase, IDtmInterop
     {
         // GetFactory returns null when no adapter exists for the container's version, so Adapt is
         // then called on null.
-        return av.GetFactory(FdtVersions.GetMajor(container)).Adapt(container, protocol);
+        return _fdt1Factories.GetFactory(FdtVersions.GetMajor(container)).Adapt(container, protocol);
     }
 
     public Jigfdt.Fdt100.IFdtCommunication GetFdt1Channel(ICommChannelContainer container, Guid profile)
@@ -214,7 +214,7 @@ internal sealed partial class DtmInteropManager : RuntimeAspectBase, IDtmInterop
         {
             return null;
         }
-        return av.GetFactory(FdtVersions.GetMajor(container)).Adapt(container, profile);
+        return _fdt1Factories.GetFactory(FdtVersions.GetMajor(container)).Adapt(container, profile);
     }
 
     public Fdt.Frame.ICommunicationChannelProxy GetFdt2Channel(ICommChannelContainer container, Guid protocol)
@@ -262,7 +262,7 @@ internal sealed partial class DtmInteropManager : RuntimeAspectBase, IDtmInterop
         switch (sourceFdt)
         {
             case 1:
-                return this.av.GetFactory(targetFdt);
+                return this._fdt1Factories.GetFactory(targetFdt);
             case 2:
                 return this._fdt2Factories.GetFactory(targetFdt);
             case 3:

@@ -22,7 +22,7 @@ internal sealed partial class CommunicationChannelProxy : BaseAspects, ICommunic
     private ICommunication CreateCommunication()
     {
         // Throws InvalidOperationException when the channel exposes no communication.
-        ICommunication communication = _cc.Communication;
+        ICommunication communication = _fdt3Channel.Communication;
         if (communication != null)
         {
             // Use the logging communication if logging is enabled
@@ -43,7 +43,7 @@ internal sealed partial class CommunicationChannelProxy : BaseAspects, ICommunic
         FdtList<BusCategory> protocols = new FdtList<BusCategory>();
         // The copied list is passed through Fdt2DatatypeHelper.GetValidList before the older frame
         // sees it.
-        protocols.AddRange(_cc.SupportedProtocols);
+        protocols.AddRange(_fdt3Channel.SupportedProtocols);
         return Fdt2DatatypeHelper.GetValidList(protocols);
     }
 
@@ -52,7 +52,7 @@ internal sealed partial class CommunicationChannelProxy : BaseAspects, ICommunic
         if (_comChannel != null)
         {
             // Releases the channel only once; later calls find _comChannel null and skip.
-            _cc = null;
+            _fdt3Channel = null;
             _comChannel.Dispose();
             _comChannel = null;
         }
@@ -66,9 +66,9 @@ internal sealed partial class CommunicationChannelProxy : BaseAspects, ICommunic
     /// </summary>
     ICommunication ICommunicationChannelProxy.Communication => _communication ?? (_communication = CreateCommunication());
 
-    ISubscription ICommunicationChannelProxy.Subscription => _cc.Subscription;
+    ISubscription ICommunicationChannelProxy.Subscription => _fdt3Channel.Subscription;
 
-    IScanning ICommunicationChannelProxy.Scanning => _cc.Scanning;
+    IScanning ICommunicationChannelProxy.Scanning => _fdt3Channel.Scanning;
 
     /// <summary>
     /// Builds a fresh list on every access, so changes a caller makes to it do not reach the

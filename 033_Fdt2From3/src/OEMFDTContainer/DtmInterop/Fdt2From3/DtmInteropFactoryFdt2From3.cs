@@ -28,7 +28,7 @@ namespace OEMFDTContainer.DtmInterop.Fdt2From3
         {
             // Kept for the communication channel proxies built by Adapt; Initialize must run
             // before that Adapt is called.
-            fb = baseAspects;
+            _baseAspects = baseAspects;
         }
 
         public bool ValidateReplaceOnDatasetFormat(ITypeInfoProvider oldType, ITypeInfoProvider newType,
@@ -69,7 +69,7 @@ namespace OEMFDTContainer.DtmInterop.Fdt2From3
             var channelConFdt3 = container as ICommChannelContainerFdt3;
             if (channelConFdt3 == null)
                 throw new InvalidOperationException(RuntimeConsts.FATALERROR_ASPECTNOTSUPPORTED);
-            return new CommunicationChannelProxy(fb, channelConFdt3);
+            return new CommunicationChannelProxy(_baseAspects, channelConFdt3);
         }
         TypeInfo IDtmInteropFactoryFdt2.GetTypeInfo(IDtmContainer container)
         {
