@@ -101,9 +101,9 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
             var candidateAssemblyCacheList = new List<CachedAssemblyEntry>();
             // The assembly holding the FDT data types is excluded from the cache so that only the
             // already loaded copy is used.
-            var hartDD = typeof(FdtDatatype<>).Assembly.FullName;
-            BuildAssemblyCacheList(hartDD, Constants.DlrWrapperDirectoryPattern, candidateAssemblyCacheList);
-            BuildAssemblyCacheList(hartDD, Constants.ClrInteropDirectoryPattern, candidateAssemblyCacheList);
+            var datatypesAssemblyName = typeof(FdtDatatype<>).Assembly.FullName;
+            BuildAssemblyCacheList(datatypesAssemblyName, Constants.DlrWrapperDirectoryPattern, candidateAssemblyCacheList);
+            BuildAssemblyCacheList(datatypesAssemblyName, Constants.ClrInteropDirectoryPattern, candidateAssemblyCacheList);
             return candidateAssemblyCacheList.AsReadOnly();
         }
 
@@ -111,20 +111,20 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
         /// A failure to list directories, such as a missing protocols folder, gives an empty
         /// contribution and no exception.
         /// </summary>
-        private static void BuildAssemblyCacheList(string axCClrDd, string dferectoryPattern,
+        private static void BuildAssemblyCacheList(string excludedAssemblyName, string directoryPattern,
             List<CachedAssemblyEntry> candidateAssemblyCacheList)
         {
             try
             {
                 var directories = Directory.GetDirectories(DeploymentAndRegistryFdt3.FDT_Protocols,
-                    dferectoryPattern,
+                    directoryPattern,
                     SearchOption.AllDirectories);
                 foreach (var directory in directories)
                 {
                     foreach (var assemblyPath in Directory.GetFiles(directory, @"*.dll",
                         SearchOption.TopDirectoryOnly))
                     {
-                        AddAssemblyToCacheList(assemblyPath, axCClrDd, candidateAssemblyCacheList);
+                        AddAssemblyToCacheList(assemblyPath, excludedAssemblyName, candidateAssemblyCacheList);
                     }
                 }
             }
@@ -134,7 +134,7 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
             }
         }
 
-        private static void AddAssemblyToCacheList(string assemblyPath, string axCClrDd,
+        private static void AddAssemblyToCacheList(string assemblyPath, string excludedAssemblyName,
             List<CachedAssemblyEntry> candidateAssemblyCacheList)
         {
             try
@@ -143,7 +143,7 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
                 // not assemblies throw and are skipped.
                 var assembly = Assembly.ReflectionOnlyLoadFrom(assemblyPath);
                 var assemblyName = assembly.GetName();
-                if (assemblyName.FullName == axCClrDd)
+                if (assemblyName.FullName == excludedAssemblyName)
                 {
                     return;
                 }

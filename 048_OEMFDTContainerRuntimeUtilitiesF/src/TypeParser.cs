@@ -18,11 +18,11 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
         /// </summary>
         public static Type GetType(string assemblyQualifiedName)
 		{
-			string mscorlibTypeName;
-			string assemblyName = mscorlib(assemblyQualifiedName, out mscorlibTypeName);
+			string assemblyPart;
+			string typeName = SplitTypeName(assemblyQualifiedName, out assemblyPart);
 			// A name whose leading part equals this resource string always maps to Uri, before any
 			// other lookup runs.
-			if (assemblyName != null && assemblyName == LocalizedMessages.cb(1648795105))
+			if (typeName != null && typeName == LocalizedMessages.cb(1648795105))
 			{
 				return typeof(Uri);
 			}
@@ -45,31 +45,31 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
         #region Private, Private Static Methods
         /// <summary>
         /// Splits a name at the first top-level comma and returns the leading part; the text after
-        /// ", " goes out through s.
+        /// ", " goes out through assemblyPart.
         /// </summary>
-        private static string mscorlib(string p, out string s)
+        private static string SplitTypeName(string name, out string assemblyPart)
 		{
-			var index = p.IndexOfAny(new char[]{',','['});
+			var index = name.IndexOfAny(new char[]{',','['});
 			// A generic name carries bracketed arguments with their own commas, so the split uses
 			// the first comma after the last ']'. With no comma at all, index is -1 and the
 			// whole name is the leading part.
-			if(index >= 0 && p[index] == '[')
+			if(index >= 0 && name[index] == '[')
 			{
-				var lastSqBracketPosition = p.LastIndexOf(']');
-				index = p.IndexOf(',', lastSqBracketPosition);
+				var lastSqBracketPosition = name.LastIndexOf(']');
+				index = name.IndexOf(',', lastSqBracketPosition);
 			}
 
 			if(index < 0)
 			{
-				s = string.Empty;
-				return p;
+				assemblyPart = string.Empty;
+				return name;
 			}
 
 			// The +2 skips the comma and the space after it, so a name like "A.B, Lib" yields
 			// "A.B" and "Lib".
-			s = p.Substring(index+2, p.Length-index-2);
+			assemblyPart = name.Substring(index+2, name.Length-index-2);
 
-			return p.Substring(0, index);
+			return name.Substring(0, index);
 		}
         #endregion
     }
