@@ -697,12 +697,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 				// count added in the task coordinator is removed.
 				if (responseItem.EventData == null)
 				{
-					RaiseOnTransmissionEnded();
-					_communicationInProgress = false;
-					foreach (IEventMonitorNotificationListener notificationListener in _notificationListeners)
-					{
-						notificationListener.OnCommunicationInProgressChanged();
-					}
+					EndTransmission();
 					return;
 				}
 
@@ -716,14 +711,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 				}
 
 				Thread.Sleep(250);
-				RaiseOnTransmissionEnded();
-
-				_communicationInProgress = false;
-
-				foreach (IEventMonitorNotificationListener notificationListener in _notificationListeners)
-				{
-					notificationListener.OnCommunicationInProgressChanged();
-				}
+				EndTransmission();
 			}
 		}
 
@@ -744,12 +732,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
 				if (responseItem.EventData == null)
 				{
-					RaiseOnTransmissionEnded();
-					_communicationInProgress = false;
-					foreach (IEventMonitorNotificationListener notificationListener in _notificationListeners)
-					{
-						notificationListener.OnCommunicationInProgressChanged();
-					}
+					EndTransmission();
 					return;
 				}
 
@@ -762,14 +745,23 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 					sequenceNumber++;
 				}
 
-				RaiseOnTransmissionEnded();
+				EndTransmission();
+			}
+		}
 
-				_communicationInProgress = false;
+		/// <summary>
+		/// Ends the transmission of one answer: its count is removed and the listeners learn that
+		/// no communication is in progress.
+		/// </summary>
+		private void EndTransmission()
+		{
+			RaiseOnTransmissionEnded();
 
-				foreach (IEventMonitorNotificationListener notificationListener in _notificationListeners)
-				{
-					notificationListener.OnCommunicationInProgressChanged();
-				}
+			_communicationInProgress = false;
+
+			foreach (IEventMonitorNotificationListener notificationListener in _notificationListeners)
+			{
+				notificationListener.OnCommunicationInProgressChanged();
 			}
 		}
 
