@@ -92,8 +92,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DDManagement
                                                             _infrastructure.DefaultSettings.LanguageCode,
                                                             _infrastructure.LoggingService);
             catalogue.Init();
-            IDeviceVariantEntry deviceVariantEntry = catalogue.FindDeviceTypeVariant(vendorId, deviceId, productId);
-            return deviceVariantEntry;
+            return catalogue.FindDeviceTypeVariant(vendorId, deviceId, productId);
         }
         #endregion
     }

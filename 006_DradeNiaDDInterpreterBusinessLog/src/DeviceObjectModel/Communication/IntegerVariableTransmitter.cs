@@ -97,9 +97,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             }
 
             // Aufruf der Schnittstelle zum Senden
-            string communicationData = stringToSend;
             // Writes the whole variable at subindex 0.
-            IResponseItem responseItem = managedConnection.Write(index, 0, false, communicationData);
+            IResponseItem responseItem = managedConnection.Write(index, 0, false, stringToSend);
 
             HandleDradeNiaSpecificVariableCommunicationError(metaData, responseItem, WriteTransmissionApartment,
                                                            CommunicationDirection.Write, index, 0);

@@ -80,8 +80,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 throw new TransmitterException(metaData, SessionInfrastructure.LanguageService.GetText(GetType().FullName + ".TransmitterInvalidDataFormat"), ex);
             }
-            var r = converted;
-            var response = managedConnection.Write(_index, subindex, false, r);
+            var response = managedConnection.Write(_index, subindex, false, converted);
             HandleDradeNiaSpecificVariableCommunicationError(metaData, response, WriteTransmissionApartment, CommunicationDirection.Write, _index, subindex);
             // Runs only after the error handling accepted the response, so the replication value
             // mirrors what the device received.

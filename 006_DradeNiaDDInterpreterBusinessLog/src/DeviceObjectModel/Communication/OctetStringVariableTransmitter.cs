@@ -72,8 +72,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 throw new TransmitterException(metaData, SessionInfrastructure.LanguageService.GetText(GetType().FullName + ".TransmitterInvalidDataFormat"), ex);
             }
-            var r = converted;
-            var response = managedConnection.Write(index, 0, false, r);
+            var response = managedConnection.Write(index, 0, false, converted);
             HandleDradeNiaSpecificVariableCommunicationError(metaData, response, WriteTransmissionApartment, CommunicationDirection.Write, index, 0);
             Target.SetTransmissionValue(value, false);
         }

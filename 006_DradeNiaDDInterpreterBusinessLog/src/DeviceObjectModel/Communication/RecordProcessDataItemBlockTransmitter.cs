@@ -132,9 +132,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             {
                 throw new TransmitterException(metaData, SessionInfrastructure.LanguageService.GetText(GetType().FullName + ".TransmitterInvalidDataFormat"), ex);
             }
-            var r = communicationData;
             // Unlike parameter writes, process data output is written with the flag set to true.
-            var response = managedConnection.WriteProcessDataOut(0, 0, true, r);
+            var response = managedConnection.WriteProcessDataOut(0, 0, true, communicationData);
             HandleDradeNiaSpecificProcessDataCommunicationError(metaData, response, WriteTransmissionApartment, CommunicationDirection.Write);
             // After a checked write, only the replication value is set, so the current value the
             // user is editing stays unchanged.

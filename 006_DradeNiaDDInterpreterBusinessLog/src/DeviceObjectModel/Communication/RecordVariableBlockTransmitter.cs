@@ -50,9 +50,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             // the same order and have the same length.
             var recordItems = ExtractRecordItems(metaData);
             var converter = new RecordConverter(metaData.BitLength);
-            var communicationData = CreateCommunicationDataForTransmissionValue<RecordConverter, object[], IRecordItem[]>(converter, convertedItems.ToArray(), recordItems);
-
-            return communicationData;
+            return CreateCommunicationDataForTransmissionValue<RecordConverter, object[], IRecordItem[]>(converter, convertedItems.ToArray(), recordItems);
         }
 
         protected override void PerformRead(IManagedConnection managedConnection, RecordVariable metaData, TransmissionValueTarget transmissionValueTarget)
@@ -175,11 +173,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                                                argumentOutOfRangeException);
             }
 
-            var intermediateCommunicationData = communicationData;
             var isRetryAllowed = false; // retries are handled by the HAIMA
             // A write error is handled before any replication value is updated, so the model only
             // reflects values the device accepted.
-            IResponseItem responseItem = managedConnection.Write(index, subIndex, isRetryAllowed, intermediateCommunicationData);
+            IResponseItem responseItem = managedConnection.Write(index, subIndex, isRetryAllowed, communicationData);
             HandleDradeNiaSpecificVariableCommunicationError(metaData, responseItem, WriteTransmissionApartment, CommunicationDirection.Write, index, subIndex);
 
             // transmitting was successful
@@ -212,8 +209,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                 list.Add(childItem);
             }
 
-            var recordItems = list.ToArray();
-            return recordItems;
+            return list.ToArray();
         }
 
         /// <summary>

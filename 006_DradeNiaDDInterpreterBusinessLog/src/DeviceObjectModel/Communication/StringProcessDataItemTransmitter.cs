@@ -146,9 +146,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                                                SessionInfrastructure.LanguageService.GetText(GetType().FullName + ".TransmitterInvalidDataFormat"),
                                                argumentOutOfRangeException);
             }
-            var intermediateCommunicationData = communicationData;
             // Unlike the indexed transmitters, this write passes true for retry allowed.
-            var responseItem = managedConnection.WriteProcessDataOut(0, 0, true, intermediateCommunicationData);
+            var responseItem = managedConnection.WriteProcessDataOut(0, 0, true, communicationData);
             HandleDradeNiaSpecificProcessDataCommunicationError(metaData, responseItem, WriteTransmissionApartment, CommunicationDirection.Write);
             // Runs only after error handling has passed, and updates only the device replication
             // value.

@@ -107,9 +107,8 @@ metaData, TransmissionValueTarget transmissionValueTarget)
                                                argumentOutOfRangeException);
             }
 
-            var intermediateCommunicationData = communicationData;
             var isRetryAllowed = false; // retries are handled by the HAIMA
-            IResponseItem responseItem = managedConnection.Write(_index, subIndex, isRetryAllowed, intermediateCommunicationData);
+            IResponseItem responseItem = managedConnection.Write(_index, subIndex, isRetryAllowed, communicationData);
             HandleDradeNiaSpecificVariableCommunicationError(metaData, responseItem, WriteTransmissionApartment, CommunicationDirection.Write, _index, subIndex);
             // Runs only after error handling has passed, and updates only the device replication
             // value.

@@ -96,9 +96,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
                                                argumentOutOfRangeException);
             }
 
-            var intermediateCommunicationData = communicationData;
             var isRetryAllowed = false; // retries are handled by the HAIMA
-            IResponseItem responseItem = managedConnection.Write(index, subIndex, isRetryAllowed, intermediateCommunicationData);
+            IResponseItem responseItem = managedConnection.Write(index, subIndex, isRetryAllowed, communicationData);
             HandleDradeNiaSpecificVariableCommunicationError(metaData, responseItem, WriteTransmissionApartment, CommunicationDirection.Write, index, subIndex);
             // Runs only after error handling has passed, and updates only the device replication
             // value, leaving the current value unchanged.

@@ -142,9 +142,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             }
 
             // Aufruf der Schnittstelle zum Senden
-            string communicationData = stringToSend;
             // Unlike the variable writes, this call passes true as the third argument.
-            IResponseItem responseItem = managedConnection.WriteProcessDataOut(0, 0, true, communicationData);
+            IResponseItem responseItem = managedConnection.WriteProcessDataOut(0, 0, true, stringToSend);
 
             HandleDradeNiaSpecificProcessDataCommunicationError(metaData, responseItem, WriteTransmissionApartment,
                                                               CommunicationDirection.Write);

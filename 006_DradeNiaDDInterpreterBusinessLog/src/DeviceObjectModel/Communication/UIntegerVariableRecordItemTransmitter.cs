@@ -105,9 +105,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
             }
 
             // Aufruf der Schnittstelle zum Senden
-            string communicationData = stringToSend;
             // Writes the single subindex, leaving other record members as they are on the device.
-            IResponseItem responseItem = managedConnection.Write(_index, subIndex, false, communicationData);
+            IResponseItem responseItem = managedConnection.Write(_index, subIndex, false, stringToSend);
 
             HandleDradeNiaSpecificVariableCommunicationError(metaData, responseItem, WriteTransmissionApartment,
                                                            CommunicationDirection.Write, _index, subIndex);

@@ -75,8 +75,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 				// The stored default must be a HighGranularityDateTime, otherwise the cast throws.
 				// A copy is returned so callers cannot change it.
 				HighGranularityDateTime defaultValue = base.DefaultValue;
-				HighGranularityDateTime clonedValue = HighGranularityDateTime.Clone (defaultValue);
-				return clonedValue;
+				return HighGranularityDateTime.Clone (defaultValue);
 			}
 		}
 
@@ -92,8 +91,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 			get
 			{
 				HighGranularityDateTime currentValue = base.Value;
-				HighGranularityDateTime clonedValue = HighGranularityDateTime.Clone (currentValue);
-				return clonedValue;
+				return HighGranularityDateTime.Clone (currentValue);
 			}
 			set
 			{
@@ -109,8 +107,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 			get
 			{
 				HighGranularityDateTime replicationValue = base.DeviceReplicationValue;
-				HighGranularityDateTime clonedValue = HighGranularityDateTime.Clone (replicationValue);
-				return clonedValue;
+				return HighGranularityDateTime.Clone (replicationValue);
 			}
 			set
 			{

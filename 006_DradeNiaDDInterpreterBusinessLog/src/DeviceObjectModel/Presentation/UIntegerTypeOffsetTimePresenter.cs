@@ -126,8 +126,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
             // The exponent occupies the two top bits and the mantissa the low six, the inverse of
             // GetTimeFromRawValue.
             exponent <<= 6;
-            byte value = (byte)(exponent | mantissa);
-            return value;
+            return (byte)(exponent | mantissa);
         }
 
         /// <summary>

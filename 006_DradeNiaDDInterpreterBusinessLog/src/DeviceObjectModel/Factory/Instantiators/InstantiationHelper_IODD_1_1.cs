@@ -329,9 +329,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
 
             // Month and day are taken as written. An out-of-range value such as month 13 reaches
             // the HighGranularityDateTime constructor unchanged.
-            HighGranularityDateTime highGranularityDateTime = new HighGranularityDateTime(year, month, day, hour, minute, second, fraction);
-
-            return highGranularityDateTime;
+            return new HighGranularityDateTime(year, month, day, hour, minute, second, fraction);
         }
 
         /// <summary>

@@ -151,9 +151,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
         /// <returns>Found bitOffset.</returns>
         private static UInt16 GetBitOffset(RecordItemT recordItem)
         {
-            UInt16 bitOffset = recordItem.bitOffset;
-
-            return bitOffset;
+            return recordItem.bitOffset;
         }
 
         /// <summary>

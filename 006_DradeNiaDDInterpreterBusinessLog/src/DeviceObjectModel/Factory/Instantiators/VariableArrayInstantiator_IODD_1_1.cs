@@ -684,10 +684,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                 if (defaultValueOfVariable != null)
                 {
                     // Default value has been checked in validator.
-                    string defaultOrValue = defaultValueOfVariable;
-
-                    arrayValue.Value = InstantiationHelper_IODD_1_1.GetHighGranularityDateTimeValue(defaultOrValue);
-                    element.DefaultValue = InstantiationHelper_IODD_1_1.GetHighGranularityDateTimeValue(defaultOrValue);
+                    arrayValue.Value = InstantiationHelper_IODD_1_1.GetHighGranularityDateTimeValue(defaultValueOfVariable);
+                    element.DefaultValue = InstantiationHelper_IODD_1_1.GetHighGranularityDateTimeValue(defaultValueOfVariable);
                 }
                 else
                 {

@@ -603,9 +603,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             }
             else
             {
-                string nonNullDefaultValue = defaultValueOfVariable;
-                value.Value = InstantiationHelper_IODD_1_1.GetHighGranularityDateTimeValue(nonNullDefaultValue);
-                timeVariable.DefaultValue = InstantiationHelper_IODD_1_1.GetHighGranularityDateTimeValue(nonNullDefaultValue);
+                value.Value = InstantiationHelper_IODD_1_1.GetHighGranularityDateTimeValue(defaultValueOfVariable);
+                timeVariable.DefaultValue = InstantiationHelper_IODD_1_1.GetHighGranularityDateTimeValue(defaultValueOfVariable);
             }
 
             AccessRight accessRights = InstantiationHelper_IODD_1_1.GetVariableAccessRights(variable);
