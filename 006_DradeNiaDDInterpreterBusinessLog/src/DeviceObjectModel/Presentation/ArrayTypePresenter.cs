@@ -69,10 +69,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                     default:
                         // Unhandled ids fall back to the shared variable lookup; an empty result
                         // continues to the process data checks.
-                        string reg = AdditionalInfoProvider.VariableAdditionalInfo(additionalInfoId, dataItem);
-                        if (!string.IsNullOrEmpty(reg))
+                        string variableInfo = AdditionalInfoProvider.VariableAdditionalInfo(additionalInfoId, dataItem);
+                        if (!string.IsNullOrEmpty(variableInfo))
                         {
-                            return reg;
+                            return variableInfo;
                         }
                         break;
                 }

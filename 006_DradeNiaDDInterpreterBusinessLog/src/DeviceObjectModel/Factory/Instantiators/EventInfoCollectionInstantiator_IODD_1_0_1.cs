@@ -32,12 +32,12 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
         {
             var returnValue = new EventInfoCollection();
 
-            var con = GetEventCollection (deviceToInstantiate);
-            if (con != null)
+            var deviceEvents = GetEventCollection (deviceToInstantiate);
+            if (deviceEvents != null)
             {
                 // If a description lists the same code twice, the outcome depends on how
                 // EventInfoCollection.Add handles a duplicate key.
-                foreach (var eventVal in con.Event)
+                foreach (var eventVal in deviceEvents.Event)
                 {
                     var eventInstance = InstantiateEvent(eventVal);
                     returnValue.Add(Convert.ToString(eventInstance.Code, CultureInfo.InvariantCulture), eventInstance);
