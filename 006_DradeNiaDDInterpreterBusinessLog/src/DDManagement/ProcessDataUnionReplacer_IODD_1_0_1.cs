@@ -134,7 +134,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DDManagement
                     variable.Item = processData_Item.ProcessDataIn.Item;
                     variable.Name = processData_Item.ProcessDataIn.Name;
                     // 40 and 41 are the indices given to the input and output variables.
-                    variable.index = 40;
+                    variable.index = Constants.VariableIndexVProcessDataInput;
                     variable.@dynamic = true;
                     processDataInVariables.Add(variable);
                     idToProcessDataCondition.Add(variable.id, processData_Item.Condition);
@@ -145,7 +145,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DDManagement
                     variable.id = string.Format("V_ProcessDataOut_[{0}]", processDataIndex);
                     variable.Item = processData_Item.ProcessDataOut.Item;
                     variable.Name = processData_Item.ProcessDataOut.Name;
-                    variable.index = 41;
+                    variable.index = Constants.VariableIndexVProcessDataOutput;
                     variable.@dynamic = true;
                     processDataOutVariables.Add(variable);
                     idToProcessDataCondition.Add(variable.id, processData_Item.Condition);

@@ -34,10 +34,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DDManagement
             var idToCondition = new Dictionary<string, ConditionT>();
             for (int i = 0; i < processData.Length; i++) {
                 if (processData[i].ProcessDataIn != null && processDataInVariableExists) {
-                    inVariables.Add(CreateVariable(string.Format("V_ProcessDataIn_[{0}]", i), 40, processData[i].ProcessDataIn, processData[i].Condition, idToCondition));
+                    inVariables.Add(CreateVariable(string.Format("V_ProcessDataIn_[{0}]", i), Constants.VariableIndexVProcessDataInput, processData[i].ProcessDataIn, processData[i].Condition, idToCondition));
                 }
                 if (processData[i].ProcessDataOut != null && processDataOutVariableExists) {
-                    outVariables.Add(CreateVariable(string.Format("V_ProcessDataOut_[{0}]", i), 41, processData[i].ProcessDataOut, processData[i].Condition, idToCondition));
+                    outVariables.Add(CreateVariable(string.Format("V_ProcessDataOut_[{0}]", i), Constants.VariableIndexVProcessDataOutput, processData[i].ProcessDataOut, processData[i].Condition, idToCondition));
                 }
             }
             if (inVariables.Count > 0 || outVariables.Count > 0) {

@@ -161,7 +161,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
                 bool result = (vendorId.Value == _deviceIdentity.VendorId) && (deviceId.Value == _deviceIdentity.DeviceId);
 
                 // Display message to the user
-                if (_deviceIdentity.VendorId == 0xFFFF && _deviceIdentity.DeviceId == 999999)
+                if (_deviceIdentity.VendorId == Constants.VendorDefaultId && _deviceIdentity.DeviceId == Constants.DeviceDefaultId)
                 {
                     // This is a place holder IODD to be used in an initial commissioning of a device. The verification will be neglected in that case
                     result = true;

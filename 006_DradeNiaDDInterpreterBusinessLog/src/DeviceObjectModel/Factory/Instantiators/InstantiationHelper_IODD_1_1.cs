@@ -1093,7 +1093,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
         {
             // Both the identifier and index 37 must match. The same identifier at another index is
             // not treated as binary event data.
-            if(variableId == "V_DetailedDeviceStatus" && index == 37)
+            if(variableId == "V_DetailedDeviceStatus" && index == Constants.VariableIndexVDetailedDeviceStatus)
             {
                 return true;
             }
@@ -1263,7 +1263,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
         public static bool IsOffsetTime(string variableId, UInt16 index)
         {
             // The match needs the identifier together with index 48.
-            if (variableId == "V_OffsetTime" && index == 48)
+            if (variableId == "V_OffsetTime" && index == Constants.VariableIndexVOffsetTime)
             {
                 return true;
             }
