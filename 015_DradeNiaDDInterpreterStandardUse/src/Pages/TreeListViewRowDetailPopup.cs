@@ -57,16 +57,14 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 			// A flag that is missing or unparsable (-1) hides the ValueTransformerSpecified row
 			// and all rows that depend on it.
 			int boolProperty = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerSpecified);
-			bool flag = boolProperty != -1;
-			if (flag)
+			if (boolProperty != -1)
 			{
 				// BoolValueFormat receives 1 or 0 as an integer, so the localized format string
 				// must accept an integer argument.
 				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerSpecified, string.Format(this._loc.BoolValueFormat, boolProperty)));
-				bool flag2 = boolProperty == 1;
 				// Offset, scaling factor and untransformed value are shown only when a transformer
 				// is present. Missing parts appear as "?".
-				if (flag2)
+				if (boolProperty == 1)
 				{
 					string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerOffset);
 					string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerScalingFactor);
@@ -79,14 +77,12 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 			string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.Unit);
 			// "?" is GetStringProperty's marker for a missing value, so units that were never set
 			// produce no row.
-			bool flag3 = !stringProperty4.Equals("?");
-			if (flag3)
+			if (!stringProperty4.Equals("?"))
 			{
 				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Unit, stringProperty4.ToString(CultureInfo.InvariantCulture)));
 			}
 			string stringProperty5 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.NumberFormat);
-			bool flag4 = !stringProperty5.Equals("?");
-			if (flag4)
+			if (!stringProperty5.Equals("?"))
 			{
 				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberFormat, stringProperty5));
 			}
@@ -99,9 +95,8 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		private List<TreeListViewRowDetailPopup.ListEntry> FillComplexItemDetails(IComplexItemPresenter itemPresenter)
 		{
 			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
-			bool flag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsProcessData) == 1;
 			List<TreeListViewRowDetailPopup.ListEntry> result;
-			if (flag)
+			if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsProcessData) == 1)
 			{
 				result = this.FillComplexItemDetailsForProcessData(itemPresenter);
 			}
@@ -121,8 +116,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 				// Unlike GetBoolProperty, this is an exact ordinal match against "True", so "true"
 				// or padded text counts as false. Equals is called on the raw result, so
 				// GetAdditionalInfo must not return null for IsRecord or IsArray here.
-				bool flag2 = itemPresenter.GetAdditionalInfo(GetAdditionalInfoId.IsRecord.ToString()).Equals(true.ToString(CultureInfo.InvariantCulture));
-				if (flag2)
+				if (itemPresenter.GetAdditionalInfo(GetAdditionalInfoId.IsRecord.ToString()).Equals(true.ToString(CultureInfo.InvariantCulture)))
 				{
 					int intProperty3 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
 					string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
@@ -133,8 +127,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty3)));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
-					bool flag3 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
-					if (flag3)
+					if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
 					}
@@ -142,16 +135,14 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NoOfRecordItems, string.Format("{0}", intProperty2)));
 					// Raw data for the whole record is listed only when subindex access is
 					// reported as unsupported (0). A missing flag (-1) suppresses it too.
-					bool flag4 = boolProperty2 == 0;
-					if (flag4)
+					if (boolProperty2 == 0)
 					{
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
 					}
 				}
 				else
 				{
-					bool flag5 = itemPresenter.GetAdditionalInfo(GetAdditionalInfoId.IsArray.ToString()).Equals(true.ToString(CultureInfo.InvariantCulture));
-					if (flag5)
+					if (itemPresenter.GetAdditionalInfo(GetAdditionalInfoId.IsArray.ToString()).Equals(true.ToString(CultureInfo.InvariantCulture)))
 					{
 						string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
 						string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ArrayElementDataType);
@@ -163,14 +154,12 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty2)));
-						bool flag6 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
-						if (flag6)
+						if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
 						{
 							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
 						}
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberOfItems, string.Format("{0}", intProperty2)));
-						bool flag7 = boolProperty2 == 0;
-						if (flag7)
+						if (boolProperty2 == 0)
 						{
 							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
 						}
@@ -200,9 +189,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 			Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
 			int intProperty = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.NumberOfItems);
 			string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
-			bool flag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1;
-			List<TreeListViewRowDetailPopup.ListEntry> result;
-			if (flag)
+			if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1)
 			{
 				int intProperty2 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
 				string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
@@ -211,8 +198,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty2));
 				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty2)));
 				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-				bool flag2 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
-				if (flag2)
+				if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
 				{
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
 				}
@@ -221,8 +207,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 			}
 			else
 			{
-				bool flag3 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1;
-				if (flag3)
+				if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1)
 				{
 					string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
 					string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ArrayElementDataType);
@@ -231,8 +216,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, id));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty3));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-					bool flag4 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
-					if (flag4)
+					if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
 					}
@@ -244,8 +228,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty3)));
 				}
 			}
-			result = list;
-			return result;
+			return list;
 		}
 
 		/// <summary>
@@ -256,16 +239,14 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		{
 			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
 			IPrimitiveItemPresenter primitiveItemPresenter = presenter as IPrimitiveItemPresenter;
-			bool flag = primitiveItemPresenter != null;
-			if (flag)
+			if (primitiveItemPresenter != null)
 			{
 				list = this.FillPrimitiveItemDetails(primitiveItemPresenter);
 			}
 			else
 			{
 				IComplexItemPresenter complexItemPresenter = presenter as IComplexItemPresenter;
-				bool flag2 = complexItemPresenter != null;
-				if (flag2)
+				if (complexItemPresenter != null)
 				{
 					list = this.FillComplexItemDetails(complexItemPresenter);
 				}
@@ -290,9 +271,8 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		private List<TreeListViewRowDetailPopup.ListEntry> FillPrimitiveItemDetails(IPrimitiveItemPresenter itemPresenter)
 		{
 			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
-			bool flag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsProcessData) == 1;
 			List<TreeListViewRowDetailPopup.ListEntry> result;
-			if (flag)
+			if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsProcessData) == 1)
 			{
 				result = this.FillPrimitiveItemDetailsForProcessData(itemPresenter);
 			}
@@ -301,8 +281,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 				string name = itemPresenter.AccessRights.ToString();
 				int boolProperty = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.Dynamic);
 				string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
-				bool flag2 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1;
-				if (flag2)
+				if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1)
 				{
 					string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
 					string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
@@ -322,16 +301,14 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty2)));
-					bool flag3 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
-					if (flag3)
+					if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
 					}
 					// The variable's raw data row appears only when subindex access is reported as
 					// unsupported (0). A missing flag (-1) shows neither row. The item's own raw
 					// data is always appended at the end.
-					bool flag4 = boolProperty2 == 0;
-					if (flag4)
+					if (boolProperty2 == 0)
 					{
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty5));
 					}
@@ -351,8 +328,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 				}
 				else
 				{
-					bool flag5 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1;
-					if (flag5)
+					if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1)
 					{
 						string stringProperty7 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
 						string stringProperty8 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
@@ -368,13 +344,11 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty3)));
-						bool flag6 = isExcludedFromDataStorageProperty2 != Parameter.IsExcludedFromDataStorage.NotSpecified;
-						if (flag6)
+						if (isExcludedFromDataStorageProperty2 != Parameter.IsExcludedFromDataStorage.NotSpecified)
 						{
 							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty2)));
 						}
-						bool flag7 = boolProperty3 == 0;
-						if (flag7)
+						if (boolProperty3 == 0)
 						{
 							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty10));
 						}
@@ -405,20 +379,17 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty12));
 						// GetIntProperty returns -1 when the info is absent, so the BitLength and
 						// Length rows appear only for values that parsed as non-negative.
-						bool flag8 = intProperty10 >= 0;
-						if (flag8)
+						if (intProperty10 >= 0)
 						{
 							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty10)));
 						}
-						bool flag9 = intProperty11 >= 0;
-						if (flag9)
+						if (intProperty11 >= 0)
 						{
 							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Length, string.Format("{0}", intProperty11)));
 						}
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
-						bool flag10 = isExcludedFromDataStorageProperty3 != Parameter.IsExcludedFromDataStorage.NotSpecified;
-						if (flag10)
+						if (isExcludedFromDataStorageProperty3 != Parameter.IsExcludedFromDataStorage.NotSpecified)
 						{
 							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty3)));
 						}
@@ -440,9 +411,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
 			string name = itemPresenter.AccessRights.ToString();
 			string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
-			bool flag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1;
-			List<TreeListViewRowDetailPopup.ListEntry> result;
-			if (flag)
+			if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1)
 			{
 				string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
 				string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
@@ -455,8 +424,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty4));
 				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty)));
 				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-				bool flag2 = isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified;
-				if (flag2)
+				if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
 				{
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
 				}
@@ -477,8 +445,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 			}
 			else
 			{
-				bool flag3 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1;
-				if (flag3)
+				if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1)
 				{
 					string stringProperty7 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
 					string stringProperty8 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
@@ -489,8 +456,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, stringProperty7));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty9));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-					bool flag4 = isExcludedFromDataStorageProperty2 != Parameter.IsExcludedFromDataStorage.NotSpecified;
-					if (flag4)
+					if (isExcludedFromDataStorageProperty2 != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty2)));
 					}
@@ -518,19 +484,16 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name4, FontStyle.Bold));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, id));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty12));
-					bool flag5 = intProperty7 >= 0;
-					if (flag5)
+					if (intProperty7 >= 0)
 					{
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty7)));
 					}
-					bool flag6 = intProperty8 >= 0;
-					if (flag6)
+					if (intProperty8 >= 0)
 					{
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Length, string.Format("{0}", intProperty8)));
 					}
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-					bool flag7 = isExcludedFromDataStorageProperty3 != Parameter.IsExcludedFromDataStorage.NotSpecified;
-					if (flag7)
+					if (isExcludedFromDataStorageProperty3 != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty3)));
 					}
@@ -538,8 +501,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
 				}
 			}
-			result = list;
-			return result;
+			return list;
 		}
 
 		/// <summary>
@@ -550,9 +512,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		private int GetBoolProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
 		{
 			bool flag;
-			int result;
-			result = ((!bool.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out flag)) ? -1 : (flag ? 1 : 0));
-			return result;
+			return ((!bool.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out flag)) ? -1 : (flag ? 1 : 0));
 		}
 
 		/// <summary>
@@ -562,8 +522,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		private int GetIntProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
 		{
 			int num;
-			bool flag = !int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out num);
-			if (flag)
+			if (!int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out num))
 			{
 				num = -1;
 			}
@@ -578,9 +537,8 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		private Parameter.IsExcludedFromDataStorage GetIsExcludedFromDataStorageProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
 		{
 			int num;
-			bool flag = !int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out num);
 			Parameter.IsExcludedFromDataStorage result;
-			if (flag)
+			if (!int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out num))
 			{
 				result = Parameter.IsExcludedFromDataStorage.NotSpecified;
 			}
@@ -618,9 +576,8 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		private string GetStringProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
 		{
 			string additionalInfo = itemPresenter.GetAdditionalInfo(infoId.ToString());
-			bool flag = string.IsNullOrEmpty(additionalInfo);
 			string result;
-			if (flag)
+			if (string.IsNullOrEmpty(additionalInfo))
 			{
 				result = "?";
 			}
@@ -637,8 +594,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		/// </summary>
 		private void OnMouseLeaveDataGridViewDetails(object sender, EventArgs e)
 		{
-			bool flag = this._popup != null;
-			if (flag)
+			if (this._popup != null)
 			{
 				this._popup.Close();
 				this._popup = null;
@@ -653,8 +609,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		private void OnPaintDataGridViewDetails(object sender, PaintEventArgs e)
 		{
 			int preferredDataGridViewWidth = this.GetPreferredDataGridViewWidth();
-			bool flag = base.Width != preferredDataGridViewWidth;
-			if (flag)
+			if (base.Width != preferredDataGridViewWidth)
 			{
 				base.Width = preferredDataGridViewWidth;
 				base.MinimumSize = new Size(preferredDataGridViewWidth, base.MinimumSize.Height);
@@ -673,8 +628,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 				TreeListViewRowDetailPopup.ListEntry listEntry = dataGridViewRow.DataBoundItem as TreeListViewRowDetailPopup.ListEntry;
 				foreach (DataGridViewCell cell in dataGridViewRow.Cells)
 				{
-					bool flag = listEntry != null;
-					if (flag)
+					if (listEntry != null)
 					{
 						cell.Style.Font = new Font(this.dataGridViewDetails.Font.FontFamily, this.dataGridViewDetails.Font.Size, listEntry.FontStyle);
 					}
@@ -696,8 +650,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			bool flag = disposing && this.components != null;
-			if (flag)
+			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
 			}
@@ -847,8 +800,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 
 			private void NotifyPropertyChanged(string name)
 			{
-				bool flag = this.PropertyChanged != null;
-				if (flag)
+				if (this.PropertyChanged != null)
 				{
 					this.PropertyChanged(this, new PropertyChangedEventArgs(name));
 				}
