@@ -76,7 +76,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
         {
             TreeListViewNode prev = node.PrevNode;
             TreeListViewNode parent = node.Parent;
-            bool flag = true;
+            bool stayedAtSiblingLevel = true;
             while (true)
             {
                 if (prev != null)
@@ -92,10 +92,10 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                 {
                     break;
                 }
-                flag = false;
+                stayedAtSiblingLevel = false;
                 prev = parent;
             }
-            if (flag)
+            if (stayedAtSiblingLevel)
             {
                 if (prev != null)
                 {

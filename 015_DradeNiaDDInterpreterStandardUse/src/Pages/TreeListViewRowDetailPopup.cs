@@ -56,35 +56,35 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		{
 			// A flag that is missing or unparsable (-1) hides the ValueTransformerSpecified row
 			// and all rows that depend on it.
-			int boolProperty = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerSpecified);
-			if (boolProperty != -1)
+			int valueTransformerSpecifiedFlag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerSpecified);
+			if (valueTransformerSpecifiedFlag != -1)
 			{
 				// BoolValueFormat receives 1 or 0 as an integer, so the localized format string
 				// must accept an integer argument.
-				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerSpecified, string.Format(this._loc.BoolValueFormat, boolProperty)));
+				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerSpecified, string.Format(this._loc.BoolValueFormat, valueTransformerSpecifiedFlag)));
 				// Offset, scaling factor and untransformed value are shown only when a transformer
 				// is present. Missing parts appear as "?".
-				if (boolProperty == 1)
+				if (valueTransformerSpecifiedFlag == 1)
 				{
-					string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerOffset);
-					string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerScalingFactor);
-					string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.NotTransformedValue);
-					detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NotTransformedValue, stringProperty3.ToString(CultureInfo.InvariantCulture)));
-					detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerOffset, stringProperty.ToString(CultureInfo.InvariantCulture)));
-					detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerScalingFactor, stringProperty2.ToString(CultureInfo.InvariantCulture)));
+					string valueTransformerOffset = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerOffset);
+					string valueTransformerScalingFactor = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ValueTransformerScalingFactor);
+					string notTransformedValue = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.NotTransformedValue);
+					detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NotTransformedValue, notTransformedValue.ToString(CultureInfo.InvariantCulture)));
+					detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerOffset, valueTransformerOffset.ToString(CultureInfo.InvariantCulture)));
+					detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ValueTransformerScalingFactor, valueTransformerScalingFactor.ToString(CultureInfo.InvariantCulture)));
 				}
 			}
-			string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.Unit);
+			string unit = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.Unit);
 			// "?" is GetStringProperty's marker for a missing value, so units that were never set
 			// produce no row.
-			if (!stringProperty4.Equals("?"))
+			if (!unit.Equals("?"))
 			{
-				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Unit, stringProperty4.ToString(CultureInfo.InvariantCulture)));
+				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Unit, unit.ToString(CultureInfo.InvariantCulture)));
 			}
-			string stringProperty5 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.NumberFormat);
-			if (!stringProperty5.Equals("?"))
+			string numberFormat = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.NumberFormat);
+			if (!numberFormat.Equals("?"))
 			{
-				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberFormat, stringProperty5));
+				detailsList.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberFormat, numberFormat));
 			}
 		}
 
@@ -104,71 +104,71 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 			{
 				// The access rights are shown through ToString as they are, without a localization
 				// lookup.
-				string name = itemPresenter.AccessRights.ToString();
-				int boolProperty = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.Dynamic);
+				string accessRights = itemPresenter.AccessRights.ToString();
+				int dynamicFlag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.Dynamic);
 				string id = itemPresenter.Id;
-				string name2 = itemPresenter.Name;
-				int intProperty = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
-				int boolProperty2 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.SubindexAccessSupported);
-				Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
-				int intProperty2 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.NumberOfItems);
-				string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
+				string name = itemPresenter.Name;
+				int index = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
+				int subindexAccessSupportedFlag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.SubindexAccessSupported);
+				Parameter.IsExcludedFromDataStorage excludedFromDataStorage = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+				int numberOfItems = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.NumberOfItems);
+				string rawCommunicationData = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
 				// Unlike GetBoolProperty, this is an exact ordinal match against "True", so "true"
 				// or padded text counts as false. Equals is called on the raw result, so
 				// GetAdditionalInfo must not return null for IsRecord or IsArray here.
 				if (itemPresenter.GetAdditionalInfo(GetAdditionalInfoId.IsRecord.ToString()).Equals(true.ToString(CultureInfo.InvariantCulture)))
 				{
-					int intProperty3 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-					string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, name2, FontStyle.Bold));
+					int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, name, FontStyle.Bold));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, id));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty2));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty3)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
-					if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, index)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, dynamicFlag)));
+					if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 					}
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty2)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NoOfRecordItems, string.Format("{0}", intProperty2)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, subindexAccessSupportedFlag)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NoOfRecordItems, string.Format("{0}", numberOfItems)));
 					// Raw data for the whole record is listed only when subindex access is
 					// reported as unsupported (0). A missing flag (-1) suppresses it too.
-					if (boolProperty2 == 0)
+					if (subindexAccessSupportedFlag == 0)
 					{
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 					}
 				}
 				else
 				{
 					if (itemPresenter.GetAdditionalInfo(GetAdditionalInfoId.IsArray.ToString()).Equals(true.ToString(CultureInfo.InvariantCulture)))
 					{
-						string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-						string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ArrayElementDataType);
-						int intProperty4 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, name2, FontStyle.Bold));
+						string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+						string arrayElementDataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ArrayElementDataType);
+						int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, name, FontStyle.Bold));
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, id));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty)));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty3));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty2)));
-						if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, index)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, dynamicFlag)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, subindexAccessSupportedFlag)));
+						if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 						{
-							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 						}
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberOfItems, string.Format("{0}", intProperty2)));
-						if (boolProperty2 == 0)
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberOfItems, string.Format("{0}", numberOfItems)));
+						if (subindexAccessSupportedFlag == 0)
 						{
-							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 						}
 						// An empty entry renders as a blank spacer row between the variable rows
 						// and the element rows.
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElements, string.Empty, FontStyle.Bold));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty4));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty4)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, arrayElementDataType));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
 					}
 				}
 				result = list;
@@ -183,49 +183,49 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		private List<TreeListViewRowDetailPopup.ListEntry> FillComplexItemDetailsForProcessData(IComplexItemPresenter itemPresenter)
 		{
 			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
-			string name = itemPresenter.AccessRights.ToString();
+			string accessRights = itemPresenter.AccessRights.ToString();
 			string id = itemPresenter.Id;
-			string name2 = itemPresenter.Name;
-			Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
-			int intProperty = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.NumberOfItems);
-			string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
+			string name = itemPresenter.Name;
+			Parameter.IsExcludedFromDataStorage excludedFromDataStorage = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+			int numberOfItems = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.NumberOfItems);
+			string rawCommunicationData = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
 			if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1)
 			{
-				int intProperty2 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-				string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name2, FontStyle.Bold));
+				int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+				string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name, FontStyle.Bold));
 				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, id));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty2));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty2)));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-				if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+				if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 				{
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 				}
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NoOfRecordItems, string.Format("{0}", intProperty)));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NoOfRecordItems, string.Format("{0}", numberOfItems)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 			}
 			else
 			{
 				if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1)
 				{
-					string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-					string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ArrayElementDataType);
-					int intProperty3 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name2, FontStyle.Bold));
+					string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					string arrayElementDataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.ArrayElementDataType);
+					int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name, FontStyle.Bold));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, id));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty3));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-					if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+					if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 					}
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberOfItems, string.Format("{0}", intProperty)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.NumberOfItems, string.Format("{0}", numberOfItems)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElements, string.Empty, FontStyle.Bold));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty4));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty3)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, arrayElementDataType));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
 				}
 			}
 			return list;
@@ -278,123 +278,123 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 			}
 			else
 			{
-				string name = itemPresenter.AccessRights.ToString();
-				int boolProperty = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.Dynamic);
-				string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
+				string accessRights = itemPresenter.AccessRights.ToString();
+				int dynamicFlag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.Dynamic);
+				string rawCommunicationData = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
 				if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1)
 				{
-					string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
-					string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
-					int intProperty = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
+					string variableId = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
+					string variableName = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
+					int index = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
 					// VariableBitLength is the whole variable's length, while the BitLength read
 					// further down is this record item's own length.
-					int intProperty2 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.VariableBitLength);
-					int boolProperty2 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.SubindexAccessSupported);
-					string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
-					Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
-					string stringProperty5 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, stringProperty3, FontStyle.Bold));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, stringProperty2));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty4));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty2)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty2)));
-					if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
+					int variableBitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.VariableBitLength);
+					int subindexAccessSupportedFlag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.SubindexAccessSupported);
+					string variableDataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
+					Parameter.IsExcludedFromDataStorage excludedFromDataStorage = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+					string variableRawCommunicationData = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, variableName, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, variableId));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, index)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, variableDataType));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", variableBitLength)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, dynamicFlag)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, subindexAccessSupportedFlag)));
+					if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 					}
 					// The variable's raw data row appears only when subindex access is reported as
 					// unsupported (0). A missing flag (-1) shows neither row. The item's own raw
 					// data is always appended at the end.
-					if (boolProperty2 == 0)
+					if (subindexAccessSupportedFlag == 0)
 					{
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty5));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, variableRawCommunicationData));
 					}
-					string name2 = itemPresenter.Name;
-					string stringProperty6 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-					int intProperty3 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-					int intProperty4 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitOffset);
-					int intProperty5 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
+					string name = itemPresenter.Name;
+					string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					int bitOffset = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitOffset);
+					int subindex = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RecordItem, name2, FontStyle.Bold));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", intProperty5)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty6));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty3)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitOffset, string.Format("{0}", intProperty4)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RecordItem, name, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", subindex)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitOffset, string.Format("{0}", bitOffset)));
 					this.AddNumericPresenterInfo(itemPresenter, list);
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 				}
 				else
 				{
 					if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1)
 					{
-						string stringProperty7 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
-						string stringProperty8 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
-						int intProperty6 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
-						int boolProperty3 = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.SubindexAccessSupported);
-						string stringProperty9 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
-						Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty2 = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
-						string stringProperty10 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, stringProperty8, FontStyle.Bold));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, stringProperty7));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty6)));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty9));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, boolProperty3)));
-						if (isExcludedFromDataStorageProperty2 != Parameter.IsExcludedFromDataStorage.NotSpecified)
+						string variableId = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
+						string variableName = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
+						int index = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
+						int subindexAccessSupportedFlag = this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.SubindexAccessSupported);
+						string variableDataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
+						Parameter.IsExcludedFromDataStorage excludedFromDataStorage = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+						string variableRawCommunicationData = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, variableName, FontStyle.Bold));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, variableId));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, index)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, variableDataType));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, dynamicFlag)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.SubindexSupport, string.Format(this._loc.BoolValueFormat, subindexAccessSupportedFlag)));
+						if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 						{
-							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty2)));
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 						}
-						if (boolProperty3 == 0)
+						if (subindexAccessSupportedFlag == 0)
 						{
-							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty10));
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, variableRawCommunicationData));
 						}
-						string name3 = itemPresenter.Name;
-						string stringProperty11 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-						int intProperty7 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-						int intProperty8 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
+						string name = itemPresenter.Name;
+						string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+						int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+						int subindex = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElement, string.Format("{0}", name3), FontStyle.Bold));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", intProperty8)));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty11));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty7)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElement, string.Format("{0}", name), FontStyle.Bold));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", subindex)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
 						this.AddNumericPresenterInfo(itemPresenter, list);
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 					}
 					else
 					{
 						string id = itemPresenter.Id;
-						int intProperty9 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
-						string name4 = itemPresenter.Name;
-						string stringProperty12 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-						int intProperty10 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-						int intProperty11 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Length);
-						Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty3 = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, name4, FontStyle.Bold));
+						int index = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Index);
+						string name = itemPresenter.Name;
+						string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+						int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+						int length = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Length);
+						Parameter.IsExcludedFromDataStorage excludedFromDataStorage = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableName, name, FontStyle.Bold));
 						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.VariableId, id));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, intProperty9)));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty12));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Index, string.Format(this._loc.IndexFormat, index)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
 						// GetIntProperty returns -1 when the info is absent, so the BitLength and
 						// Length rows appear only for values that parsed as non-negative.
-						if (intProperty10 >= 0)
+						if (bitLength >= 0)
 						{
-							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty10)));
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
 						}
-						if (intProperty11 >= 0)
+						if (length >= 0)
 						{
-							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Length, string.Format("{0}", intProperty11)));
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Length, string.Format("{0}", length)));
 						}
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, boolProperty)));
-						if (isExcludedFromDataStorageProperty3 != Parameter.IsExcludedFromDataStorage.NotSpecified)
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Dynamic, string.Format(this._loc.BoolValueFormat, dynamicFlag)));
+						if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 						{
-							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty3)));
+							list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 						}
 						this.AddNumericPresenterInfo(itemPresenter, list);
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 					}
 				}
 				result = list;
@@ -409,96 +409,96 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		private List<TreeListViewRowDetailPopup.ListEntry> FillPrimitiveItemDetailsForProcessData(IPrimitiveItemPresenter itemPresenter)
 		{
 			List<TreeListViewRowDetailPopup.ListEntry> list = new List<TreeListViewRowDetailPopup.ListEntry>();
-			string name = itemPresenter.AccessRights.ToString();
-			string stringProperty = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
+			string accessRights = itemPresenter.AccessRights.ToString();
+			string rawCommunicationData = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.RawCommunicationData);
 			if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsRecord) == 1)
 			{
-				string stringProperty2 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
-				string stringProperty3 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
-				int intProperty = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.VariableBitLength);
-				string stringProperty4 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
-				Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
-				string stringProperty5 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, stringProperty3, FontStyle.Bold));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, stringProperty2));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty4));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty)));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-				if (isExcludedFromDataStorageProperty != Parameter.IsExcludedFromDataStorage.NotSpecified)
+				string variableId = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
+				string variableName = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
+				int variableBitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.VariableBitLength);
+				string variableDataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
+				Parameter.IsExcludedFromDataStorage excludedFromDataStorage = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+				string variableRawCommunicationData = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, variableName, FontStyle.Bold));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, variableId));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, variableDataType));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", variableBitLength)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+				if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 				{
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 				}
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty5));
-				string name2 = itemPresenter.Name;
-				string stringProperty6 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-				int intProperty2 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-				int intProperty3 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitOffset);
-				int intProperty4 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, variableRawCommunicationData));
+				string name = itemPresenter.Name;
+				string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+				int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+				int bitOffset = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitOffset);
+				int subindex = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
 				list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RecordItem, name2, FontStyle.Bold));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", intProperty4)));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty6));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty2)));
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitOffset, string.Format("{0}", intProperty3)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RecordItem, name, FontStyle.Bold));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", subindex)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitOffset, string.Format("{0}", bitOffset)));
 				this.AddNumericPresenterInfo(itemPresenter, list);
-				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+				list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 			}
 			else
 			{
 				if (this.GetBoolProperty(itemPresenter, GetAdditionalInfoId.IsArray) == 1)
 				{
-					string stringProperty7 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
-					string stringProperty8 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
-					string stringProperty9 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
-					Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty2 = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
-					string stringProperty10 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, stringProperty8, FontStyle.Bold));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, stringProperty7));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty9));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-					if (isExcludedFromDataStorageProperty2 != Parameter.IsExcludedFromDataStorage.NotSpecified)
+					string variableId = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableId);
+					string variableName = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableName);
+					string variableDataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableDataType);
+					Parameter.IsExcludedFromDataStorage excludedFromDataStorage = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+					string variableRawCommunicationData = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.VariableRawCommunicationData);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, variableName, FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, variableId));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, variableDataType));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+					if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty2)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 					}
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty10));
-					string name3 = itemPresenter.Name;
-					string stringProperty11 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-					int intProperty5 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-					int intProperty6 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, variableRawCommunicationData));
+					string name = itemPresenter.Name;
+					string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					int subindex = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Subindex);
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(string.Empty, string.Empty));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElement, string.Format("{0}", name3), FontStyle.Bold));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", intProperty6)));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty11));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty5)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ArrayElement, string.Format("{0}", name), FontStyle.Bold));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Subindex, string.Format("{0}", subindex)));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
 					this.AddNumericPresenterInfo(itemPresenter, list);
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 				}
 				else
 				{
 					string id = itemPresenter.Id;
-					string name4 = itemPresenter.Name;
-					string stringProperty12 = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
-					int intProperty7 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
-					int intProperty8 = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Length);
-					Parameter.IsExcludedFromDataStorage isExcludedFromDataStorageProperty3 = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name4, FontStyle.Bold));
+					string name = itemPresenter.Name;
+					string dataType = this.GetStringProperty(itemPresenter, GetAdditionalInfoId.DataType);
+					int bitLength = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.BitLength);
+					int length = this.GetIntProperty(itemPresenter, GetAdditionalInfoId.Length);
+					Parameter.IsExcludedFromDataStorage excludedFromDataStorage = this.GetIsExcludedFromDataStorageProperty(itemPresenter, GetAdditionalInfoId.ExcludedFromDataStorage);
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataName, name, FontStyle.Bold));
 					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.ProcessDataId, id));
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, stringProperty12));
-					if (intProperty7 >= 0)
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataType, dataType));
+					if (bitLength >= 0)
 					{
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", intProperty7)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.BitLength, string.Format("{0}", bitLength)));
 					}
-					if (intProperty8 >= 0)
+					if (length >= 0)
 					{
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Length, string.Format("{0}", intProperty8)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.Length, string.Format("{0}", length)));
 					}
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, name));
-					if (isExcludedFromDataStorageProperty3 != Parameter.IsExcludedFromDataStorage.NotSpecified)
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.AccessRights, accessRights));
+					if (excludedFromDataStorage != Parameter.IsExcludedFromDataStorage.NotSpecified)
 					{
-						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(isExcludedFromDataStorageProperty3)));
+						list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.DataStorage, this._loc.GetIsInDataStorageString(excludedFromDataStorage)));
 					}
 					this.AddNumericPresenterInfo(itemPresenter, list);
-					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, stringProperty));
+					list.Add(new TreeListViewRowDetailPopup.ListEntry(this._loc.RawCommunicationData, rawCommunicationData));
 				}
 			}
 			return list;
@@ -511,8 +511,8 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		/// </summary>
 		private int GetBoolProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
 		{
-			bool flag;
-			return ((!bool.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out flag)) ? -1 : (flag ? 1 : 0));
+			bool value;
+			return ((!bool.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out value)) ? -1 : (value ? 1 : 0));
 		}
 
 		/// <summary>
@@ -521,12 +521,12 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		/// </summary>
 		private int GetIntProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
 		{
-			int num;
-			if (!int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out num))
+			int value;
+			if (!int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out value))
 			{
-				num = -1;
+				value = -1;
 			}
-			return num;
+			return value;
 		}
 
 		/// <summary>
@@ -536,15 +536,15 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		/// </summary>
 		private Parameter.IsExcludedFromDataStorage GetIsExcludedFromDataStorageProperty(IItemPresenter itemPresenter, GetAdditionalInfoId infoId)
 		{
-			int num;
+			int value;
 			Parameter.IsExcludedFromDataStorage result;
-			if (!int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out num))
+			if (!int.TryParse(itemPresenter.GetAdditionalInfo(infoId.ToString()), out value))
 			{
 				result = Parameter.IsExcludedFromDataStorage.NotSpecified;
 			}
 			else
 			{
-				result = (Parameter.IsExcludedFromDataStorage)num;
+				result = (Parameter.IsExcludedFromDataStorage)value;
 			}
 			return result;
 		}
@@ -555,18 +555,18 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 		/// </summary>
 		private int GetPreferredDataGridViewWidth()
 		{
-			int num = 0;
+			int width = 0;
 			foreach (DataGridViewRow dataGridViewRow in this.dataGridViewDetails.Rows)
 			{
-				int num2 = 0;
+				int rowWidth = 0;
 				foreach (DataGridViewCell dataGridViewCell in dataGridViewRow.Cells)
 				{
-					num2 += dataGridViewCell.Size.Width;
+					rowWidth += dataGridViewCell.Size.Width;
 				}
-				num = Math.Max(num, num2);
+				width = Math.Max(width, rowWidth);
 			}
-			num += 2;
-			return num;
+			width += 2;
+			return width;
 		}
 
 		/// <summary>
