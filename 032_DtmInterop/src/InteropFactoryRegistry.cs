@@ -4,34 +4,34 @@ using System.Linq;
 using OEMFDTContainer.DtmRuntime;
 using OEMFDTContainer.Runtime;
 
-internal sealed class InteropFactoryRegistry<T0>
-        where T0 : IDtmInteropFactory
+internal sealed class InteropFactoryRegistry<TFactory>
+        where TFactory : IDtmInteropFactory
 {
     private readonly IBaseAspects _aspects;
-    private readonly List<T0> _factories;
+    private readonly List<TFactory> _factories;
 
     public InteropFactoryRegistry(IBaseAspects aspects)
     {
         _aspects = aspects ?? throw new ArgumentNullException(@"aspects");
-        _factories = new List<T0>();
+        _factories = new List<TFactory>();
     }
 
     /// <summary>
-    /// The type must have a public parameterless constructor and implement T0, otherwise creation
+    /// The type must have a public parameterless constructor and implement TFactory, otherwise creation
     /// or the cast throws.
     /// </summary>
     public void RegisterFactory(Type type)
     {
-        var factory = (T0)Activator.CreateInstance(type);
+        var factory = (TFactory)Activator.CreateInstance(type);
         factory.Initialize(_aspects);
         _factories.Add(factory);
     }
 
     /// <summary>
-    /// Returns default(T0) when no factory handles the version; with several matches the earliest
+    /// Returns default(TFactory) when no factory handles the version; with several matches the earliest
     /// registered wins.
     /// </summary>
-    public T0 GetFactory(int sourceFdtVersion)
+    public TFactory GetFactory(int sourceFdtVersion)
     {
         return _factories.FirstOrDefault(factory => factory.SourceFdtVersion == sourceFdtVersion);
     }
