@@ -302,9 +302,8 @@ internal sealed partial class DtmInteropManager : RuntimeAspectBase, IDtmInterop
         return result.AsReadOnly();
     }
 
-    private TransformerAssemblyLoader LookupDtmProtocol(Guid id, bool throwError = true)
+    private TransformerAssemblyLoader LookupDtmProtocol(Guid protocolId, bool throwError = true)
     {
-        Guid protocolId = id;
         // The first loader claiming the id wins when two assemblies declare the same protocol.
         var dtmProtocol = _transformerLoaders.FirstOrDefault(loader => loader.GetProtocolIds().Contains(protocolId));
 
