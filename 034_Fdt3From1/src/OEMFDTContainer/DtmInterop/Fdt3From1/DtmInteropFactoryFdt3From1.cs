@@ -82,8 +82,6 @@ namespace OEMFDTContainer.DtmInterop.Fdt3From1
         // validate the replacement 3From1 DTM type info against the DTM that was added by the oem application
         private bool ValidateReplaceDtm(ITypeInfoProviderFdt1 currentType, ITypeInfoProviderFdt3 replacementType)
         {
-            var currentTypeInfo = currentType;
-
             // The using block disposes the catalog proxy on the early return as well.
             using (var catalog = m_baseAspects.IocContainer.Resolve<IDtmRuntimeProject>().GetCatalogProxy())
             {
@@ -99,17 +97,15 @@ namespace OEMFDTContainer.DtmInterop.Fdt3From1
                 // This cast assumes the catalog entry of an FDT3 type info holds an FDT3 DTM
                 // entry. A null list means no FDT1 DTM is listed, so the check fails.
                 var supportedVersions = ((IDtmInfoEntryFdt3)catalogEntry.DTM).DtmInfoFdt3.ProgIdsOfSupportedFdt1Dtms;
-                return supportedVersions != null && supportedVersions.Exists(v => v.Id == currentTypeInfo.DtmProgId);
+                return supportedVersions != null && supportedVersions.Exists(v => v.Id == currentType.DtmProgId);
             }
         }
 
         // validate the replacement 3From1 DTM type info against the DataSetFormat.
         private bool ValidateReplaceDataset(DatasetFormat current, ITypeInfoProviderFdt3 replacementType)
         {
-            var currentDs = current;
-
             // Without a current format nothing can match, so the replacement is refused.
-            if (currentDs == null)
+            if (current == null)
             {
                 return false;
             }
@@ -117,13 +113,13 @@ namespace OEMFDTContainer.DtmInterop.Fdt3From1
             // The format the replacement uses is compared first. Otherwise the current format must
             // be among those it can read. A null list counts as no match.
             var replacementDs = replacementType.Fdt3TypeInfo.DatasetFormats.Used;
-            if (replacementDs != null && replacementDs.Id == currentDs.Id)
+            if (replacementDs != null && replacementDs.Id == current.Id)
             {
                 return true;
             }
 
             var supportedDss = replacementType.Fdt3TypeInfo.DatasetFormats.ReadSupported;
-            return supportedDss != null && supportedDss.Exists(d => d.Id == currentDs.Id);
+            return supportedDss != null && supportedDss.Exists(d => d.Id == current.Id);
         }
 
         #region private fields
