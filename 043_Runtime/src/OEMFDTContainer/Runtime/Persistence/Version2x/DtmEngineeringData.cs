@@ -424,29 +424,29 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x.Internal
 
             public static bool operator ==(PhysicalLayerInfo left, PhysicalLayerInfo right)
             {
-                bool flag = (object)left == null;
-                bool flag2 = (object)right == null;
-                if (flag != flag2)
+                bool leftIsNull = (object)left == null;
+                bool rightIsNull = (object)right == null;
+                if (leftIsNull != rightIsNull)
                 {
                     return false;
                 }
 
-                if (flag)
+                if (leftIsNull)
                 {
                     return true;
                 }
 
 
-                string fdtUuid = left.FdtUuid;
+                string leftFdtUuid = left.FdtUuid;
 
-                if (string.IsNullOrEmpty(fdtUuid))
+                if (string.IsNullOrEmpty(leftFdtUuid))
                 {
                     return true;
                 }
 
-                string fdtUuid2 = right.FdtUuid;
+                string rightFdtUuid = right.FdtUuid;
 
-                return string.IsNullOrEmpty(fdtUuid2) || string.Compare(fdtUuid, fdtUuid2, StringComparison.OrdinalIgnoreCase) == 0;
+                return string.IsNullOrEmpty(rightFdtUuid) || string.Compare(leftFdtUuid, rightFdtUuid, StringComparison.OrdinalIgnoreCase) == 0;
             }
 
             public static bool operator !=(PhysicalLayerInfo left, PhysicalLayerInfo right)
@@ -582,14 +582,14 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x.Internal
 
         public static bool operator ==(BusProtocolInfo left, BusProtocolInfo right)
         {
-            bool flag = (object)left == null;
-            bool flag2 = (object)right == null;
-            if (flag != flag2)
+            bool leftIsNull = (object)left == null;
+            bool rightIsNull = (object)right == null;
+            if (leftIsNull != rightIsNull)
             {
                 return false;
             }
 
-            if (flag)
+            if (leftIsNull)
             {
                 return true;
             }
@@ -600,25 +600,25 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x.Internal
             }
 
 
-            PhysicalLayerInfo[] physicalLayerInfos = left.PhysicalLayerInfos;
+            PhysicalLayerInfo[] leftPhysicalLayerInfos = left.PhysicalLayerInfos;
 
-            if (physicalLayerInfos.Length == 0)
+            if (leftPhysicalLayerInfos.Length == 0)
             {
                 return true;
             }
 
-            PhysicalLayerInfo[] physicalLayerInfos2 = right.PhysicalLayerInfos;
+            PhysicalLayerInfo[] rightPhysicalLayerInfos = right.PhysicalLayerInfos;
 
-            if (physicalLayerInfos2.Length == 0)
+            if (rightPhysicalLayerInfos.Length == 0)
             {
                 return true;
             }
 
-            PhysicalLayerInfo[] array = physicalLayerInfos.Length > physicalLayerInfos2.Length ? physicalLayerInfos : physicalLayerInfos2;
+            PhysicalLayerInfo[] array = leftPhysicalLayerInfos.Length > rightPhysicalLayerInfos.Length ? leftPhysicalLayerInfos : rightPhysicalLayerInfos;
 
-            PhysicalLayerInfo[] otherArray = (array == physicalLayerInfos2) ? physicalLayerInfos : physicalLayerInfos2;
+            PhysicalLayerInfo[] otherArray = (array == rightPhysicalLayerInfos) ? leftPhysicalLayerInfos : rightPhysicalLayerInfos;
 
-            int num = 0;
+            int matchCount = 0;
             foreach (PhysicalLayerInfo it in array)
             {
 
@@ -627,12 +627,12 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x.Internal
 
                     if (it == it2)
                     {
-                        num++;
+                        matchCount++;
                     }
                 }
             }
 
-            return num != 0;
+            return matchCount != 0;
         }
 
 

@@ -238,32 +238,32 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x
         {
             this.NodeType = (TopologyNodeType)formatter.Deserialize(stream);
 
-            int num = (int)formatter.Deserialize(stream);
+            int version = (int)formatter.Deserialize(stream);
 
             switch (this.NodeType)
             {
                 case TopologyNodeType.CommChannelNode:
                 {
-                    if (num > 2)
+                    if (version > 2)
                     {
-                        string text = string.Format(CultureInfo.InvariantCulture, ResourceStrings.LocalizedText05(), 2, num);
+                        string text = string.Format(CultureInfo.InvariantCulture, ResourceStrings.LocalizedText05(), 2, version);
 
                         throw new DBAdapterRecordReadException(null, text);
                     }
 
                     this.ChannelCaption = (string)formatter.Deserialize(stream);
 
-                    if (num < 2)
+                    if (version < 2)
                     {
                         string[] array = formatter.Deserialize(stream) as string[];
 
                         if (array != null)
                         {
-                            int num2 = array.Length;
+                            int protocolCount = array.Length;
 
-                            this.SupportedProtocols = new BusProtocolInfo[num2];
+                            this.SupportedProtocols = new BusProtocolInfo[protocolCount];
 
-                            for (int i = 0; i < num2; i++)
+                            for (int i = 0; i < protocolCount; i++)
                             {
                                 CategoryDefinition category = BusCategoryParser.ParseCategoryText(array[i], BusCategory.CategoryType.Communication);
 
@@ -307,9 +307,9 @@ namespace OEMFDTContainer.Runtime.Persistence.Version2x
 
                 case TopologyNodeType.DTMNode:
                 {
-                    if (num != 1)
+                    if (version != 1)
                     {
-                        string text2 = string.Format(CultureInfo.InvariantCulture, ResourceStrings.LocalizedText09(), 1, num);
+                        string text2 = string.Format(CultureInfo.InvariantCulture, ResourceStrings.LocalizedText09(), 1, version);
 
                         throw new DBAdapterRecordReadException(null, text2);
                     }
