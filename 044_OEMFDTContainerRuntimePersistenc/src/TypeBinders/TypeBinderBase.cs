@@ -87,13 +87,12 @@ namespace OEMFDTContainer.Runtime.Persistence.Version300.TypeBinders
         private Assembly OnReflectionOnlyAssemblyResolve(
             object sender, ResolveEventArgs args)
         {
-            var eventArgs = args;
-            if (!this.m_serializableAssemblies.Any(x => x.Matches(eventArgs.Name)))
+            if (!this.m_serializableAssemblies.Any(x => x.Matches(args.Name)))
             {
                 throw new InvalidOperationException("Serialization of this type is not allowed.");
             }
 
-            return Assembly.ReflectionOnlyLoad(eventArgs.Name);
+            return Assembly.ReflectionOnlyLoad(args.Name);
         }
 
         protected abstract Type BindToTypeUnsafe(string assemblyName, string typeName);
