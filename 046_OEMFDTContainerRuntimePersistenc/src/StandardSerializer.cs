@@ -76,8 +76,7 @@ public sealed class StandardSerializer
 			}
 			hashCalculator.AppendContent(Encoding.UTF8.GetBytes(SourceType));
 			hashCalculator.AppendContent(Encoding.UTF8.GetBytes(_content));
-			string[] knownTypes = _knownTypes;
-			foreach (string text in knownTypes)
+			foreach (string text in _knownTypes)
 			{
 				hashCalculator.AppendContent(Encoding.UTF8.GetBytes(text));
 			}
