@@ -189,17 +189,14 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3.Ui
 
                 var webUiMessages = this.dtmMessageConvertor.Convert(responses);
 
-                FdtFitsResponse fdtFitsResponse = state.BuildResponse(webUiMessages);
-
-                return fdtFitsResponse;
+                return state.BuildResponse(webUiMessages);
 			}
             catch (FdtOperationCancelledException)
             {
                 this.LogDtmEvent(LogEventTypeEnum.Debug, LogContext, "catch (FdtOperationCancelledException e)");
 
                 FdtFitsError error = new FdtFitsError { responseCode = FdtFitsResponseCode.FdtOperationCancelledError };
-                FdtFitsResponse theResponse = state.BuildErrorResponse(error);
-                return theResponse;
+                return state.BuildErrorResponse(error);
             }
             catch (Exception e)
             {
