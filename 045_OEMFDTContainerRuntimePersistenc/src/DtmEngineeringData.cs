@@ -460,8 +460,6 @@ namespace OEMFDTContainer.Runtime.Persistence.Version400
             // Known types are taken from the actual items, so the serializer can write items of
             // types derived from AddressInfo.
             var knowTypes = KnownTypesAnalyzerFdt2.GetKnownTypes<TrackingChangeList<AddressInfo>>(_busAddressesFdt2);
-            // The cast requires the list to be a TrackingChangeList<AddressInfo>. Any other
-            // implementation throws InvalidCastException.
             _busAddressesFdt2Data = Convert.ToBase64String(serializer.Serialize(_busAddressesFdt2, knowTypes));
         }
 

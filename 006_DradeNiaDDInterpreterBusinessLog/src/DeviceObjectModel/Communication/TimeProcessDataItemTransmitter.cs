@@ -77,8 +77,6 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			var transmitter = new TimeConverter();
 			try
 			{
-				// The cast to ushort keeps only the low 16 bits of ProcessDataBitLength, so a
-				// length of 65536 or more would wrap.
 				var transmissionValue = transmitter.ConvertFromCommunicationData(communicationData, metaData.ProcessDataBitLength);
 				Target.SetTransmissionValue(transmissionValue, transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue);
 			}
@@ -111,8 +109,6 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			try
 			{
 				var converter = new TimeConverter();
-				// The same ushort cast as on the read path applies, keeping the encoded width
-				// consistent in both directions.
 				communicationData = converter.ConvertToCommunicationData(transmissionValue, metaData.ProcessDataBitLength);
 			}
 			catch (ArgumentOutOfRangeException exception)

@@ -76,8 +76,6 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			var transmitter = new TimeSpanConverter();
 			try
 			{
-				// The ushort cast wraps lengths of 65536 or more, so the bit length must stay
-				// below that.
 				var transmissionValue = transmitter.ConvertFromCommunicationData(communicationData, metaData.ProcessDataBitLength);
 				Target.SetTransmissionValue(transmissionValue, transmissionValueTarget == TransmissionValueTarget.CurrentValueAndDeviceReplicationValue);
 			}
@@ -110,7 +108,6 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Communication
 			try
 			{
 				var converter = new TimeSpanConverter();
-				// This uses the same cast width as the read path so durations round-trip.
 				communicationData = converter.ConvertToCommunicationData(transmissionValue, metaData.ProcessDataBitLength);
 			}
 			catch (ArgumentOutOfRangeException exception)

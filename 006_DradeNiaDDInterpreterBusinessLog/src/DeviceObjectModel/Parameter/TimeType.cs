@@ -72,7 +72,6 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Parameter
 		{
 			get
 			{
-				// The stored default must be a HighGranularityDateTime, otherwise the cast throws.
 				// A copy is returned so callers cannot change it.
 				HighGranularityDateTime defaultValue = base.DefaultValue;
 				return HighGranularityDateTime.Clone (defaultValue);

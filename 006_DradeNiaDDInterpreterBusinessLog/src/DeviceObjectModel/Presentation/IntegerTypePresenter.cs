@@ -97,8 +97,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 	                    {
 		                     case GetAdditionalInfoId.BitLength: // returns the bit length of the IO-Link datatype
 	                     		// Unlike floats, the width varies per integer type, so it is read
-	                     		// from the parameter; the cast assumes every IntegerType here is
-	                     		// an IntegerParameter.
+	                     		// from the parameter.
 	                     		return _parameter.BitLength.ToString(CultureInfo.InvariantCulture);
 
 		                    case GetAdditionalInfoId.DataType: // returns the IO-Link data type name

@@ -132,8 +132,6 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                 throw new ArgumentNullException("recordItem");
             }
 
-            // The cast to uint keeps the bit pattern of bitOffset. A negative source value would
-            // become a large unsigned offset instead of throwing.
             return recordItem.bitOffset;
         }
 
