@@ -45,10 +45,9 @@ namespace QuaneVel.Print
                         {
                             FileSystem.Kill(current);
                         }
-                        catch (Exception ex2)
+                        catch (Exception ex)
                         {
-                            ProjectData.SetProjectError(ex2);
-                            Exception ex = ex2;
+                            ProjectData.SetProjectError(ex);
                             ProjectData.ClearProjectError();
                         }
                     }
@@ -481,10 +480,9 @@ namespace QuaneVel.Print
                                 flag = true;
                             }
                         }
-                        catch (Exception ex2)
+                        catch (Exception ex)
                         {
-                            ProjectData.SetProjectError(ex2);
-                            Exception ex = ex2;
+                            ProjectData.SetProjectError(ex);
                             // After a transform error an empty page is shown and the settings
                             // button is disabled.
                             text = "";
@@ -498,11 +496,10 @@ namespace QuaneVel.Print
                 this.PrintHtmlData(text, flag);
                 PWDebug.TraceOut(null);
             }
-            catch (Exception ex4)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex4);
-                Exception ex3 = ex4;
-                PWDebug.ShowException(ex3);
+                ProjectData.SetProjectError(ex);
+                PWDebug.ShowException(ex);
                 ProjectData.ClearProjectError();
             }
         }

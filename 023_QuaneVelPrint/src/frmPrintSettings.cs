@@ -583,11 +583,10 @@ namespace QuaneVel.Print
                 flag = !this.m_Cancel;
                 PWDebug.TraceOut(null);
             }
-            catch (Exception exception1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(exception1);
-                Exception exception = exception1;
-                PWDebug.ShowException(exception);
+                ProjectData.SetProjectError(ex);
+                PWDebug.ShowException(ex);
                 ProjectData.ClearProjectError();
             }
             return flag;
@@ -651,11 +650,10 @@ namespace QuaneVel.Print
                 this.Close();
                 PWDebug.TraceOut(null);
             }
-            catch (Exception exception1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(exception1);
-                Exception exception = exception1;
-                PWDebug.ShowException(exception);
+                ProjectData.SetProjectError(ex);
+                PWDebug.ShowException(ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -1150,11 +1148,10 @@ namespace QuaneVel.Print
                 clsCheckbox.SetCheckbox(this.chkComment, checked((short)Math.Round(Conversion.Val(clsRegistry.GetSettingExt(localMachineRegistryPath, "Settings\\Print", "PrintComment", "0")))));
                 PWDebug.TraceOut(null);
             }
-            catch (Exception exception1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(exception1);
-                Exception exception = exception1;
-                PWDebug.ShowException(exception);
+                ProjectData.SetProjectError(ex);
+                PWDebug.ShowException(ex);
                 ProjectData.ClearProjectError();
             }
             // The base OnLoad runs after the settings are loaded, even if loading fails. This way
