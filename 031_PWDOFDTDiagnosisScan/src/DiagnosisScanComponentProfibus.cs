@@ -374,8 +374,7 @@ namespace PWDO_FDT.DiagnosisScan
             // The two bytes are parsed as a single four-digit hex number, so they are read
             // big-endian. The GetBytes/ToUInt16 round trip returns the same number. For example,
             // "0005" at the start byte gives 5.
-            var value = BitConverter.ToUInt16(GetUInt16BytesFromHexString(binaryData, startByte), 0); 
-            return value;
+            return BitConverter.ToUInt16(GetUInt16BytesFromHexString(binaryData, startByte), 0);
         }
 
         /// <summary>

@@ -157,9 +157,7 @@ namespace PWFDIAddin
 
             Process fddmlToolProcess = iDTMProductEditor.QuanevelPlugin.ProcessHelper.PrepareProcess(IdtmToolLocation, arguments);
 
-            var jsonResult = ExecuteAdd(fddmlToolProcess);
-
-            return jsonResult;
+            return ExecuteAdd(fddmlToolProcess);
             
         }
 
@@ -173,9 +171,7 @@ namespace PWFDIAddin
 
             Process fddmlToolProcess = iDTMProductEditor.QuanevelPlugin.ProcessHelper.PrepareProcess(IdtmToolLocation, arguments);
 
-            var jsonResult = ExecuteRemove(fddmlToolProcess);
-
-            return jsonResult;
+            return ExecuteRemove(fddmlToolProcess);
         }
 
         internal JsonResultList ExecuteList()
