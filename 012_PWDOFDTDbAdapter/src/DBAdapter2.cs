@@ -172,7 +172,7 @@ namespace PWDO_FDT.DbAdapter
                 {
                     // Without project engineering data nothing is converted and the marker stays
                     // "0", so the next call tries again.
-                    PWDebug.ShowData(1, "Project Enginneering data missing!");
+                    PWDebug.ShowData(PWDebug.L1, "Project Enginneering data missing!");
                 }
             }
             // Create record with current pw kernel persistent data

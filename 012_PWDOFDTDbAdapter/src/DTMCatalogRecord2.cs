@@ -109,7 +109,7 @@ namespace PWDO_FDT.DbAdapter
                     }
                     catch (Exception e)
                     {
-                        PWDebug.ShowData(1, "Save Catalog data exception: " + e.Message);
+                        PWDebug.ShowData(PWDebug.L1, "Save Catalog data exception: " + e.Message);
                         throw;
                     }
                 }

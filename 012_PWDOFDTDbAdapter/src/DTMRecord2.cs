@@ -115,7 +115,7 @@ namespace PWDO_FDT.DbAdapter
         }
         else
         {
-          PWDebug.ShowData(1, "DTM Enginneering data missing!");
+          PWDebug.ShowData(PWDebug.L1, "DTM Enginneering data missing!");
         }
       }
 

@@ -118,7 +118,7 @@ namespace PWDO_FDT.DbAdapter
           }
           else 
           {
-            PWDebug.ShowData(1, "Project Enginneering data missing!");
+            PWDebug.ShowData(PWDebug.L1, "Project Enginneering data missing!");
           }
         }
         return engineeringdata;

@@ -93,7 +93,7 @@ namespace PWDO_FDT.DbAdapter
         }
         else
         {
-          PWDebug.ShowData(1, "Topology Enginneering data missing!");
+          PWDebug.ShowData(PWDebug.L1, "Topology Enginneering data missing!");
         }
       }
 

@@ -283,14 +283,14 @@ namespace QuaneVel.Print
                     myXslTransform.Load(new XmlTextReader(new StringReader(xslstream)) { XmlResolver = null });
                     myXslTransform.Transform(xmldata, null, strWriter);
                     TransformXmlRet = strbuilder.ToString();
-                    PWDebug.ShowData(0, " Transformed Response <" + TransformXmlRet + ">");
+                    PWDebug.ShowData(PWDebug.L0, " Transformed Response <" + TransformXmlRet + ">");
                 }
                 catch (Exception ex)
                 {
                     // Failures are reported only through errortext and the debug log. The return
                     // value stays empty.
                     errortext = ex.Message;
-                    PWDebug.ShowData(0, " Transform exception <" + ex.Message + ">");
+                    PWDebug.ShowData(PWDebug.L0, " Transform exception <" + ex.Message + ">");
                 }
             }
 

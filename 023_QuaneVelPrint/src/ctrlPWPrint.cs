@@ -486,7 +486,7 @@ namespace QuaneVel.Print
                             // After a transform error an empty page is shown and the settings
                             // button is disabled.
                             text = "";
-                            PWDebug.ShowData(1, "XSL Transformer error: " + ex.Message);
+                            PWDebug.ShowData(PWDebug.L1, "XSL Transformer error: " + ex.Message);
                             ProjectData.ClearProjectError();
                         }
                     }

@@ -24,7 +24,7 @@ namespace PWClipboard
             {
                 switch (id)
                 {
-                    case 500:
+                    case MSG_NO_PARAMETER:
                         {
                             retval = "Das Gerät %s hat keine einstellbaren Parameter.";
                             break;

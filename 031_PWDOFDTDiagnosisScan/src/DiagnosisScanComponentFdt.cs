@@ -55,7 +55,7 @@ namespace PWDO_FDT.DiagnosisScan
 					catch ( Exception ex )
 					{
 						m_Initialized = false;
-						PWDebug.ShowData ( this, 1, "Init Exception: " + ex.Message );
+						PWDebug.ShowData ( this, PWDebug.L1, "Init Exception: " + ex.Message );
 					}
 				}
 				PWDebug.TraceOut();
@@ -110,8 +110,8 @@ namespace PWDO_FDT.DiagnosisScan
 				PWDebug.TraceIn();
 				bool bFailed = false;
 
-				PWDebug.ShowData(0,"INVOKEID=" + invokeId );
-				PWDebug.ShowData(0,"RESPONSE=" + response );
+				PWDebug.ShowData(PWDebug.L0,"INVOKEID=" + invokeId );
+				PWDebug.ShowData(PWDebug.L0,"RESPONSE=" + response );
 				lock( m_LockObj )
 				{
 					// Comparing and clearing in one lock step means two responses with the same id
@@ -133,7 +133,7 @@ namespace PWDO_FDT.DiagnosisScan
 				{
 					// m_InvokeId is read outside the lock here, so the logged id may already have
 					// changed.
-					PWDebug.ShowData(1,string.Format("Error in IDtmSingleDeviceDataAccessEvents.OnItemListResponse of DTM '{0}'. Response invoke id does not equal to current request id({1})!",  ProjectNode.Caption,m_InvokeId));
+					PWDebug.ShowData(PWDebug.L1,string.Format("Error in IDtmSingleDeviceDataAccessEvents.OnItemListResponse of DTM '{0}'. Response invoke id does not equal to current request id({1})!",  ProjectNode.Caption,m_InvokeId));
 				}
 				else
 				{
@@ -142,7 +142,7 @@ namespace PWDO_FDT.DiagnosisScan
 					if ( Cancel )
 					{
 						//already cancelled
-						PWDebug.ShowData(1, string.Format ("Error in IDtmSingleDeviceDataAccessEvents.OnItemListResponse of DTM '{0}'. Action already cancelled)!", ProjectNode.Caption ));
+						PWDebug.ShowData(PWDebug.L1, string.Format ("Error in IDtmSingleDeviceDataAccessEvents.OnItemListResponse of DTM '{0}'. Action already cancelled)!", ProjectNode.Caption ));
 					}
 					else
 					{
@@ -202,7 +202,7 @@ namespace PWDO_FDT.DiagnosisScan
 															// OnReadResponse for it be ignored.
 															m_InvokeId = "";
 														} // lock
-														PWDebug.ShowData(1, string.Format("IDtmSingleDeviceDataAccess->ReadRequest failed for DTM '{0}'!", ProjectNode.Caption));
+														PWDebug.ShowData(PWDebug.L1, string.Format("IDtmSingleDeviceDataAccess->ReadRequest failed for DTM '{0}'!", ProjectNode.Caption));
 														updateException = new QuaneVelException("IDtmSingleDeviceDataAccess->ReadRequest failed");
 													}
 												}
@@ -237,7 +237,7 @@ namespace PWDO_FDT.DiagnosisScan
 							}
 							else
 							{
-								PWDebug.ShowData(1, string.Format("Error in IDtmSingleDeviceDataAccessEvents.OnItemListResponse. Could not create ItemSelectionListXml for DTM '{0}'!", ProjectNode.Caption ));
+								PWDebug.ShowData(PWDebug.L1, string.Format("Error in IDtmSingleDeviceDataAccessEvents.OnItemListResponse. Could not create ItemSelectionListXml for DTM '{0}'!", ProjectNode.Caption ));
 								updateException = new QuaneVelException("Error in IDtmSingleDeviceDataAccessEvents.OnItemListResponse. Could not create ItemSelectionListXml");
 							}
 						}
@@ -256,7 +256,7 @@ namespace PWDO_FDT.DiagnosisScan
 							}
 							catch (Exception ex)
 							{
-								PWDebug.ShowData(this, 1, "ReleaseObjectPointer Error: " + ex.Message);
+								PWDebug.ShowData(this, PWDebug.L1, "ReleaseObjectPointer Error: " + ex.Message);
 							}
 						}
 
@@ -284,8 +284,8 @@ namespace PWDO_FDT.DiagnosisScan
 				PWDebug.TraceIn();
 				bool bFailed = false;
 
-				PWDebug.ShowData(0, "INVOKEID=" + invokeId );
-				PWDebug.ShowData(0, "RESPONSE=" + response );
+				PWDebug.ShowData(PWDebug.L0, "INVOKEID=" + invokeId );
+				PWDebug.ShowData(PWDebug.L0, "RESPONSE=" + response );
 				lock( m_LockObj )
 				{
 					if ( m_InvokeId == invokeId )
@@ -303,14 +303,14 @@ namespace PWDO_FDT.DiagnosisScan
 
 				if ( bFailed )
 				{
-					PWDebug.ShowData(1, string.Format("Error in IDtmSingleDeviceDataAccessEvents.OnReadResponse of DTM '{0}'. Response invoke id does not equal to current request id({1})!",  ProjectNode.Caption,m_InvokeId));
+					PWDebug.ShowData(PWDebug.L1, string.Format("Error in IDtmSingleDeviceDataAccessEvents.OnReadResponse of DTM '{0}'. Response invoke id does not equal to current request id({1})!",  ProjectNode.Caption,m_InvokeId));
 				}
 				else
 				{
 					if ( Cancel )
 					{
 						//already cancelled
-						PWDebug.ShowData(1, string.Format ("Error in IDtmSingleDeviceDataAccessEvents.OnReadResponse of DTM '{0}'. Action already cancelled)!", ProjectNode.Caption ));
+						PWDebug.ShowData(PWDebug.L1, string.Format ("Error in IDtmSingleDeviceDataAccessEvents.OnReadResponse of DTM '{0}'. Action already cancelled)!", ProjectNode.Caption ));
 					}
 					else
 					{
@@ -591,7 +591,7 @@ namespace PWDO_FDT.DiagnosisScan
 					}
 					catch (Exception ex)
 					{
-						PWDebug.ShowData(this, 1, "ReleaseObjectPointer Error: " + ex.Message);
+						PWDebug.ShowData(this, PWDebug.L1, "ReleaseObjectPointer Error: " + ex.Message);
 					}// catch
 				}
 
@@ -666,7 +666,7 @@ namespace PWDO_FDT.DiagnosisScan
 							}
 							catch (Exception ex)
 							{
-								PWDebug.ShowData(this, 1, "ReleaseObjectPointer Error: " + ex.Message);
+								PWDebug.ShowData(this, PWDebug.L1, "ReleaseObjectPointer Error: " + ex.Message);
 							} // catch
 						}
 					} // finally

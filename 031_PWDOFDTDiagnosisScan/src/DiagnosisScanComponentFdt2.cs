@@ -34,7 +34,7 @@ namespace PWDO_FDT.DiagnosisScan
                 catch (Exception ex)
                 {
                     m_Initialized = false;
-                    PWDebug.ShowData(this, 1, "Init Exception: " + ex.Message);
+                    PWDebug.ShowData(this, PWDebug.L1, "Init Exception: " + ex.Message);
                 }
             }
         }
@@ -253,7 +253,7 @@ namespace PWDO_FDT.DiagnosisScan
                     }
                     catch (Exception ex)
                     {
-                        PWDebug.ShowData (this, 1, "ReleaseObjectPointer Error: " + ex.Message );
+                        PWDebug.ShowData (this, PWDebug.L1, "ReleaseObjectPointer Error: " + ex.Message );
                     }
                 }
 
@@ -263,7 +263,7 @@ namespace PWDO_FDT.DiagnosisScan
                     if (error != null)
                     {
                         // Show debug data
-                        PWDebug.ShowData(ProjectNode, 1, "DiagnosisScanComponentFdt2 Exception: " + error.Message);
+                        PWDebug.ShowData(ProjectNode, PWDebug.L1, "DiagnosisScanComponentFdt2 Exception: " + error.Message);
                     }
 
                     // Finish diagnosis update with error and inform diagnosis state node
@@ -410,14 +410,14 @@ namespace PWDO_FDT.DiagnosisScan
                         }
                         catch (Exception ex)
                         {
-                            PWDebug.ShowData(this, 1, "ReleaseObjectPointer Error: " + ex.Message);
+                            PWDebug.ShowData(this, PWDebug.L1, "ReleaseObjectPointer Error: " + ex.Message);
                         }
                     }
                     // Shit happens: Cleanup on error
                     if (error != null)
                     {
                         // Show debug data
-                        PWDebug.ShowData(ProjectNode, 1, "DeviceData_GetDataInfoCallback Exception: " + error.Message);
+                        PWDebug.ShowData(ProjectNode, PWDebug.L1, "DeviceData_GetDataInfoCallback Exception: " + error.Message);
                     }
                     // Finish diagnosis update
                     FinishDiagnosisUpdate(diagnosisDataItem, error);

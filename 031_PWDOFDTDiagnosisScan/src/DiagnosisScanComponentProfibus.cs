@@ -620,7 +620,7 @@ namespace PWDO_FDT.DiagnosisScan
             }
             else
             {
-                PWDebug.ShowData(ProjectNode, 1, String.Format("The received bin hex data does not contain diagnosis state data.\nReceived diagnosis data = {0}.", binHexData));
+                PWDebug.ShowData(ProjectNode, PWDebug.L1, String.Format("The received bin hex data does not contain diagnosis state data.\nReceived diagnosis data = {0}.", binHexData));
             }
             return result;
         }
@@ -652,12 +652,12 @@ namespace PWDO_FDT.DiagnosisScan
                 }
                 else
                 {
-                    PWDebug.ShowData(ProjectNode, 1, String.Format("Error occured while trying to read \"Profile Rev.\" parameter. PA Profile revision parameter is not included in \"Block object of the Physical Block\".\nReceived Block object data = {0}", blockObjectData));
+                    PWDebug.ShowData(ProjectNode, PWDebug.L1, String.Format("Error occured while trying to read \"Profile Rev.\" parameter. PA Profile revision parameter is not included in \"Block object of the Physical Block\".\nReceived Block object data = {0}", blockObjectData));
                 }
             }
             catch (Exception ex)
             {
-                PWDebug.ShowData(ProjectNode, 1, "Data from BLOCK_OBJECT = " + blockObjectData + "Details:" + Environment.NewLine + ex.Message);
+                PWDebug.ShowData(ProjectNode, PWDebug.L1, "Data from BLOCK_OBJECT = " + blockObjectData + "Details:" + Environment.NewLine + ex.Message);
             }
             return result;
         }
