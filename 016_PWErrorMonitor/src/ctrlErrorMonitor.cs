@@ -177,9 +177,8 @@ namespace PWErrorMonitor
 				{
 					this_Source = (clsAddin) Source;
 
-					var withBlock = this_Source;
-					m_Language = new clsControlLanguageHelper(withBlock.MainLanguage, this, null);
-					withBlock.MonitorWndId = base.Wnd.Id;
+					m_Language = new clsControlLanguageHelper(this_Source.MainLanguage, this, null);
+					this_Source.MonitorWndId = base.Wnd.Id;
 
 					// Acknowledges pending errors before subscribing, so opening the monitor does
 					// not start with the alert raised for errors that already exist.
@@ -216,10 +215,9 @@ namespace PWErrorMonitor
 
 				if (base.OnUnload())
 				{
-					var withBlock = this_Source;
 					// Clearing MonitorWndId marks that no monitor window is open any more; it was
 					// set to this window's Id in OnInitialized.
-					withBlock.MonitorWndId = "";
+					this_Source.MonitorWndId = "";
 					this_Source = null;
 
 					m_Language.Dispose();
