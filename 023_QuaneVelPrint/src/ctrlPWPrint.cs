@@ -438,8 +438,8 @@ namespace QuaneVel.Print
             try
             {
                 PWDebug.TraceIn();
-                string text = "";
-                bool flag = false;
+                string printstream = "";
+                bool settingssupported = false;
                 if (base.Source is IQuaneVelProjectNode)
                 {
                     string uitypinfo = "";
@@ -453,31 +453,31 @@ namespace QuaneVel.Print
                 else
                 {
                     clsXsl xsl = new clsXsl();
-                    string text2 = "";
+                    string stylestream = "";
                     string typinfo = Conversions.ToString(this.UiTypInfo);
                     // The comparison is case-sensitive, so only the exact value "WPF" selects the
                     // WPF style sheet.
                     if (Operators.CompareString(typinfo, "WPF", false) == 0)
                     {
-                        text2 = xsl.LoadXslFile(clsShared.QuaneVelSystemInformation.XSLTemplatePath + "QuaneVelWPFSTYLE.XSL", "", true);
+                        stylestream = xsl.LoadXslFile(clsShared.QuaneVelSystemInformation.XSLTemplatePath + "QuaneVelWPFSTYLE.XSL", "", true);
                     }
                     else
                     {
-                        text2 = xsl.LoadXslFile(clsShared.QuaneVelSystemInformation.XSLTemplatePath + "QuaneVelSTYLE.XSL", "", true);
+                        stylestream = xsl.LoadXslFile(clsShared.QuaneVelSystemInformation.XSLTemplatePath + "QuaneVelSTYLE.XSL", "", true);
                     }
 
-                    text = clsProjectPrint.GetProjectPrintStream();
-                    if (Operators.CompareString(text, "", false) != 0)
+                    printstream = clsProjectPrint.GetProjectPrintStream();
+                    if (Operators.CompareString(printstream, "", false) != 0)
                     {
                         try
                         {
-                            bool flag2 = false;
-                            text = xsl.TransformPrintDoc(text, text2, false, ref flag2);
-                            // Settings are enabled only when the transform reports no problem
-                            // through flag2.
-                            if (!flag2)
+                            bool ownstylesheet = false;
+                            printstream = xsl.TransformPrintDoc(printstream, stylestream, false, ref ownstylesheet);
+                            // Settings are enabled only when the print document brings no
+                            // stylesheet of its own.
+                            if (!ownstylesheet)
                             {
-                                flag = true;
+                                settingssupported = true;
                             }
                         }
                         catch (Exception ex)
@@ -485,15 +485,16 @@ namespace QuaneVel.Print
                             ProjectData.SetProjectError(ex);
                             // After a transform error an empty page is shown and the settings
                             // button is disabled.
-                            text = "";
+                            printstream = "";
                             PWDebug.ShowData(PWDebug.L1, "XSL Transformer error: " + ex.Message);
                             ProjectData.ClearProjectError();
                         }
                     }
                 }
-                // For a project node text is still "" and flag is false here, so an empty page
-                // with settings disabled is shown until the callback delivers the real report.
-                this.PrintHtmlData(text, flag);
+                // For a project node printstream is still "" and settingssupported is false here,
+                // so an empty page with settings disabled is shown until the callback delivers the
+                // real report.
+                this.PrintHtmlData(printstream, settingssupported);
                 PWDebug.TraceOut(null);
             }
             catch (Exception ex)
@@ -509,11 +510,11 @@ namespace QuaneVel.Print
         {
             // Each call writes a new temp file instead of overwriting the previous one. The
             // browser may still show the old one, and all of them are deleted in Dispose.
-            string Text = IxmeLix5.clsFile.TempFile("") + ".html";
+            string htmlfile = IxmeLix5.clsFile.TempFile("") + ".html";
 
             this.btSettings.Enabled = settingssupported;
-            this.m_TempFileList.Add(Text);
-            StreamWriter streamWriter = File.CreateText(Text);
+            this.m_TempFileList.Add(htmlfile);
+            StreamWriter streamWriter = File.CreateText(htmlfile);
             streamWriter.Write(htmldata);
             // Closed before the template copy and before Navigate, so the browser finds a complete
             // file that is no longer held open for writing.
@@ -523,24 +524,24 @@ namespace QuaneVel.Print
             // placed beside the first temp file.
             if (!this.bTemplatesCopied) {
                 this.bTemplatesCopied = true;
-                xSL_SUBDIR = clsFile.GetPath(Text);
+                xSL_SUBDIR = clsFile.GetPath(htmlfile);
                 xSL_SUBDIR = clsFile.AddDirSep(xSL_SUBDIR);
                 // The loop skips only files with an XSL extension, so every other support file is
                 // copied next to the generated HTML where relative references in it can find it.
-                string text2 = FileSystem.Dir(clsShared.QuaneVelSystemInformation.XSLTemplatePath + "*.*", FileAttribute.Normal);
-                while (Operators.CompareString(text2, "", false) != 0)
+                string filename = FileSystem.Dir(clsShared.QuaneVelSystemInformation.XSLTemplatePath + "*.*", FileAttribute.Normal);
+                while (Operators.CompareString(filename, "", false) != 0)
                 {
-                    if (Operators.CompareString(Strings.UCase(clsFile.GetExtension(text2)), "XSL", false) != 0)
+                    if (Operators.CompareString(Strings.UCase(clsFile.GetExtension(filename)), "XSL", false) != 0)
                     {
-                        clsFile.ExtFileCopy(clsShared.QuaneVelSystemInformation.XSLTemplatePath + text2, xSL_SUBDIR + text2);
+                        clsFile.ExtFileCopy(clsShared.QuaneVelSystemInformation.XSLTemplatePath + filename, xSL_SUBDIR + filename);
                         // Copied templates go on the temp list too, so Dispose deletes them along
                         // with the generated pages.
-                        this.m_TempFileList.Add(xSL_SUBDIR + text2);
+                        this.m_TempFileList.Add(xSL_SUBDIR + filename);
                     }
-                    text2 = FileSystem.Dir();
+                    filename = FileSystem.Dir();
                 }
             }
-            this.wwwPrint.Navigate(Text);
+            this.wwwPrint.Navigate(htmlfile);
         }
 
         private void btSettings_Click(object sender, EventArgs e)
@@ -604,21 +605,21 @@ namespace QuaneVel.Print
                 PWDebug.TraceIn();
                 base.OnLanguage();
                 this.m_Language.Update();
-                string text;
+                string caption;
                 // The caption depends on the source type, so a project node and any other source
                 // get different window titles.
                 if (base.Source is IQuaneVelProjectNode)
                 {
-                    text = this.m_Language.GetString("PrintPreview", "Druckansicht");
+                    caption = this.m_Language.GetString("PrintPreview", "Druckansicht");
                 }
                 else
                 {
-                    text = this.m_Language.GetString("frmPrint", "Projekausdruck");
+                    caption = this.m_Language.GetString("frmPrint", "Projekausdruck");
                 }
 
                 // This passes a fresh identifier with the caption request, in the same way
                 // BeginGetPrintStream is called in CreatePrintDoc.
-                base.Wnd.BeginSetCaption(IxmeLix5.clsGuid.GetGuid(false), text, null, null);
+                base.Wnd.BeginSetCaption(IxmeLix5.clsGuid.GetGuid(false), caption, null, null);
                 PWDebug.TraceOut(null);
             }
             catch (Exception ex)

@@ -546,7 +546,7 @@ namespace QuaneVel.Print
         /// </summary>
         public bool ShowDialog(IWin32Window parent, bool fdtstyle)
         {
-            bool flag = false;
+            bool confirmed = false;
             try
             {
                 PWDebug.TraceIn();
@@ -580,7 +580,7 @@ namespace QuaneVel.Print
                 // because OK sets no DialogResult.
                 base.ShowDialog(parent);
                 // If ShowDialog throws, the catch below still returns false.
-                flag = !this.m_Cancel;
+                confirmed = !this.m_Cancel;
                 PWDebug.TraceOut(null);
             }
             catch (Exception ex)
@@ -589,7 +589,7 @@ namespace QuaneVel.Print
                 PWDebug.ShowException(ex);
                 ProjectData.ClearProjectError();
             }
-            return flag;
+            return confirmed;
         }
 
         /// <summary>
