@@ -448,7 +448,7 @@ namespace QuaneVel.Print
                     this.ExtractPrintWindowId(this.UiTypInfo, ref uityp, ref uitypinfo, ref printdoc);
                     IQuaneVelProjectNode quaneVelProjectNode = (IQuaneVelProjectNode)base.Source;
                     // The result is not needed; GetPrintStream_Callback is invoked at completion
-                    var reval = quaneVelProjectNode.BeginGetPrintStream(clsGuid.GetGuid(false), uityp, uitypinfo, new AsyncCallback(this.GetPrintStream_Callback), quaneVelProjectNode);
+                    quaneVelProjectNode.BeginGetPrintStream(clsGuid.GetGuid(false), uityp, uitypinfo, new AsyncCallback(this.GetPrintStream_Callback), quaneVelProjectNode);
                 }
                 else
                 {
