@@ -130,7 +130,6 @@ namespace QuaneVel.Print
 
         public string LoadXslFile(string File, string name, bool notfoundiserror = true)
         {
-            string LoadXslFileRet = default;
             // Passes false so that File is used as given, without the template path in front.
             string result = LoadXmlFile(File, notfoundiserror, false);
             // $(DTMNAME) is resolved before the label placeholders, and the name is HTML-escaped
@@ -148,8 +147,7 @@ namespace QuaneVel.Print
                     clsStringUtil.AnsiToHtml(clsShared.MainLanguage.GetString("Print", argdict.placeholder, argdict.deftext)));
             }
 
-            LoadXslFileRet = result;
-            return LoadXslFileRet;
+            return result;
         }
 
         public string TransformPrintDoc(string printXML, string stylestream, [Optional][DefaultParameterValue(true)] bool fdtstyle, [Optional][DefaultParameterValue(false)] ref bool ownstylesheet)

@@ -44,7 +44,6 @@ namespace PWClipboard
         /// </summary>
         public static PWID.Enumerations.QuaneVelEnumMessageReturn ShowMessage(clsLanguage mlanguage, PWID.Interfaces.IQuaneVelUIKernel kernel, ref short id, [Optional][DefaultParameterValue(PWID.Enumerations.QuaneVelEnumMessageTypes.MB_OK | PWID.Enumerations.QuaneVelEnumMessageTypes.MB_ICONINFORMATION)] ref PWID.Enumerations.QuaneVelEnumMessageTypes buttons, [Optional][DefaultParameterValue(0L)] ref long helpid, [Optional][DefaultParameterValue("")] ref string fstr)
         {
-            PWID.Enumerations.QuaneVelEnumMessageReturn retval;
             string title = mlanguage.GetString("frmMessage", "frmMessage", "QuaneVel");
             string msg = GetMessage(mlanguage, id);
             if (Operators.CompareString(msg, "", false) == 0)
@@ -56,8 +55,7 @@ namespace PWClipboard
             }
             msg = clsStringUtil.FillString(msg, fstr);
             msg = clsStringUtil.FormatString(msg);
-            retval = AsyncActionHelper.ShowMessageBox(kernel, null, msg, title, buttons);
-            return retval;
+            return AsyncActionHelper.ShowMessageBox(kernel, null, msg, title, buttons);
         }
     }
 }

@@ -39,7 +39,6 @@ namespace SydaRio.FdtContainer.ExportXmlConverters
             // Reset first so that data from a previous call never survives into this one.
             this.ImportData = new TopologyImportExport();
 
-            bool ret = false;
             bool isSucceed;
             try
             {
@@ -60,8 +59,7 @@ namespace SydaRio.FdtContainer.ExportXmlConverters
                 isSucceed = false;
             }
 
-            ret = isSucceed;
-            return ret;
+            return isSucceed;
         }
 
         #endregion public methods
