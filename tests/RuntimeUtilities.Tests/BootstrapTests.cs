@@ -7,7 +7,7 @@ using Xunit;
 
 namespace RuntimeUtilities.Tests
 {
-    /// <summary>Job 1: the frame's bootstrap of protocol dependencies (048); 039's part is tested in Programs.Tests.</summary>
+    /// <summary>The frame's bootstrap of protocol dependencies (048); 039's part is tested in Programs.Tests.</summary>
     [Collection(FdtFolders.Name)]
     public class BootstrapTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace RuntimeUtilities.Tests
 {
-    /// <summary>Job 2: the FDT 3 deployment folders and protocol manifests (048).</summary>
+    /// <summary>The FDT 3 deployment folders and protocol manifests (048).</summary>
     [Collection(FdtFolders.Name)]
     public class DeploymentTests
     {

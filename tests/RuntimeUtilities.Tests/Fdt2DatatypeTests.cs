@@ -4,7 +4,7 @@ using Xunit;
 
 namespace RuntimeUtilities.Tests
 {
-    /// <summary>Job 3: the FDT 2 assembly-name version fixing (047).</summary>
+    /// <summary>The FDT 2 assembly-name version fixing (047).</summary>
     public class Fdt2DatatypeTests
     {
         private const string Fixed = "Fdt.Deployment.Version, Fdt.Deployment, Version=4.0.0.0, Culture=neutral, PublicKeyToken=d2cac75824c32a37";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace RuntimeUtilities.Tests
 {
-    /// <summary>Job 3: the FDT 3 data-type helpers and type-name parsing (048).</summary>
+    /// <summary>The FDT 3 data-type helpers and type-name parsing (048).</summary>
     public class Fdt3DatatypeTests
     {
         private static readonly BusProtocol IoLink = new BusProtocol(Guid.NewGuid(), "IO-Link");

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace RuntimeUtilities.Tests
 {
-    /// <summary>Job 4: the WebUI JSON bridge (048) in front of a DTM's typed messaging.</summary>
+    /// <summary>The WebUI JSON bridge (048) in front of a DTM's typed messaging.</summary>
     public class WebUiJsonTests
     {
         private readonly DtmMessaging dtm = new DtmMessaging();

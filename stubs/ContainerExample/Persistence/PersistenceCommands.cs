@@ -21,7 +21,7 @@ namespace ContainerExample.Commands
 {
     public static class PersistenceCommands
     {
-        /// <summary>Job 1: 4.0 engineering data round trip, integrity hash and type whitelist.</summary>
+        /// <summary>4.0 engineering data round trip, integrity hash and type whitelist.</summary>
         public static int SaveLoad400(string[] args)
         {
             var frame = OldProjects.CreateFrame();
@@ -84,7 +84,7 @@ namespace ContainerExample.Commands
             return 0;
         }
 
-        /// <summary>Job 2: read 2.x and 3.0 engineering data and convert it to 4.0.</summary>
+        /// <summary>Read 2.x and 3.0 engineering data and convert it to 4.0.</summary>
         public static int ConvertOld(string[] args)
         {
             var frame = OldProjects.CreateFrame();
@@ -117,7 +117,7 @@ namespace ContainerExample.Commands
             return failures == 3 ? 0 : 1;
         }
 
-        /// <summary>Job 3: migrate a 2.x project store and a 3.0 project store to the current one.</summary>
+        /// <summary>Migrate a 2.x project store and a 3.0 project store to the current one.</summary>
         public static int MigrateProject(string[] args)
         {
             var frame = OldProjects.CreateFrame();
