@@ -15,19 +15,19 @@ namespace Persistence.Tests
     public class PersistenceJobTests
     {
         [Fact]
-        public void Job1_SaveLoad400_RoundTripsAndRejectsCorruptionAndForeignTypes()
+        public void SaveLoad400_RoundTripsAndRejectsCorruptionAndForeignTypes()
         {
             Assert.Equal(0, PersistenceCommands.SaveLoad400(new string[0]));
         }
 
         [Fact]
-        public void Job2_ConvertOld_Converts30AndReadable2xData()
+        public void ConvertOld_Converts30AndReadable2xData()
         {
             Assert.Equal(0, PersistenceCommands.ConvertOld(new string[0]));
         }
 
         [Fact]
-        public void Job3_MigrateProject_CopiesBothStoresAndHonoursCancel()
+        public void MigrateProject_CopiesBothStoresAndHonoursCancel()
         {
             Assert.Equal(0, PersistenceCommands.MigrateProject(new string[0]));
         }
