@@ -159,11 +159,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             set
             {
-                int r = value;
                 var dgv = m_Grid == null ? null : m_Grid.Grid;
-                if (r < 0 || r >= m_Rows.Count || dgv == null) return;
+                if (value < 0 || value >= m_Rows.Count || dgv == null) return;
                 var col = dgv.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Visible);
-                if (col != null) dgv.CurrentCell = dgv.Rows[r].Cells[col.Index];
+                if (col != null) dgv.CurrentCell = dgv.Rows[value].Cells[col.Index];
             }
         }
 

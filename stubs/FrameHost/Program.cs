@@ -249,11 +249,10 @@ namespace FrameHost
             if (top == null) m_Menu.Items.Insert(m_Menu.Items.IndexOf(m_Help), top = new ToolStripMenuItem(typ.ToString()));
             foreach (QuaneVelMenuItem item in items.Where(i => i.Visible))
             {
-                QuaneVelMenuItem it = item;
                 System.Action open = () =>
                 {
-                    HostWindow w = m_Host.OpenUserInterface(addin, it.Typ, it.TypInfo);
-                    Console.WriteLine(it.Caption + ": " + (w == null ? "handled by the add-in" : "opened window '" + w.Text + "' with " + w.Control.GetType().FullName));
+                    HostWindow w = m_Host.OpenUserInterface(addin, item.Typ, item.TypInfo);
+                    Console.WriteLine(item.Caption + ": " + (w == null ? "handled by the add-in" : "opened window '" + w.Text + "' with " + w.Control.GetType().FullName));
                 };
                 // a checked entry (its window is open) stays clickable: the add-ins close the window on it
                 var entry = new ToolStripMenuItem(item.Caption, null, (s, e) => open()) { Enabled = item.Enabled || item.Checked, Checked = item.Checked };
