@@ -65,7 +65,16 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
 
         private static Assembly ResolveNugetAssemblyEvent(object sender, ResolveEventArgs args)
         {
-            var fileName = args.Name;
+            return ResolveExactCandidate(args.Name, Assembly.LoadFrom);
+        }
+
+        private static Assembly ResolveNugetReflectionOnlyAssemblyEvent(object sender, ResolveEventArgs args)
+        {
+            return ResolveExactCandidate(args.Name, Assembly.ReflectionOnlyLoadFrom);
+        }
+
+        private static Assembly ResolveExactCandidate(string fileName, Func<string, Assembly> load)
+        {
             var referenceAssemblyName = new AssemblyName(fileName);
 
             // When a version-sensitive cache entry exists, returning null leaves the resolution to
@@ -80,20 +89,9 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt3
             var matchAssembly= CandidateAssemblyCache.FirstOrDefault(record => record.GetAssemblyName().FullName == fileName);
             if (matchAssembly != null)
             {
-                return Assembly.LoadFrom(matchAssembly.GetLocation());
+                return load(matchAssembly.GetLocation());
             }
             return null;
-        }
-
-        private static Assembly ResolveNugetReflectionOnlyAssemblyEvent(object sender, ResolveEventArgs args)
-        {
-            if (VersionSensitiveAssemblyCache.TryGetAssembly(new AssemblyName(args.Name)) != null)
-            {
-                return null;
-            }
-
-            var matchAssembly = CandidateAssemblyCache.FirstOrDefault(record => record.GetAssemblyName().FullName == args.Name);
-            return matchAssembly == null ? null : Assembly.ReflectionOnlyLoadFrom(matchAssembly.GetLocation());
         }
 
         private static IReadOnlyCollection<CachedAssemblyEntry> InitializeCandidateAssemblyCache()
