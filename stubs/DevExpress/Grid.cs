@@ -1,8 +1,9 @@
 // Stand-in for the DevExpress WinForms grid: GridControl, GridView and GridColumn built on a
 // virtual-mode DataGridView with a find panel. The view shows the rows of the data source (an
 // IList) that the find text and ActiveFilterCriteria let through, sorted by SortInfo; a row
-// handle is a row's position among these shown rows (GetRowHandle maps a data source index). Unbound columns get and set their values through
-// CustomUnboundColumnData; cells can be drawn by CustomDrawCell.
+// handle is a row's position among these shown rows (GetRowHandle maps a data source index).
+// Unbound columns get and set their values through CustomUnboundColumnData; cells can be drawn
+// by CustomDrawCell.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -169,7 +170,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>A row handle is the row's position among the shown rows.</summary>
         public object GetRow(int rowhandle)
         {
-            return rowhandle >= 0 && rowhandle < m_Rows.Count ? ListRow(m_Rows[rowhandle]) : null;
+            return ListRow(ListIndexOf(rowhandle));
         }
 
         /// <summary>The handle of the data source's row, or InvalidRowHandle when it is not shown.</summary>
@@ -248,7 +249,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             try
             {
                 int oldcount = m_Rows.Count;
-                int focused = FocusedRowHandle >= 0 ? m_Rows[FocusedRowHandle] : -1;
+                int focused = ListIndexOf(FocusedRowHandle);
                 var rows = new List<int>();
                 var filter = ActiveFilterCriteria as Predicate<object>;
                 for (int i = 0; m_List != null && i < m_List.Count; i++)
