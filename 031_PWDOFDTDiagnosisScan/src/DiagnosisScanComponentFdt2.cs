@@ -400,7 +400,8 @@ namespace PWDO_FDT.DiagnosisScan
                         error = ex;
                     }
                     // When the pointer was already released above, dtmPtr is cleared, so this path
-                    // releases only if that release was not reached. Only the release here is guarded against exceptions.
+                    // releases only if that release was not reached. Only the release here is
+                    // guarded against exceptions.
                     if (dtmPtr != null)
                     {
                         // Release DTM pointer anyway if required in any case

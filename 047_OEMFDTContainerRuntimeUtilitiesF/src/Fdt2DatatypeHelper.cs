@@ -51,7 +51,8 @@ namespace OEMFDTContainer.Runtime.Utilities.Fdt2
         {
             var stringBuffer = Encoding.ASCII.GetString(buffer);
             // ASCII maps one character to one byte, so each match index is also the byte offset
-            // where the matched text, with its version components set to zero, is copied over the buffer in place.
+            // where the matched text, with its version components set to zero, is copied over the
+            // buffer in place.
             foreach (System.Text.RegularExpressions.Match match in versionRegex.Matches(stringBuffer))
             {
                 var fixedBytes = Encoding.ASCII.GetBytes(Regex.Replace(match.Value, @"(?<=Version=4\.[0-9.]*)[0-9]", "0"));
