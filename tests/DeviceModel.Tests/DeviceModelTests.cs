@@ -127,6 +127,32 @@ namespace DeviceModel.Tests
         }
 
         [Fact]
+        public void TransformedInputThatDoesNotParseIsAnInputError()
+        {
+            var unsigned = Unsigned("V_Scaled", 8);
+            var signed = new SignedIntegerParameter { Id = "V_ScaledOffset", BitLength = 8, AccessRights = ParameterAccessRights.ReadWrite };
+            signed.ConnectValue(new PrimitiveValue<long>());
+            var single = new SingleParameter { Id = "V_ScaledGain", AccessRights = ParameterAccessRights.ReadWrite };
+            single.ConnectValue(new PrimitiveValue<float>());
+            Add(unsigned);
+            Add(signed);
+            Add(single);
+            var scaling = new LinearTransformer { ScalingFactor = 0.5m };
+            NumericPresenter[] presenters =
+            {
+                new UnsignedIntegerPresenter(unsigned) { AccessRights = ItemAccessRights.ReadWrite, ValueTransformer = scaling },
+                new SignedIntegerPresenter(signed) { AccessRights = ItemAccessRights.ReadWrite, ValueTransformer = scaling },
+                new SinglePresenter(single) { AccessRights = ItemAccessRights.ReadWrite, ValueTransformer = scaling },
+            };
+
+            foreach (var presenter in presenters)
+            {
+                presenter.TrySetValue("1e400");
+                Assert.Equal(ItemState.ActiveInvalid, presenter.State);
+            }
+        }
+
+        [Fact]
         public void DataPackageIsSavedAsFormat20AndLoadedBack()
         {
             var plain = Unsigned("V_Plain", 16);

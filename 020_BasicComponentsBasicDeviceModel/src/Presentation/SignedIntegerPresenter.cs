@@ -100,12 +100,12 @@ namespace BasicComponents.BasicDeviceModel.Presentation
             // If a presentation value transformation if specified then this transformation will be applied on the test value before testing occurs.
             if (HasValueTransformer())
             {
-                // At first the test value has to be transformed back from its engineering representation to its raw representation.
-                double testValueAsDouble  = double.Parse(testValue, NumberStyles.Float, CultureInfo.CurrentCulture);
-                double testValueAsRawValueTransformerValue = ValueTransformer.ToRawValue(testValueAsDouble);
-
                 try
                 {
+                    // At first the test value has to be transformed back from its engineering representation to its raw representation.
+                    double testValueAsDouble  = double.Parse(testValue, NumberStyles.Float, CultureInfo.CurrentCulture);
+                    double testValueAsRawValueTransformerValue = ValueTransformer.ToRawValue(testValueAsDouble);
+
                     // At second the test value has to be transformed back from double (Value Transformer) to its native representation.
                     long testValueAsInt64 = Convert.ToInt64(testValueAsRawValueTransformerValue);
                     testResult = TestItemState(_parameter.Active, _parameter.TestValue(testValueAsInt64));

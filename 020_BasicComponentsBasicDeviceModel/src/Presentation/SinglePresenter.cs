@@ -104,13 +104,12 @@ namespace BasicComponents.BasicDeviceModel.Presentation
 
             if (HasValueTransformer())
             {
-                // This parse sits outside the try, so a non-numeric string throws to the caller
-                // instead of reporting Invalid.
-                double testValueAsDouble = double.Parse(testValue, NumberStyles.Float, CultureInfo.CurrentCulture);
-                double testValueAsValue = ValueTransformer.ToRawValue(testValueAsDouble);
-
                 try
                 {
+                    // A text that does not parse is reported as Invalid, as without a transformer.
+                    double testValueAsDouble = double.Parse(testValue, NumberStyles.Float, CultureInfo.CurrentCulture);
+                    double testValueAsValue = ValueTransformer.ToRawValue(testValueAsDouble);
+
                     // Narrowing to float can lose precision, so the tested value can differ
                     // slightly from the typed engineering value.
                     float testValueAsFloat = Convert.ToSingle(testValueAsValue, CultureInfo.CurrentCulture);

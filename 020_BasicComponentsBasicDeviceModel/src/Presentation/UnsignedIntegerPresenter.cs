@@ -105,13 +105,13 @@ namespace BasicComponents.BasicDeviceModel.Presentation
             // which must be mapped back to a raw integer before the parameter can test it.
             if (HasValueTransformer())
             {
-                //Convert engineering to raw value
-                double engValue = double.Parse(testValue, NumberStyles.Float, CultureInfo.CurrentCulture);
-                // Convert.ToUInt64 below rounds to the nearest integer and throws for negative or
-                // too large raw values; that exception turns into InvalidValue.
-                double rawValue = ValueTransformer.ToRawValue(engValue);
                 try
                 {
+                    //Convert engineering to raw value
+                    double engValue = double.Parse(testValue, NumberStyles.Float, CultureInfo.CurrentCulture);
+                    // Convert.ToUInt64 below rounds to the nearest integer and throws for negative
+                    // or too large raw values; that exception turns into InvalidValue.
+                    double rawValue = ValueTransformer.ToRawValue(engValue);
                     value = Convert.ToUInt64(rawValue);
                     result = TestItemState(_parameter.Active, _parameter.TestValue(value));
                 }
