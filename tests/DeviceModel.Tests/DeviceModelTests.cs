@@ -281,6 +281,8 @@ namespace DeviceModel.Tests
             Assert.True(end > start);
             Assert.Equal(2, (end - start).Nanosecond);
             Assert.Throws<InvalidEnumArgumentException>(() => new HighGranularityTimeSpan(1, -2, 0, 0, 0));
+            Assert.Equal(63750431167UL, new HighGranularityDateTime(2021, 3, 4, 5, 6, 7, 123456789).TotalSeconds);
+            Assert.Equal(146781575913UL, new HighGranularityDateTime(4652, 4, 28, 19, 58, 33, 0).TotalSeconds);
 
             var parameter = new DateTimeSpanParameter { Id = "V_Span", AccessRights = ParameterAccessRights.ReadWrite };
             parameter.ConnectValue(new PrimitiveValue<HighGranularityTimeSpan>());

@@ -172,15 +172,14 @@ namespace BasicComponents.BasicDeviceModel.Datatypes
         /// Returns the value in seconds as the integer part of the whole number of seconds between the start of scale zero point and this point of time.
         /// The nanosecond value of the timestamp is ignored.
         /// </summary>
-        public uint TotalSeconds
+        public ulong TotalSeconds
         {
             get
             {
                 DateTime start = new DateTime(1, 1, 1);
-                // The time is measured from 1 January 0001. The cast to uint truncates the
-                // fraction; for instants beyond about 136 years from that date, an unchecked cast
-                // does not keep the value.
-                return (uint)_dateTime.Subtract(start).TotalSeconds;
+                // The time is measured from 1 January 0001. The whole ticks are divided, which
+                // drops the fraction and keeps every instant up to the year 9999 exact.
+                return (ulong)(_dateTime.Subtract(start).Ticks / TimeSpan.TicksPerSecond);
             }
         }
 
