@@ -145,6 +145,24 @@ namespace StandardUI.Tests
         }
 
         [Fact]
+        public void EditorsTakeThePresenterStateWhenTheAccessorsAreRefreshed()
+        {
+            using (var host = new UiHost(UiHost.Sensor))
+            {
+                // A free-text and a selection editor of parameters that are not read cyclically.
+                var editors = new[] { ParameterRow(host, "Offset").Editor, ParameterRow(host, "Mode").Editor };
+                Assert.True(UiHost.Pump(() => host.Ui.UserInterfaceManager.StatusProvider.CurrentConnectionState == ConnectionState.Connected));
+                foreach (var editor in editors)
+                {
+                    ((IEditor)editor).RefreshState(ItemState.Inactive);
+                    Assert.False(editor.Enabled);
+                }
+                host.Ui.UserInterfaceManager.EditModeAdministration.TriggerStatusRefreshForApartmentMembers();
+                Assert.True(UiHost.Pump(() => editors.All(e => e.Enabled)), string.Join(",", editors.Select(e => e.Enabled)));
+            }
+        }
+
+        [Fact]
         public void SystemCommandAsksTheUserAndIsWrittenOnlyOnYes()
         {
             using (var host = new UiHost(UiHost.Sensor))

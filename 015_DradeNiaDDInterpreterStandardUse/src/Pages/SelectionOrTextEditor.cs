@@ -442,7 +442,8 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 
         /// <summary>
         /// Only parameters marked for cyclic read that have some access get locked during a sync.
-        /// Process-data presenters watch the process-data sync, others the value sync.
+        /// Process-data presenters watch the process-data sync, others the value sync. Every
+        /// editor then takes the new state.
         /// </summary>
         private void RefreshState(ItemState newState)
         {
@@ -457,8 +458,8 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                 // Set before the supporter refresh, so the Readonly setter it may call sees the
                 // current lock state.
                 _forceReadOnlyState = readDataSyncRunning;
-                _supporter.RefreshState(newState);
             }
+            _supporter.RefreshState(newState);
         }
     }
 }

@@ -249,7 +249,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
 
         /// <summary>
         /// Cyclic-read parameters become read-only while their kind of data sync runs. Parameters
-        /// with no access are left alone.
+        /// with no access are not locked. Every editor then takes the new state.
         /// </summary>
         private void RefreshState(ItemState newState)
         {
@@ -262,8 +262,8 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces.Pages
                 var readDataSyncRunning = _supporter.Infrastructure.StatusProvider.DataSynchronizationRunning(dataSynchronizationType);
 
                 _forceReadonlyState = readDataSyncRunning;
-                _supporter.RefreshState(newState);
             }
+            _supporter.RefreshState(newState);
         }
 
         /// <summary>
