@@ -235,8 +235,9 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
 		#region Private functions
 
 		/// <summary>
-		/// Only Disabled hides and disables the item; Enabled and EnabledButNotVisible both leave
-		/// it visible and enabled. Any other value leaves the item unchanged.
+		/// Disabled hides and disables the item, Enabled shows and enables it, EnabledButNotVisible
+		/// hides it and keeps it enabled, so it is still updated. Any other value leaves the item
+		/// unchanged.
 		/// </summary>
 		private void CustomizeLabel(StatusCustomization customization, ToolStripItem itemToCustomize)
 		{
@@ -251,7 +252,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
 					itemToCustomize.Enabled = true;
 					break;
 				case StatusCustomization.EnabledButNotVisible:
-					itemToCustomize.Visible = true;
+					itemToCustomize.Visible = false;
 					itemToCustomize.Enabled = true;
 					break;
 			}			

@@ -163,6 +163,21 @@ namespace StandardUI.Tests
         }
 
         [Fact]
+        public void StatusIndicatorEnabledButNotVisibleIsHiddenAndStaysEnabled()
+        {
+            using (var host = new UiHost(UiHost.Sensor))
+            {
+                var bar = UiHost.Find<StatusBarControl>(host.Ui).Single();
+                var label = UiHost.Find<System.Windows.Forms.StatusStrip>(bar).Single().Items.OfType<System.Windows.Forms.ToolStripStatusLabel>().First();
+                ((IStatusBarCustomization)bar).ConnectionStateCustomization = StatusCustomization.Enabled;
+                Assert.True(label.Available);
+                ((IStatusBarCustomization)bar).ConnectionStateCustomization = StatusCustomization.EnabledButNotVisible;
+                Assert.False(label.Available);
+                Assert.True(label.Enabled);
+            }
+        }
+
+        [Fact]
         public void SystemCommandAsksTheUserAndIsWrittenOnlyOnYes()
         {
             using (var host = new UiHost(UiHost.Sensor))
