@@ -277,7 +277,7 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
 			{
 				// Build page
 				Pages.InfoPage page = new Pages.InfoPage();
-				page.Init(_infrastructure, menu, DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport.UserInterfaceFunction.ConnectionInformation);
+				page.Init(_infrastructure, menu, DradeNia.DDInterpreter.BusinessLogic.UserInterfaceSupport.UserInterfaceFunction.About);
 
 				// Now build the page
 				page.Rebuild();
