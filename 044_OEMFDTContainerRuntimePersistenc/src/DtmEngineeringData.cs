@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 
 using Fdt.Dtm;
@@ -238,7 +239,9 @@ namespace OEMFDTContainer.Runtime.Persistence.Version300
 
         private static AddressInfo DeserializeAddressInfo(IFormatter formatter, Stream stream)
         {
-            var enumerable = (IEnumerable<Type>)formatter.Deserialize(stream);
+            // The known types come from the file: only those the binder's whitelist accepts are used.
+            var binder = new PersistenceBinder();
+            var enumerable = ((IEnumerable<Type>)formatter.Deserialize(stream))?.Where(binder.IsAllowed);
             var serializedObject = (byte[])formatter.Deserialize(stream);
 
             var ms = new MemoryStream(serializedObject);

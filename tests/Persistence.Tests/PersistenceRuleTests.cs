@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Text.RegularExpressions;
 using ContainerExample.ProjectStores;
+using Fdt.Dtm;
 using Fdt.Dtm.Network;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Callbacks;
@@ -85,6 +88,52 @@ namespace Persistence.Tests
 
             var e = Assert.Throws<EngineeringDataReadException>(() => new V300.DtmEngineeringData().Deserialize(blob));
             Assert.Equal("DTM engineering data: version 2 expected, version 6 found.", e.Message);
+        }
+
+        public class StationAddress : AddressInfo { public string Station { get; set; } }
+
+        /// <summary>A 3.0 DTM record with one address, stored with the known types its data contract needs.</summary>
+        private static byte[] Dtm300WithAddress(AddressInfo address)
+        {
+            using (var stream = new MemoryStream())
+            {
+                var f = new BinaryFormatter();
+                f.Serialize(stream, 5);
+                f.Serialize(stream, "DTM-1");
+                f.Serialize(stream, "param");
+                f.Serialize(stream, DtmCategory.Device);
+                var selector = new SurrogateSelector();
+                selector.AddSurrogate(typeof(BusAddress), f.Context, new V300.SerializationSurrogate());
+                selector.AddSurrogate(typeof(FDTVersion), f.Context, new V300.SerializationSurrogate());
+                f.SurrogateSelector = selector;
+                f.Serialize(stream, new BusAddress[0]);
+                f.Serialize(stream, 1);
+                var knownTypes = new List<Type> { typeof(StationAddress) };
+                f.Serialize(stream, knownTypes);
+                using (var data = new MemoryStream())
+                {
+                    new DataContractSerializer(typeof(AddressInfo), knownTypes).WriteObject(data, address);
+                    f.Serialize(stream, data.ToArray());
+                }
+
+                f.Serialize(stream, FDTVersion.FdtVersion12);
+                f.SurrogateSelector = null;
+                f.Serialize(stream, DtmCategory.Device);
+                f.Serialize(stream, "Vendor.Dtm.1");
+                f.Serialize(stream, "<DtmDeviceType/>");
+                f.Serialize(stream, FDTVersion.FdtVersion12);
+                return stream.ToArray();
+            }
+        }
+
+        [Fact]
+        public void Version300_AddressKnownTypesOffTheWhitelistAreNotUsed()
+        {
+            var data = new V300.DtmEngineeringData();
+            data.Deserialize(Dtm300WithAddress(new AddressInfo()));
+            Assert.IsType<AddressInfo>(Assert.Single(data.AddressInfoList));
+
+            Assert.ThrowsAny<SerializationException>(() => new V300.DtmEngineeringData().Deserialize(Dtm300WithAddress(new StationAddress { Station = "3" })));
         }
 
         [Fact]

@@ -30,6 +30,18 @@ namespace OEMFDTContainer.Runtime.Persistence.Version300.TypeBinders
                 new PublicKeyTokenBinder( assemblyName, publicTokenKey, isWellKnown));
         }
         
+        /// <summary>
+        /// Whether the type's assembly, and those of its element and generic argument types, are on the whitelist.
+        /// </summary>
+        internal bool IsAllowed(Type type)
+        {
+            if (type.HasElementType)
+                return this.IsAllowed(type.GetElementType());
+
+            return this.m_serializableAssemblies.Any(x => x.Matches(type.Assembly.FullName))
+                && type.GetGenericArguments().All(this.IsAllowed);
+        }
+
         public sealed override Type BindToType(string assemblyName, string typeName)
         {
             var serializedAssemblyName = assemblyName;
