@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -16,6 +17,7 @@ using OEMFDTContainer.Runtime.Persistence.ProjectConversion;
 using OEMFDTContainer.Runtime.Persistence.Utilities;
 using Xunit;
 using V300 = OEMFDTContainer.Runtime.Persistence.Version300;
+using V310 = OEMFDTContainer.Runtime.Persistence.Version310;
 using V400 = OEMFDTContainer.Runtime.Persistence.Version400;
 
 namespace Persistence.Tests
@@ -134,6 +136,32 @@ namespace Persistence.Tests
             Assert.IsType<AddressInfo>(Assert.Single(data.AddressInfoList));
 
             Assert.ThrowsAny<SerializationException>(() => new V300.DtmEngineeringData().Deserialize(Dtm300WithAddress(new StationAddress { Station = "3" })));
+        }
+
+        [Serializable]
+        public class StoredSetting { public string Text = "x"; }
+
+        private static byte[] Project310(object icon)
+        {
+            using (var stream = new MemoryStream())
+            {
+                var f = new BinaryFormatter();
+                f.Serialize(stream, 3);
+                f.Serialize(stream, new SortedList { { "device", icon } });
+                f.Serialize(stream, new[] { "NODE-1" });
+                return stream.ToArray();
+            }
+        }
+
+        [Fact]
+        public void Version310_ReadsIconsAndNodes_RefusesTypesOffTheWhitelist()
+        {
+            var data = new V310.ProjectEngineeringData();
+            data.Deserialize(Project310(System.Drawing.SystemIcons.Information));
+            Assert.Equal("NODE-1", Assert.Single(data.RootNodes));
+            Assert.IsType<System.Drawing.Icon>(data.DeviceIcons["device"]);
+
+            Assert.Throws<InvalidOperationException>(() => new V310.ProjectEngineeringData().Deserialize(Project310(new StoredSetting())));
         }
 
         [Fact]

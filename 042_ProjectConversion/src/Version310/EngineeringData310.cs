@@ -11,6 +11,7 @@ namespace OEMFDTContainer.Runtime.Persistence.Version310
     using Fdt;
     using Fdt.Dtm;
     using OEMFDTContainer.Runtime.Exceptions;
+    using OEMFDTContainer.Runtime.Persistence.Version300.TypeBinders;
     using OEMFDTContainer.Runtime.Persistence.Version310.TypeInfoProviders;
     using SerializationSurrogate = OEMFDTContainer.Runtime.Persistence.Version300.SerializationSurrogate;
 
@@ -20,13 +21,13 @@ namespace OEMFDTContainer.Runtime.Persistence.Version310
         Device = 2,
     }
 
-    /// <summary>Reads one 3.1.0 record; BusAddress and FDTVersion are stored by value.</summary>
+    /// <summary>Reads one 3.1.0 record with the 3.0 type whitelist; BusAddress and FDTVersion are stored by value.</summary>
     public abstract class EngineeringDataBase
     {
         public void Deserialize(byte[] data)
         {
             var selector = new SurrogateSelector();
-            var formatter = new BinaryFormatter { SurrogateSelector = selector };
+            var formatter = new BinaryFormatter { SurrogateSelector = selector, Binder = new PersistenceBinder() };
             selector.AddSurrogate(typeof(BusAddress), formatter.Context, new SerializationSurrogate());
             selector.AddSurrogate(typeof(FDTVersion), formatter.Context, new SerializationSurrogate());
             using (var stream = new MemoryStream(data))

@@ -6,10 +6,10 @@ using System.Drawing;
 using Fdt.Dtm;
 
 /// <summary>
-/// The binder used when 3.0 engineering data is read: only types of the framework, the drawing
-/// library, the FDT common components, the runtime and this assembly may be created.
+/// The binder used when 3.0 and 3.1.0 engineering data is read: only types of the framework, the
+/// drawing library, the FDT common components, the runtime and this assembly may be created.
 /// </summary>
-internal sealed class PersistenceBinder : TypeBinderBase
+public sealed class PersistenceBinder : TypeBinderBase
 {
     public PersistenceBinder()
     {
