@@ -67,7 +67,7 @@ internal sealed class FdtDbAdapterConverter : IDbAdapterConverter
 
     /// <summary>
     /// Must be called before either Begin method; both worker methods create their project records
-    /// in targetDatabase under targetProjectID.
+    /// in targetDatabase, under targetProjectID unless several projects are converted.
     /// </summary>
     void IDbAdapterConverter.Initialize(String targetProjectID, IDBAdapter2 targetDatabase)
     {
@@ -279,8 +279,8 @@ internal sealed class FdtDbAdapterConverter : IDbAdapterConverter
                     converter = converterFactory.CreateEngineeringDataConverter(frame, projectVersion);
                     conversionTotal = conversionTotal + sourceProjectRecord.DTMTable.Count() + sourceProjectRecord.TopologyTable.Count();
 
-                    // Every project in the list is created under the same targetProjectID.
-                    IProjectRecord2 projectRecord2 = targetDatabase.CreateNewProjectRecord(targetProjectID, userInformation);
+                    // A single project is created under targetProjectID; of several, each keeps its own name.
+                    IProjectRecord2 projectRecord2 = targetDatabase.CreateNewProjectRecord(projectList.Count == 1 ? targetProjectID : sourceID, userInformation);
                     try
                     {
                         if (!result.IsCanceled())

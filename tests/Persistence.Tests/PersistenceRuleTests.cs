@@ -188,6 +188,20 @@ namespace Persistence.Tests
         }
 
         [Fact]
+        public void MigrateFdt2_SeveralProjectsKeepTheirNames()
+        {
+            var source = OldProjects.CreateDb300("P");
+            source.CreateNewProjectRecord("Q", new UserInformation()).SaveEngineeringData(OldProjects.Project300(new[] { "NODE-2" }));
+            var target = new MemoryDbAdapter2();
+
+            var converter = new DbAdapterConverterFactory().CreateDbAdapterConverter(OldProjects.CreateFrame(TextWriter.Null));
+            converter.Initialize("New", target);
+            Assert.True(converter.EndConvert(converter.BeginConvertFdt2DbAdapter(new[] { "P", "Q" }, source, null, null, null)));
+            Assert.Equal(new[] { "P", "Q" }, target.Projects.Keys.OrderBy(k => k));
+            Assert.NotNull(target.Projects["P"].Dtms["DTM-1"]);
+        }
+
+        [Fact]
         public void MigrateFdt2_ProgressOfAProjectWithDtmsAndNodesStaysWithin100()
         {
             var output = new StringWriter();
