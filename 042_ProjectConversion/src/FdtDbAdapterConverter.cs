@@ -298,8 +298,7 @@ internal sealed class FdtDbAdapterConverter : IDbAdapterConverter
                             CopyProjectData(sourceProjectRecord, projectRecord2, userInformation);
                         }
 
-                        // Counted even when the steps were skipped by cancellation;
-                        // conversionResult is still set to true after the loop.
+                        // Counted even when the steps were skipped by cancellation.
                         conversionProgress = conversionProgress + 1;
                         Int32 progress = (conversionProgress * 100) / conversionTotal;
                         ReportProgress(progress);
@@ -323,7 +322,7 @@ internal sealed class FdtDbAdapterConverter : IDbAdapterConverter
                 }
             }
 
-            conversionResult = true;
+            conversionResult = !result.IsCanceled();
 
             if (conversionProgress != conversionTotal)
             {

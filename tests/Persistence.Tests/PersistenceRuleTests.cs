@@ -202,6 +202,22 @@ namespace Persistence.Tests
         }
 
         [Fact]
+        public void MigrateFdt2_CancelledRunReportsFailure()
+        {
+            var converter = new DbAdapterConverterFactory().CreateDbAdapterConverter(OldProjects.CreateFrame(TextWriter.Null));
+            converter.Initialize("New", new MemoryDbAdapter2());
+            var started = new System.Threading.ManualResetEventSlim();
+            IAsyncResult asyncResult = null;
+            asyncResult = converter.BeginConvertFdt2DbAdapter(new[] { "P" }, OldProjects.CreateDb300("P"), (progress, state) =>
+            {
+                started.Wait();
+                converter.CancelConvert(asyncResult);
+            }, null, null);
+            started.Set();
+            Assert.False(converter.EndConvert(asyncResult));
+        }
+
+        [Fact]
         public void MigrateFdt2_ProgressOfAProjectWithDtmsAndNodesStaysWithin100()
         {
             var output = new StringWriter();
