@@ -145,6 +145,39 @@ namespace IxmeLix.Tests
             Assert.NotNull(new clsCertificate("not a certificate").Exception);
         }
 
+        [Serializable]
+        public class StoredSetting { public string Text = "x"; }
+
+        private static byte[] Resx(string name, object value)
+        {
+            var stream = new MemoryStream();
+            using (var writer = new System.Resources.ResXResourceWriter(stream))
+            {
+                writer.AddResource("s", "text");
+                writer.AddResource("i", 5);
+                writer.AddResource(name, value);
+                writer.Generate();
+                return stream.ToArray();
+            }
+        }
+
+        [Fact]
+        public void PWDataReader_ResxFallback_ReadsValuesAndIcons_RefusesOtherStoredTypes()
+        {
+            using (var reader = new IxmeLix5.Resources.PWDataReader(new MemoryStream(Resx("icon", System.Drawing.SystemIcons.Information)), true))
+            {
+                Assert.True(reader.GetValue("s", out string text, null));
+                Assert.True(reader.GetValue("i", out int number, 0));
+                Assert.True(reader.GetValue("icon", out System.Drawing.Icon icon, null));
+                Assert.Equal("text 5 32", text + " " + number + " " + icon.Width);
+            }
+
+            using (var reader = new IxmeLix5.Resources.PWDataReader(new MemoryStream(Resx("setting", new StoredSetting())), true))
+            {
+                Assert.ThrowsAny<System.Runtime.Serialization.SerializationException>(() => reader.IsValid());
+            }
+        }
+
         [Fact]
         public void clsStringUtil_NextString_SplitsOffParts()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Threading;
@@ -201,6 +202,24 @@ namespace IxmeLix5.Resources {
         }
 
         /// <summary>
+        /// Resolves the types named in a resource file: simple values as they are, all others through the DrawingTypeBinder
+        /// </summary>
+        private sealed class DrawingTypeResolver : ITypeResolutionService {
+            public Type GetType(string name) { return this.GetType(name, false, false); }
+            public Type GetType(string name, bool throwOnError) { return this.GetType(name, throwOnError, false); }
+            public Type GetType(string name, bool throwOnError, bool ignoreCase) {
+                Type type = Type.GetType(name, false, ignoreCase);
+                if (type != null && (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(DateTime) || type == typeof(byte[]))) return type;
+                int comma = name.IndexOf(',');
+                return new DrawingTypeBinder().BindToType(comma < 0 ? "" : name.Substring(comma + 1).Trim(), comma < 0 ? name : name.Substring(0, comma));
+            }
+            public Assembly GetAssembly(AssemblyName name) { return null; }
+            public Assembly GetAssembly(AssemblyName name, bool throwOnError) { return null; }
+            public string GetPathOfAssembly(AssemblyName name) { return null; }
+            public void ReferenceAssembly(AssemblyName name) { }
+        }
+
+        /// <summary>
         /// Initialize data readers
         /// </summary>
         private bool InitializeReader() {
@@ -295,7 +314,7 @@ namespace IxmeLix5.Resources {
                                 ResXResourceReader resReader = null;
                                 try {
                                     this.m_Stream.Seek(0, SeekOrigin.Begin);
-                                    resReader = new ResXResourceReader(this.m_Stream);
+                                    resReader = new ResXResourceReader(this.m_Stream, new DrawingTypeResolver());
                                 }
                                 catch {
                                     resReader = null;
