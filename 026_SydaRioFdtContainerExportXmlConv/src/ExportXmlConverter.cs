@@ -176,7 +176,7 @@ namespace SydaRio.FdtContainer.ExportXmlConverters
             FdtList<CommunicationChannelNode> channelNodes = new FdtList<CommunicationChannelNode>();
 
             // Only the first matching element is used. Without it the device has no channels.
-            XmlNode chiledChannelElement = xmlDtmNode.SelectSingleNode("fcd:Contents/fcd:Contents/fcd:FdtChannel/fcd:Contents/fcd", this._xmlNamespaceManager);
+            XmlNode chiledChannelElement = xmlDtmNode.SelectSingleNode("fcd:Contents/fcd:Contents/fcd:FdtChannel/fcd:Contents/fcd:Contents", this._xmlNamespaceManager);
 
             if (chiledChannelElement == null)
             {

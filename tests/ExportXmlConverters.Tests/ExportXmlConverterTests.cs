@@ -22,11 +22,11 @@ namespace ExportXmlConverters.Tests
             "<FdDtm tag='" + GatewayTag + "' label='Gateway'>" +
             "<df:FdtDocument><df:DtmInfo name='GW'/></df:FdtDocument>" +
             "<fcd:Contents><fcd:Contents><fcd:Contents><fcd:Contents><fgd:DAT-ParamElementList><fgd:P id='1'/></fgd:DAT-ParamElementList></fcd:Contents></fcd:Contents></fcd:Contents></fcd:Contents>" +
-            "<fcd:Contents><fcd:Contents><fcd:FdtChannel><fcd:Contents><fcd><fcd:Contents>" +
+            "<fcd:Contents><fcd:Contents><fcd:FdtChannel><fcd:Contents><fcd:Contents><fcd:Contents>" +
             "<fc:FdCommunicationChannel tag='CH1' label='Channel 1' descriptor='Profibus DP'><fc:Contents><fcd:FdtGroup><fcd:Contents><fcd:Contents><fcd:Contents><fcd:FcDtm><fcd:Contents>" +
             "<fcd:FdDtm tag='" + SlaveTag + "' label='Slave'><fgd:Generic><fgd:Id>7</fgd:Id></fgd:Generic></fcd:FdDtm>" +
             "</fcd:Contents></fcd:FcDtm></fcd:Contents></fcd:Contents></fcd:Contents></fcd:FdtGroup></fc:Contents></fc:FdCommunicationChannel>" +
-            "</fcd:Contents></fcd></fcd:Contents></fcd:FdtChannel></fcd:Contents></fcd:Contents>" +
+            "</fcd:Contents></fcd:Contents></fcd:Contents></fcd:FdtChannel></fcd:Contents></fcd:Contents>" +
             "</FdDtm></Contents></FdtGroup></Contents></FdCommunicationChannel></Contents></FdCommunicationChannel>" +
             "</TopologicalContents></Network></TIN></FdtData>";
 
