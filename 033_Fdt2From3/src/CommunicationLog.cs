@@ -225,11 +225,10 @@ internal sealed class CommunicationLog
     /// </summary>
     public void LogException(Exception e)
     {
-        // Here the file is opened before the lock is taken, unlike WriteLine, where it is opened
-        // inside the lock.
-        using (var streamWriter = new StreamWriter(_logFilePath, true))
+        // As in WriteLine, the file is opened inside the lock.
+        lock (_logFilePath)
         {
-            lock (_logFilePath)
+            using (var streamWriter = new StreamWriter(_logFilePath, true))
             {
                     streamWriter.WriteLine("Exception occurred:");
                     streamWriter.WriteLine();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Fdt;
 using Fdt.Communication;
 using Fdt.Dtm;
@@ -124,5 +125,27 @@ public class InteropManagerTests
         Assert.Contains("<b>1</b>", text);
         Assert.Contains("INNER EXCEPTION", text);
         Assert.Null(RegisteredFrame().IocContainer.Resolve<IInteropLogger>());
+    }
+
+    [Fact]
+    public void ChannelLogWritesAnExceptionWhileAnotherThreadWritesALine()
+    {
+        var type = Type.GetType("CommunicationLog, OEMFDTContainer.DtmInterop.Fdt2From3", true);
+        var log = Activator.CreateInstance(type, Path.Combine(Path.GetTempPath(), "channel-log-" + Guid.NewGuid().ToString("N")), "dtm3");
+        var path = (string)type.GetField("_logFilePath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(log);
+        Exception error = null;
+        var thread = new Thread(() => { try { type.GetMethod("LogException").Invoke(log, new object[] { new IOException("device gone") }); } catch (Exception e) { error = e; } });
+
+        lock (path)
+        using (var line = new StreamWriter(path, true)) // what WriteLine holds while it writes a line
+        {
+            thread.Start();
+            thread.Join(300);
+            line.WriteLine("Communication.CancelConnect");
+        }
+        thread.Join();
+
+        Assert.Null(error);
+        Assert.Contains("Message: device gone", File.ReadAllText(path));
     }
 }
