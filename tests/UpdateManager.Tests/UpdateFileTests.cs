@@ -50,6 +50,23 @@ namespace UpdateManager.Tests
         }
 
         [Fact]
+        public void UnknownElementsAreKeptWhenAFileIsSavedAgain()
+        {
+            Directory.CreateDirectory(m_Folder);
+            string file = Path.Combine(m_Folder, "server.pwupd"), again = Path.Combine(m_Folder, "again.pwupd"), third = Path.Combine(m_Folder, "third.pwupd");
+            File.WriteAllText(file, "<PWUPDATEMANAGER FileVersion=\"1\"><SERVER Id=\"Local\"><CERTIFICATE>QUJD</CERTIFICATE><TEXT>Local server</TEXT>" +
+                "<MIRROR Address=\"http://127.0.0.1:2/\" /><FILE Address=\"http://127.0.0.1:1/downloads.pwupd\" /></SERVER><NOTE>kept</NOTE></PWUPDATEMANAGER>");
+
+            clsDataFileBase.FactoryLoadFromFile<clsDataFileServer>(file).SaveDataToFile(again, true);
+            clsDataFileBase.FactoryLoadFromFile<clsDataFileServer>(again).SaveDataToFile(third, true);
+
+            string text = File.ReadAllText(third);
+            Assert.Equal(File.ReadAllText(again), text);
+            foreach (string element in new[] { "<MIRROR Address=\"http://127.0.0.1:2/\" />", "<NOTE>kept</NOTE>", "<CERTIFICATE>QUJD</CERTIFICATE>", "Local server" })
+                Assert.Single(text.Split(new[] { element }, StringSplitOptions.None).Skip(1));
+        }
+
+        [Fact]
         public void ServerFileFromServerIsVerifiedAndAChangedOneIsRefused()
         {
             using (var server = new UpdateFileServer(m_Folder, 18766))

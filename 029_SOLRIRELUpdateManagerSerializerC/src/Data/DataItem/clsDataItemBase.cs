@@ -433,8 +433,8 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 		}
 
 		/// <summary>
-		/// Raw properties take precedence over typed items; an element matched by neither is kept
-		/// as outer XML.
+		/// Raw properties take precedence over typed items; an element matched by neither, nor by
+		/// an XmlElement member, is kept as outer XML.
 		/// </summary>
 		internal void LoadData(XmlNode element, string defaultnamespace)
 		{
@@ -494,8 +494,15 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 					loaded = true;
 				}
 			}
-			if (!loaded)
-				m_UnknownItemList.Add(element.OuterXml);
+			if (!loaded && element.NodeType == XmlNodeType.Element)
+			{
+				// Elements of XmlElement members were read by the serializer and are written by it.
+				foreach (var property in this.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+					foreach (XmlElementAttribute attribute in property.GetCustomAttributes(typeof(XmlElementAttribute), false))
+						loaded |= attribute.ElementName == element.Name;
+				if (!loaded)
+					m_UnknownItemList.Add(element.OuterXml);
+			}
 		}
 		protected virtual void OnItemDeleted(clsDataItemBase item)
 		{ }
@@ -576,6 +583,13 @@ namespace SOLRIREL.UpdateManager.Serializer.Classes.Data.DataItem
 				// sequentiell ab dem gespeicherten startcount eingefügt.
 				for (int loop = 0; loop < savelist.Count; loop++)
 					savelist[loop].SaveData(element.ChildNodes[loop+ newstartcount]);
+			}
+			// Unknown elements kept on load come last, after the raw elements and the typed items.
+			foreach (var item in m_UnknownItemList)
+			{
+				var newnode = element.OwnerDocument.CreateDocumentFragment();
+				newnode.InnerXml = item;
+				element.AppendChild(newnode);
 			}
 		}
 		#endregion
