@@ -5,6 +5,7 @@ using System.Threading;
 using DradeNia.DDInterpreter.BusinessLogic;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
+using EventsState = DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation.EventsState;
 using IoddDtmDevice;
 using Xunit;
 
@@ -84,6 +85,28 @@ namespace Interpreter.Tests
                 device.RaiseEvent(16384, EventType.Error, EventMode.Appears);
                 device.RaiseEvent(6144, EventType.Warning, EventMode.Appears);
                 Assert.True(WaitFor(() => monitor.ActiveEvents.Count == 2), monitor.ActiveEvents.Count.ToString());
+
+                monitor.Stop();
+                Assert.True(WaitFor(() => !monitor.Enabled));
+                host.CloseSession(session, device);
+            }
+        }
+
+        [Fact]
+        public void TheMostSevereActiveEventGivesTheEventsState()
+        {
+            using (var host = new DtmHost())
+            {
+                IoLinkDevice device = OnlineTests.CreateSensor();
+                ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", device);
+                IEventMonitorService monitor = StartMonitor(session);
+
+                device.RaiseEvent(6144, EventType.Notification, EventMode.Appears);
+                Assert.True(WaitFor(() => monitor.ActiveEvents.Count == 1));
+                Assert.Equal(EventsState.ActiveMessages, monitor.EventsState);
+                device.RaiseEvent(16384, EventType.Error, EventMode.Appears);
+                Assert.True(WaitFor(() => monitor.ActiveEvents.Count == 2));
+                Assert.Equal(EventsState.ActiveErrors, monitor.EventsState);
 
                 monitor.Stop();
                 Assert.True(WaitFor(() => !monitor.Enabled));

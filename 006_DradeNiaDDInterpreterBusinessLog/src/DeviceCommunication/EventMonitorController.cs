@@ -301,9 +301,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 
 		/// <summary>
 		/// Unknown is returned until any event response has arrived. After that the state is OK
-		/// when nothing is active. Otherwise the checks run in the order Notification, then
-		/// Warning, then Error, so for example one Notification plus one Error active together
-		/// gives Notification.
+		/// when nothing is active. Otherwise the most severe active event gives the state: Error,
+		/// then Warning, then Notification, so for example one Notification plus one Error active
+		/// together gives Error.
 		/// </summary>
 		private EventsState CalculateCurrentEventsState()
 		{
@@ -338,17 +338,17 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication
 						}
 					}
 
-					if (hasNotification)
+					if (hasError)
 					{
-						eventsState = EventsState.ActiveMessages;
+						eventsState = EventsState.ActiveErrors;
 					}
 					else if (hasWarning)
 					{
 						eventsState = EventsState.ActiveWarnings;
 					}
-					else if (hasError)
+					else if (hasNotification)
 					{
-						eventsState = EventsState.ActiveErrors;
+						eventsState = EventsState.ActiveMessages;
 					}
 					else
 					{
