@@ -43,5 +43,25 @@ namespace Interpreter.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ReadOnlyVariablesAndMenuEntriesAreShownReadOnly()
+        {
+            using (var host = new DtmHost())
+            {
+                ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", new IoLinkDevice(888, 4660));
+                try
+                {
+                    IMenuSet menuSet = session.Device.DeviceFunction.CombinedScope.UserInterfaceInfo.GetMenuSet(UserRole.Maintenance);
+                    // V_Temperature is declared ro; the identification entries restrict to ro.
+                    Assert.Equal(ItemAccessRights.ReadOnly, menuSet.ObservationMenu.MenuItems.OfType<IItemPresenter>().Single().AccessRights);
+                    Assert.All(menuSet.IdentificationMenu.MenuItems.OfType<IItemPresenter>(), p => Assert.Equal(ItemAccessRights.ReadOnly, p.AccessRights));
+                }
+                finally
+                {
+                    host.Interpreter.SessionService.TerminateSession(session.Id);
+                }
+            }
+        }
     }
 }

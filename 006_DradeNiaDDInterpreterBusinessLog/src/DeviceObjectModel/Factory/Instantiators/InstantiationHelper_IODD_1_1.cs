@@ -35,6 +35,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
                 case AccessRightsT.none:
                     accessRights = AccessRight.NoAccess;
                     break;
+                case AccessRightsT.ro:
+                    accessRights = AccessRight.ReadOnly;
+                    break;
                 case AccessRightsT.rw:
                     accessRights = AccessRight.ReadWrite;
                     break;
@@ -59,6 +62,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             {
                 case AccessRight.NoAccess:
                     accessRights = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.NoAccess;
+                    break;
+                case AccessRight.ReadOnly:
+                    accessRights = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnly;
                     break;
                 case AccessRight.ReadWrite:
                     accessRights = BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadWrite;
@@ -85,6 +91,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             {
                 case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.NoAccess:
                     itemAccessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.NoAccess;
+                    break;
+                case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnly:
+                    itemAccessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnly;
                     break;
                 case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadWrite:
                     itemAccessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadWrite;
@@ -454,6 +463,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             {
                 case AccessRightsT.none:
                     accessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.NoAccess;
+                    break;
+                case AccessRightsT.ro:
+                    accessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnly;
                     break;
                 case AccessRightsT.rw:
                     accessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadWrite;
@@ -1372,6 +1384,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Factory.Instant
             {
                 case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.NoAccess:
                     itemAccessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.NoAccess;
+                    break;
+                case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadOnly:
+                    itemAccessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadOnly;
                     break;
                 case BasicComponents.BasicDeviceModel.Parameter.ParameterAccessRights.ReadWrite:
                     itemAccessRights = BasicComponents.BasicDeviceModel.Presentation.ItemAccessRights.ReadWrite;
