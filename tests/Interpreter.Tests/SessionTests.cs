@@ -63,5 +63,26 @@ namespace Interpreter.Tests
                 }
             }
         }
+
+        [Fact]
+        public void MaximumValueInfoIsTheUpperLimitNotTheValue()
+        {
+            using (var host = new DtmHost())
+            {
+                ISession session = host.OpenSession("EHR-TestSensor-20261201-IODD1.1.xml", new IoLinkDevice(888, 4660));
+                try
+                {
+                    IItemPresenter[] parameters = session.Device.DeviceFunction.CombinedScope.UserInterfaceInfo.GetMenuSet(UserRole.Maintenance).ParameterMenu.MenuItems.OfType<IItemPresenter>().ToArray();
+                    // V_Offset: integer -100..100, value 0; V_Gain: float without a range (its limit is the
+                    // largest float), value 1.5.
+                    Assert.Equal("100", parameters[2].GetAdditionalInfo("MaximumValue"));
+                    Assert.Equal(((IPrimitiveItemPresenter)parameters[3]).MaxValue, parameters[3].GetAdditionalInfo("MaximumValue"));
+                }
+                finally
+                {
+                    host.Interpreter.SessionService.TerminateSession(session.Id);
+                }
+            }
+        }
     }
 }

@@ -79,9 +79,9 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                 }
             
             case GetAdditionalInfoId.MaximumValue:
-                // MaximumValue is answered from the current Value, not from a range limit,
-                // formatted with the same flags as other value output.
-                return FormatValue(Parameter.Value, true, false);
+                // MaximumValue is answered from the range limit, formatted with the same flags as
+                // other value output.
+                return FormatValue(Parameter.AbsoluteMaximum, true, false);
  
             default:
             {

@@ -73,8 +73,8 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
                     return (ValueTransformer != null).ToString(CultureInfo.InvariantCulture);
 
                 case GetAdditionalInfoId.MaximumValue:
-                    // MaximumValue is answered from the current Value, not from a range limit.
-                    return FormatValue(_parameter.Value, true, false);
+                    // MaximumValue is answered from the range limit.
+                    return FormatValue(_parameter.AbsoluteMaximum, true, false);
 
 				default:
 					string strVal;
