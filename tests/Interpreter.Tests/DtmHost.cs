@@ -18,10 +18,10 @@ namespace Interpreter.Tests
     {
         internal const uint English = 1033;
 
-        internal DtmHost()
+        internal DtmHost(string ioddFolder = null)
         {
             string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            IoddFolder = Path.Combine(baseDir, "Data", "IODD");
+            IoddFolder = ioddFolder ?? Path.Combine(baseDir, "Data", "IODD");
             SchemaFolder = Path.Combine(baseDir, "Schema");
             Environment = new HostEnvironment(Path.Combine(baseDir, "Config"));
             Interpreter = new DradeNia.DDInterpreter.Interpreter();

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using BasicComponents.BasicDeviceModel.Presentation;
+using DradeNia.DDInterpreter;
 using DradeNia.DDInterpreter.BusinessLogic;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication;
 using DradeNia.DDInterpreter.BusinessLogic.DeviceCommunication.Transport;
@@ -89,6 +91,40 @@ namespace Interpreter.Tests
                 monitor.Stop();
                 Assert.True(WaitFor(() => !monitor.Enabled));
                 host.CloseSession(session, device);
+            }
+        }
+
+        [Theory]
+        [InlineData("D41800", "Notification, Appears")]
+        [InlineData("B41800", "Error, Disappears")]
+        public void DetailedDeviceStatusShowsTheTypeAndModeOfItsEventQualifier(string qualifierAndCode, string typeAndMode)
+        {
+            // The sensor with V_DetailedDeviceStatus (index 37) in its diagnosis menu; the copy has
+            // no valid stamp, which the session is told to ignore.
+            string folder = Path.Combine(Path.GetTempPath(), "EHR-Status-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            string iodd = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "IODD", "EHR-TestSensor-20261201-IODD1.1.xml"))
+                .Replace("      </VariableCollection>", "        <Variable id=\"V_DetailedDeviceStatus\" index=\"37\" accessRights=\"ro\" defaultValue=\"" + qualifierAndCode + "\">\n"
+                         + "          <Datatype xsi:type=\"OctetStringT\" fixedLength=\"3\"/>\n          <Name textId=\"TI_Temperature\"/>\n        </Variable>\n      </VariableCollection>")
+                .Replace("<Menu id=\"M_Diagnosis\">", "<Menu id=\"M_Diagnosis\">\n            <VariableRef variableId=\"V_DetailedDeviceStatus\"/>");
+            File.WriteAllText(Path.Combine(folder, "EHR-TestSensor-20261201-IODD1.1.xml"), iodd);
+            try
+            {
+                using (var host = new DtmHost(folder))
+                {
+                    var context = new SessionCreateContext("EHR-TestSensor-20261201-IODD1.1.xml", UserRole.Maintenance, DtmHost.English);
+                    context.AdditionalSettings.Add("Session.IgnoreDDStamp", true);
+                    Guid id = host.Interpreter.SessionService.CreateSession(new SessionEnvironment(new IoLinkDevice(888, 4660), new PersistenceService()), context);
+                    ISession session = host.Interpreter.SessionService.GetSessionById(id);
+                    IPrimitiveItemPresenter status = session.Device.DeviceFunction.CombinedScope.UserInterfaceInfo.GetMenuSet(UserRole.Maintenance)
+                        .DiagnosisMenu.MenuItems.OfType<IPrimitiveItemPresenter>().First();
+                    Assert.Equal("Sensor drift (6144): The measured value drifts - " + typeAndMode + ", Remote, Application", status.Value);
+                    host.Interpreter.SessionService.TerminateSession(id);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
 

@@ -295,10 +295,10 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 					eventMode = DeviceCommunication.Transport.EventMode.SingleShot;
 					return true;
 				case 2:
-					eventMode = DeviceCommunication.Transport.EventMode.Appears;
+					eventMode = DeviceCommunication.Transport.EventMode.Disappears;
 					return true;
 				case 3:
-					eventMode = DeviceCommunication.Transport.EventMode.Disappears;
+					eventMode = DeviceCommunication.Transport.EventMode.Appears;
 					return true;
 				default:
 					eventMode = DeviceCommunication.Transport.EventMode.Appears;
@@ -331,13 +331,13 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 			switch (type)
 			{
 				case 1:
-					eventType = DeviceCommunication.Transport.EventType.Error;
+					eventType = DeviceCommunication.Transport.EventType.Notification;
 					return true;
 				case 2:
 					eventType = DeviceCommunication.Transport.EventType.Warning;
 					return true;
 				case 3:
-					eventType = DeviceCommunication.Transport.EventType.Notification;
+					eventType = DeviceCommunication.Transport.EventType.Error;
 					return true;
 				default:
 					eventType = DeviceCommunication.Transport.EventType.Message;
