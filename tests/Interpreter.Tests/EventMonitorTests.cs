@@ -95,9 +95,10 @@ namespace Interpreter.Tests
         }
 
         [Theory]
-        [InlineData("D41800", "Notification, Appears")]
-        [InlineData("B41800", "Error, Disappears")]
-        public void DetailedDeviceStatusShowsTheTypeAndModeOfItsEventQualifier(string qualifierAndCode, string typeAndMode)
+        [InlineData("D41800", "Notification, Appears, Remote, Application")]
+        [InlineData("B41800", "Error, Disappears, Remote, Application")]
+        [InlineData("901800", "Notification, Disappears, Remote, Unknown")]
+        public void DetailedDeviceStatusShowsTheFieldsOfItsEventQualifier(string qualifierAndCode, string fields)
         {
             // The sensor with V_DetailedDeviceStatus (index 37) in its diagnosis menu; the copy has
             // no valid stamp, which the session is told to ignore.
@@ -118,7 +119,7 @@ namespace Interpreter.Tests
                     ISession session = host.Interpreter.SessionService.GetSessionById(id);
                     IPrimitiveItemPresenter status = session.Device.DeviceFunction.CombinedScope.UserInterfaceInfo.GetMenuSet(UserRole.Maintenance)
                         .DiagnosisMenu.MenuItems.OfType<IPrimitiveItemPresenter>().First();
-                    Assert.Equal("Sensor drift (6144): The measured value drifts - " + typeAndMode + ", Remote, Application", status.Value);
+                    Assert.Equal("Sensor drift (6144): The measured value drifts - " + fields, status.Value);
                     host.Interpreter.SessionService.TerminateSession(id);
                 }
             }

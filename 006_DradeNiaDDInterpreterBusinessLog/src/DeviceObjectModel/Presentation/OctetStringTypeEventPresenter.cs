@@ -274,7 +274,7 @@ namespace DradeNia.DDInterpreter.BusinessLogic.DeviceObjectModel.Presentation
 		{
 			switch (instance)
 			{
-				case 0: eventInstance = EventInstance.Application;
+				case 0: eventInstance = EventInstance.Unknown;
 					return true;
 				case 4: eventInstance = EventInstance.Application;
 					return true;
