@@ -24,9 +24,9 @@ namespace DradeNia.DDInterpreter.StandardUserInterfaces
         /// </summary>
         StatusInvisible,
         // Other spellings of the members above.
-        Disabled = StatusInvisible,
+        Disabled = StatusVisibleDisabled,
         Enabled = StatusVisibleEnabled,
-        EnabledButNotVisible = StatusVisibleDisabled,
+        EnabledButNotVisible = StatusInvisible,
         Hidden = StatusInvisible
     }
 }
