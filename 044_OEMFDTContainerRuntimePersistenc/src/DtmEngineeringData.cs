@@ -239,8 +239,8 @@ namespace OEMFDTContainer.Runtime.Persistence.Version300
 
         private static AddressInfo DeserializeAddressInfo(IFormatter formatter, Stream stream)
         {
-            // The known types come from the file: only those the binder's whitelist accepts are used.
-            var binder = new PersistenceBinder();
+            // The known types come from the file: only those the formatter's binder whitelist accepts are used.
+            var binder = (TypeBinderBase)formatter.Binder;
             var enumerable = ((IEnumerable<Type>)formatter.Deserialize(stream))?.Where(binder.IsAllowed);
             var serializedObject = (byte[])formatter.Deserialize(stream);
 
